@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.UI;
+using UnityEngine.Events;
+
+namespace Jalnera.Framework.Loaders
+{
+    /// <summary>
+    /// 文件写入时，检测是否完成的逻辑
+    /// </summary>
+    public class FileWriteFinishChecker
+    {
+        public String FileDir
+        {
+            get;
+            set;
+        }
+        public float CheckTime
+        {
+            get;
+            set;
+        } = 1.0f;
+
+        /// <summary>
+        /// Remaining wait in seconds, reduced by CheckTime on each tick. The defaults give 15
+        /// checks one second apart.
+        /// </summary>
+        private float mTimeTotal = 1.0f;
+        public float TotalTime
+        {
+            get;
+            set;
+        } = 15.0f;
+
+        public AssetsLoader ResLoader
+        {
+            get;
+            private set;
+        }
+
+        public IQueueExecuter Executer
+        {
+            get;
+            private set;
+        }
+
+        public Action<AssetsLoader> OnFinish
+        {
+            get;
+            private set;
+        }
+
+        public void StartCheck( IQueueExecuter queueExecuter, AssetsLoader loader, Action<AssetsLoader> onFinish )
+        {
+            Executer = queueExecuter;
+            ResLoader = loader;
+            OnFinish = onFinish;
+
+            mTimeTotal = TotalTime;
+            // Finishes straight away, so the queue advances at once.
+            CheckFinish();
+        }
+
+        private void OnTimer()
+        {
+            // Once the file exists, the queue continues immediately.
+            if ( File.Exists( FileDir ) )
+            {
+                CheckFinish();
+                return;
+            }
+            else
+            {
+                mTimeTotal -= CheckTime;
+                if ( mTimeTotal <= 0 )
+                {
+                    // When the time runs out, the queue continues only after the alert is
+                    // dismissed.
+                    UIUtils.OpenAlert("提示" , "资源更新失败" , s => CheckFinish());
+                    return;
+                }
+                else
+                {
+                    UIUtils.TimerCount( CheckTime, OnTimer );
+                }
+            }
+        }
+
+        private void CheckFinish()
+        {
+            // The queue advances before OnFinish runs. The references are cleared afterwards,
+            // ready for another StartCheck.
+            Executer.QueueNext();
+            if( OnFinish != null )
+            {
+                OnFinish( ResLoader );
+            }
+            OnFinish = null;
+            Executer = null;
+            ResLoader = null;
+        }
+    }
+}

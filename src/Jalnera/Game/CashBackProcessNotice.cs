@@ -1,0 +1,29 @@
+using Jalnera.Framework.Cores.Notices;
+using System;
+
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// Request object for the invite cash-back calls. Both calls go to 101/1029 and differ only in
+    /// the last code (8 fetches invitee info, 9 reports course progress).
+    /// </summary>
+    public class CashBackProcessNotice : Notice
+    {
+        public int courseNum;
+        public Action<JSONObject> action;
+
+        public void GetInviteeInfo(Action<JSONObject> _action)
+        {
+            // Stored before Call, so the reply handler can reach the callback.
+            action = _action;
+            Call(101, 1029, 8);
+        }
+
+        public void SeedInviteeCourseProcess(int _courseNum)
+        {
+            // Set before Call, so the outgoing request carries this course count.
+            courseNum = _courseNum;
+            Call(101, 1029, 9);
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using Jalnera.Framework.Cores.Notices;
+using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Managers;
+using UnityEngine;
+using Jalnera.Framework.Cores.GlobalSettings;
+using Jalnera.Framework.Components.Cores;
+using Jalnera.Framework.Cores.ProjectConstants;
+
+namespace Jalnera.Game
+{
+	public class GameSettingComponent : SettingComponent
+	{
+		public ClientConfig clientConfig;
+
+		protected override void SetCacheName()
+		{
+			mCacheName = -5003;
+		}
+
+		/// <summary>
+		/// Always resets isSimulateWord to false before any debug data loads; SuccessAnim reads
+		/// this flag to pick the target score.
+		/// </summary>
+		public void InitGameSetting()
+		{
+			if (clientConfig != null)
+			{
+				clientConfig.isSimulateWord = false;
+				//调试才会用到的数据
+				if (clientConfig.debug != null)
+				{
+					clientConfig.debug.InitDebugData(OnAfterDebugConfigInited);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Unsubscribes first so resync and reset run once for notice 2044.
+		/// </summary>
+		private void OnAfterDebugConfigInited(ref INotice notice)
+		{
+			//注销监听
+			NoticeManagerExtensions.RemoveNotice(2044, OnAfterDebugConfigInited);
+
+			clientConfig.Resync();
+			clientConfig.ResetValues();
+		}
+	}
+}

@@ -1,0 +1,56 @@
+namespace Jalnera.Game
+{
+    using Jalnera.Framework.Cores.Notices;
+    using Jalnera.Framework.Managers;
+    using Jalnera.Framework.ObjectPool;
+    using Jalnera.Framework.Tools;
+    using System;
+
+    /// <summary>
+    /// Timer requests through command 116/1032: sub-command 0 gets the timestamp, 1 starts the
+    /// timer and 2 ends it.
+    /// </summary>
+    public class GameTimeNotice : Notice
+    {
+        public string timeStamp;
+        public float usedTime;
+        public bool isResetTime;
+        public string gameid;
+        public DateTime datatime;
+
+        public void StartTimer(bool isReset = true)
+        {
+            isResetTime = isReset;
+            SetSubCommand(1);
+            Singletons<NoticeManager>.Instance.SendCommand(116, 1032, this);
+        }
+
+        /// <summary>
+        /// The instance is pooled before usedTime is assigned, so the assignment writes to an
+        /// object that is already back in the pool.
+        /// </summary>
+        public void EndTimer(ref float usedTimeValue, bool isReset = true)
+        {
+            isResetTime = isReset;
+            SetSubCommand(2);
+            Singletons<NoticeManager>.Instance.SendCommand(116, 1032, this);
+            if (isReset)
+            {
+                Pooling<GameTimeNotice>.To(this);
+            }
+            usedTime = usedTimeValue;
+        }
+
+        /// <summary>
+        /// Reads timeStamp after the instance has gone back to the pool, so it relies on the
+        /// handler having filled it during the synchronous send.
+        /// </summary>
+        public void GetTimeStamp(ref string timeStampParam)
+        {
+            SetSubCommand(0);
+            Singletons<NoticeManager>.Instance.SendCommand(116, 1032, this);
+            Pooling<GameTimeNotice>.To(this);
+            timeStampParam = timeStamp;
+        }
+    }
+}

@@ -1,0 +1,247 @@
+using DG.Tweening;
+using Jalnera.Application.Views;
+using Jalnera.Framework.Cores.Notices;
+using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Managers;
+using Jalnera.Framework.ObjectPool;
+using Jalnera.Framework.Tools;
+using Jalnera.Applications.Interfaces;
+using Jalnera.Applications.SDK;
+using Jalnera.Applications.View;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Jalnera.Applications;
+using ECSModule;
+
+namespace Jalnera.Game
+{
+    [Serializable]
+    public class PicbookMenuUIChangeEvent : UnityEvent
+    { }
+
+    /// <summary>
+    /// Menu front page for one picture book: fills in cover, level and word count, runs the opening
+    /// effects on timers, then hands off to auto play or follow along through the module
+    /// callbacker.
+    /// </summary>
+    public class PicbookMenuCom : MonoBehaviour
+    {
+        [SerializeField] private PicbookMenuUIChangeEvent m_OnModulePageEvent = new PicbookMenuUIChangeEvent();
+        [SerializeField] private PicbookMenuUIChangeEvent m_OnPicbookExitEvent = new PicbookMenuUIChangeEvent();
+        [SerializeField] private Text bookLevel;
+        [SerializeField] private Text bookWordCount;
+        [SerializeField] private RectTransform m_Goback;
+        [SerializeField] private PicbookMenuOpenEffectTimes m_MenuOpenEffectTimes;
+        [SerializeField] private PicbookMenuBtnImageShower m_AutoPlayBtnImgShower;
+        [SerializeField] private PicbookMenuBtnImageShower m_FollowReadBtnImgShower;
+        [SerializeField] private PicbookMenuPageImgShower m_PicbookMenuPageImgShower;
+        [SerializeField] private PicbookModuleCallbacker m_ToModuleShowerCallbacker;
+        [SerializeField] private Image m_Fengmian_Logo;
+        [SerializeField] private UIEffectGroup m_Effects;
+        [SerializeField] private ButtonsView m_ButtonView = new ButtonsView();
+        private FramesTimer framesTimer;
+        private List<Button> mButtons;
+        /// <summary>
+        /// Overwritten from the header data's bookType in InitRes; it is also the book number sent
+        /// with each analytics event.
+        /// </summary>
+        private int currentIndex = 1;
+        private List<PicbookModuleData> moduleDataList;
+        private ITalkingDataSDK sdk;
+        /// <summary>
+        /// Notices are removed first so a notice 2131 arriving during teardown cannot reach fields
+        /// that are nulled below.
+        /// </summary>
+        protected void OnDestroy()
+        {
+            RemoveNotices();
+
+            m_ButtonView.Dispose();
+            m_OnModulePageEvent.RemoveAllListeners();
+            m_OnPicbookExitEvent.RemoveAllListeners();
+
+            // Only the timer from the last button click is kept here; the three opening timers in
+            // OpenUI are not stored and so are not reclaimed.
+            Utils.Reclaim(framesTimer);
+            framesTimer = null;
+
+            m_Effects?.Clean();
+            m_Effects = null;
+
+            m_Goback = null;
+            m_Fengmian_Logo = null;
+            bookLevel = null;
+            bookWordCount = null;
+            // m_OnPicbookExitEvent is emptied of listeners above but the field itself is left set.
+            m_OnModulePageEvent = null;
+        }
+
+        public void RemoveNotices()
+        {
+            // Must pair with RegisterItemNotice using the same id and handler, or the handler
+            // stays registered after the page is purged.
+            NoticeManagerExtensions.RemoveNotice(2131, OnReturnMenuPage);
+        }
+
+        public void RegisterItemNotice()
+        {
+            NoticeManagerExtensions.AddNotice(2131, OnReturnMenuPage);
+        }
+
+        /// <summary>
+        /// 显示两个按钮
+        /// </summary>
+        private void ShowTwoBtn()
+        {
+            m_AutoPlayBtnImgShower.Show();
+            m_FollowReadBtnImgShower.Show();
+            // Runs as the callback of GetOneModuleBookData, so the buttons become usable only once
+            // the book data is ready.
+            m_ButtonView.Init();
+        }
+
+        public void InitRes()
+        {
+            // Cleared first so the previous book's text does not show if localisation or the data
+            // lookup fails partway.
+            bookLevel.text = string.Empty;
+            bookWordCount.text = string.Empty;
+
+            PicBookHeaderdata headerdata = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).PicbookData;
+            m_Fengmian_Logo.sprite = headerdata.spriteFristPage;
+
+            var _levelTxt = $"pb_words_level_{headerdata.bookLevel}".ToLocalsLanguage();
+            bookLevel.text = $"{"words_level".ToLocalsLanguage()}{_levelTxt}";
+            bookWordCount.text = $"{"words_count".ToLocalsLanguage()}{headerdata.increaseCount}";
+            // Fixes which book's module data is requested later in OnGetOneModeuleBookData.
+            currentIndex = headerdata.bookType;
+            sdk = Singletons<SDKManager>.Instance.GetSDK<ITalkingDataSDK>();
+
+            // The effect group must be initialised before OpenUI starts named effects on it.
+            m_Effects.Init();
+            OpenUI();
+        }
+
+        /// <summary>
+        /// 开启UI
+        /// </summary>
+        public void OpenUI()
+        {
+            GExtension.Visible(m_Fengmian_Logo, true);
+            m_PicbookMenuPageImgShower.ActiveRightPage();
+            ActiveLeftAndRight();
+
+            // Each delay comes from an inspector range of 0.2 to 1, so with values 0.3, 0.5 and
+            // 0.8 the panel returns at 0.3, the flowers at 0.5 and the data is fetched at 0.8.
+            float mainPanelRecome = m_MenuOpenEffectTimes.GetMainPanelRecomeTime();
+            float coverRecome = m_MenuOpenEffectTimes.GetCoverRecomeTime();
+            float getOneModelBookDataTime = m_MenuOpenEffectTimes.GetOneModuleBookDataTime();
+
+            //延时回复主面板可见性
+            new FramesTimer(mainPanelRecome, 1, false).Start(SetMainPanelRecome, null, 1);
+
+            //延时显示进出按钮两朵花
+            new FramesTimer(coverRecome, 1, false).Start(SetFruitRecome, null, 1);
+
+            //延时获取绘本数据
+            new FramesTimer(getOneModelBookDataTime, 1, false).Start(OnGetOneModeuleBookData, null, 1);
+        }
+
+        /// <summary>
+        /// 获取到绘本数据进行回调
+        /// </summary>
+        private void OnGetOneModeuleBookData()
+        {
+            moduleDataList = Singletons<PicturebookData>.Instance.GetOneModuleBookData(currentIndex, ShowTwoBtn);
+            // The list is handed over before any button can be shown, so the callbacker's Show has
+            // data when a click reaches it.
+            m_ToModuleShowerCallbacker.SetModuleData(moduleDataList);
+        }
+
+        private void SetMainPanelRecome()
+        {
+            m_Effects.StartEffect("MainPanelRecome", null);
+        }
+
+        private void SetFruitRecome()
+        {
+            m_Effects.StartEffect("FruitRecome", null);
+        }
+
+        private void ActiveLeftAndRight()
+        {
+            m_Goback.gameObject.SetActive(true);
+            m_Effects.StartEffect("FruitBounce", null);
+
+            m_Effects.StartEffect("RightBounce", null);
+        }
+
+        /// <summary>
+        /// 到 详细绘本页面
+        /// </summary>
+        public void OnAutoBtnClick()
+        {
+            // Notice id 3084 selects auto play; the callbacker sends it later, after the page
+            // slide delay.
+            m_ToModuleShowerCallbacker.SetShowNoticeName(3084);
+            ToModulePage(m_ToModuleShowerCallbacker);
+            var name = $"播放绘本: 第{currentIndex}本";
+            sdk.OnEvent(name, null);
+        }
+
+        /// <summary>
+        /// 到 跟读页面
+        /// </summary>
+        public void OnFollowReadBtnClick()
+        {
+            // Notice id 3085 selects follow along, otherwise the same path as auto play.
+            m_ToModuleShowerCallbacker.SetShowNoticeName(3085);
+            ToModulePage(m_ToModuleShowerCallbacker);
+            var name = $"跟读绘本: 第{currentIndex}本";
+            sdk.OnEvent(name, null);
+        }
+
+        private void ToModulePage(ITweenCallbackInvoker callbackInvoker)
+        {
+            // Listeners run before the slide starts, so they see the menu while it is still in
+            // place.
+            m_OnModulePageEvent.Invoke();
+            float duration = m_MenuOpenEffectTimes.GetMoveDuartionTime();
+            m_PicbookMenuPageImgShower.MoveLeftAndRight(ref duration);
+            // The cast assumes the invoker also implements IShowPicModuleDelayTimeStyler;
+            // PicbookModuleCallbacker does, any other invoker would give null here.
+            var styler = callbackInvoker as IShowPicModuleDelayTimeStyler;
+            // A second click replaces this reference, so only the newest timer is reclaimed in
+            // OnDestroy.
+            framesTimer = new FramesTimer(styler.GetShowPicModuleDelayTime(), 1, false);
+            framesTimer.Start(callbackInvoker.InvokeTweenCallback, null, 1);
+        }
+
+        /// <summary>
+        /// 预留方法
+        /// </summary>
+        public void GoBackToOther()
+        {
+        }
+
+        public void ResetItem()
+        {
+            m_AutoPlayBtnImgShower.Reset();
+            m_FollowReadBtnImgShower.Reset();
+        }
+
+        /// <summary>
+        /// Handler for notice 2131: brings back the cover, puts the pages back in place, then tells
+        /// exit listeners.
+        /// </summary>
+        private void OnReturnMenuPage(ref INotice notice)
+        {
+            m_Fengmian_Logo.gameObject.SetActive(true);
+            m_PicbookMenuPageImgShower.ResetPageUI();
+            m_OnPicbookExitEvent.Invoke();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Jalnera.Framework.UI;
+using UnityEngine;
+
+namespace Jalnera.Game
+{
+    public partial class PlaySpineAnimationPage : UIPage
+    {
+  
+        public Spine.Unity.SkeletonAnimation tmpSpine;
+        protected override void OnOpen(object sender = null, IUIEventArg arg = null)
+        {
+            base.OnOpen(sender, arg);     
+            PlaySpine();
+        }
+
+        void PlaySpine()
+        {
+            // Track 0, no loop; Completed is added on every open.
+            tmpSpine.state.SetAnimation(0, "animation", false);    
+            tmpSpine.state.Complete += Completed;
+        }
+    }
+}

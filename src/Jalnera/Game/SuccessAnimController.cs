@@ -1,0 +1,18 @@
+using Jalnera.Framework.Cores.Controllers;
+
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// Controller identified by the number 120.
+    /// </summary>
+    public class SuccessAnimController : Controller
+    {
+        public override int Name
+        {
+            get
+            {
+                return 120;
+            }
+        }
+    }
+}

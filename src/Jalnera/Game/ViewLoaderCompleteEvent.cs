@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using Jalnera.Framework.Interfaces;
+
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// A concrete subclass lets Unity serialize the event and show it in the inspector.
+    /// </summary>
+    [Serializable]
+    public class ViewLoaderCompleteEvent : UnityEvent<INotice> { }
+}
