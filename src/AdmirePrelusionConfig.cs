@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Jalnera.Framework.Expand;
 using Jalnera.Framework.Managers;
 using UnityEngine;
 

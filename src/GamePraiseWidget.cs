@@ -6,7 +6,6 @@ using Jalnera.Framework.Tools;
 using Jalnera.Game;
 using Jalnera.Framework.Managers;
 using CDProtocol;
-using Jalnera.Game.Share;
 using HSCBase;
 using Jalnera.Framework.UI;
 using Spine.Unity;

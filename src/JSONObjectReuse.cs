@@ -1,5 +1,4 @@
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Pool;
 using System;
 
 /// <summary>

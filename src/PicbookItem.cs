@@ -3,7 +3,6 @@ using Jalnera.Framework.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
-using Jalnera.Data;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.Loaders;
 using Jalnera.Applications.SDK;

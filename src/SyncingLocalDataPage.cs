@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Jalnera.Framework.UI;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Data;
 
 /// <summary>
 /// Shows "current/total" sync progress from notice 2053 and hides itself on notice 2051.

@@ -6,7 +6,6 @@ using Jalnera.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Jalnera.Framework.Notices;
 
 namespace Jalnera
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Coroutine = System.Collections.IEnumerator;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.Command;
 
 namespace Jalnera.Framework
 {

@@ -1,8 +1,6 @@
 using Jalnera.AppointerIOC.Attributes;
 using Jalnera.AppointerIOC.IOC;
-using Jalnera.Common;
 using Jalnera.Framework.UI;
-using Jalnera.LuaFramework;
 using UnityEngine;
 using UnityEngine.UI;
 namespace Jalnera.Game

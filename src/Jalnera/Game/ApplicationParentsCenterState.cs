@@ -1,7 +1,5 @@
 using Jalnera.AppointerIOC.Attributes;
-using Jalnera.Applications.Consts;
 using Jalnera.Applications.Interfaces;
-using Jalnera.Applications.Loaders;
 using Jalnera.Applications.UI;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;

@@ -1,6 +1,5 @@
 using Jalnera.AppointerIOC.Attributes;
 using Jalnera.Applications;
-using Jalnera.Applications.Consts;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Applications.SDK;
 using Jalnera.Applications.UI;

@@ -2,7 +2,6 @@ using System;
 using Jalnera.Applications.SDK;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Notices;
 using Jalnera.Framework.Tools;
 using UnityEngine;
 

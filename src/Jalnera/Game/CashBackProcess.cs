@@ -1,4 +1,3 @@
-using Jalnera.Applications.Profile;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;

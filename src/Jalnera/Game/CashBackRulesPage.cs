@@ -1,5 +1,4 @@
 using Jalnera.Applications;
-using Jalnera.Applications.Profile;
 using Jalnera.Applications.SDK;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;

@@ -1,4 +1,3 @@
-using Jalnera.Framework.Dataset;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;

@@ -6,7 +6,6 @@ using Jalnera.Applications.Data;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using JsonFx.Json;
-using Jalnera.Commons;
 
 namespace Jalnera.Game
 {

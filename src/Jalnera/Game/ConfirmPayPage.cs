@@ -4,7 +4,6 @@ using System;
 
 using Jalnera.Game;
 using Jalnera.Framework.UI;
-using Jalnera.Framework.Utilities;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Cores.Notices;
@@ -12,7 +11,6 @@ using Jalnera.Framework.Tools;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Applications;
 using Jalnera.Applications.UI;
-using Jalnera.Framework.Audios;
 
 namespace Jalnera.Game
 {

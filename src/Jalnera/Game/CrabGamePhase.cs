@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Data;
-using Jalnera.Framework.FSM;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using System.Collections;

@@ -1,6 +1,5 @@
 using Jalnera.Framework.Cores.Transactions.Events;
 using Jalnera.Framework.Cores.Transactions.Events.Processors;
-using Jalnera.Framework.FSM;
 using Jalnera.Framework.ObjectPool;
 using Spine.Unity;
 using UnityEngine;

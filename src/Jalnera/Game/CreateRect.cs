@@ -1,5 +1,4 @@
 using Jalnera.Applications;
-using Jalnera.Applications.Profile;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.ObjectPool;

@@ -1,6 +1,5 @@
 using Jalnera.AppointerIOC;
 using Jalnera.AppointerIOC.Attributes;
-using Jalnera.Framework.Cores.Datas;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;

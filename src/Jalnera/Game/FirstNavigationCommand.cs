@@ -1,6 +1,5 @@
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Interfaces.Proxys;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;

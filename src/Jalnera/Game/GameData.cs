@@ -1,6 +1,4 @@
 using Jalnera.Applications.Data;
-using Jalnera.Commons;
-using Jalnera.Framework.Events;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;

@@ -1,10 +1,8 @@
 using Jalnera.Framework;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.AppointerIOC.IOC;
-using Jalnera.AppointerIOC.Spawners;
 using Jalnera.Applications.ApplicationCommonLib.Datas;
 using Jalnera.Applications.Interfaces;
-using Jalnera.Applications.PlayVideos;
 using Jalnera.Applications.DropDownListsModule.DropDownConfigs;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;

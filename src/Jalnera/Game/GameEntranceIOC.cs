@@ -5,7 +5,6 @@ using Jalnera.Applications.Data;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Cores.Notices;
-using Jalnera.Framework.Globals;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Managers;

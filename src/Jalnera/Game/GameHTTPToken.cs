@@ -1,7 +1,6 @@
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
 using System;
-using Jalnera.Framework.Log;
 
 namespace Jalnera.Game
 {

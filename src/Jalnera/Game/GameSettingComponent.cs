@@ -2,9 +2,7 @@ using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using UnityEngine;
-using Jalnera.Framework.Cores.GlobalSettings;
 using Jalnera.Framework.Components.Cores;
-using Jalnera.Framework.Cores.ProjectConstants;
 
 namespace Jalnera.Game
 {

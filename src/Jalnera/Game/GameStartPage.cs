@@ -1,6 +1,5 @@
 using Jalnera.AppointerIOC;
 using Jalnera.AppointerIOC.Attributes;
-using Jalnera.AppointerIOC.Driver;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.Applications.Data;
 using Jalnera.Framework.Cores.Notices;
@@ -8,7 +7,6 @@ using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
-using Jalnera.Framework.UnityComponent;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Cores.Notices;
-using Jalnera.Framework.Interfaces.Proxys;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using System;

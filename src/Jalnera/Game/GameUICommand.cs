@@ -1,5 +1,4 @@
 using Jalnera.Framework.Cores.Commands;
-using Jalnera.Framework.Interfaces.UI;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;

@@ -3,7 +3,6 @@ using UnityEngine;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using Jalnera.Framework.ObjectPool;
-using Jalnera.Framework.Network;
 using Jalnera.Applications.UI;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Cores.Notices;

@@ -6,11 +6,9 @@ using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
-using Jalnera.WordGame;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Jalnera.Framework.Services;
 
 namespace Jalnera.Game
 {

@@ -6,13 +6,11 @@ using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
-using Jalnera.WordGame;
 using Jalnera.Framework.Managers;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using System;
-using Jalnera.Framework.Services;
 
 namespace Jalnera.Game
 {

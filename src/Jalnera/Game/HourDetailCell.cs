@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Jalnera.Framework.Utilities;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.Audios;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.UI;
 using Jalnera.Framework.Interfaces;

@@ -1,6 +1,3 @@
-using Jalnera.Framework.Cores.ProjectConstants;
-using Jalnera.Framework.Cores.Resources;
-using Jalnera.Framework.Cores.UserInstructionGuiders;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.UI;
@@ -9,7 +6,6 @@ using UnityEngine.UI;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.Cores._2D.Animations;
-using Jalnera.Framework.Cores.Expansions;
 
 namespace Jalnera.Game
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Jalnera.Framework.Cores.Interacters;
-using Jalnera.Framework.FSM;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;

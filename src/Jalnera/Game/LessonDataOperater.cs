@@ -3,7 +3,6 @@ namespace Jalnera.Game
     using Framework.UI;
     using Jalnera.Applications;
     using Jalnera.Applications.UI;
-	using Jalnera.Applications.Utilities;
 	using Jalnera.Framework;
 	using Jalnera.Framework.Interfaces;
 	using Jalnera.Framework.ObjectPool;

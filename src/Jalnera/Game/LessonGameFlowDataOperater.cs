@@ -1,4 +1,3 @@
-using Jalnera.Framework.Dataset;
 using Jalnera.Framework.Interfaces;
 using UnityEngine;
 using Jalnera.Game;

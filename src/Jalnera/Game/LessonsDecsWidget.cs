@@ -1,5 +1,4 @@
 using Jalnera.Applications.View;
-using Jalnera.Framework.Cores.Enums;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;

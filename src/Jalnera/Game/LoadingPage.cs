@@ -2,7 +2,6 @@ using Jalnera.Framework.Cores;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Resources;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using DG.Tweening;

@@ -1,5 +1,4 @@
 #define G_LOG
-using Jalnera.Applications.InfomationGathering;
 using Jalnera.Applications.UI;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;

@@ -2,15 +2,10 @@
 using DG.Tweening;
 using Jalnera.Applications.UI;
 using Jalnera.Framework.Cores.Notices;
-using Jalnera.Framework.Events;
-using Jalnera.Framework.Extensions;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Language;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
-using Jalnera.Framework.Utilitys;
-using Jalnera.Game.Notices;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;

@@ -1,4 +1,3 @@
-using Jalnera.AppointerIOC.AssetHandler;
 using Jalnera.Applications.Data;
 using Jalnera.Applications.UI;
 using Jalnera.Framework.Tools;

@@ -4,20 +4,15 @@ using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.UI;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using Jalnera.Framework.Cores.Values;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.Loaders;
-using Jalnera.Framework.LoadableAsset;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Coroutines;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Constant;
 using Jalnera.Applications.UI;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Applications.SDK;
 using UnityEngine;
-using Jalnera.Framework.Confgigs;
 using JsonFx.Json;
 
 namespace Jalnera.Game

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Jalnera.Framework.StateMachines.States;
 
-using Jalnera.Framework.Cores.FSMs;
 
 using Jalnera.Framework.Interfaces;
 

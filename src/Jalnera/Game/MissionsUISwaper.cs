@@ -1,4 +1,3 @@
-using Jalnera.AppointerIOC.AssetHandler;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Tools;

@@ -1,10 +1,8 @@
 using DG.Tweening;
 using Jalnera.Framework;
-using Jalnera.Framework.CommandMap;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Migration;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using Jalnera.Game;

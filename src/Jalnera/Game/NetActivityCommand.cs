@@ -1,5 +1,4 @@
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Managers.NetCommandContainers;
 using Jalnera.Framework.Cores.Notices;
 
 namespace Jalnera.Game

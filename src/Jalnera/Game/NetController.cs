@@ -1,9 +1,7 @@
 using Jalnera.Framework.Cores.Controllers;
-using Jalnera.Framework.Cores.Services;
 using Jalnera.AppointerIOC.Attributes;
 using UnityEngine;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Exceptions;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Managers;
 

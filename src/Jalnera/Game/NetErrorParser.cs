@@ -5,7 +5,6 @@ using Jalnera.Framework.Interfaces;
 using DG.Tweening;
 using Jalnera.Applications.SDK;
 using Jalnera.Applications;
-using Jalnera.Framework.UI.Popups;
 using Jalnera.Framework.Cores;
 using Jalnera.Framework.UI;
 using UnityEngine.Events;

@@ -9,7 +9,6 @@ namespace Jalnera.Game
     using Jalnera.Framework.Interfaces;
     using Jalnera.Framework.Loaders;
     using Jalnera.Framework.Managers;
-    using Jalnera.Framework.Managers.Respotories;
     using Jalnera.Framework.ObjectPool;
     using Jalnera.Framework.Tools;
     using System;

@@ -8,20 +8,15 @@ using UnityEngine.Events;
 using Jalnera.AppointerIOC;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.AppointerIOC.Attributes;
-using Jalnera.Framework.Resources;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Notices;
 using Jalnera.Framework.UI;
 using Jalnera.Framework.Tools;
 using Jalnera.Applications;
-using Jalnera.Applications.Notices;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Applications.UI;
-using Jalnera.Applications.Debug;
-using Jalnera.APPs;
 using Jalnera.Muses.Bundles;
 
 namespace Jalnera.Game

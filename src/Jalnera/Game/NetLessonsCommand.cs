@@ -1,10 +1,8 @@
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Managers.Respotories;
 using Jalnera.Framework.Tools;
 using UnityEngine;
 using System.Collections.Generic;
-using Jalnera.Framework.Cores.Proxys;
 using Jalnera.Applications;
 
 namespace Jalnera.Game

@@ -1,4 +1,3 @@
-using Jalnera.Framework.Cores.Proxys;
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;

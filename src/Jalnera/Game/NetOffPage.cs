@@ -1,4 +1,3 @@
-using Jalnera.Applications.Animations;
 using Jalnera.Applications.UI;
 using Jalnera.Framework.UI;
 using System;

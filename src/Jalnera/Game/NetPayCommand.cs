@@ -2,7 +2,6 @@ using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.Cores.Proxys;
 using Jalnera.Applications;
 using Jalnera.Framework.ObjectPool;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Managers.Respotories;
 using Jalnera.Framework.Tools;
 using Jalnera.Applications;
 

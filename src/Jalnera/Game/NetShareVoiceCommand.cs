@@ -1,7 +1,6 @@
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Managers.Respotories;
 using Jalnera.Framework.Tools;
 using System;
 

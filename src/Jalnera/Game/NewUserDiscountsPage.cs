@@ -2,8 +2,6 @@ using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
-using Jalnera.Framework.Utilitys;
-using Jalnera.Framework.Cores.Works;
 using UnityEngine;
 using UnityEngine.UI;
 

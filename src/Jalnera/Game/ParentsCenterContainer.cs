@@ -1,6 +1,4 @@
 using Jalnera.AppointerIOC;
-using Jalnera.AppointerIOC.OptimizePile;
-using Jalnera.AppointerIOC.Core;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.AppointerIOC.Attributes;
 using Jalnera.Framework.ObjectPool;

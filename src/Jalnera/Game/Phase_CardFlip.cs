@@ -4,7 +4,6 @@ using Jalnera.Framework.Cores;
 using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Notify;
 using Jalnera.Framework.Tools;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Jalnera.Framework.Cores;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Notify;
 using Jalnera.Framework.Tools;
 using UnityEngine;
 

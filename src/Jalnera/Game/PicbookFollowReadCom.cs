@@ -6,7 +6,6 @@ using Jalnera.Framework.Managers;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
-using TencentCloud;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
@@ -14,7 +13,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using ZXing;
 using Spine.Unity;
-using Jalnera.Core;
 using Object = UnityEngine.Object;
 
 namespace Jalnera.Game

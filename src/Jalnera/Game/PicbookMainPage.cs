@@ -4,7 +4,6 @@ using Jalnera.Applications.UI;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Timer;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.UI;
 using Jalnera.UI.MVC.View;

@@ -6,14 +6,10 @@ using Jalnera.Game;
 using Jalnera.Framework.Managers;
 using FrameWork;
 using Jalnera.Framework.Tools;
-using Jalnera.ECS;
 using DG.Tweening;
-using Jalnera.Framework.Paiyos;
 using DG.Tweening.Core;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Applications.Interfaces;
-using Jalnera.IOC;
-using Jalnera.Factory;
 using System;
 
 namespace Jalnera.Game

@@ -1,5 +1,4 @@
 using ECSModule;
-using Jalnera.Framework.Effects;
 using UnityEngine;
 
 namespace Jalnera.Game

@@ -5,7 +5,6 @@ using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.ObjectPool;
-using Jalnera.Framework.Res;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using Spine;

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using UnityEngine.Rendering;
 using DG.Tweening;
 
-using Jalnera.Tools;
 
 using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Tools;

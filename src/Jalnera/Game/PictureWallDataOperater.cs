@@ -1,5 +1,4 @@
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Dataset;
 using DG.Tweening;
 using UnityEngine.UI;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ namespace Jalnera.Game
     using Jalnera.Framework.Tools;
     using Jalnera.Timeline;
     using System;
-    using Jalnera.Commons;
 
     /// <summary>
     /// Sends a timeline block's action and parameters out as a notice whose name is chosen by the

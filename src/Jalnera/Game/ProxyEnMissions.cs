@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Jalnera.Framework.Proxys;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using UnityEngine;
@@ -9,7 +8,6 @@ using Jalnera.Framework.Tools;
 using Jalnera.Framework;
 using System.Collections.Generic;
 using Jalnera.Framework.Cores;
-using Jalnera.Framework.Apps;
 using Jalnera.Statistic;
 
 namespace Jalnera.Game

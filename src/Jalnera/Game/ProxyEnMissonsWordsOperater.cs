@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using Jalnera.AppointerIOC;
-using Jalnera.Framework.Dataset;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Cores.Events;
 using Jalnera.Framework.Cores.Notices;
-using Jalnera.Framework.Events;
-using Jalnera.Framework.Logger;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;

@@ -1,6 +1,5 @@
 using Jalnera.Framework;
 using Jalnera.Framework.Cores.Notices;
-using Jalnera.Framework.Extensions;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.ObjectPool;

@@ -10,7 +10,6 @@ using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.Events;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.UI;
 namespace Jalnera.Game

@@ -8,7 +8,6 @@ using Jalnera.Framework.Tools;
 
 using UnityEngine.Events;
 using Jalnera.Applications.SDK;
-using Jalnera.Framework.Cores.Network;
 using Jalnera.Framework.Cores.Notices;
 
 namespace Jalnera.Game

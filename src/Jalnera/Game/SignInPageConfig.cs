@@ -3,7 +3,6 @@ using System;
 using Jalnera.Game;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.Utilities;
 
 namespace Jalnera.Game
 {

@@ -5,11 +5,9 @@ using Jalnera.Game;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Audios;
 using Jalnera.Framework.Tools;
 using AudioType = Jalnera.Framework.Audios.AudioType;
 using Jalnera.Applications;
-using Jalnera.Framework.Utilities;
 
 namespace Jalnera.Game
 {

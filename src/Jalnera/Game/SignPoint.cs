@@ -6,7 +6,6 @@ using Jalnera.Framework.Managers;
 using System;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Game;
-using Jalnera.Framework.Utilities;
 using Random = UnityEngine.Random;
 
 namespace Jalnera.Game

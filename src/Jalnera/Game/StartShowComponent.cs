@@ -4,16 +4,13 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Jalnera;
 using Jalnera.Framework;
-using Jalnera.Framework.Configs;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.Cores;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Assets;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Cores.Actors.StateMachine;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Cores.Interacters;
-using Jalnera.Framework.Extensions;
 using Jalnera.Framework.Interfaces;
 
 namespace Jalnera.Game

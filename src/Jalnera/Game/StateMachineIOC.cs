@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using  Jalnera.AppointerIOC;
-using Jalnera.AppointerIOC.Core;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Interfaces;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Jalnera.Framework.UI;
-using Jalnera.Game.UI;
 using JsonFx.Json;
 using System;
 using Jalnera.Framework.Tools;

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.UI;
-using Jalnera.Framework.Log;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;

@@ -12,9 +12,7 @@ using Jalnera.Framework.ObjectPool;
 using Spine;
 using Spine.Unity;
 using UnityEngine.Events;
-using Jalnera.Framework.Cores.ProjectConstants;
 using Jalnera.Framework.Components.Cores;
-using Jalnera.Framework.Cores.GlobalSettings;
 using Jalnera.Framework.Managers;
 
 namespace Jalnera.Game

@@ -2,7 +2,6 @@ using Jalnera.Framework.Managers;
 using Jalnera.Framework.Net.RequestPacks;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
-using Jalnera.Framework.Log;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,7 +7,6 @@ using Jalnera.Framework.UI;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
-using Jalnera.Framework.Res;
 using Jalnera.Framework.Tools;
 using Spine.Unity;
 using UnityEngine;

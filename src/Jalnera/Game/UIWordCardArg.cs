@@ -7,9 +7,7 @@ using Jalnera.Applications.UI;
 using Jalnera.Framework.UI;
 using Jalnera.AppointerIOC.Attributes;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.SystemModules;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Extensions;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 

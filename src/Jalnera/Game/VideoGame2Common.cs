@@ -1,14 +1,11 @@
 using UnityEngine;
 using System;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.Pools;
-using Jalnera.Framework.Times;
 using Jalnera.Framework;
 using Jalnera.Applications.Interfaces;
 using DG.Tweening;
 using AudienceGame.Events;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Applications.Controllers;
 using Jalnera.Game;
 using Game.Components.TenonGameFacade.VideoGame2;
 

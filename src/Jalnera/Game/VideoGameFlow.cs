@@ -13,14 +13,11 @@ using Random = UnityEngine.Random;
 using Jalnera.AppointerIOC.Attributes;
 using Jalnera.BridgeUnion.Interface;
 using Jalnera.Framework;
-using Jalnera.Framework.Core;
 using Jalnera.Framework.Cores;
 using Jalnera.Framework.Cores.Notices;
-using Jalnera.Framework.EngineExtensions;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.ObjectPool;
-using Jalnera.Framework.Proxy;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 

@@ -5,7 +5,6 @@ using Jalnera.Game;
 using System.Collections.Generic;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Cores.Notices;
-using Jalnera.Framework.Configs;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.UI;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using Game.Components.TenonGameFacade.PicBookGame_1;
-using Jalnera.Applications.Entity;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Applications.UI;
 using Jalnera.Applications.UI.VideoGameStudy.Models;

@@ -13,7 +13,6 @@ using System.IO;
 using System.Runtime.Serialization;
 using UnityEngine;
 using Jalnera.Framework.JsonFx_dot_net_Json.Json;
-using Jalnera.Applications.GlobalData;
 using UnityEngine.Events;
 
 namespace Jalnera.Game

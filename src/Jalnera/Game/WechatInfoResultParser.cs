@@ -1,6 +1,5 @@
 using Jalnera.Framework.Cores;
 using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.UI.Popups;
 using Jalnera.Framework.UI;
 using UnityEngine.Events;
 using UnityEngine;

@@ -6,7 +6,6 @@ using Jalnera.Applications.Interfaces;
 using Jalnera.AppointerIOC.Attributes;
 using Jalnera.Framework.UI;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.Extensions;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Loaders;

@@ -1,11 +1,9 @@
 using DG.Tweening;
 using Jalnera.Applications.Interfaces;
-using Jalnera.Applications.Unity;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
-using Jalnera.Module;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
-using Jalnera.Applications.Configurations;
-using Jalnera.Framework.Misc;
 
 namespace Jalnera.Framework.Loaders
 {

@@ -1,6 +1,4 @@
-using Jalnera.Framework.Common;
 using Jalnera.Framework.Components.Cores;
-using Jalnera.Framework.Utilitys;
 using Jalnera.Framework.Interfaces;
 
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using Jalnera.Framework.Datas;
 using Jalnera.Framework.Loaders;
 using Object = System.Object;
 

@@ -9,7 +9,6 @@ namespace Jalnera.Framework.Tools{
     using Jalnera.Framework.ObjectPool;
     using UnityEngine.SceneManagement;
     using UnityEngine.UI;
-    using Jalnera.Framework.Utils;
     /// <summary>
     /// Sends through a fresh UnityWebRequest each time. Supports a debug response, timeout with
     /// resend, and success or error callbacks, and calls Revert once a server response arrives or
@@ -328,4 +327,16 @@ namespace Jalnera.Framework.Tools{
         }
         public WWWForm FormData {get;set;}
     }
+}
+
+namespace Jalnera.Framework.Tools
+{
+    /// <summary>
+    /// Success callback with the request's receive id and the raw response bytes.
+    /// </summary>
+    public delegate void HTTPRequestSuccess(int reciveID, byte[] data);
+    /// <summary>
+    /// Error callback with the failed request and its error text.
+    /// </summary>
+    public delegate void HTTPResultError(HTTPRequest request, string error);
 }

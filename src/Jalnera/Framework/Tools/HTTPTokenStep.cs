@@ -1,12 +1,10 @@
 namespace Jalnera.Framework.Tools{
     using Jalnera.Framework.Loaders;
     using Jalnera.Framework.ObjectPool;
-    using Jalnera.Framework.Tools.Executers;
     
     using UnityEngine;
     using UnityEngine.Networking;
     using UnityEngine.UI;
-    using TencentCloud.Common;
     
     /// <summary>
     /// A queue step bound to an HTTP request; with no request set, Commit finishes the step

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Jalnera.AssetBundleManagement;
-using Jalnera.Framework.Cores.Loggers;
-using Jalnera.Framework.Lifetimes;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;

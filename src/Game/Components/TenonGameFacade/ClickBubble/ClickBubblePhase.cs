@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Cores.Notices;
-using Jalnera.Framework.DTweenProExtension;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;

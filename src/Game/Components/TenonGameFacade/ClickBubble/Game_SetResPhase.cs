@@ -1,5 +1,4 @@
 using UnityEngine;
-using Jalnera.Framework.Cores.Dispatchers;
 using Jalnera.Game;
 namespace Game.Components.TenonGameFacade.ClickBubble
 {

@@ -1,5 +1,4 @@
 using Game.Components.TenonGameFacade.ClickBubble;
-using Jalnera.Framework.Interfaces.IManagers;
 using Jalnera.Framework.Managers;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Game.Components.TenonGameFacade.VideoPhase;
 using UnityEngine;
 
 namespace Game.Components.TenonGameFacade.PicBookGame_1

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Game.Managers;
 using Spine.Unity;
 using UnityEngine;
 

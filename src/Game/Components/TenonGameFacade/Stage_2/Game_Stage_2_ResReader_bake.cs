@@ -1,10 +1,8 @@
 using Game.Components.TenonGameFacade.ClickBubble;
 using Jalnera.Game;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.SimpleJson;
 using System;
 using System.Collections.Generic;
-using Game.Components.TenonGameFacade.BelreLinGameFacade;
 using Jalnera.Framework.Cores;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Loaders;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
-using Jalnera.GPlayer;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;

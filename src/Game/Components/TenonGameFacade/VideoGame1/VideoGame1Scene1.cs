@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.SymbolStore;
 using DG.Tweening;
-using Jalnera.UIGraphic;
 using Spine;
 using Spine.Unity;
 using Spine.Unity.Examples;

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using Jalnera.Game;
-using Jalnera.Framework.Cores.FileOps;
 
 namespace Game.Components.TenonGameFacade.VideoGame2
 {

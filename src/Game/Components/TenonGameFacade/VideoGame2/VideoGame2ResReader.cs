@@ -2,7 +2,6 @@ using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Loaders;
 using System.Collections.Generic;
 using System.Text;
-using Jalnera.Framework.Cores.FileOps;
 using UnityEngine;
 using Jalnera.Game;
 using Jalnera.Framework.Managers;

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Game.Config;
-using Game.Utility;
 using Spine;
 using Spine.Unity;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Loaders;
 using System.Collections.Generic;
-using Jalnera.Framework.Cores.FileOps;
 using UnityEngine;
 using System;
 using Jalnera.Framework.Cores.Notices;

@@ -4,7 +4,6 @@ namespace Jalnera.Framework.Components.Cores{
     using UnityEngine;
     using UnityEngine.UI;
     using Jalnera.Framework;
-    using Jalnera.Framework.Cores.Components;
     using DG.Tweening.Core;
     using DG.Tweening.Plugins.Options;
     using Jalnera.Framework.Cores;
@@ -13,7 +12,6 @@ namespace Jalnera.Framework.Components.Cores{
     using Jalnera.Framework.Managers;
     using Jalnera.Framework.ObjectPool;
     using Jalnera.Framework.Tools;
-    using Jalnera.Framework.Tools.Executers;
     /// <summary>
     /// Plays one clip on a pooled object and returns itself to the pool under comPOolHash when a
     /// one-shot clip ends or any clip is stopped.

@@ -5,7 +5,6 @@ using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Tools;
 using UnityEngine;
 using Jalnera.Game;
-using Jalnera.Interfaces;
 using UnityEngine.Events;
 using DG.Tweening;
 using Game.Components.TenonGameFacade.PicBookGame_1;

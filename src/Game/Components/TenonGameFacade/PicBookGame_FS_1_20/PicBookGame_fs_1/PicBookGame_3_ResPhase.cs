@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Game.Components.TenonGameFacade.ClickBubble;
 using Jalnera.Game;
-using Jalnera.Interfaces;
 using UnityEngine;
 
 namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_1

@@ -7,7 +7,6 @@ using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
-using Jalnera.Utility;
 using SA.Foundation.Extensions;
 using UnityEngine;
 

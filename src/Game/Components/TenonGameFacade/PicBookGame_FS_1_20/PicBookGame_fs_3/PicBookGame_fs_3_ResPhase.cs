@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Jalnera.Framework.Mono;
 using Jalnera.Game;
 using UnityEngine;
 using Game.Components.TenonGameFacade.ClickBubble;

@@ -6,13 +6,11 @@ using DG.Tweening;
 using Game.Components.TenonGameFacade;
 using Game.Components.TenonGameFacade.ClickBubble;
 using Game.Components.TenonGameFacade.PicBookGame_1;
-using Jalnera.Framework.Cores.AudioControls;
 using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
 using UnityEngine;
 using UnityEngine.Events;
-using Jalnera.Framework.Models;
 using Spine.Unity;
 
 namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_4

@@ -5,7 +5,6 @@ using Game.Components.TenonGameFacade.PicBookGame_1;
 using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
-using Jalnera.Utils;
 using Spine.Unity;
 using UnityEngine;
 

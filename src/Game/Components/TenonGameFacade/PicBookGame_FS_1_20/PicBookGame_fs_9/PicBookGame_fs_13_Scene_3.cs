@@ -1,4 +1,3 @@
-using Game.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using UnityEngine;
 using Jalnera.Framework.Cores.Interacters;
 using DG.Tweening;
 using Game.Components.TenonGameFacade.PicBookGame_1;
-using Jalnera.Framework.Cores.Datas;
 
 namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
 {

@@ -1,4 +1,3 @@
-using Jalnera.Framework.Cores.Resources;
 using Jalnera.Game;
 
 namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9

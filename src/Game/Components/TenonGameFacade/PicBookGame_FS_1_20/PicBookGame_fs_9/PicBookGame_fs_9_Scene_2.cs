@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Jalnera.Framework.Cores.Interacters;
 using UnityEngine;
 using DG.Tweening;
-using Game.Components.TenonGameFacade.PicBookGame_fs_9;
 using Spine.Unity;
 
 namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
