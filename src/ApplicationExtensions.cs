@@ -93,6 +93,14 @@ public static class ApplicationExtensions
         return Singletons<DataManager>.Instance.GetDataProxy<T>(target);
     }
 
+    /// <summary>
+    /// 获取数据: 按类型查找已有的数据代理
+    /// </summary>
+    public static T GetDataProxy<T>() where T : IProxy
+    {
+        return Singletons<DataManager>.Instance.GetDataProxy<T>();
+    }
+
 
 
     /// <summary>

@@ -146,6 +146,8 @@ public class Consts
     public const int NOTICE_PRO_VIEW_WELCOME = 2001;
 
     public const int NOTICE_PREPARE_OPEN_GUIDE = 2002;
+    //引导通知的类型：显示引导（0 结束引导，1 领取免费课，3 去登录）
+    public const int GUIDE_SHOW = 2;
     public const int NOTICE_OPEN_MSG_BOX_BY_DEFAULT = 2003;
     public const int NOTICE_MISSION_FSM_RUN = 2004;
     public const int NOTICE_GAME_NORMAL_FINISH = 2005;

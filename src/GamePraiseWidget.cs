@@ -5,8 +5,6 @@ using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
 using Jalnera.Framework.Managers;
-using CDProtocol;
-using HSCBase;
 using Jalnera.Framework.UI;
 using Spine.Unity;
 using UnityEngine.SceneManagement;

@@ -8,6 +8,14 @@ public static class IOCExtensions
         return IOCManager.Appoint(key, target, alias);
     }
 
+    /// <summary>
+    /// target is not used; this overload only lets a MonoBehaviour appoint with method-call syntax.
+    /// </summary>
+    public static InterfaceT Appoints<InterfaceT>(this UnityEngine.MonoBehaviour target, string key, string alias = "", InterfaceT value = default)
+    {
+        return IOCManager.Appoint(key, value, alias);
+    }
+
     public static ValueType Emit<ValueType>(this string key, ValueType target = default, string alias = "", string appointAlias = "")
     {
         return IOCManager.Emit(key, target, alias, appointAlias);
@@ -93,7 +101,7 @@ public static class IOCExtensions
         {
             binder = IOCCommonBinder;
         }
-        IOCManager.AddResolve(binder, containerIOCDelegate, alias, resolverName, onlyOnce);
+        IOCManager.AddResolve(binder, containerIOCDelegate, resolverName, alias, onlyOnce);
     }
 
     public static T Resolve<T>(this string alias, string resolverName = "")
@@ -104,5 +112,13 @@ public static class IOCExtensions
     public static void Store<T>(this string alias, IPoolItem instance)
     {
         IOCManager.Store<T>(alias, instance);
+    }
+
+    /// <summary>
+    /// Stores under the type the instance is held as (the interface it was resolved by).
+    /// </summary>
+    public static void Store<T>(this string alias, T instance)
+    {
+        IOCManager.Store<T>(alias, instance as IPoolItem);
     }
 }

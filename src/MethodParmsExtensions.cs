@@ -12,6 +12,7 @@ public static class MethodParmsExtensions
     private const string METHO_NAME_GET_METHOD_PARAMS_BY_ID = "GetMethodParamsByID";
     private const string ALIAS_NAME_GET_METHOD_PARAM_NOTICE = "GetMethodParamsNotice";
     private const string ALIAS_NAME_STRING_NOTICE_METHOD_PARAMS = "GetStringNotice_MethodParams";
+    private const string ALIAS_NAME_NOTICE = "Notice";
 
     // 创建一个参数链
     /// <summary>
@@ -49,6 +50,14 @@ public static class MethodParmsExtensions
         return item;
     }
 
+    /// <summary>
+    /// 创建一个参数链, 第一个参数为空位(按任何类型读取都得到默认值)
+    /// </summary>
+    public static IParamQueueItem VarEmpty(this string target)
+    {
+        return target.VarEmpty<object>();
+    }
+
     // 向参数链添加参数
     public static IParamQueueItem Var<T>(this IParamQueueItem target, T value)
     {
@@ -77,7 +86,7 @@ public static class MethodParmsExtensions
     }
 
     // 执行命名并清理参数
-    public static InterfaceT VarEnd<InterfaceT>(this IParamQueueItem target, string alias, InterfaceT value = default, bool isForEmit = false)
+    public static InterfaceT VarEnd<InterfaceT>(this IParamQueueItem target, string alias = ALIAS_NAME_NOTICE, InterfaceT value = default, bool isForEmit = false)
     {
         var methodParams = target.MethodParamsOwner;
         // The owner must be registered before the call below, because the callee reads its
@@ -95,6 +104,22 @@ public static class MethodParmsExtensions
             result = methodParams.MethodName.Appoints(alias, value);
         }
         return result;
+    }
+
+    /// <summary>
+    /// 以通用消息(INotice)执行命名并清理参数
+    /// </summary>
+    public static Jalnera.Framework.Interfaces.INotice VarEnd(this IParamQueueItem target, string alias = ALIAS_NAME_NOTICE)
+    {
+        return target.VarEnd<Jalnera.Framework.Interfaces.INotice>(alias);
+    }
+
+    /// <summary>
+    /// 以通用消息(INotice, 别名"Notice")执行命名并清理参数
+    /// </summary>
+    public static Jalnera.Framework.Interfaces.INotice End(this IParamQueueItem target)
+    {
+        return target.VarEnd<Jalnera.Framework.Interfaces.INotice>(ALIAS_NAME_NOTICE);
     }
 
     // 执行命名并清理参数

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using Jalnera.Game;
 
 /// <summary>
 /// Shows the cover sprites and lock mask for one item.

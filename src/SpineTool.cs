@@ -1,6 +1,5 @@
 using UnityEngine;
 using Spine.Unity;
-using Spine.Unity.Modules;
 using Spine.Unity.Modules.AttachmentTools;
 using Spine;
 

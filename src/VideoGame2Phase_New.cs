@@ -174,7 +174,7 @@ public class VideoGame2Phase_New : GamePhase
             isRight = true;
             Debug.Log("正确");
 
-            videoGame2Common.ClickResult(clickId);
+            videoGame2Common.ClickResult(clickId, true);
             wrongNum = 0;
 
         }

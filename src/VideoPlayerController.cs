@@ -1,4 +1,3 @@
-using AVProVideoProject;
 using System.Collections.Generic;
 using UnityEngine;
 using RenderHeads.Media.AVProVideo;

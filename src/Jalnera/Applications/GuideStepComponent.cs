@@ -54,14 +54,14 @@ namespace Jalnera.Applications
                 return;
             }
             // Registration emits IOC events, so it waits until the containers are ready.
-            IOC.IOCManager.OnContainersReady(OnAddGuideStepTarget);
+            AppointerIOC.IOC.IOCManager.OnContainersReady(OnAddGuideStepTarget);
         }
 
         void OnAddGuideStepTarget()
         {
             mIsAddGuideStepTarget = true;
             m_GuideSteps.AddStepTarget(stepTargetName);
-            IOC.IOCManager.Emit("AddGuideStepTarget", this, "GetGuideStepCompNotice");
+            AppointerIOC.IOC.IOCManager.Emit("AddGuideStepTarget", this, "GetGuideStepCompNotice");
             // Begin step: if the guide assets are not on the device yet, poll every update until
             // they are.
             if (m_IsBeginStep)
@@ -79,7 +79,7 @@ namespace Jalnera.Applications
             if (m_IsEndStep)
             {
                 //末步骤,设置指引FSM跳转状态
-                mIsGuideFSMReady = IOC.IOCManager.Emit<int, bool>("SetGuideAssetReady", m_GuideState, "GetIntNotice_R");
+                mIsGuideFSMReady = AppointerIOC.IOC.IOCManager.Emit<int, bool>("SetGuideAssetReady", m_GuideState, "GetIntNotice_R");
                 if (!mIsGuideFSMReady)
                 {
                     Singletons<GameUpdater>.Instance.CallLater(SetGuideAssetReady);
@@ -89,7 +89,7 @@ namespace Jalnera.Applications
 
         void SetGuideAssetReady(int time)
         {
-            mIsGuideFSMReady = IOC.IOCManager.Emit<int, bool>("SetGuideAssetReady", m_GuideState, "GetIntNotice_R");
+            mIsGuideFSMReady = AppointerIOC.IOC.IOCManager.Emit<int, bool>("SetGuideAssetReady", m_GuideState, "GetIntNotice_R");
         }
 
         void OnWaitingGuideAsset(int time)
@@ -103,7 +103,7 @@ namespace Jalnera.Applications
         /// </summary>
         bool CheckGuideAssetReady(bool isCheckRemveUpdater = false)
         {
-            bool rI = IOC.IOCManager.Emit<int, bool>("IsGuideAssetReady", m_GuideState, "GetIntNotice_R");
+            bool rI = AppointerIOC.IOC.IOCManager.Emit<int, bool>("IsGuideAssetReady", m_GuideState, "GetIntNotice_R");
             if (rI)
             {
                 mIsWaitingGuideAsset = false;
@@ -116,7 +116,7 @@ namespace Jalnera.Applications
                 // Starter is set and active changes the state.
                 if (m_IsBeginStep && Starter != null && Starter.gameObject.activeSelf)
                 {
-                    IOC.IOCManager.Emit<int>("ChangeGuideFSM", m_GuideState, "GetIntNotice");
+                    AppointerIOC.IOC.IOCManager.Emit<int>("ChangeGuideFSM", m_GuideState, "GetIntNotice");
                 }
             }
             return rI;

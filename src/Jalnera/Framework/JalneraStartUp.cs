@@ -17,7 +17,7 @@ namespace Jalnera.Framework
             {
                 // Startup is optional so the component can sit in a scene without starting the
                 // application twice.
-                Core.StartupInComponent(m_Application,GameInited);
+                Core.StartupInComponent(m_Application,new System.Action[]{GameInited});
             }
 
         }

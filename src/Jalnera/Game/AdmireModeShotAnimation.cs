@@ -9,8 +9,6 @@ using Jalnera.Framework.Managers;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
-using Jalnera.Net.Enums;
-using Jalnera.Net.Type;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -108,11 +106,11 @@ namespace Jalnera.Game
             nextSongBtn.onClick.AddListener(NextSong);
             replayBtn.onClick.AddListener(ReplaySong);
 
-            proxyEnMissions = DataManager.Instance.GetDataProxy<ProxyEnMissions>(DataEnum.EN_MISSION);
+            proxyEnMissions = DataManager.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 
             mCustomShotData = CustomShotData.Instance;
             // The current value is passed as the default, so it is kept if no handler answers.
-            mCustomShotData.isShowRole = (bool)IOCManager.Emit(ICommand.GET_IS_SHOW_SHOT_ANIMATION, mCustomShotData.isShowRole, "GetBoolNotice", "");
+            mCustomShotData.isShowRole = (bool)IOCManager.Emit("GetIsShowShotAnimation", mCustomShotData.isShowRole, "GetBoolNotice", "");
             // A zero scale hides the whole panel without deactivating it, so notices are still
             // received.
             transform.localScale = mCustomShotData.isShowRole ? Vector3.one : Vector3.zero;
@@ -122,12 +120,12 @@ namespace Jalnera.Game
             mStateList = new List<int>();
             mShots = new List<SkeletonGraphicPlay>();
 
-            IsFromLesson = (bool)IOCManager.Emit(ICommand.GET_IS_FROM_LESSON, IsFromLesson, "GetBoolNotice", "");
-            IsExperience = (bool)IOCManager.Emit(ICommand.GET_IS_EXPERIENCE, IsExperience, "GetBoolNotice", "");
-            IsFromNavigation = (bool)IOCManager.Emit(ICommand.GET_IS_FROM_NAVIGATION, IsExperience, "GetBoolNotice", "");
+            IsFromLesson = (bool)IOCManager.Emit("GetIsFromLesson", IsFromLesson, "GetBoolNotice", "");
+            IsExperience = (bool)IOCManager.Emit("GetIsExperience", IsExperience, "GetBoolNotice", "");
+            IsFromNavigation = (bool)IOCManager.Emit("GetIsFromNavigation", IsExperience, "GetBoolNotice", "");
 
             var settingName = "";
-            settingName = (string)IOCManager.Emit(ICommand.GET_SHOT_CONFIG_NAME, settingName, "GetStringNotice", "");
+            settingName = (string)IOCManager.Emit("GetShotConfigName", settingName, "GetStringNotice", "");
             InitShotAnimationConfig(settingName);
             //解析肖像动画并初始化
             InitShotAnimation();
@@ -167,7 +165,7 @@ namespace Jalnera.Game
         /// <param name="settingName"></param>
         private void InitShotAnimationConfig(string settingName)
         {
-            JSONObject jSONObject = assetBundlesManager.GetConfig(ResConfig.EN_CHILDREN_SONG_CONFIG_AB, settingName + ResConfig.JSON);
+            JSONObject jSONObject = assetBundlesManager.GetConfig(Consts.AB_CHILDREN_SONG_CONIG, settingName + ".json");
 
             mModelConfig = Pooling<ChildSongModelConfig>.From();
             mModelConfig.Reinit(1, ref jSONObject);
@@ -211,7 +209,7 @@ namespace Jalnera.Game
             if (mReadyNum == mShots.Count)
             {
                 IOCManager.RemoveNotices(NoticeEnum.SHOT_LOAD_READY, ShotReady);
-                IOCManager.Emit(ICommand.SHOT_READY, "1", "GetStringNotice", "");
+                IOCManager.Emit("ShotReady", "1", "GetStringNotice", "");
             }
         }
         /// <summary>
@@ -257,7 +255,7 @@ namespace Jalnera.Game
         private void AdmireShotEnd(int num)
         {
             CloseSettingBtn();
-            IOCManager.Emit(ICommand.ADMIRE_SHOT_ANIMATION_END, num, "GetIntNotice", "");
+            IOCManager.Emit("AdmireShotAnimationEnd", num, "GetIntNotice", "");
         }
 
         /// <summary>
@@ -413,11 +411,11 @@ namespace Jalnera.Game
 
         private void JudgeState()
         {
-            switch ((CurrentState)mCurrentState)
+            switch (mCurrentState)
             {
                 // IsRestore marks that custom clips are on screen. The next background shot clears
                 // them after clear_time.
-                case CurrentState.CUSTOMSHOT:
+                case 0:
                     {
                         if (!IsRestore)
                         {
@@ -427,7 +425,7 @@ namespace Jalnera.Game
                         StartCustomShots(mCustomShotNum, mCustomShotData);
                     }
                     break;
-                case CurrentState.BACKSHOT:
+                case 1:
                     GetSkeletonMessage();
                     StartShot();
                     if (IsRestore)
@@ -495,7 +493,7 @@ namespace Jalnera.Game
             mCustomShotData.shotIdList.Clear();
             mModelConfig.GetValue(ref mCustomShotData.shotIdList, mId, "shots_id");
             mCustomShotData.shotWaitTimeList.Clear();
-            mModelConfig.GetValue(ref mCustomShotData.shotWaitTimeList, mId, "shots_time");
+            mModelConfig.GetValue(ref mCustomShotData.shotWaitTimeList, mId, "shots_time", true);
             mCustomShotData.shotSkelrtonIdList.Clear();
             mModelConfig.GetValue(ref mCustomShotData.shotSkelrtonIdList, mId, "skeleton_id");
         }
@@ -573,16 +571,16 @@ namespace Jalnera.Game
         protected void GoToStudyReportState()
         {
             this.AddNotices(StudyWayNextStepToStudyReport);
-            StudyWayTransfer(StudyWayStepEnum.StudyReport_Step, MaskingTypeEnum.MIDDLE, false);
+            StudyWayTransfer(3, 1, false);
         }
         [RegisterNotification(NoticeEnum.STUDYWAY_NEXTSTEP, true)]
         void StudyWayNextStepToStudyReport(ref INotice param)
         {
             if (missionFSM == null)
             {
-                missionFSM = FinessECS.SearchComponent<MissionFSMComponent>(NameEnum.MISSION_FSM);
+                missionFSM = FinessECS.SearchComponent<MissionFSMComponent>("missionFSM");
             }
-            ProxyEnMissions curSongProxy = this.GetDataProxy<ProxyEnMissions>(DataEnum.EN_MISSION);
+            ProxyEnMissions curSongProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             if (curSongProxy != null)
             {
                 MissionStudyReportParam param3 = new MissionStudyReportParam();
@@ -592,7 +590,7 @@ namespace Jalnera.Game
                 // The parameter is set before StateName, because assigning the name is what moves
                 // the state machine on.
                 missionFSM.StateParam = param3;
-                missionFSM.StateName = StateNameEnum.STUDY_REPORT;
+                missionFSM.StateName = MissionStateNames.STUDY_REPORT;
             }
         }
 
@@ -617,7 +615,7 @@ namespace Jalnera.Game
             // Subscribed before the data is sent, so the reply is not missed. OnGetNextStep
             // unsubscribes after one reply.
             NoticeManager.Instance.Register(NoticeEnum.ENINTERFACE_NEWNEXTSTEP, OnGetNextStep);
-            this.Var<GamePlayedDataParam>("SavePlayedData", param).VarEnd<IPlayedData>("PlayedDataNotice");
+            "SavePlayedData".Var<GamePlayedDataParam>(param).VarEnd<IPlayedData>("PlayedDataNotice");
         }
         /// <summary>
         /// 收到向服务器发送数据消息后的回调，如果取消订阅可以
@@ -628,19 +626,19 @@ namespace Jalnera.Game
         {
             NoticeManager.Instance.Unregister(NoticeEnum.ENINTERFACE_NEWNEXTSTEP, OnGetNextStep);
             // 关卡成功完成，获取下一个关卡信息(下一个章节，如果三个章节方式都已经通过则为下一个关卡)
-            this.Appoints<INotice>(ICommand.GET_CHILD_CARD, NoticeEnum.NOTICE);
+            this.Appoints<INotice>("GetChildCard", NoticeEnum.NOTICE);
             3100.Dispatch();
         }
         #endregion
 
         private void BackMainPage()
         {
-            IUIAgent enterAgent = FinessECS.GetUIAgent<PartsUIAgent>(NameEnum.MAINEST_PAGE);
+            IUIAgent enterAgent = FinessECS.GetUIAgent<PartsUIAgent>(Consts.UI_PAGE_MAINEST);
             enterAgent.IsViewVisible = true;
             enterAgent.Vaild = true;
-            IOCManager.Emit(ICommand.CHILDREN_SONG_FINISH, true, "GetBoolNotice", "");
-            AppFSMComponent appFSM = FinessECS.SearchComponent<AppFSMComponent>(NameEnum.APP_FSM);
-            appFSM.TransferToNextState = StateNameEnum.NEW_LEARN;
+            IOCManager.Emit("ChildrenSongFinish", true, "GetBoolNotice", "");
+            AppFSMComponent appFSM = FinessECS.SearchComponent<AppFSMComponent>("appFSM");
+            appFSM.TransferToNextState = ApplicationStateNames.MAINEST;
         }
     }
 

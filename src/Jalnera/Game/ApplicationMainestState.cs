@@ -90,13 +90,13 @@ namespace Jalnera.Game
         /// <summary>
         /// 构造函数
         /// </summary>
-        public ApplicationMainestState() : base((int)AppState.Mainest)
+        public ApplicationMainestState() : base(ApplicationStateNames.MAINEST)
         {
             IsDeinitLater = true;
-            NoticeManagerExtensions.AddNotice(NoticeConst.EN_NOTICE_LOGIN_SUCCESS_AND_SHOW_MAIN, OnLoginFinishFlushEvaData);
-            NoticeManagerExtensions.AddNotice(NoticeConst.EN_NOTICE_MAINPAGE_QUIT_LOGIN_SHOW_MAIN, OnQuitLogin);
-            NoticeManagerExtensions.AddNotice(NoticeConst.EN_NOTICE_SET_EXCHANGE_PROCESS_SHOW_MAIN, OnSetMainestExitProcessName);
-            NoticeManagerExtensions.AddNotice(NoticeConst.EN_NOTICE_SHOP_PAGE_REFRESH, OnShopPageRefresh);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_AFTER_LOGIN_SUCCEED, OnLoginFinishFlushEvaData);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_QUIT_LOGIN, OnQuitLogin);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_SET_MAINEST_EXIT_PRCESS_NAME, OnSetMainestExitProcessName);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_UPDATE_SHOP, OnShopPageRefresh);
             mPreCourseChecker = new PreCourseChecker(this);
         }
 
@@ -114,12 +114,12 @@ namespace Jalnera.Game
             IOCExtensions.RemoveNotices(OnEvalutResultClose);
             IOCExtensions.RemoveNotices(AddOpenPageName);
             IOCExtensions.RemoveNotices(DeleteOpenPageName);
-            NoticeManagerExtensions.RemoveNotice(NoticeConst.EN_NOTICE_SHOP_PAGE_REFRESH, OnShopPageRefresh);
-            NoticeManagerExtensions.RemoveNotice(NoticeConst.EN_NOTICE_SET_EXCHANGE_PROCESS_SHOW_MAIN, OnSetMainestExitProcessName);
-            NoticeManagerExtensions.RemoveNotice(NoticeConst.EN_NOTICE_LOGIN_SUCCESS_AND_SHOW_MAIN, OnLoginFinishFlushEvaData);
-            NoticeManagerExtensions.RemoveNotice(NoticeConst.EN_NOTICE_MAINPAGE_QUIT_LOGIN_SHOW_MAIN, OnQuitLogin);
-            NoticeManagerExtensions.RemoveNotice(NoticeConst.EN_NOTICE_COMMON_ASSET_SHOW, OnCommonAssetLoadBegin);
-            NoticeManagerExtensions.RemoveNotice(NoticeConst.EN_NOTICE_COMMON_ASSET_HIDE, OnCommonAssetLoaded);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_UPDATE_SHOP, OnShopPageRefresh);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_SET_MAINEST_EXIT_PRCESS_NAME, OnSetMainestExitProcessName);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_AFTER_LOGIN_SUCCEED, OnLoginFinishFlushEvaData);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_QUIT_LOGIN, OnQuitLogin);
+            NoticeManagerExtensions.RemoveNotice(Jalnera.Framework.CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_BEGIN, OnCommonAssetLoadBegin);
+            NoticeManagerExtensions.RemoveNotice(Jalnera.Framework.CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_END, OnCommonAssetLoaded);
 
             Utils.Reclaim(mQuitDataFreshTimer);
             Utils.Reclaim(mShowTopicTimer);
@@ -140,7 +140,7 @@ namespace Jalnera.Game
         {
             mIsQuitLogin = true;
             // 监听一次,监听主界面状态更新
-            NoticeManagerExtensions.AddNotice(NoticeConst.EN_NOTICE_LOGIN_SUCCESS_AND_SHOW_MAIN, OnLoginFinishFlushEvaData);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_AFTER_LOGIN_SUCCEED, OnLoginFinishFlushEvaData);
             UpdateMainestQuitLoginData();
         }
 
@@ -163,7 +163,7 @@ namespace Jalnera.Game
         private void OnLoginFinishFlushEvaData(ref INotice param)
         {
             // 取消监听
-            NoticeManagerExtensions.RemoveNotice(NoticeConst.EN_NOTICE_LOGIN_SUCCESS_AND_SHOW_MAIN, OnLoginFinishFlushEvaData);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_AFTER_LOGIN_SUCCEED, OnLoginFinishFlushEvaData);
             mIsQuitLogin = false;
             NoticeManagerExtensions.Dispatch(3098, false);
 
@@ -259,14 +259,14 @@ namespace Jalnera.Game
 
             if (mProfile == null)
             {
-                mProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(ProxyConst.EN_PROXY_ID_PROFILE);
+                mProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             }
 
             if(mAppFSMComp == null)
             {
                 mAppFSMComp = FinessECS.SearchComponent<AppFSMComponent>("appFSM");
-                NoticeManagerExtensions.AddNotice(NoticeConst.EN_NOTICE_COMMON_ASSET_SHOW, OnCommonAssetLoadBegin);
-                NoticeManagerExtensions.AddNotice(NoticeConst.EN_NOTICE_COMMON_ASSET_HIDE, OnCommonAssetLoaded);
+                NoticeManagerExtensions.AddNotice(Jalnera.Framework.CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_BEGIN, OnCommonAssetLoadBegin);
+                NoticeManagerExtensions.AddNotice(Jalnera.Framework.CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_END, OnCommonAssetLoaded);
             }
         }
 
@@ -274,7 +274,7 @@ namespace Jalnera.Game
         /// 评测完成
         /// </summary>
         /// <param name="notice">通知</param>
-        [RegisterNotification(NoticeConst.EN_NET_EN_EVALUATE_SUCCESS_ACTION, true, AppointFrameType.Trinity, false)]
+        [RegisterNotification(Consts.NOTICE_EVALUATED, true, 4, false)]
         void OnEvaluated(ref INotice notice)
         {
             mIsEvaluated = mProfile.IsEvaluated;
@@ -385,7 +385,7 @@ namespace Jalnera.Game
             var valueList = new List<string>(new string[] { "100", "102", "103", "109", "115", "116", "117", "118", "119", "120", "121", "122",
                 "123", "124", "126", "128", "129", "130", "132", "136", "138", "139", "142", "155", "158", "160", "161", "166", "170", "175",
                 "101", "110", "140", "143", "149", "150", "179", "198", "225", "169"});
-            var proxy = ApplicationExtensions.GetDataProxy<ProxyModulesData>(ProxyConst.EN_PROXY_ID_MODULES_DATA);
+            var proxy = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA);
             proxy.SetWordCardIdList(valueList);
         }
 
@@ -404,14 +404,14 @@ namespace Jalnera.Game
         private void GetChildLevel()
         {
             if (mProfile == null)
-                mProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(ProxyConst.EN_PROXY_ID_PROFILE);
+                mProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             // 请求孩子的评测等级
             string childID = mProfile.ChildID;
             Singletons<Tester>.Instance.Log(-1, "log: [首页状态]：childID :" + childID);
             "GetEvaluationLevel".Var(childID).VarEnd<INetGameNotice>("NetEvaluationNotice", null, false);
 
             //游戏信息刷新
-            var proxyModules = ApplicationExtensions.GetDataProxy<ProxyModulesData>(ProxyConst.EN_PROXY_ID_MODULES_DATA);
+            var proxyModules = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA);
             if (proxyModules.ReportLevelStuding != -1)
             {
                 "GetNetNextGame".Var(proxyModules.ReportLevelStuding).Var(true).VarEnd<INetGameNotice>("NetGameNotice", null, false);
@@ -459,7 +459,7 @@ namespace Jalnera.Game
         /// 添加显示的页面名字
         /// </summary>
         /// <param name="notice">打开UI的消息</param>
-        [RegisterNotification(NoticeConst.EN_NOTICE_SHOW_UI_BY_CODE_NUM, "GetStringNotice", true, AppointFrameType.Trinity)]
+        [RegisterNotification(Consts.NOTICE_UI_OPENING, "GetStringNotice", true, 4)]
         private void AddOpenPageName(ref INotice notice)
         {
             IValueHolder<string> msg = notice as IValueHolder<string>;
@@ -474,7 +474,7 @@ namespace Jalnera.Game
         /// 删除关闭的页面名字
         /// </summary>
         /// <param name="notice">关闭UI的消息</param>
-        [RegisterNotification(NoticeConst.EN_NOTICE_UI_EXITED, "GetStringNotice", true, AppointFrameType.Trinity)]
+        [RegisterNotification(Consts.NOTICE_UI_CLOSED, "GetStringNotice", true, 4)]
         private void DeleteOpenPageName(ref INotice notice)
         {
             IValueHolder<string> msg = notice as IValueHolder<string>;
@@ -509,7 +509,7 @@ namespace Jalnera.Game
         public bool ShouldUpdatePreCouse()
         {
             if (mProfile.IsEvaluatedResultShowed && Singletons<PlayerLocalData>.Instance.IsLogined 
-                && (!mProfile.IsGetPreCourse) && mPageNameList.Count == 1 && mPageNameList[0] == PageName.UI_MainestPage)
+                && (!mProfile.IsGetPreCourse) && mPageNameList.Count == 1 && mPageNameList[0] == Consts.UI_PAGE_MAINEST)
             {
                 return true;
             }
@@ -520,7 +520,7 @@ namespace Jalnera.Game
         /// 对外的呈现引导范围接口
         /// </summary>
         /// <param name="param">引导通知</param>
-        [RegisterNotification(NoticeConst.EN_NOTICE_HOTLAYER_GUIDE, false, AppointFrameType.Trinity, false)]
+        [RegisterNotification(Consts.NOTICE_PREPARE_OPEN_GUIDE, false, 4, false)]
         private void OnPrepareOpenGuide(ref INotice param)
         {
             GuideNotice msg = param as GuideNotice;
@@ -543,7 +543,7 @@ namespace Jalnera.Game
         /// 对外的打开默认状态响应
         /// </summary>
         /// <param name="notice">参数</param>
-        [RegisterNotification(NoticeConst.EN_NOTICE_MAIN_INIT_LESSON_CONTAINER, false, AppointFrameType.Trinity, false)]
+        [RegisterNotification(Consts.NOTICE_CHANGE_SUB_STATE_DEFAULT, false, 4, false)]
         private void OnChangeSubStateDefault(ref INotice notice)
         {
             ChangeSubState((int)MainestSubState.None, null);
@@ -553,7 +553,7 @@ namespace Jalnera.Game
         /// 对外的弹出选择框响应
         /// </summary>
         /// <param name="param">参数</param>
-        [RegisterNotification(NoticeConst.EN_NOTICE_EVALUATION_CHAGE_RESULT, false, AppointFrameType.Trinity, false)]
+        [RegisterNotification(Consts.NOTICE_SHOW_EVALUT_RESULT, false, 4, false)]
         private void OnEvalutResultClose(ref INotice param)
         {
             CheckNeedEvalutingParam ps = new CheckNeedEvalutingParam();
@@ -583,7 +583,7 @@ namespace Jalnera.Game
                 Jalnera.AppointerIOC.IOC.IOCManager.AddNotices(OnEvalutResultClose);
                 Jalnera.AppointerIOC.IOC.IOCManager.AddNotices(AddOpenPageName);
                 Jalnera.AppointerIOC.IOC.IOCManager.AddNotices(DeleteOpenPageName);
-                mUIAgent = FinessECS.GetUIAgent<PartsUIAgent>(PageName.UI_MainestPage, AppName.AppName_UI_UISystem);
+                mUIAgent = FinessECS.GetUIAgent<PartsUIAgent>(Consts.UI_PAGE_MAINEST, "UISystem");
                 mUIAgent.ABName = Consts.GetUIABName("ui_mainest_page");
             }
 
@@ -625,7 +625,7 @@ namespace Jalnera.Game
             if ((value = notice as IValueHolder<int>) != null)
             {
                 int state = value.GetValue();
-                if (state >= (int)AppState.Mainest && state <= (int)AppState.PictureBook)
+                if (state >= ApplicationStateNames.MAINEST && state <= ApplicationStateNames.PICTURE_BOOK)
                 {
                     ShowMainestWidgets();
                 }
@@ -722,8 +722,8 @@ namespace Jalnera.Game
             int notifyID = body != null ? body.Name : int.MaxValue;
             switch (notifyID)
             {
-                case NoticeConst.EN_NOTICE_CHIELD_HEAD_IMAGE_LOADED:
-                    mProfile.ChangeDataByBinderName(ProfileProxy.BINDER_NAME_HEAD_IMAGE, mProfile.HeadUrl.IsNullOrEmpty() ? ProfileProxy.BINDER_NAME_HEAD_DEFAULT:ProfileProxy.BINDER_NAME_HEAD_SET);
+                case Consts.NOTICE_UPDATE_CHILD_INFO:
+                    mProfile.ChangeDataByBinderName("headerImage", mProfile.HeadUrl.IsNullOrEmpty() ? "headerDefault":"headerSet");
                     break;
             }
         }
@@ -755,7 +755,7 @@ namespace Jalnera.Game
             {
                 if(mProxyEnMissions == null)
                 {
-                    mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(ProxyConst.EN_PROXY_ID_MANAGER);
+                    mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
                 }
                 return mProxyEnMissions;
             }

@@ -20,7 +20,7 @@ namespace Jalnera.Game
         /// <summary>
         /// 构造函数
         /// </summary>
-        public ApplicationPictureBookState() : base((int)AppState.PictureBook)
+        public ApplicationPictureBookState() : base(ApplicationStateNames.PICTURE_BOOK)
         {
 
         }
@@ -88,7 +88,7 @@ namespace Jalnera.Game
             // This second open call passes no callback; OpenUI is reached only through the call in
             // CheckView.
             ViewLoader.CheckUpdateAndOpenView("ui_picturebook_page", "PicbookSelectPage", null, true);
-            IUIAgent mainPage = FinessECS.GetUIAgent<PartsUIAgent>(PageName.UI_MainestPage, AppName.AppName_UI_UISystem);
+            IUIAgent mainPage = FinessECS.GetUIAgent<PartsUIAgent>(Consts.UI_PAGE_MAINEST, "UISystem");
             // The main page is closed while picture books are shown, and the main background music
             // is stopped as well.
             mainPage.IsClose = true;

@@ -12,5 +12,6 @@ namespace Jalnera.Game
         IMG,
         VIDEO,
         OBJECT,
+        Notice,
     }
 }

@@ -385,7 +385,7 @@ namespace Jalnera.Game
             }
             else
             {
-                ViewLoader.CheckUpdateAndOpenView("ui_login_page", UINames.LoginPage.ToString(), null, true, this);
+                ViewLoader.CheckUpdateAndOpenView("ui_login_page", "LoginPage", null, true, this);
             }
         }
 
@@ -394,7 +394,7 @@ namespace Jalnera.Game
             // The listener is added before the unlock page opens, so the 3106 notice raised by
             // that flow starts the store lookup.
             NoticeManagerExtensions.AddNotice(3106, GetActivityPrice);
-            ViewLoader.CheckUpdateAndOpenView(new ParentUnlockArg() { HasNext = true }, "ui_parent_unlock_page", UINames.ParentUnlockPage.ToString(), this);
+            ViewLoader.CheckUpdateAndOpenView(new ParentUnlockArg() { HasNext = true }, "ui_parent_unlock_page", "ParentUnlockPage", this);
         }
 
         private void OpenInviteWebPage()
@@ -454,7 +454,7 @@ namespace Jalnera.Game
         private void OnClikeBuy(StoreItem itemInfo)
         {
             // Once the pay page loads, ResetPage raises 412, and Notify then reloads this page.
-            ViewLoader.CheckUpdateAndOpenView(new StorePayUIArg() { SubmitItem = itemInfo, LoadedCallBack = ResetPage }, "ui_store_pay_page", UINames.ConfirmPayPage.ToString(), this);
+            ViewLoader.CheckUpdateAndOpenView(new StorePayUIArg() { SubmitItem = itemInfo, LoadedCallBack = ResetPage }, "ui_store_pay_page", "ConfirmPayPage", this);
         }
 
         private void ResetPage(INotice notice)
@@ -480,8 +480,8 @@ namespace Jalnera.Game
         {
             // Returns to the main page through the app state machine, then restores the topic
             // views hidden in OnOpen.
-            FinessECS.SearchComponent<AppFSMComponent>("appFSM").TransferToNextState = AppState.kMainestPage;
-            var view = FinessECS.GetUIAgent<PartsUIAgent>(UINames.MainestPage.ToString(), "UISystem");
+            FinessECS.SearchComponent<AppFSMComponent>("appFSM").TransferToNextState = ApplicationStateNames.MAINEST;
+            var view = FinessECS.GetUIAgent<PartsUIAgent>(Consts.UI_PAGE_MAINEST, "UISystem");
             view.IsOpen = true;
             view.Vaild = true;
             MethodParmsExtensions.Var<bool>("SetTopicsVisible", true).VarEnd<INotice>("Notice");
@@ -490,7 +490,7 @@ namespace Jalnera.Game
         private void ShowRulesPage()
         {
             ClosePositioningIndex();
-            ViewLoader.CheckUpdateAndOpenView(new CashBackRulesUIArg(), "ui_cash_back_rules_page", UINames.CashBackRulesPage.ToString(), this);
+            ViewLoader.CheckUpdateAndOpenView(new CashBackRulesUIArg(), "ui_cash_back_rules_page", "CashBackRulesPage", this);
         }
     }
 
@@ -505,7 +505,7 @@ namespace Jalnera.Game
         public void SendGetCourseList(Action<JSONObject> completion)
         {
             onCompletion = completion;
-            Call(SystemType.SYS_TYPE_USER_OPER, (int)UserOperType.kGetCoursePlanInfo);
+            Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAIN_COURSE_LIST_COMMAND, NetGainCourseListCommand.SUB_GET_COURCSE_LIST);
             Pooling<CoursePlanNotice>.To(this);
         }
 

@@ -1,7 +1,6 @@
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.Utilities.Tools;
 using UnityEngine;
 
 namespace Jalnera.Game

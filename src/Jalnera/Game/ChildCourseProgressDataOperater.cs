@@ -88,7 +88,7 @@ namespace Jalnera.Game
             UpdateCourseInfoLearnd(indexForLevel, ref list);
             UpdateCourseTotalCount();
             SyncCurrentMissionData(level);
-            mProxy.Notify((int)ConstUIMessage.UI_WORDS_COURSEINFOS_READED);
+            mProxy.Notify(Consts.PROXY_NOTICE_UPDATE_COURSE_PRGRESS);
         }
 
         public void CheckCourseLockFlag(int level)
@@ -112,8 +112,8 @@ namespace Jalnera.Game
             if (level == mProxy.AllLevelCount)
             {
                 var notice = Pooling<CommonValueNotice<int>>.From();
-                notice.SetValue((int)DynamicFlowId.CurObtianLevel);
-                notice.Notify(mProxy, (int)ConstUIMessage.UI_FLOW_SYNC);
+                notice.SetValue(level);
+                notice.Notify(mProxy, Consts.PROXY_NOTICE_SYNC_CURRENT_MISSION_DATA);
                 // The pooled notice is returned right after it is sent.
                 Pooling<CommonValueNotice<int>>.To(notice);
             }

@@ -1,6 +1,5 @@
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
-using JsonFx.Json;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -38,7 +37,7 @@ namespace Jalnera.Game
                 // it.
                 mOffset = mScreenToLocal - m_RectTrans.anchoredPosition;
 
-                NoticeManager.Instance.SendNotice((int)NoticeNameDefines.DRAG_CHILD_HEAD_START);
+                NoticeManager.Instance.SendNotice(Consts.NOTICE_CHILDINFO_DISABLE_SPRING);
             }
 
             // Config is loaded once, lazily, after the offset above has been computed.
@@ -68,7 +67,7 @@ namespace Jalnera.Game
         {
             mOffset = Vector2.zero;
             mScreenToLocal = Vector2.zero;
-            NoticeManager.Instance.SendNotice((int)NoticeNameDefines.DRAG_CHILD_HEAD_END);
+            NoticeManager.Instance.SendNotice(Consts.NOTICE_CHILDINFO_ENABLE_SPRING);
         }
     }
 }

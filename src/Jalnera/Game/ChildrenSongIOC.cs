@@ -644,7 +644,7 @@ namespace Jalnera.Game
 					// shot page as its data. The method returns without loading a new song.
 					var page = UIService<UIManager>.Instance.GetView<AdmireModeShotPage>();
 					page.ShowSettingBtn();
-					ViewLoader.CheckUpdateAndOpenView("ui_suggest_buy_page", "SuggestBuyPage", isOpen: true, data: page);
+					ViewLoader.CheckUpdateAndOpenView("ui_suggest_buy_page", "SuggestBuyPage", null, true, page);
 					return;
 				}
 			}

@@ -5,7 +5,6 @@ using Jalnera.Framework.ObjectPool;
 using Jalnera.Applications.Data;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
-using JsonFx.Json;
 
 namespace Jalnera.Game
 {
@@ -77,7 +76,7 @@ namespace Jalnera.Game
         {
             CommonValueNotice<ClientDatas> notice = Pooling<CommonValueNotice<ClientDatas>>.From();
             notice.SetValue(this);
-            notice.Send((int)NoticeNameDefines.DATA_MODEL_ADD_OR_REMOVE_CLIENT_DATAS, true);
+            notice.Send(Consts.NOTICE_ADD_OR_RM_CLIENT_DATA, true);
             // The notice is pooled; it goes back to the pool as soon as Send returns.
             Pooling<CommonValueNotice<ClientDatas>>.To(notice);
         }

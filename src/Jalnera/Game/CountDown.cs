@@ -7,7 +7,7 @@ using Jalnera.Framework.UI;
 
 namespace Jalnera.Game
 {
-    public class CountDown : MonoBehaviour, ICountDown
+    public class CountDown : MonoBehaviour, ICountDown, IObserver
     {
         #region GetSet
         [SerializeField]
@@ -28,14 +28,14 @@ namespace Jalnera.Game
 
         void Start()
         {
-            mProxyModulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(ProxyDef.ENAMILES);
+            mProxyModulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA);
             mProxyModulesData.Register(this);
             // Only a positive inspector type builds the message ids; otherwise OpenMessage and
             // CloseMessage stay 0.
             if (m_ActivityType > 0)
             {
-                OpenMessage = ProxyModulesData.GetActivityShowMessage((int)ConstUIMessage.UI_OPEN_ACTIVITY, m_ActivityType);
-                CloseMessage = ProxyModulesData.GetActivityShowMessage((int)ConstUIMessage.UI_CLOSE_ACTIVITY, m_ActivityType);
+                OpenMessage = ProxyModulesData.GetActivityShowMessage(Consts.PROXY_NOTICE_OPEN_ACTIVITY_BTNS, m_ActivityType);
+                CloseMessage = ProxyModulesData.GetActivityShowMessage(Consts.PROXY_NOTICE_CLOSE_ACTIVITY_BTNS, m_ActivityType);
             }
             mProxyModulesData.Notify(OpenMessage);
         }
@@ -86,7 +86,7 @@ namespace Jalnera.Game
             if (body?.Name == CloseMessage)
             {
                 CloseObjAndRelateToObjs();
-                IOCManager.SendNotice((int)ConstUIMessage.UI_ACTIVITY_COUNTDOWN_CLOSE);
+                IOCManager.SendNotice(Consts.PROXY_NOTICE_CLOSE_ACTIVITY_BTNS);
             }
             else if (body?.Name == OpenMessage)
             {
@@ -159,7 +159,7 @@ namespace Jalnera.Game
         {
             get
             {
-                if (mProxyModulesData == null) mProxyModulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(ProxyDef.ENAMILES);
+                if (mProxyModulesData == null) mProxyModulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA);
                 return mProxyModulesData;
             }
         }

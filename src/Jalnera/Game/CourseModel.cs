@@ -96,6 +96,14 @@ namespace Jalnera.Game
 	public class LearndLessonData
 	{
 		/// <summary>
+		/// Values of Isfinish: 1 means today's lesson is finished.
+		/// </summary>
+		public enum FinishFlag
+		{
+			FINISHED = 1,
+		}
+
+		/// <summary>
 		/// 只要创建对象的时，会同时创建一个对应的Renderer
 		/// </summary>
         LessonViewItemData mItemRenderer;
@@ -170,7 +178,7 @@ namespace Jalnera.Game
 			{
 				return;
 			}
-			var ProxyGame = ApplicationExtensions.GetDataProxy<ProxyEnMissions>((int)ProxyEnum.kMissionsEn);
+			var ProxyGame = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 			var courseInfo = ProxyGame.GetChildCourseByLessonID(LevelLearnd, LessonLearnd);
 			// The flag is true when the course info came from the server, and only then is the
 			// renderer filled and sent.
@@ -195,7 +203,7 @@ namespace Jalnera.Game
         {
             var not = Pooling<CommonValueNotice<LessonViewItemData>>.From(null);
             not.SetValue(mItemRenderer);
-            not.SetNoticeName((int)HomeViewNoticeEnum.kHomeViewPrcessNumChanged);
+            not.SetNoticeName(Consts.NOTICE_UPDATE_MAINEST_COURSE_ITEM);
             // The notice is sent before its received flag is read, and the flag must be read
             // before the notice goes back to the pool.
             not.Send(int.MaxValue, false);

@@ -1,5 +1,3 @@
-using Jalnera.Framework.Cores.Transactions.Events;
-using Jalnera.Framework.Cores.Transactions.Events.Processors;
 using Jalnera.Framework.ObjectPool;
 using Spine.Unity;
 using UnityEngine;

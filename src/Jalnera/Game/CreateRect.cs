@@ -3,6 +3,7 @@ using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
+using Jalnera.Framework.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -39,7 +39,7 @@ namespace Jalnera.Game
         /// </summary>
         public void Init()
         {
-            IOC.IOCManager.OnContainersReady(() => { OnContainersReady(); });
+            Jalnera.AppointerIOC.IOC.IOCManager.OnContainersReady(() => { OnContainersReady(); });
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Jalnera.Game
             {
                 Singletons<Tester>.Instance.Log(-1, mDataProxy == null, "warning: Data proxy is not ready, will add notice for waiting it.");
 
-                NoticeManagerExtensions.AddNotice((int)NoticeNameDefines.DATA_MODEL_LOADED, OnGameDataReady);
+                NoticeManagerExtensions.AddNotice(Consts.NOTICE_GAME_DATA_INITED, OnGameDataReady);
             }
             else
             {
@@ -82,7 +82,7 @@ namespace Jalnera.Game
         /// 应用程序关闭的通知，关闭后不再向数据代理注销
         /// </summary>
         /// <param name="param"></param>
-        [RegisterNotification((int)InternalMessages.APPLICATION_EXITED, priority: (int)IOC.ObserverPriority.BottomPrioprity, needTop: false)]
+        [RegisterNotification(Jalnera.Framework.CoreConsts.FNOTICE_APPLICATION_EXITED)]
         private void OnApplicationExited(ref INotice param)
         {
             mIsApplicationExiting = true;
@@ -114,7 +114,7 @@ namespace Jalnera.Game
         {
             // Only DATA_MODEL_DATA_CHANGED notices of type DataBinderNotice whose binderName
             // equals m_DataBinderName reach the listeners; all others are ignored.
-            if (body.Name == (int)NoticeNameDefines.DATA_MODEL_DATA_CHANGED)
+            if (body.Name == Jalnera.Framework.CoreConsts.PROXY_NOTICE_DATA_CHANGED)
             {
                 DataBinderNotice notice = body as DataBinderNotice;
 

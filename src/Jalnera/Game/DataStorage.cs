@@ -1,4 +1,3 @@
-using JsonFx.Json;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;

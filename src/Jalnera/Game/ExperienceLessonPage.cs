@@ -228,7 +228,7 @@ namespace Jalnera.Game
             }
             state.isExperience = true;
             state.experienceLessonType = lessonType;
-            fsmCompment.StateName = EehMissionState.eEhVideoGame;
+            fsmCompment.StateName = MissionStateNames.GAME_VIDEO_LESSON;
             fsmCompment.StateParam = state;
         }
 

@@ -90,6 +90,22 @@ namespace Jalnera.Game
 
     public class MissionFSMComponent : FSMComponent
     {
+        /// <summary>
+        /// State entered from the evaluation entrance.
+        /// </summary>
+        public enum FSM_EVALUATE
+        {
+            EVA_GAME = MissionStateNames.GAME_EVALUATING,
+        }
+
+        /// <summary>
+        /// State entered from the random-words island: the random review games.
+        /// </summary>
+        public enum Status
+        {
+            MONSTER = MissionStateNames.PERIODICAL_REVIEW,
+        }
+
         public MissionFSMComponent(string searchName, bool isRun = true) : base(new MissionStateMachine(), searchName, isRun)
         {
             mMissionTransition = new MissionTransitionBetweenStates(this);

@@ -1,4 +1,5 @@
 using System;
+using Jalnera.Framework.Interfaces;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -54,7 +54,7 @@ namespace Jalnera.Game
             }
             Utils.Reclaim(ref mGameClickNonePSList, false, false);
             Utils.Reclaim(ref mGameClickNonePSListDel, false, false);
-            Singletons<GameObjectPoolManager>.Instance.CleanPool((int)NoticeEX.EffectStore.GAME_CLIENT_NONE);
+            Singletons<GameObjectPoolManager>.Instance.CleanPool(Consts.POOL_ASSET_CLICK_NONE_PS);
             this.mEffectParent = null;
             mGameClickNonePS = null;
             this.assetBundle = null;
@@ -74,7 +74,7 @@ namespace Jalnera.Game
                 this.mEffectParent.gameObject.GetProperty(ref mGameClickNonePS, mGameClickNone.GetComponent<ParticleSystem>());
                 // GameClientNonePSMax has to be set before the assets load, because the pool cap
                 // is read only at this point.
-                Singletons<GameObjectPoolManager>.Instance.SetPoolMax((int)NoticeEX.EffectStore.GAME_CLIENT_NONE, GameClientNonePSMax, true);
+                Singletons<GameObjectPoolManager>.Instance.SetPoolMax(Consts.POOL_ASSET_CLICK_NONE_PS, GameClientNonePSMax, true);
             }
         }
 
@@ -82,7 +82,7 @@ namespace Jalnera.Game
         {
             if (mGameClickNonePS != null)
             {
-                var targe = Singletons<GameObjectPoolManager>.Instance.FromComponentPool((int)NoticeEX.EffectStore.GAME_CLIENT_NONE, ref mGameClickNonePS);
+                var targe = Singletons<GameObjectPoolManager>.Instance.FromComponentPool(Consts.POOL_ASSET_CLICK_NONE_PS, ref mGameClickNonePS);
                 targe.gameObject.SetActive(true);
                 targe.Play();
                 if (mEffectParent != null)
@@ -130,7 +130,7 @@ namespace Jalnera.Game
             for (int i = 0; i < mclicDelNumber; i++)
             {
                 mGameClickNonePSList.Remove(mGameClickNonePSListDel[i]);
-                Singletons<GameObjectPoolManager>.Instance.ToPool((int)NoticeEX.EffectStore.GAME_CLIENT_NONE, mGameClickNonePSListDel[i]);
+                Singletons<GameObjectPoolManager>.Instance.ToPool(Consts.POOL_ASSET_CLICK_NONE_PS, mGameClickNonePSListDel[i]);
             }
             // The delete list is cleared every frame, so an instance is never returned to the pool
             // twice.

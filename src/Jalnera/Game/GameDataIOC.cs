@@ -1,9 +1,7 @@
 using Jalnera.Framework;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.AppointerIOC.IOC;
-using Jalnera.Applications.ApplicationCommonLib.Datas;
 using Jalnera.Applications.Interfaces;
-using Jalnera.Applications.DropDownListsModule.DropDownConfigs;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.UI;

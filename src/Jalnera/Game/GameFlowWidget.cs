@@ -64,7 +64,7 @@ namespace Jalnera.Game
             if (gameCom != null)
                 gameCom.IsVisable = false;
 
-            mTransfer.UIOpen();
+            mTransfer.UIOpen(null);
             GetCurStageType();
             m_GameFlowEffect.GameFlowTitleFadeOut();
             GameFlowUI gameFlowUI = null;

@@ -6,6 +6,9 @@ namespace Jalnera.Game
 {
     public class GameHTTPToken : HTTPRequest
     {
+        public const string REQUEST_METHOD_GET = HTTP_REQUEST_GET;
+        public const string REQUEST_METHOD_POST = HTTP_REQUEST_POST;
+
         private bool mIsActived = false;
         private int mReciveID;
 

@@ -8,11 +8,19 @@ namespace Jalnera.Game
 {
 	public class GameSettingComponent : SettingComponent
 	{
+		/// <summary>
+		/// 设置组件的缓存名（ComponentSingletons.Get 用）
+		/// </summary>
+		public enum SettingCategory
+		{
+			clientConfig = -5003,
+		}
+
 		public ClientConfig clientConfig;
 
 		protected override void SetCacheName()
 		{
-			mCacheName = -5003;
+			mCacheName = (int)SettingCategory.clientConfig;
 		}
 
 		/// <summary>

@@ -210,7 +210,7 @@ namespace Jalnera.Game
         private void TransToMainest(INotice obj)
         {
             AppFSMComponent component = FinessECS.FindComponent<AppFSMComponent>("appFSM");
-            component.TransferToNextState = FSMStateTag.Game;
+            component.TransferToNextState = ApplicationStateNames.MAINEST;
             // The page waits for GAME_START before it plays its exit effect. The handler removes
             // itself on first call.
             NoticeManagerExtensions.AddNotice(NoticeName.GAME_START, OnExitView);

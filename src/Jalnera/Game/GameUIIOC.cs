@@ -44,9 +44,9 @@ namespace Jalnera.Game
         public override void Finish()
         {
             base.Finish();
-            this.SetAppoint<IValueHolder<bool>>(this, new ContainerIOCDelegate<IValueHolder<bool>>(SetUICameraOrthographic), Constants.CommandIOCNames.UICameraOrthographicChanged);
-            this.SetAppoint<INotice>(this, new ContainerIOCDelegate<INotice>(UpdateUIAgents), Constants.CommandIOCNames.UpdateUIAgents);
-            this.SetAppoint<INotice>(this, new ContainerIOCDelegate<INotice>(UIPromptGetTokentActive), Constants.NoticeKeys.UIPromptGetTokentActive);
+            this.SetAppoint<IValueHolder<bool>>(this, new ContainerIOCDelegate<IValueHolder<bool>>(SetUICameraOrthographic), "GetBoolNotice");
+            this.SetAppoint<INotice>(this, new ContainerIOCDelegate<INotice>(UpdateUIAgents), "Notice");
+            this.SetAppoint<INotice>(this, new ContainerIOCDelegate<INotice>(UIPromptGetTokentActive), "Notice");
             var mUIManager = UIService<UIManager>.Instance;
             mUIManager.UIOpenEvent.AddListener(OnUIOpen);
             mUIManager.UICloseEvent.AddListener(OnUIClose);
@@ -65,7 +65,7 @@ namespace Jalnera.Game
             IOCExtensions.AddNotices(OnUIPromptGetToken);
         }
 
-        [RegisterNotification((int)Constants.NoticeCommands.UIPromptGetToken)]
+        [RegisterNotification(Consts.NOTICE_WILL_GET_NET_TOKEN)]
         private void OnUIPromptGetToken(ref INotice param)
         {
             if (IOCExtensions.Emit<bool>("GetNetTokenRefreshEventAcitve", false, "GetBoolNotice", ""))
@@ -84,14 +84,14 @@ namespace Jalnera.Game
         private void OnUIClose(string UIName)
         {
             var notice = Pooling<CommonValueNotice<string>>.From();
-            notice.SetValueAndSend(Constants.NoticeCommands.UIClosed, UIName);
+            notice.SetValueAndSend(Consts.NOTICE_UI_CLOSED, UIName);
             Pooling<CommonValueNotice<string>>.To(notice);
             return;
         }
         private void OnUIOpen(string UIName)
         {
             var notice = Pooling<CommonValueNotice<string>>.From();
-            notice.SetValueAndSend(Constants.NoticeCommands.UIOpened, UIName);
+            notice.SetValueAndSend(Consts.NOTICE_UI_OPENING, UIName);
             Pooling<CommonValueNotice<string>>.To(notice);
             return;
         }
@@ -331,7 +331,7 @@ namespace Jalnera.Game
                     {
                         if (mTempPart.Vaild && mEventUI != null)
                         {
-                            mEventUI.UIEvents.OnVaild(mEventUI.UIEvents);
+                            mEventUI.UIEvents.OnVaild.Invoke(mEventUI.UIEvents);
                         }
                         releaseable = mTempPart as IEntitasComponentRelease;
                         if (releaseable != null)

@@ -7,6 +7,11 @@ namespace Jalnera.Game
     /// </summary>
     public class GuideNotice : Notice
     {
+        /// <summary>
+        /// Guide shown once the free lesson has been received.
+        /// </summary>
+        public const int GUIDE_FREE_COURSE = 1;
+
         public int GuideType { set; get; }
     }
 }

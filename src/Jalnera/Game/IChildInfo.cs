@@ -34,7 +34,7 @@ namespace Jalnera.Game
 			set;
 		}
 
-		public Applications.Profile.ProfileProxy Proxy
+		public ProfileProxy Proxy
 		{
 			get;
 			private set;
@@ -47,7 +47,7 @@ namespace Jalnera.Game
 			if (!mRegisterList.ContainsKey(GetType().Name)) {
 				mRegisterList.Add (GetType ().Name, this);
 			}
-			Proxy = Singletons<DataManager>.Instance.GetDataProxy<Applications.Profile.ProfileProxy>();
+			Proxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>();
 		}
 
 		public virtual void CheckSuitable()

@@ -6,7 +6,7 @@ namespace Jalnera.Game
     /// <summary>
     /// Observes network state and can try to recover it.
     /// </summary>
-    public interface INetStateCallbacker : IObserver
+    public interface INetStateCallbacker : IObserver, IDispose
     {
         /// <summary>
         /// 修复网络问题

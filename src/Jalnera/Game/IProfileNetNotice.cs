@@ -1,4 +1,3 @@
-using JalneRaStudios.CSharp.Foundation;
 using Jalnera.Framework.Interfaces;
 
 namespace Jalnera.Game

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.Cores._2D.Animations;
 
 namespace Jalnera.Game
 {

@@ -7,7 +7,6 @@ using Jalnera.Framework.Tools;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.U2D;
 using Spine;
 using Jalnera.Game;
 

@@ -18,7 +18,7 @@ namespace Jalnera.Game
 
         public void SetData(ref IProxyGame proxy)
         {
-            mTabelStageRes = proxy.GetTabelModel((int)DataSetWoG.StageRes);
+            mTabelStageRes = proxy.GetTabelModel(Consts.TABLE_EN_STAGE_RES);
         }
 
         /// <summary>

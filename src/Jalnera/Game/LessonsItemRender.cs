@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using AnimationClip = UnityEngine.AnimationClip;
-using AnimationEvent = UnityEngine.AnimationEvent;
 
 namespace Jalnera.Game
 {

@@ -99,8 +99,8 @@ namespace Jalnera.Game
 
             // These handlers are registered here and unregistered in OnDestroy, so the two lists
             // must stay paired.
-            Singletons<NoticeManager>.Instance.Register(NOTICE_ENUM.LITTLEOHINT_NEXT, NextHintStep);
-            Singletons<NoticeManager>.Instance.Register(NOTICE_ENUM.LITTLEOHINT_EXIT, HintExit);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_VIDEO_GAME_LITTLE_O_HINT, NextHintStep);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_VIDEO_GAME_LITTLE_O_HINT_EXIT, HintExit);
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace Jalnera.Game
         {
             if (curLevel != 4)
             {
-                ModelConfigBase mModelConfig = mProxyEnMissions.GetTabelModel(TableEnum.Videogame_keyword_number);
+                ModelConfigBase mModelConfig = mProxyEnMissions.GetTabelModel(Consts.TABLE_VIDEOGAMA_HINT);
                 if (mModelConfig != null)
                 {
                     string timelist = "";
@@ -211,7 +211,7 @@ namespace Jalnera.Game
             }
             else
             {
-                ModelConfigBase mModelConfig = mProxyEnMissions.GetTabelModel(TableEnum.Videogame_keyword_number_review);
+                ModelConfigBase mModelConfig = mProxyEnMissions.GetTabelModel(Consts.TABLE_VIDEO_GAME_REVIEW);
                 if (mModelConfig != null)
                 {
                     reviewWsList = new List<int>();
@@ -369,7 +369,7 @@ namespace Jalnera.Game
 
         private void SendHintNotice()
         {
-            Singletons<NoticeManager>.Instance.SendNotice(NOTICE_ENUM.LITTLEOHINT_NEXT);
+            Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_VIDEO_GAME_LITTLE_O_HINT);
 
             if (stepindex < stepTimes.Count)
             {
@@ -685,8 +685,8 @@ namespace Jalnera.Game
         {
             ResetHint();
 
-            Singletons<NoticeManager>.Instance.Unregister(NOTICE_ENUM.LITTLEOHINT_NEXT, NextHintStep);
-            Singletons<NoticeManager>.Instance.Unregister(NOTICE_ENUM.LITTLEOHINT_EXIT, HintExit);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_VIDEO_GAME_LITTLE_O_HINT, NextHintStep);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_VIDEO_GAME_LITTLE_O_HINT_EXIT, HintExit);
         }
 
         private void ResetHint()
@@ -700,11 +700,11 @@ namespace Jalnera.Game
             // These keys send notices with no LittleOHintNotice payload attached.
             if (Input.GetKeyDown(KeyCode.N))
             {
-                Singletons<NoticeManager>.Instance.SendNotice(NOTICE_ENUM.LITTLEOHINT_NEXT);
+                Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_VIDEO_GAME_LITTLE_O_HINT);
             }
             if (Input.GetKeyDown(KeyCode.E))
             {
-                Singletons<NoticeManager>.Instance.SendNotice(NOTICE_ENUM.LITTLEOHINT_EXIT);
+                Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_VIDEO_GAME_LITTLE_O_HINT_EXIT);
             }
         }
 

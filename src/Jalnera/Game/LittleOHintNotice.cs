@@ -17,7 +17,7 @@ namespace Jalnera.Game
             stepName = _stepName;
             isSmallO = _isSmallO;
             level = _level;
-            SetNoticeName(NOTICE_ENUM.LITTLEOHINT_NEXT);
+            SetNoticeName(Consts.NOTICE_VIDEO_GAME_LITTLE_O_HINT);
             NoticeMgr.SendNotice(this);
         }
 
@@ -29,7 +29,7 @@ namespace Jalnera.Game
         {
             isSmallO = _isSmallO;
             level = _level;
-            SetNoticeName(NOTICE_ENUM.LITTLEOHINT_EXIT);
+            SetNoticeName(Consts.NOTICE_VIDEO_GAME_LITTLE_O_HINT_EXIT);
             NoticeMgr.SendNotice(this);
         }
     }

@@ -16,8 +16,8 @@ namespace Jalnera.Game
         private GameObject loadingPagePrefab;
         void Start()
         {
-            Singletons<NoticeManager>.Instance.Register(NOTICE_ENUM.EG_SHOW_LOADING_PAGE, OpenLoading);
-            Singletons<NoticeManager>.Instance.Register(NOTICE_ENUM.EG_LOADING_PAGE_END, LoadingEnd);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_VIDEO_GAME_LOADING, OpenLoading);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_VIDEO_GAME_LOADING_END, LoadingEnd);
         }
 
         private void LoadingEnd(ref INotice param)

@@ -146,7 +146,7 @@ namespace Jalnera.Game
         {
             ResetData();
             Destroy(gameObject);
-            NoticeManagerExtensions.Dispatch(NOTICE_ENUM.EG_LOADING_PAGE_END, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_VIDEO_GAME_LOADING_END, false);
             return t;
         }
 

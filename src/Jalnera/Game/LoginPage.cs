@@ -13,7 +13,6 @@ using UnityEngine;
 using System.Collections;
 using Jalnera.Applications;
 using ZXing;
-using Jalnera.Framework.Threading.Tasks;
 using System.Collections.Generic;
 
 namespace Jalnera.Game
@@ -1021,17 +1020,17 @@ namespace Jalnera.Game
 
             switch (user.ret_code)
             {
-                case RetCode.USER_NOT_EXIST:
+                case NetErrorParser.RETCODE_NO_REGISTER_USER:
                     {
                         NewUserRegister();
                         break;
                     }
-                case RetCode.MSGCODE_INVALID:
+                case NetErrorParser.RETCODE_MSG_CODE_NOT_MATCH:
                     {
                         UIUtils.ShowTip("msg_code_valid".ToLocalsLanguage());
                         break;
                     }
-                case RetCode.WXCODE_QR_UNDEFINED:
+                case NetErrorParser.RETCODE_QRCODE_NOT_MATCH:
                     if (mWechatCode == "123456")
                     {
                         GetChildInfoCallBack();

@@ -1,4 +1,3 @@
-using Jalnera.Applications.Animations.Spine;
 using Jalnera.Framework.UI;
 using UnityEngine;
 using UnityEngine.UI;

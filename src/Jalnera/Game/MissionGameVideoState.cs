@@ -13,7 +13,6 @@ using Jalnera.Applications.UI;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Applications.SDK;
 using UnityEngine;
-using JsonFx.Json;
 
 namespace Jalnera.Game
 {
@@ -119,10 +118,10 @@ namespace Jalnera.Game
             if (level == MissionGameVideoState.VIDEO_LESSON_PHONICS && wordModelBase != null)
             {
                 int point_id = 0;
-                wordModelBase.GetValue<int>(ref point_id, currentWord, "point_id");
+                wordModelBase.GetValue(ref point_id, currentWord, "point_id");
 
                 int word_type = 0;
-                wordModelBase.GetValue<int>(ref word_type, currentWord, "word_type");
+                wordModelBase.GetValue(ref word_type, currentWord, "word_type");
 
                 switch (word_type)
                 {
@@ -159,7 +158,7 @@ namespace Jalnera.Game
             // other level needs currentWord to parse as an int, or int.Parse throws here.
             if (level == VIDEO_LESSON_PICTUREBOOK)
             {
-                mProxyMissions.GetTabelModel(48).GetValue<int>(ref pic_common_id, picturebookId.ToString(), "common_id");
+                mProxyMissions.GetTabelModel(48).GetValue(ref pic_common_id, picturebookId.ToString(), "common_id");
                 theme = 0;
             }
             else
@@ -343,8 +342,8 @@ namespace Jalnera.Game
             {
                 string content = "";
                 bool isRead = false;
-                modelBase.GetValue<string>(ref content, picturebookId.ToString(), "content");
-                modelBase.GetValue<bool>(ref isRead, picturebookId.ToString(), "is_read_picname");
+                modelBase.GetValue(ref content, picturebookId.ToString(), "content");
+                modelBase.GetValue(ref isRead, picturebookId.ToString(), "is_read_picname");
                 if (!string.IsNullOrEmpty(content))
                 {
                     string[] countStr = content.Split(';');
@@ -501,7 +500,7 @@ namespace Jalnera.Game
                 videoResName = (videoNames[curLoadIndex]) + videoNameFormat;
             }
             Singletons<Tester>.Instance.Log(31, curLoadIndex < videoNames.Count, resIndex.ToString(), totalCount.ToString(), videoResName);
-            loader.AddSteamUpdate(string.Empty, videoResName, autoAddAssetBundlesPath: true);
+            loader.AddSteamUpdate(string.Empty, videoResName, isStartLoad: true);
         }
 
         private void VideoLoaded(SimpleLoader loader)
@@ -616,7 +615,7 @@ namespace Jalnera.Game
             SimpleLoader loader = new SimpleLoader() { IsAutoRelease = true };
             loader.OnLoaded += PicturebookLoaded;
             CreateNamesForUpdate(ConstantsUI.UI_PICTURE_BOOK_LESSONS_PAGE, out string abName, out string dynamicLoadName);
-            loader.AddABUpdate(abName, dynamicLoadName, isBuildABPath: true, updateAllChain: true);
+            loader.AddABUpdate(abName, dynamicLoadName, isStartLoad: true, isLoadAlway: true);
         }
         /// <summary>
         /// Builds the bundle name and the asset name from one UI key, using the same naming as the
@@ -637,7 +636,7 @@ namespace Jalnera.Game
             }
             CreateNamesForUpdate(loadKey, out string abName, out string dynamicLoadName);
             loader.OnLoaded += onLoaded;
-            loader.AddABUpdate(abName, dynamicLoadName, isBuildABPath: true, updateAllChain: true);
+            loader.AddABUpdate(abName, dynamicLoadName, isStartLoad: true, isLoadAlway: true);
         }
 
         private void PicturebookLoaded(SimpleLoader loader)
@@ -662,9 +661,9 @@ namespace Jalnera.Game
             string pb_res_name = string.Concat("pb_res_", picturebookId, ".ab");
 
             string path = "picbook_card_res/" + pb_res_name;
-            loader.AddABUpdate(path, pb_res_name, isBuildABPath: false, updateAllChain: true);
+            loader.AddABUpdate(path, pb_res_name, isStartLoad: false, isLoadAlway: true);
             loader.AddABUpdate(ConstantsUI.UI_PICTURE_BOOK_CARD.GetUIABName(true), ConstantsUI.UI_PICTURE_BOOK_CARD.TailWithDotAB(),
-                isBuildABPath: true, updateAllChain: true);
+                isStartLoad: true, isLoadAlway: true);
         }
 
         private void PictureBookResLoaded(SimpleLoader loader)
@@ -745,7 +744,7 @@ namespace Jalnera.Game
             SimpleLoader loader = new SimpleLoader() { IsAutoRelease = true };
             loader.OnLoaded += TransferUILoaded;
             loader.AddABUpdate(ConstantsUI.UI_TRANSFER_PAGE.GetUIABName(true), ConstantsUI.UI_TRANSFER_PAGE.TailWithDotAB(),
-                isBuildABPath: true, updateAllChain: true);
+                isStartLoad: true, isLoadAlway: true);
         }
 
         private void TransferUILoaded(SimpleLoader loader)
@@ -763,7 +762,7 @@ namespace Jalnera.Game
             SimpleLoader loader = new SimpleLoader() { IsAutoRelease = true };
             loader.OnLoaded += ReportUILoaded;
             loader.AddABUpdate(ConstantsUI.UI_STUDY_REPORT_PAGE.GetUIABName(true), ConstantsUI.UI_STUDY_REPORT_PAGE.TailWithDotAB(),
-                isBuildABPath: true, updateAllChain: true);
+                isStartLoad: true, isLoadAlway: true);
         }
 
         private void ReportUILoaded(SimpleLoader loader)
@@ -1138,14 +1137,14 @@ namespace Jalnera.Game
             {
                 case 1:
                     readyId = cLetterData.groupId_lv1;
-                    experienceLessonModelBase.GetValue<string>(ref wordId, "1", "experience_lesson");
+                    experienceLessonModelBase.GetValue(ref wordId, "1", "experience_lesson");
                     // The table value read just above is replaced by currentWord.
                     wordId = currentWord;
                     mGameInstanceManager.SetProxyEnMissionData(1, readyId.ToString(), "5001", 5, "500001", wordId);
                     break;
                 case 2:
                     readyId = cLetterData.groupId_lv2;
-                    experienceLessonModelBase.GetValue<string>(ref wordId, "2", "experience_lesson");
+                    experienceLessonModelBase.GetValue(ref wordId, "2", "experience_lesson");
                     JSONObject josModel = wordModelBase.Source;
                     // Takes the id of the level-2 word of type 1 whose point_id matches the
                     // letter. If several match, the last one wins. If none match, the value from
@@ -1162,7 +1161,7 @@ namespace Jalnera.Game
                     mGameInstanceManager.SetProxyEnMissionData(2, readyId.ToString(), "5002", 5, "500002", wordId);
                     break;
                 case 3:
-                    experienceLessonModelBase.GetValue<string>(ref wordId, "3", "experience_lesson");
+                    experienceLessonModelBase.GetValue(ref wordId, "3", "experience_lesson");
                     mGameInstanceManager.SetProxyEnMissionData(2, "0", "5003", 5, "500003", wordId);
                     break;
                 case 4:

@@ -71,7 +71,7 @@ namespace Jalnera.Game
 
             IsWaitingLoading = true;
             // Read but unused; the timeline name is always built from "1".
-            string word = GetFSM<MissionStateMachine>().ProxyMissions.Words;
+            var word = GetFSM<MissionStateMachine>().ProxyMissions.Words;
             string abName = string.Empty;
 
             // Builds prefab "tl_1" and bundle path "stories/tl_1.ab" using the shared builder.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 
 using Jalnera.Framework.Managers;
+using Jalnera.Framework.ObjectPool;
 
 using Jalnera.Framework.Tools;
 
@@ -246,7 +247,7 @@ namespace Jalnera.Game
 
         {
 
-            if (mIsStateActived)
+            if (IsActive)
 
             {
 
@@ -256,7 +257,7 @@ namespace Jalnera.Game
 
             }
 
-            return mIsStateActived;
+            return IsActive;
 
         }
 

@@ -12,6 +12,12 @@ namespace Jalnera.Game
     /// </summary>
     public abstract class NetCommand : Command
     {
+        /// <summary>
+        /// 网络控制器上的命令：游戏数据（NetGameCommand）与孩子信息（NetChildCommand）
+        /// </summary>
+        public const int NET_COMMAND_SERVER_ADD_PROTOCOL_HANDLER = Consts.COMMAND_NET_GAME_DATA;
+        public const int NET_COMMAND_HTTP_REQUEST = Consts.COMMAND_NET_CHILD;
+
         protected NetGameCommandSender mNetCommandSender;
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace Jalnera.Game
       mNetTaskIDsMap = new KeyValueList<int, int>();
     }
 
-    public void ResetNetResponder(Action<JSONObject> successed, Action<JSONObject> failed)
+    public void ResetNetResponder(Action<JSONObject> successed, Action<JSONObject> failed = null)
     {
       mOnSuccessed = successed;
       mOnFailed = failed;

@@ -17,7 +17,6 @@ using Jalnera.Framework.Tools;
 using Jalnera.Applications;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Applications.UI;
-using Jalnera.Muses.Bundles;
 
 namespace Jalnera.Game
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Security.Cryptography;
 using System.Text;
 using Jalnera.Framework.Cores.Commands;
@@ -6,6 +7,7 @@ using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Tools;
 using UnityEngine;
+using UnityEngine.Networking;
 
 namespace Jalnera.Game
 {
@@ -49,6 +51,37 @@ namespace Jalnera.Game
             }
 
             return md5Result.PadLeft(32, '0');
+        }
+        /// <summary>
+        /// Posts the voice data (note.voiceInfo, base64 audio) to the dictation service at
+        /// Services.GATE_VOICE. The headers carry the app id, the time in seconds, the base64
+        /// parameters and their checksum MD5(appKey + time + param). The answer text, or an empty
+        /// string when the request fails, goes to note.resultCompletion.
+        /// </summary>
+        private void httpWebRequstSend(ref VoiceNotice note)
+        {
+            StartCoroutine(SendVoice(note.voiceInfo, note.resultCompletion));
+        }
+
+        private IEnumerator SendVoice(string voiceInfo, Action<string> completion)
+        {
+            string curTime = ((long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds).ToString();
+            string param = Convert.ToBase64String(Encoding.UTF8.GetBytes(paramPattern));
+            WWWForm form = new WWWForm();
+            form.AddField("audio", voiceInfo ?? string.Empty);
+            using (UnityWebRequest request = UnityWebRequest.Post(Services.GATE_VOICE, form))
+            {
+                request.SetRequestHeader("X-Appid", clientAppid);
+                request.SetRequestHeader("X-CurTime", curTime);
+                request.SetRequestHeader("X-Param", param);
+                request.SetRequestHeader("X-CheckSum", CryMd5(appKey + curTime + param));
+                yield return request.SendWebRequest();
+                string result = request.isNetworkError || request.isHttpError ? string.Empty : request.downloadHandler.text;
+                if (completion != null)
+                {
+                    completion(result);
+                }
+            }
         }
     }
 

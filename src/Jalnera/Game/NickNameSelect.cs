@@ -1,4 +1,5 @@
 using Jalnera.Framework.Managers;
+using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
 using System;

@@ -1,8 +1,5 @@
 namespace Jalnera.Game
 {
-    using Framework.Managers.Audio;
-    using Framework.Managers.Scene;
-    using Framework.Managers.Window;
     using Framework.Tools;
     using UnityEngine;
     using UnityEngine.UI;

@@ -6,7 +6,6 @@ using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.UI;
-using Jalnera.UI.MVC.View;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Jalnera.Application.Views;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;

@@ -99,7 +99,7 @@ namespace Jalnera.Game
         /// Renege runs first to stop the previous page's tweens and timer and to clear both mode
         /// flags before isAutoPlay is set again.
         /// </summary>
-        public void PlayOriginPicbook(PicbookModuleData _picbookUnit, int _resCount,  Action _onFinish, Action _resetOther)
+        public void PlayOriginPicbook(PicbookModuleData _picbookUnit, int _resCount,  Action _onFinish, Action _resetOther = null)
         {
             Renege();
 

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using Jalnera.Framework.UI;
 using Jalnera.Game;
 using Jalnera.Framework.Managers;
-using FrameWork;
 using Jalnera.Framework.Tools;
 using DG.Tweening;
 using DG.Tweening.Core;

@@ -1,3 +1,4 @@
+using Spine;
 using Jalnera.Framework.UI;
 using UnityEngine;
 
@@ -18,6 +19,15 @@ namespace Jalnera.Game
             // Track 0, no loop; Completed is added on every open.
             tmpSpine.state.SetAnimation(0, "animation", false);    
             tmpSpine.state.Complete += Completed;
+        }
+        /// <summary>
+        /// The animation has played once: the handler unhooks itself, so the next open adds it
+        /// again, and the page closes.
+        /// </summary>
+        void Completed(TrackEntry trackEntry)
+        {
+            tmpSpine.state.Complete -= Completed;
+            Close();
         }
     }
 }

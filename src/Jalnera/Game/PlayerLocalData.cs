@@ -17,6 +17,11 @@ namespace Jalnera.Game
     public class PlayerLocalData : Singletons<PlayerLocalData>, IPrefabData
     {
         private static bool isInited;
+
+        /// <summary>
+        /// 单例就绪的通知名：收到后读入本地数据
+        /// </summary>
+        public int SingletonReadyNoticeName { get; private set; }
         public PlayerLocalData()
         {
             // Loading waits for ready notice 2039 and runs once, guarded by isInited.

@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using JsonFx.Json;
 
 using Jalnera.Applications.SDK;
 using Jalnera.Framework.Managers;
@@ -20,6 +19,20 @@ namespace Jalnera.Game
 	/// </summary>
 	public class ProfileProxy : Proxy, IBinderNames
 	{
+		/// <summary>
+		/// 本代理通知其观察者的状态：用户概况从本地库或服务器同步、客户端配置同步
+		/// </summary>
+		public enum Status
+		{
+			STATUS_SYNC_OVERVIEW_FROM_SERVER = Consts.PROXY_NOTICE_GET_OVERVIEW_FROM_SERVER,
+			STATUS_SYNC_OVERVIEW_FROM_DB = 430,
+			STATUS_SYNC_OVERVIEW_FROM_DB_1 = 431,
+			STATUS_SYNC_OVERVIEW_FROM_DB_2 = 432,
+			STATUS_SYNC_CLIENT_CONFIG = 433,
+			STATUS_SYNC_CLIENT_CONFIG_1 = 434,
+			STATUS_SYNC_CLIENT_CONFIG_2 = 435,
+		}
+
         public bool IsFirstTimeBuyLesson;
         public int hasTakedLessonNum;
         public bool FirstWechatLoginFail;

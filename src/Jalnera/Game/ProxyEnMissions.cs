@@ -24,6 +24,43 @@ namespace Jalnera.Game
 		public const int STATE_COURSE_FINISH = 1;
 		public const int STATE_COURSE_STUDYING = 2;
 
+		//课程等级：1 字母，2 单词，3 绘本，4 儿歌
+		public const int LEVEL_ONE = (int)LessonType.kLetter;
+		public const int LEVEL_TWO = (int)LessonType.kWord;
+		public const int LEVEL_THREE = (int)LessonType.kBook;
+		public const int LEVEL_FOUR = (int)LessonType.kSong;
+
+		//学习报告读取的配置表：绘本、单词、单词的关联词
+		public const int MODEL_TABLE_PICTURE_BOOK = (int)ConfigTableEnum.kPicturebookQuickgame;
+		public const int MODEL_TABLE_SINGLE_WORD = (int)ConfigTableEnum.kWord;
+		public const int MODEL_TABLE_SPECIFIC_WORDS = (int)ConfigTableEnum.kWsRelate;
+
+		/// <summary>
+		/// 奖励所属的类型（即取孩子奖励数的子命令）
+		/// </summary>
+		public enum TypeWord
+		{
+			LESSON = NetChildCommand.SUB_GET_CHILD_REWARD,
+		}
+
+		/// <summary>
+		/// 本代理通知其观察者的状态
+		/// </summary>
+		public enum MissionStatus
+		{
+			//已学课程概况更新，刷新课程项
+			SYNC_ITEM_RENDERER = Consts.PROXY_NOTICE_LEARND_SIGIN_DATA,
+		}
+
+		/// <summary>
+		/// 代理数据的类型：视频课的等级，以及星星控制的子命令
+		/// </summary>
+		public enum ProxyTypeEum
+		{
+			VideoGame = STATE_GAME_VIDEO_LESSON,
+			StarControl = 9,
+		}
+
 		int mAllLevelCount;
 		int mCurMaxBalloonCount;
 		bool mIsGetCurrentWord;

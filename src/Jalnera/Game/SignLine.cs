@@ -6,7 +6,6 @@ using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Tools;
-using AudioType = Jalnera.Framework.Audios.AudioType;
 using Jalnera.Applications;
 
 namespace Jalnera.Game

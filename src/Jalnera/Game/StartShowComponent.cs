@@ -8,7 +8,6 @@ using Jalnera.Framework.Tools;
 using Jalnera.Framework.Cores;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Cores.Notices;
-using Jalnera.Framework.Cores.Actors.StateMachine;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Interfaces;

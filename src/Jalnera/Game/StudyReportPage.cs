@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Jalnera.Framework.UI;
-using JsonFx.Json;
 using System;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.Managers;

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Net.RequestPacks;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using LitJson;
@@ -14,6 +13,11 @@ namespace Jalnera.Game
     /// </summary>
     public class StudyReportSentence : StudyReportItem
     {
+        /// <summary>
+        /// 绘本书名一行的 ws id
+        /// </summary>
+        public const int PIC_NAME = 99;
+
         /// <summary>
         /// 是否绘本
         /// </summary>

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using Jalnera.Framework.Managers;
+using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using LitJson;
 using UnityEngine;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Jalnera.Framework.Tools;
 using UnityEngine;
-using UnityEngine.Audio;
-using DG.Tweening.Core.Enums;
 using Jalnera.Framework;
 using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Cores.Notices;

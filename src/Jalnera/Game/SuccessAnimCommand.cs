@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Timeline;
 using UnityEngine.Events;
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Interfaces;

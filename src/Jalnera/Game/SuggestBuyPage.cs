@@ -1,5 +1,4 @@
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Net.RequestPacks;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using UnityEngine;

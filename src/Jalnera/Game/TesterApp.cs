@@ -1,6 +1,5 @@
 using System.Text;
 using System.Collections.Generic;
-using JsonFx.Json;
 using Jalnera.Applications.SDK;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Loaders;

@@ -48,6 +48,14 @@ namespace Jalnera.Game
         private bool mIsShowHouseboat;
         public int transferType = -1;
 
+        /// <summary>
+        /// transferType 的取值：-1 无主题，0 船屋，1 到 5 与 7 为各主题，6 转入系统（无背景、无音效）
+        /// </summary>
+        public static class TransitionType
+        {
+            public const int TO_SYSTEM = 6;
+        }
+
         private bool mIsGettedThePeck;
 
         public bool IsShowWater = false;

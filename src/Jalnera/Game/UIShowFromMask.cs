@@ -2,6 +2,7 @@ using Jalnera.Applications.UI;
 using Jalnera.AppointerIOC.Attributes;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework.Cores.Notices;
+using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;

@@ -4,7 +4,6 @@ using Jalnera.Framework.Tools;
 using Jalnera.Framework;
 using Jalnera.Applications.Interfaces;
 using DG.Tweening;
-using AudienceGame.Events;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Game;
 using Game.Components.TenonGameFacade.VideoGame2;

@@ -11,7 +11,6 @@ using UnityEngine.Video;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 using Jalnera.AppointerIOC.Attributes;
-using Jalnera.BridgeUnion.Interface;
 using Jalnera.Framework;
 using Jalnera.Framework.Cores;
 using Jalnera.Framework.Cores.Notices;
@@ -859,7 +858,7 @@ namespace Jalnera.Game{
         /// 读取下一个路径
         /// </summary>
         /// <param name="_nextVideoName"></param>
-        protected void SetNextPlayVideo(string _nextVideoName,bool isFullscreen)
+        protected void SetNextPlayVideo(string _nextVideoName,bool isFullscreen = false)
         {
             if (isFullscreen)
             {
@@ -1114,13 +1113,13 @@ namespace Jalnera.Game{
             if (proxyEnMissions != null)
             {
                 Debug.Log("当前结束课程 ID: " + proxyEnMissions.CurStudyWordId);
-                MissionStudyReportParam param = new MissionStudyReportParam
+                MissionStudyReportParam reportParam = new MissionStudyReportParam
                 {
                     currentWord = proxyEnMissions.CurStudyWordId,
                     isExperience = isExperience,
                     level = m_VideoGameManager.curLevel
                 };
-                missionFSM.StateParam = param;
+                missionFSM.StateParam = reportParam;
                 missionFSM.StateName = MissionStateName.StudyReport;
             }
             if (m_VideoGameManager != null)

@@ -5,8 +5,6 @@ using DG.Tweening;
 using Game.Components.TenonGameFacade.PicBookGame_1;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Applications.UI;
-using Jalnera.Applications.UI.VideoGameStudy.Models;
-using Jalnera.Applications.UI.VideoGameStudy.Views;
 using Jalnera.Framework;
 using Jalnera.Framework.Cores;
 using Jalnera.Framework.Cores.Interacters;

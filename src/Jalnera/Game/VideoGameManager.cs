@@ -26,10 +26,9 @@ using Jalnera.AppointerIOC.IOC;
 using System;
 using Jalnera.Framework.Components.Cores;
 using System.Text;
-using LocalPlayer = Jalnera.Game.VideoPlayerController;
+using LocalPlayer = global::VideoPlayerController;
 using RenderHeads.Media.AVProVideo;
-using Jalnera.Game.Components.TenonGameFacade.VideoGame2;
-using AudienceGame.Events;
+using Game.Components.TenonGameFacade.VideoGame2;
 using Jalnera.Applications.Components;
 namespace Jalnera.Game
 {

@@ -12,7 +12,6 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using UnityEngine;
-using Jalnera.Framework.JsonFx_dot_net_Json.Json;
 using UnityEngine.Events;
 
 namespace Jalnera.Game

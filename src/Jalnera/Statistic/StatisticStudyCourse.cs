@@ -80,7 +80,7 @@ namespace Jalnera.Statistic
                 if (mProxyEnMissions != null)
                 {
                     float value;
-                    mProxyEnMissions.GetStaticstiableValue("AllCourseLearnd", out result, out value);
+                    mProxyEnMissions.GetStaticstiableValue<int>("AllCourseLearnd", out result, out value);
                 }
 
                 return result;

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Jalnera.Framework.UI;
 using Jalnera.Framework;
+using ObjectPool = Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Game;
 using UnityEngine.Events;

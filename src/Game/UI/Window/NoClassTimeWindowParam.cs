@@ -1,4 +1,5 @@
 using Jalnera.Framework;
+using ObjectPool = Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.UI;
 #if G_LOG

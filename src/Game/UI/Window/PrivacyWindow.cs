@@ -1,5 +1,6 @@
 using System;
 using Jalnera.Framework;
+using ObjectPool = Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;

@@ -28,7 +28,7 @@ namespace Jalnera.Applications.Containers
         {
             Purge();
 
-            FinessECS.ReleaseComponent(this);
+            FinessECS.ReleaseComponent(this, false, false);
             Utils.Reclaim(ref mGameObject, true);
 
             Time = 0;

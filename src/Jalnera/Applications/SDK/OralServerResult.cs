@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using JsonFx.Json;
 using Jalnera.Framework.Tools;
 
 namespace Jalnera.Applications.SDK

@@ -1,4 +1,5 @@
 using Jalnera.Applications.Interfaces;
+using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.UI;
 using System;
@@ -11,7 +12,7 @@ namespace Jalnera.Applications.UI
     /// Agent for a UI view, holding open and release callbacks. Its holder GameObject is taken from
     /// a pool when one is available.
     /// </summary>
-    public class PartsUIAgent : IUI, IUIAgent, IVaildabel
+    public class PartsUIAgent : IUI, IUIAgent, IVaildabel, IOpenable
     {
         public bool IsViewVisible { get; set; } = true;
 

@@ -111,7 +111,7 @@ namespace Jalnera.AppointerIOC.IOC
                 ContainerID id = Pooling<ContainerID>.From();
                 int key = IOCManager.GetResolveKey(ref interfaceType);
                 id.Reinit(key, weakAlias);
-                Singletons<IOCManager>.Instance.AddContainerInfoKey(id, this);
+                Singletons<IOCManager>.Instance.AddContainerInfoKey(id, this, IOCManager.MODE_RESOLVER);
 
                 // The alias is cached against its interface type, so later lookups can use the
                 // alias alone.
@@ -146,7 +146,7 @@ namespace Jalnera.AppointerIOC.IOC
                         ContainerID id = Pooling<ContainerID>.From();
                         int key = IOCManager.GetResolveKey(ref interfaceType);
                         id.Reinit(key, weakAlias);
-                        Singletons<IOCManager>.Instance.RemoveContainerInfoKey(id);
+                        Singletons<IOCManager>.Instance.RemoveContainerInfoKey(id, IOCManager.MODE_RESOLVER);
 
                         Pooling<Resolvable>.To(resolveObject as Resolvable);
                     }
@@ -223,7 +223,7 @@ namespace Jalnera.AppointerIOC.IOC
                 list.Remove(resolvableDelegate);
                 ContainerID id = Pooling<ContainerID>.From();
                 id.Reinit(resolvableKey, alias);
-                Singletons<IOCManager>.Instance.RemoveContainerInfoKey(id, ContainerRef.IDType.DecoratedResolver);
+                Singletons<IOCManager>.Instance.RemoveContainerInfoKey(id, IOCManager.MODE_RESOLVING);
 
             }
         }
@@ -240,7 +240,7 @@ namespace Jalnera.AppointerIOC.IOC
                     Pooling<ContainerAppointer<InterfaceT>>.To((object)mResolvableDecoraterMap.GetValue(resolvableKey, true) as ContainerAppointer<InterfaceT>);
                     ContainerID id = Pooling<ContainerID>.From();
                     id.Reinit(resolvableKey, weakAlias);
-                    Singletons<IOCManager>.Instance.RemoveContainerInfoKey(id, ContainerRef.IDType.DecoratedResolver);
+                    Singletons<IOCManager>.Instance.RemoveContainerInfoKey(id, IOCManager.MODE_RESOLVING);
                 }
             }
         }
@@ -266,7 +266,7 @@ namespace Jalnera.AppointerIOC.IOC
                     // made.
                     ContainerID id = Pooling<ContainerID>.From();
                     id.Reinit(key, weakAlias);
-                    Singletons<IOCManager>.Instance.AddContainerInfoKey(id, this, ContainerRef.IDType.DecoratedResolver);
+                    Singletons<IOCManager>.Instance.AddContainerInfoKey(id, this, IOCManager.MODE_RESOLVING);
                 }
                 else
                 {
@@ -300,7 +300,7 @@ namespace Jalnera.AppointerIOC.IOC
 
                     ContainerID id = Pooling<ContainerID>.From();
                     id.Reinit(key, weakAlias);
-                    Singletons<IOCManager>.Instance.RemoveContainerInfoKey(id, ContainerRef.IDType.DecoratedAppoint);
+                    Singletons<IOCManager>.Instance.RemoveContainerInfoKey(id, IOCManager.MODE_APPOINTER);
                 }
                 // Reports success whenever the type is an interface, even when no appoint was
                 // found to remove.
@@ -345,7 +345,7 @@ namespace Jalnera.AppointerIOC.IOC
                 // ContainerRef.Add rejects a duplicate alias for the same key.
                 ContainerID id = Pooling<ContainerID>.From();
                 id.Reinit(key, appointName);
-                Singletons<IOCManager>.Instance.AddContainerInfoKey(id, this, ContainerRef.IDType.DecoratedAppoint);
+                Singletons<IOCManager>.Instance.AddContainerInfoKey(id, this, IOCManager.MODE_APPOINTER);
                 success = true;
             }
             return success;
@@ -398,7 +398,7 @@ namespace Jalnera.AppointerIOC.IOC
 
                          ContainerID id = Pooling<ContainerID>.From();
                          id.Reinit(name, key);
-                         Singletons<IOCManager>.Instance.RemoveContainerInfoKey(id, ContainerRef.IDType.DecoratedAppoint);
+                         Singletons<IOCManager>.Instance.RemoveContainerInfoKey(id, IOCManager.MODE_APPOINTER);
 
                         Pooling<ContainerAppointer<InterfaceT>>.To(resolveApoint as ContainerAppointer<InterfaceT>);
                     }

@@ -7,7 +7,6 @@ using Jalnera.AppointerIOC.Interfaces;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.Cores.States;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Cores.Notices;
 

@@ -155,7 +155,7 @@ namespace Jalnera.Framework.Components {
         private void WriteAssetFile(ref AssetsLoader loader) {
             // The download is written under the persistent data path, keyed by ABLoadName, so a
             // later local load finds it there.
-            string dir = PathUtils.GetPath(PathType.UNITY_PERSISTENT).Append(ref mSbd, "/", loader.ABLoadName);
+            string dir = PathUtils.GetPath(PathUtils.URL_READ_WRITE).Append(ref mSbd, "/", loader.ABLoadName);
             WriteDownloadedData(ref dir, ref loader);
             UpdateVersionCache(ref dir, ref loader);
             UpdateLoadingPrgress();

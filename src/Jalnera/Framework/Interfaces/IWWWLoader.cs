@@ -1,4 +1,5 @@
 using UnityEngine;
+using Jalnera.Framework.Loaders;
 
 namespace Jalnera.Framework.Interfaces
 {

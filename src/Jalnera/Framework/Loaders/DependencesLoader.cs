@@ -70,7 +70,7 @@ namespace Jalnera.Framework.Loaders
                 // The list is reclaimed after unloading and the property cleared, so a second
                 // Unload does nothing.
                 var unloadLIst = LoadedABNames;
-                Singletons<AssetBundlesManager>.Instance.UnloadABList( ref unloadLIst );
+                Singletons<AssetBundlesManager>.Instance.UnloadABList( ref unloadLIst, false );
                 Utils.Reclaim( ref unloadLIst );
                 LoadedABNames = null;
             }

@@ -19,6 +19,17 @@ namespace Jalnera.Framework.Loaders
     /// </summary>
     public class SimpleLoader : ICommonLoader
     {
+        /// <summary>
+        /// AddLoad的加载类型
+        /// </summary>
+        public static class ResourceType
+        {
+            public const int Manifest = 0;
+            public const int AssetBundle = 1;
+            public const int Config = 2;
+            public const int Stream = 3;
+        }
+
         #region ............静态...........
         /// <summary>
         /// Maps each loader's LoadID to the loader; an entry is added on creation and removed when

@@ -142,7 +142,7 @@ namespace Jalnera.Framework.Tools{
         }
 
         #region GetActionPath....
-        public static string GetPath(int type) {
+        public static string GetPath(int type = URL_READ_WRITE) {
             switch (type) {
                 case URL_READ_WRITE:
                     return PathReadWriteable();

@@ -11,7 +11,6 @@ using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using Jalnera;
 using Jalnera.Framework.ObjectPool;
-using Tenon.Framework.Notices;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.Interfaces;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System;
-using Jalnera.VIGame;
 using Spine.Unity;
 
 namespace Game.Components.TenonGameFacade.ChildrenTest_New
@@ -57,7 +56,7 @@ namespace Game.Components.TenonGameFacade.ChildrenTest_New
 
         public void PlaySound(string s, bool showAni = false, Action callBack = null)
         {
-            gamePhase.Foundation.PlayGameAudio(s, callBackOnInterrupt: false, callBack: callBack);
+            gamePhase.Foundation.PlayGameAudio(s, callback: callBack);
         }
 
         public void PlayeQuestionSound(string s, Action call)

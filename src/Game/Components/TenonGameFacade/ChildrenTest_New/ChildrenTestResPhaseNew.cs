@@ -3,7 +3,6 @@ using UnityEngine;
 using Game.Components.TenonGameFacade.ClickBubble;
 using Jalnera.Game;
 using System;
-using Jalnera.VIGame;
 using DG.Tweening;
 using Jalnera;
 using Game.Components.TenonGameFacade;

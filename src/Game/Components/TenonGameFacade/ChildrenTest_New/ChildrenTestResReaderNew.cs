@@ -2,7 +2,6 @@ using DG.Tweening;
 using Jalnera.Framework.Loaders;
 using Jalnera.Game;
 using Jalnera;
-using Jalnera.VIGame;
 using System.Collections.Generic;
 using UnityEngine;
 

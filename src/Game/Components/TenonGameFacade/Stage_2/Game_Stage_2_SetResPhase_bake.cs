@@ -27,7 +27,7 @@ namespace Game.Components.TenonGameFacade.Stage_2
         private void GameStart(ref INotice param)
         {
             // Unregistered before Next so it runs only once per registration.
-            Singletons<NoticeManager>.Instance.Unregister((int)GameNoticeEnum.Notice_Game_Start, GameStart);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_START, GameStart);
             Next();
         }
     }

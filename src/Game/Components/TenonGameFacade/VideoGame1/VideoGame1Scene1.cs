@@ -4,7 +4,6 @@ using System.Diagnostics.SymbolStore;
 using DG.Tweening;
 using Spine;
 using Spine.Unity;
-using Spine.Unity.Examples;
 using UnityEngine;
 using UnityEngine.Video;
 using UnityEngine.UI;

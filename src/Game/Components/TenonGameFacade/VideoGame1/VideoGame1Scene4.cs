@@ -7,7 +7,6 @@ using Jalnera.Framework.Tools;
 using Spine.Unity;
 using System;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
 using ProxyEnMissions = Jalnera.Game.ProxyEnMissions;
 using SoundNotice = Jalnera.Framework.Cores.Notices.SoundNotice;

@@ -43,7 +43,7 @@ namespace Game.Components.TenonGameFacade.WordTestTest
         /// </summary>
         protected override void CommitAssets()
         {
-            var gameModuleProxyData = ApplicationExtensions.GetDataProxy<ProxyModulesData>((int)GreenTenon.DataProxys.ProxyModulesData);
+            var gameModuleProxyData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(ProxyNames.MODULES_PROXY);
             wordCardType = gameModuleProxyData.WordCardType;
             wordCardIdList = gameModuleProxyData.ListWordCardID;
 
@@ -103,7 +103,7 @@ namespace Game.Components.TenonGameFacade.WordTestTest
 
         string GetWordName(int id)
         {
-            var model = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>((int)GreenTenon.DataProxys.ProxyEnMissions).GetTabelModel(23);
+            var model = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(ProxyNames.EN_MISSIONS).GetTabelModel(23);
             var str = "";
             model.GetValue(ref str, id.ToString(), "en_name");
             return str;

@@ -1,4 +1,5 @@
 using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Cores.Notices;
 namespace Jalnera.Framework.Cores.Commands
 {
     /// <summary>

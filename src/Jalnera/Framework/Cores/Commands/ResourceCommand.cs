@@ -8,7 +8,6 @@ namespace Jalnera.Framework.Cores.Commands
     using UnityEngine.Events;
     using ObjectPool;
     using Interfaces;
-    using GConfig;
 
     /// <summary>
     /// Resource command with id -3013. Its sub-commands run base.Execute only.

@@ -5,7 +5,6 @@ using DG.Tweening;
 namespace Jalnera.Framework.Cores.Commands
 {
     using Components.Cores;
-    using Components.UIs;
     using Interfaces;
     using Managers;
     using Notices;

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Managers;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
 using UnityEngine;

@@ -7,7 +7,6 @@ using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
-using SA.Foundation.Extensions;
 using UnityEngine;
 
 namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_2

@@ -4,7 +4,6 @@ using Game.Components.TenonGameFacade.ClickBubble;
 using UnityEngine;
 using Jalnera;
 using Jalnera.Game;
-using SA.Foundation.Extensions;
 using Jalnera.Framework.Managers;
 
 namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_2

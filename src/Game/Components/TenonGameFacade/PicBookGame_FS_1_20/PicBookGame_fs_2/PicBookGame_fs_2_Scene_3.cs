@@ -126,7 +126,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_2
 
         public void PlaySound(string s, System.Action callBack = null)
         {
-            gamePhase.Foundation.PlayGameAudio(s, playEndTrigger: callBack);
+            gamePhase.Foundation.PlayGameAudio(s, callback: callBack);
         }
     }
 }

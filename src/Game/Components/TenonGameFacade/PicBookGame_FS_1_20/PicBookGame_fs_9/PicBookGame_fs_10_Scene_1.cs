@@ -210,7 +210,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
             {
                 labaAni.state.SetAnimation(0, "bofang", false);
             }
-            gamePhase.Foundation.PlayGameAudio(s, playEndTrigger: callBack);
+            gamePhase.Foundation.PlayGameAudio(s, callback: callBack);
         }
 
         public void Drag(InputData arg0)

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using DG.Tweening.Plugins.Core.PathCore;
 using Game.Components.TenonGameFacade.PicBookGame_1;
-using MarchingBytes;
-using NTween.Engine;
 using Spine.Unity;
 using UnityEngine;
 

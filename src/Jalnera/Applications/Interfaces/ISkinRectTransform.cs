@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Jalnera.Applications.Interfaces
+{
+    /// <summary>
+    /// The layout change a skin applies to its element's RectTransform.
+    /// </summary>
+    public interface ISkinRectTransform
+    {
+        void SetRectOffset(Vector2 sizeDelta, Vector2 anchoredPosition);
+
+        void SetRectScale(Vector2 localScale);
+    }
+}

@@ -1,0 +1,12 @@
+namespace Jalnera.Applications.Interfaces
+{
+    /// <summary>
+    /// A theme part holding the UI element of type T that its skin changes.
+    /// </summary>
+    public interface IUIPartTheme<T>
+    {
+        T GetUI();
+
+        void SetUI(T target);
+    }
+}

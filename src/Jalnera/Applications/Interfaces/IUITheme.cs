@@ -1,0 +1,14 @@
+namespace Jalnera.Applications.Interfaces
+{
+    /// <summary>
+    /// A theme that is set up once, applied, and taken off again.
+    /// </summary>
+    public interface IUITheme
+    {
+        void InitTheme();
+
+        void UpdateTheme();
+
+        void DeactiveTheme();
+    }
+}

@@ -1,0 +1,12 @@
+namespace Jalnera.Applications.Interfaces
+{
+    /// <summary>
+    /// A view's pair of effects, one for entering and one for exiting.
+    /// </summary>
+    public interface IViewProcessUnit : Framework.Interfaces.IDispose
+    {
+        IViewEffect EnterEffect { get; set; }
+
+        IViewEffect ExitEffect { get; set; }
+    }
+}

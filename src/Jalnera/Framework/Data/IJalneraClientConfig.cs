@@ -1,0 +1,14 @@
+namespace Jalnera.Framework.Data
+{
+    /// <summary>
+    /// 客户端配置。
+    /// </summary>
+    public interface IJalneraClientConfig
+    {
+        void ResetValues();
+
+        void Resync();
+
+        IJalneraDebugConfig DebugInfos { get; }
+    }
+}

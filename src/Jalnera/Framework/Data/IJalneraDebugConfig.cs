@@ -1,0 +1,14 @@
+namespace Jalnera.Framework.Data
+{
+    /// <summary>
+    /// 调试配置。
+    /// </summary>
+    public interface IJalneraDebugConfig
+    {
+        void ResetValues();
+
+        bool IsShowFPS { get; }
+
+        bool IsShowMEM { get; }
+    }
+}

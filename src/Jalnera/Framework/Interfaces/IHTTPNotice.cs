@@ -1,0 +1,16 @@
+using Jalnera.Framework.Tools;
+
+namespace Jalnera.Framework.Interfaces
+{
+    /// <summary>
+    /// HTTP请求通知，请求结束时回调成功或失败。
+    /// </summary>
+    public interface IHTTPNotice : ICommandParam, IPoolItem
+    {
+        string RequestMethod { get; }
+
+        void HTTPError(HTTPRequest request, RequesetErrorInfo errorInfo);
+
+        void HTTPSuccessed(int reciveID, byte[] param);
+    }
+}

@@ -1,0 +1,209 @@
+namespace Jalnera.Framework.Tools
+{
+    using System.Collections.Generic;
+    using Jalnera.Framework.Cores.Notices;
+    using Jalnera.Framework.Interfaces;
+    using Jalnera.Framework.Managers;
+    using Jalnera.Framework.ObjectPool;
+    using UnityEngine;
+
+    /// <summary>
+    /// 通用工具：回收集合与对象（Reclaim把引用置空），加入或移出帧更新等。
+    /// For the collection overloads, isClear empties the collection before the reference is
+    /// dropped, and isDisposeItem also disposes every element that is an IDispose.
+    /// </summary>
+    public static class Utils
+    {
+        /// <summary>
+        /// 释放对象，null被忽略
+        /// </summary>
+        public static void Reclaim(IDispose target)
+        {
+            if (target != null)
+            {
+                target.Dispose();
+            }
+        }
+
+        public static void Reclaim<T>(ref List<T> target, bool isClear = true, bool isDisposeItem = false)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            if (isDisposeItem)
+            {
+                DisposeItems(target);
+            }
+            if (isClear)
+            {
+                target.Clear();
+            }
+            target = null;
+        }
+
+        public static void Reclaim<T>(ref T[] target, bool isClear = true, bool isDisposeItem = false)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            if (isDisposeItem)
+            {
+                DisposeItems(target);
+            }
+            if (isClear)
+            {
+                System.Array.Clear(target, 0, target.Length);
+            }
+            target = null;
+        }
+
+        public static void Reclaim<T>(ref Stack<T> target, bool isClear = true, bool isDisposeItem = false)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            if (isDisposeItem)
+            {
+                DisposeItems(target);
+            }
+            if (isClear)
+            {
+                target.Clear();
+            }
+            target = null;
+        }
+
+        public static void Reclaim<T>(ref Queue<T> target, bool isClear = true, bool isDisposeItem = false)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            if (isDisposeItem)
+            {
+                DisposeItems(target);
+            }
+            if (isClear)
+            {
+                target.Clear();
+            }
+            target = null;
+        }
+
+        public static void Reclaim<K, V>(ref Dictionary<K, V> target, bool isClear = true, bool isDisposeItem = false)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            if (isDisposeItem)
+            {
+                DisposeItems(target.Values);
+            }
+            if (isClear)
+            {
+                target.Clear();
+            }
+            target = null;
+        }
+
+        public static void Reclaim<K, V>(ref KeyValueList<K, V> target, bool isClear = true, bool isDisposeItem = false)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            if (isDisposeItem)
+            {
+                DisposeItems(target.Values);
+            }
+            if (isClear)
+            {
+                target.Clear();
+            }
+            target = null;
+        }
+
+        /// <summary>
+        /// 置空游戏物体的引用，isDestroy为真时同时销毁它
+        /// </summary>
+        public static void Reclaim(ref GameObject target, bool isDestroy = false)
+        {
+            if (target != null && isDestroy)
+            {
+                Object.Destroy(target);
+            }
+            target = null;
+        }
+
+        private static void DisposeItems<T>(IEnumerable<T> items)
+        {
+            foreach (var item in new List<T>(items))
+            {
+                var dispose = item as IDispose;
+                if (dispose != null)
+                {
+                    dispose.Dispose();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 用source的元素替换target的内容，isClearSource为真时随后清空source
+        /// </summary>
+        public static void CloneFrom<T>(ref List<T> target, ref List<T> source, bool isClearSource = false)
+        {
+            if (target == null)
+            {
+                target = new List<T>();
+            }
+            target.Clear();
+            if (source == null)
+            {
+                return;
+            }
+            target.AddRange(source);
+            if (isClearSource)
+            {
+                source.Clear();
+            }
+        }
+
+        /// <summary>
+        /// 位掩码mask是否包含flag的所有位
+        /// </summary>
+        public static bool IsContains(int mask, int flag)
+        {
+            return (mask & flag) == flag;
+        }
+
+        /// <summary>
+        /// 通过通知把对象加入（-1003）或移出（-1004）帧更新组件
+        /// </summary>
+        public static void SetUpdater(IUpdate target, bool isAdd)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            var manager = Singletons<NoticeManager>.Instance;
+            if (isAdd)
+            {
+                var notice = Pooling<AddUpdaterNotice>.From();
+                notice.Reinit(target);
+                manager.SendNotice(notice);
+                Pooling<AddUpdaterNotice>.To(notice);
+            }
+            else
+            {
+                var notice = Pooling<RemoveUpdaterNotice>.From();
+                notice.Target = target;
+                manager.SendNotice(notice);
+                Pooling<RemoveUpdaterNotice>.To(notice);
+            }
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Managers;
+using Jalnera.Framework.StateMachines;
+using Jalnera.Framework.StateMachines.States;
+using Jalnera.Framework.Tools;
+
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// 应用状态机（名为 0，AppFSMComponent 运行它）：首页、家长中心、绘本各有自己的状态，
+    /// 学习、单词卡、儿歌、跳转、回顾是没有额外行为的状态；状态 8 是过渡状态，切换都经过它。
+    /// 默认状态为首页。
+    /// </summary>
+    public class ApplicationStateMachine : StateMachine
+    {
+        public const int FSM_NAME = 0;
+
+        public ApplicationStateMachine() : base(FSM_NAME)
+        {
+            Singletons<StateMachineManager>.Instance.Register(this);
+        }
+
+        protected override IState[] StateInfos
+        {
+            get
+            {
+                return new IState[]
+                {
+                    new ApplicationMainestState(),
+                    new FState(ApplicationStateNames.STUDYING),
+                    new FState(ApplicationStateNames.WORDS_CARD),
+                    new FState(ApplicationStateNames.CHILDREN_SONG),
+                    new ApplicationPictureBookState(),
+                    new ApplicationParentsCenterState(),
+                    new FState(ApplicationStateNames.APP_TRANSITION),
+                    new MissionTransitionState(),
+                    new FState(ApplicationStateNames.REVIEWS),
+                };
+            }
+        }
+
+        public override void Dispose()
+        {
+            StateMachineManager manager = Singletons<StateMachineManager>.Instance;
+            if (manager != null && manager.GetStateMachine<IStateMachine>(Name) == this)
+            {
+                manager.Unregister(Name);
+            }
+            base.Dispose();
+        }
+    }
+}

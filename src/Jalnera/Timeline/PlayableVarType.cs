@@ -1,0 +1,12 @@
+namespace Jalnera.Timeline
+{
+    /// <summary>
+    /// Which value field of a PlayableVar holds its value.
+    /// </summary>
+    public enum PlayableVarType
+    {
+        Int,
+        Float,
+        Bool,
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Unity's UnityEngine.Joint2D (Unity is not on this machine): a link from this body to another; nothing is simulated.
+namespace UnityEngine
+{
+	public class Joint2D : Behaviour
+	{
+		public Rigidbody2D attachedRigidbody => gameObject != null ? GetComponent<Rigidbody2D>() : null;
+	}
+}

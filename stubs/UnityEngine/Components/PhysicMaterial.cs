@@ -1,0 +1,9 @@
+// Stand-in for Unity's UnityEngine.PhysicMaterial (Unity is not on this machine): the surface of a collider (only its name here).
+namespace UnityEngine
+{
+	public class PhysicMaterial : Object
+	{
+		public PhysicMaterial() { }
+		public PhysicMaterial(string name) { m_Name = name ?? ""; }
+	}
+}

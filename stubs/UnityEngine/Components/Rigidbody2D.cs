@@ -1,0 +1,12 @@
+// Stand-in for Unity's UnityEngine.Rigidbody2D (Unity is not on this machine): the body's settings and velocity; nothing is
+// simulated.
+namespace UnityEngine
+{
+	public sealed class Rigidbody2D : Component
+	{
+		public bool simulated { get; set; } = true;
+		public float mass { get; set; } = 1f;
+		public bool isKinematic { get; set; }
+		public Vector2 velocity { get; set; }
+	}
+}

@@ -1,0 +1,18 @@
+// Stand-in for Unity's UnityEngine.UIVertex (Unity is not on this machine): one vertex of a UI mesh built by a Graphic.
+namespace UnityEngine
+{
+	public struct UIVertex
+	{
+		public Vector3 position;
+		public Vector3 normal;
+		public Vector4 tangent;
+		public Color32 color;
+		public Vector4 uv0;
+
+		public static UIVertex simpleVert = new UIVertex
+		{
+			position = Vector3.zero, normal = Vector3.back, tangent = new Vector4(1f, 0f, 0f, -1f),
+			color = new Color32(255, 255, 255, 255), uv0 = Vector4.zero
+		};
+	}
+}

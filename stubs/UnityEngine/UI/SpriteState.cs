@@ -1,0 +1,9 @@
+// Stand-in for Unity's UnityEngine.UI.SpriteState (Unity is not on this machine): the sprites a Selectable swaps in by state.
+namespace UnityEngine.UI
+{
+	[System.Serializable]
+	public struct SpriteState
+	{
+		[SerializeField] Sprite m_HighlightedSprite, m_PressedSprite, m_SelectedSprite, m_DisabledSprite;
+	}
+}
