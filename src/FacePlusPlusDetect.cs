@@ -29,7 +29,8 @@ public class FacePlusPlusDetect:Singletons<FacePlusPlusDetect>
     public void FaceDetect(ref Texture2D tex, System.Action<int> _action)
     {
         // Reads settings once; after a successful read isGetApiKey skips this. Without the config
-        // section the field defaults stay and the read is retried on the next call.
+        // section the key defaults and the client config's address stay and the read is retried on
+        // the next call.
         GetKeyAndSecret();
 
         if (tex == null)
@@ -88,6 +89,9 @@ public class FacePlusPlusDetect:Singletons<FacePlusPlusDetect>
     {
         if (isGetApiKey)
             return;
+        Jalnera.Game.GameSettingComponent setting = ComponentSingletons.Get<Jalnera.Game.GameSettingComponent>(-5003);
+        if (setting != null && setting.clientConfig != null)
+            apiUrl = setting.clientConfig.faceGateway;
         JSONObject jsonCon = Singletons<AssetBundlesManager>.Instance.GetClientConfig("LocalSystem");
         if (jsonCon != null)
         {

@@ -57,9 +57,10 @@ public static class FinessECS //Finess Entitas Component Sytem
             AddSystem(willAddSystems[i]);
         }
 
-        // The flag is never reset, so systems queued after this only get added if the callback
-        // fires again.
+        // Reset, so systems queued before the next start of the containers (after a restart) are
+        // added again.
         willAddSystems.Clear();
+        isAddContainerReadyCallback = false;
     }
     /// <summary>
     /// 添加系统
@@ -101,7 +102,7 @@ public static class FinessECS //Finess Entitas Component Sytem
     public static T GetSystem<T>(string key) where T : IEntitasSystem
     {
         // Returns null cast to T if no system has the key; a non-system result fails the cast.
-        return (T)IOCManager.Emit<string, IEntitasComponent>("GetEntitasSystem", key, "GetEntitasSystemNotice_R", "");
+        return (T)IOCManager.Emit<string, IEntitasSystem>("GetEntitasSystem", key, "GetEntitasSystemNotice_R", "");
     }
 
     /// <summary>

@@ -7,10 +7,9 @@ using Jalnera.Framework.Tools;
 public static class NoticeManagerExtensions
 {
     /// <summary>
-    /// Captured once when the class is first used, so it always points to that same singleton
-    /// instance.
+    /// Read on every use, so after Core.CloseUp disposes the manager the new one is used.
     /// </summary>
-    static NoticeManager noticeManager = Singletons<NoticeManager>.Instance;
+    static NoticeManager noticeManager => Singletons<NoticeManager>.Instance;
     /// <summary>
     /// isAppoint sends through the IOC container path instead of the manager directly.
     /// </summary>

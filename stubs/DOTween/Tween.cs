@@ -66,7 +66,8 @@ namespace DG.Tweening
                 for (int l = LoopIndex(position); l < toLoop; l++)
                 {
                     position = (l + 1) * duration;
-                    ApplyLocal(LoopLocal(l, duration), l);
+                    // The very end is applied once, below (a setter sees the end value once, as in DOTween).
+                    if (position < full) ApplyLocal(LoopLocal(l, duration), l);
                 }
             }
             position = to;

@@ -296,8 +296,14 @@ namespace GameServer
 			["is_update"] = false, ["force_upgrade"] = "0", ["version_code"] = r.S("version_code"), ["resource_url"] = "",
 		};
 
+		/// <summary>The folder's bundles: each file, and each folder named *.ab as one bundle (the AssetBundle stand-in's folder
+		/// form; its files are its assets, served zipped).</summary>
+		IEnumerable<string> Bundles() => Directory.EnumerateFileSystemEntries(FilesRoot, "*", SearchOption.AllDirectories)
+			.Where(p => (File.Exists(p) || p.EndsWith(".ab", StringComparison.OrdinalIgnoreCase))
+				&& !Path.GetRelativePath(FilesRoot, Path.GetDirectoryName(p)).Split(Path.DirectorySeparatorChar).Any(d => d.EndsWith(".ab", StringComparison.OrdinalIgnoreCase)));
+
 		/// <summary>
-		/// ResVersionInfo items, one a file of the folder. resource_url starts with "https" because
+		/// ResVersionInfo items, one a bundle of the folder. resource_url starts with "https" because
 		/// ResVersionsCommand.ShouldNeedUpdateServerVersion drops the first "s" of it; version_code is the file's time;
 		/// files outside "AB_Res/res/" (config) and the "res" manifest update at start (is_auto_update 1), bundles on use.
 		/// </summary>
@@ -306,7 +312,7 @@ namespace GameServer
 			var list = new JArray();
 			if (FilesRoot == null) return list;
 			string appVersion = r.S("app_version_code").All(char.IsDigit) && r.S("app_version_code") != "" ? r.S("app_version_code") : "0";
-			foreach (string file in Directory.EnumerateFiles(FilesRoot, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+			foreach (string file in Bundles().OrderBy(f => f, StringComparer.Ordinal))
 			{
 				string rel = Path.GetRelativePath(FilesRoot, file).Replace('\\', '/');
 				string name = Path.GetFileName(file);
@@ -315,7 +321,8 @@ namespace GameServer
 				{
 					["resource_name"] = name, ["resource_dir"] = rel,
 					["resource_url"] = "https://" + r.Host + "/" + Program.FilesPrefix + string.Join("/", rel.Split('/').Select(Uri.EscapeDataString)),
-					["version_code"] = new DateTimeOffset(File.GetLastWriteTimeUtc(file)).ToUnixTimeSeconds().ToString(),
+					["version_code"] = new DateTimeOffset(Directory.Exists(file) ? Directory.EnumerateFiles(file, "*", SearchOption.AllDirectories)
+						.Select(File.GetLastWriteTimeUtc).DefaultIfEmpty(Directory.GetLastWriteTimeUtc(file)).Max() : File.GetLastWriteTimeUtc(file)).ToUnixTimeSeconds().ToString(),
 					["app_version"] = appVersion, ["is_auto_update"] = auto ? 1 : 0,
 				});
 			}
@@ -517,12 +524,13 @@ namespace GameServer
 			};
 		}
 
-		/// <summary>UserOverviewInfo: course_total (hours left), reward_total (stars), nl_level.</summary>
+		/// <summary>UserOverviewInfo: course_total (hours left), reward_total (stars), nl_level (the evaluated level, 0: not evaluated);
+		/// join_days (GameDataIOC: the sign-in count).</summary>
 		public JToken UserOverview(Req r)
 		{
 			Account a = User(r);
 			Child c = m_Children.TryGetValue(r.I("child_id"), out Child k) ? k : m_Children[a.CurrentChild];
-			return new JObject { ["course_total"] = a.Hours, ["reward_total"] = Stars(c), ["nl_level"] = CurrentLevel(c) };
+			return new JObject { ["course_total"] = a.Hours, ["reward_total"] = Stars(c), ["nl_level"] = c.EvalLevel, ["join_days"] = (DateTime.Today - a.Created.Date).Days + 1 };
 		}
 
 		/// <summary>LearndOverviewInfo of the current child (course_img must be an array: NetCommonCommand.CheckResult counts it).</summary>

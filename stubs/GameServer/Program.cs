@@ -305,13 +305,22 @@ namespace GameServer
 			return -1;
 		}
 
-		/// <summary>Plain static serving under /files/ from the folder; nothing outside it.</summary>
+		/// <summary>Plain static serving under /files/ from the folder (a folder bundle zipped); nothing outside it.</summary>
 		static void SendFile(HttpListenerContext ctx, string relative)
 		{
 			string root = s_Store.FilesRoot;
 			string full = root == null ? null : Path.GetFullPath(Path.Combine(root, relative));
-			bool ok = full != null && full.StartsWith(root.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.Ordinal) && File.Exists(full);
-			Send(ctx, ok ? 200 : 404, ok ? File.ReadAllBytes(full) : new byte[0], "application/octet-stream", FilesPrefix + relative);
+			bool inside = full != null && full.StartsWith(root.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.Ordinal);
+			bool folder = inside && Directory.Exists(full) && full.EndsWith(".ab", StringComparison.OrdinalIgnoreCase);
+			bool ok = inside && (File.Exists(full) || folder);
+			byte[] data = new byte[0];
+			if (folder)
+			{
+				// a folder bundle goes out as a zip archive, the AssetBundle stand-in's file form
+				using (var ms = new MemoryStream()) { System.IO.Compression.ZipFile.CreateFromDirectory(full, ms); data = ms.ToArray(); }
+			}
+			else if (ok) data = File.ReadAllBytes(full);
+			Send(ctx, ok ? 200 : 404, data, "application/octet-stream", FilesPrefix + relative);
 		}
 
 		static void Send(HttpListenerContext ctx, int status, byte[] data, string type, string log)

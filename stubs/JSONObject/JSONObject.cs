@@ -214,16 +214,23 @@ public class JSONObject
         }
     }
 
+    // Text cut short (an object or array never closed) is not JSON either.
+    private static JsonToken Next(JsonReader r)
+    {
+        if (!r.Read()) throw new JsonReaderException("Unexpected end of JSON text.");
+        return r.TokenType;
+    }
+
     private static void Read(JsonReader r, JSONObject o)
     {
         switch (r.TokenType)
         {
             case JsonToken.StartObject:
                 o.type = Type.OBJECT;
-                while (r.Read() && r.TokenType != JsonToken.EndObject)
+                while (Next(r) != JsonToken.EndObject)
                 {
                     string name = (string)r.Value;
-                    r.Read();
+                    Next(r);
                     var child = new JSONObject();
                     Read(r, child);
                     o.keys.Add(name);
@@ -232,7 +239,7 @@ public class JSONObject
                 break;
             case JsonToken.StartArray:
                 o.type = Type.ARRAY;
-                while (r.Read() && r.TokenType != JsonToken.EndArray)
+                while (Next(r) != JsonToken.EndArray)
                 {
                     var child = new JSONObject();
                     Read(r, child);

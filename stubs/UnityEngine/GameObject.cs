@@ -91,6 +91,7 @@ namespace UnityEngine
 			AttachRaw(c);
 			if (c is MonoBehaviour mb)
 			{
+				StandInClone.InitSerializedCollections(mb);
 				StandInWorld.RegisterBehaviour(mb);
 				if (activeInHierarchy) StandInWorld.AwakeAndEnable(mb);
 			}

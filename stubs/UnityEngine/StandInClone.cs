@@ -136,6 +136,33 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>What Unity's serializer gives a new script component: its serialized lists and arrays of serializable
+		/// elements are empty, its fields of the game's [Serializable] classes hold new objects, never null.</summary>
+		internal static void InitSerializedCollections(Component c) => InitSerialized(c, 0);
+
+		/// <summary>As Unity's deserialization: a serialized list, array or field of a [Serializable] class of the game is
+		/// never null (a new [Serializable] object gets the same treatment).</summary>
+		static void InitSerialized(object c, int depth)
+		{
+			for (Type k = c.GetType(); k != null && k.Assembly != s_Engine; k = k.BaseType)
+				foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsNotSerialized || f.IsInitOnly || !f.IsPublic && !f.IsDefined(typeof(SerializeField), true) || f.GetValue(c) != null) continue;
+					Type t = f.FieldType, e = t.IsArray && t.GetArrayRank() == 1 ? t.GetElementType()
+						: t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+					if (e == null && depth < MaxDepth && t.Assembly != s_Engine && !t.IsGenericType && IsSerializableClass(t) && t.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object v = Activator.CreateInstance(t);
+						f.SetValue(c, v);
+						InitSerialized(v, depth + 1);
+						continue;
+					}
+					if (e == null || !(e.IsPrimitive || e.IsEnum || e == typeof(string) || typeof(Object).IsAssignableFrom(e)
+						|| !e.IsGenericType && !e.IsInterface && (e.IsValueType || IsSerializableClass(e)))) continue;
+					f.SetValue(c, t.IsArray ? Array.CreateInstance(e, 0) : Activator.CreateInstance(t));
+				}
+		}
+
 		static bool IsSerializableClass(Type t) =>
 			t.IsClass && !t.IsAbstract && (t.Assembly == s_Engine || t.IsSerializable && !t.Assembly.GetName().Name.StartsWith("System", StringComparison.Ordinal) && t.Assembly != typeof(object).Assembly);
 

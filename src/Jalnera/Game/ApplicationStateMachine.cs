@@ -9,7 +9,7 @@ namespace Jalnera.Game
     /// <summary>
     /// 应用状态机（名为 0，AppFSMComponent 运行它）：首页、家长中心、绘本各有自己的状态，
     /// 学习、单词卡、儿歌、跳转、回顾是没有额外行为的状态；状态 8 是过渡状态，切换都经过它。
-    /// 默认状态为首页。
+    /// 没有默认状态：运行时不进入任何状态，开始页点开始后才经过渡状态转入首页。
     /// </summary>
     public class ApplicationStateMachine : StateMachine
     {
@@ -19,6 +19,8 @@ namespace Jalnera.Game
         {
             Singletons<StateMachineManager>.Instance.Register(this);
         }
+
+        public override int DefaultStateName => int.MaxValue;
 
         protected override IState[] StateInfos
         {

@@ -19,6 +19,22 @@ namespace Jalnera.Game
         public string guideSettingID = "1";
 
         /// <summary>
+        /// 游戏服务器的网关与端口（NetDistributer.SetServer），本地设置文件可改
+        /// </summary>
+        public string gateway = Services.GATE_WAY;
+        public string port = Services.PORT;
+
+        /// <summary>
+        /// 语音听写服务的地址（NetVoiceTranslateCommand）
+        /// </summary>
+        public string voiceGateway = Services.GATE_VOICE;
+
+        /// <summary>
+        /// 人脸检测服务的地址（FacePlusPlusDetect，配置表 LocalSystem 里有时以表为准）
+        /// </summary>
+        public string faceGateway = "https://api-cn.faceplusplus.com/facepp/v3/detect";
+
+        /// <summary>
         /// 调试用的配置
         /// </summary>
         public ClientDebugConfig debug = new ClientDebugConfig();

@@ -218,7 +218,7 @@ namespace Jalnera.Game
             target = (I)Resolve<ICommandParam>("MissionNotice", "");
         }
 
-        [CommandSender(101, 1030, 2)]
+        [CommandSender(101, 1030, 2, 4)]
         void GetFirstResLoader<I>(ref I target)
         {
             target = (I)Resolve<IValueHolder<SimpleLoader>>("GetFirstResLoaderNotice", "");

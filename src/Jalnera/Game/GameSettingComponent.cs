@@ -18,6 +18,11 @@ namespace Jalnera.Game
 
 		public ClientConfig clientConfig;
 
+		/// <summary>
+		/// 本地设置文件（JSON，放在 PathUtils.GetPath() 下），覆盖 clientConfig 里同名的值，如服务器地址
+		/// </summary>
+		public const string SETTING_FILE = "client_config.json";
+
 		protected override void SetCacheName()
 		{
 			mCacheName = (int)SettingCategory.clientConfig;
@@ -31,6 +36,11 @@ namespace Jalnera.Game
 		{
 			if (clientConfig != null)
 			{
+				string path = Jalnera.Framework.Tools.PathUtils.GetPath() + "/" + SETTING_FILE;
+				if (System.IO.File.Exists(path))
+				{
+					JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(path), clientConfig);
+				}
 				clientConfig.isSimulateWord = false;
 				//调试才会用到的数据
 				if (clientConfig.debug != null)

@@ -108,6 +108,8 @@ namespace Jalnera.Game
                 mIsInit = true;
                 IOCManager.AddNotices(OnChangeGameStartPage);
             }
+            //开始页已打开：开始检查资源版本（PreloadCommand）
+            NoticeManagerExtensions.Dispatch(2041);
             /// <summary>
             /// 设置版本号，在启动页消失后才会显示
             /// </summary>

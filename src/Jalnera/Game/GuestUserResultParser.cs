@@ -4,7 +4,8 @@ using Jalnera.Applications.SDK;
 namespace Jalnera.Game
 {
     /// <summary>
-    /// Tags analytics as an anonymous guest and loads the guest data into the profile.
+    /// Tags analytics as an anonymous guest, loads the guest data into the profile and tells the
+    /// profile's observers (notice 421).
     /// </summary>
     public class GuestUserResultParser : INetResultParser
     {
@@ -24,6 +25,8 @@ namespace Jalnera.Game
                 guestInfo.UpdateData(ref proxy, int.MaxValue);
             }
 
+            // 421: the profile's observers (LoginCheckProcess, NetIOC) read the guest data from it.
+            result.NotifyNetResultNotice(Profile, 421, isSuccess);
             return result;
         }
 

@@ -71,6 +71,8 @@ namespace Jalnera.Game
 
             mDefaultNetErrorListener = new NetStateCallbacker();
             mNetErrorListener = mDefaultNetErrorListener;
+            // These actions wait for a new token instead of being dropped (NetDistributer.RequestWaiting).
+            Singletons<NetDistributer>.Instance.ExpirelessActions = APICodes;
 
             // 服务器断开状态
             this.Register<NetErrorNotice, INetErrorNotice>(

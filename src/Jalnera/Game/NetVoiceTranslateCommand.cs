@@ -54,7 +54,7 @@ namespace Jalnera.Game
         }
         /// <summary>
         /// Posts the voice data (note.voiceInfo, base64 audio) to the dictation service at
-        /// Services.GATE_VOICE. The headers carry the app id, the time in seconds, the base64
+        /// the voice gateway of the ClientConfig (default Services.GATE_VOICE). The headers carry the app id, the time in seconds, the base64
         /// parameters and their checksum MD5(appKey + time + param). The answer text, or an empty
         /// string when the request fails, goes to note.resultCompletion.
         /// </summary>
@@ -69,7 +69,9 @@ namespace Jalnera.Game
             string param = Convert.ToBase64String(Encoding.UTF8.GetBytes(paramPattern));
             WWWForm form = new WWWForm();
             form.AddField("audio", voiceInfo ?? string.Empty);
-            using (UnityWebRequest request = UnityWebRequest.Post(Services.GATE_VOICE, form))
+            GameSettingComponent setting = Jalnera.Framework.Components.Cores.ComponentSingletons.Get<GameSettingComponent>(-5003);
+            string gateway = setting != null && setting.clientConfig != null ? setting.clientConfig.voiceGateway : Services.GATE_VOICE;
+            using (UnityWebRequest request = UnityWebRequest.Post(gateway, form))
             {
                 request.SetRequestHeader("X-Appid", clientAppid);
                 request.SetRequestHeader("X-CurTime", curTime);

@@ -46,6 +46,7 @@ namespace Jalnera.Game
         protected override void Purge()
         {
             base.Purge();
+            Consts.NOTICE_CHANGE_FSM_STATE.RemoveNotice(OnChangeFSMState);
             Utils.Reclaim(ref mFSMs);
         }
 
@@ -56,8 +57,20 @@ namespace Jalnera.Game
             // Activation is left until Finish so the system starts ticking only after appoints are
             // set.
             FinessECS.Active(this);
+            Consts.NOTICE_CHANGE_FSM_STATE.AddNotice(OnChangeFSMState);
         }
         #endregion
+
+        /// <summary>
+        /// MissionFSMNotice (2024): the machine that sent it, or the mission machine when none did,
+        /// changes to the state it carries.
+        /// </summary>
+        private void OnChangeFSMState(ref INotice notice)
+        {
+            MissionFSMNotice n = notice as MissionFSMNotice;
+            IStateMachine target = n.NoticeSender as IStateMachine ?? Singletons<Framework.Managers.StateMachineManager>.Instance.GetStateMachine<IStateMachine>(MissionStateMachine.FSM_NAME);
+            target.ChangeState(n.Value, n.FSMStateParam);
+        }
 
         #region Methods
         /// <summary>

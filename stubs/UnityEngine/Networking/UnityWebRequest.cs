@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Networking.UnityWebRequest (Unity is not on this machine): real HTTP through HttpClient.
 // SendWebRequest starts the request on a worker; isDone turns true when the answer (or the failure) is in, and the returned
 // UnityWebRequestAsyncOperation completes in the next frame of the stand-in world. file:// URLs and plain paths read the file
-// at once (done on return from SendWebRequest; completed still raised in the next frame).
+// at once (done on return from SendWebRequest; completed still raised in the next frame); a folder bundle reads zipped.
 // timeout (seconds, 0 = none) gives a ConnectionError "Request timeout"; an HTTP status of 400 or more a ProtocolError.
 using System;
 using System.Collections.Generic;
@@ -114,6 +114,13 @@ namespace UnityEngine.Networking
 				{
 					string path = u.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(new Uri(u).LocalPath) : u;
 					if (File.Exists(path)) { body = File.ReadAllBytes(path); code = 200; }
+					else if (Directory.Exists(path))
+					{
+						// a bundle in its folder form (see AssetBundle) reads as its file form, a zip archive
+						var zip = new MemoryStream();
+						System.IO.Compression.ZipFile.CreateFromDirectory(path, zip);
+						body = zip.ToArray(); code = 200;
+					}
 					else { error = "Cannot connect to destination host"; res = Result.ConnectionError; }
 				}
 				else

@@ -1,9 +1,8 @@
 namespace Jalnera.Applications.SDK
 {
     /// <summary>
-    /// SDKs for Android (also used on Windows). The outside SDKs (WeChat, TalkingData analytics, oral evaluation) are not
-    /// on this machine yet: their Create methods are where they will be created, and until then
-    /// they give null.
+    /// SDKs for Android (also used on Windows). The outside SDKs (WeChat, TalkingData analytics, oral evaluation) are
+    /// native libraries not on this machine: their stand-ins (stubs/PlatformSDK) are created here.
     /// </summary>
     public sealed class AndroidCreator : ISDKCreator
     {
@@ -14,20 +13,17 @@ namespace Jalnera.Applications.SDK
 
         public IWechatSDK CreateWechatSDK()
         {
-            // The WeChat SDK is created here once its stand-in exists.
-            return null;
+            return new StandIns.WechatSDKStandIn();
         }
 
         public ITalkingDataSDK CreateTalkingDataSDK()
         {
-            // The TalkingData analytics SDK is created here once its stand-in exists.
-            return null;
+            return new StandIns.TalkingDataSDKStandIn();
         }
 
         public IOralEvaluation CreateOralEvaluation()
         {
-            // The oral evaluation SDK is created here once its stand-in exists.
-            return null;
+            return new StandIns.OralEvaluationStandIn();
         }
     }
 }

@@ -521,7 +521,8 @@ namespace Jalnera.Framework.Loaders
         /// </summary>
         private bool CheckLoadTaskExisted(string value)
         {
-            bool isKeyExisted = resNameForMergeLoad.IsContainsKey(value);
+            // An owner whose assets item is gone (disposed, or destroyed with the world it loaded in) never finishes: the path is free.
+            bool isKeyExisted = resNameForMergeLoad.IsContainsKey(value) && resNameForMergeLoad[value].Assets != null;
             if (!isKeyExisted)
             {
                 resNameForMergeLoad[value] = this;

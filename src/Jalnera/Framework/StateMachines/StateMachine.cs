@@ -89,12 +89,13 @@ namespace Jalnera.Framework.StateMachines
         }
 
         /// <summary>
-        /// 开始运行，进入defaultState（int.MaxValue时为DefaultStateName）
+        /// 开始运行，进入defaultState（int.MaxValue时为DefaultStateName；没有默认状态时不进入任何状态）
         /// </summary>
         public virtual void Run(IStateParam param = null, int defaultState = int.MaxValue)
         {
             IsRunning = true;
-            ChangeState(defaultState == int.MaxValue ? DefaultStateName : defaultState, param);
+            int state = defaultState == int.MaxValue ? DefaultStateName : defaultState;
+            if (state != int.MaxValue) ChangeState(state, param);
         }
 
         public void ChangeToDefaultState(IStateParam param = null)

@@ -9,8 +9,9 @@ namespace Jalnera.Framework.Tools
 
     /// <summary>
     /// 通用工具：回收集合与对象（Reclaim把引用置空），加入或移出帧更新等。
-    /// For the collection overloads, isClear empties the collection before the reference is
-    /// dropped, and isDisposeItem also disposes every element that is an IDispose.
+    /// The collection overloads always empty the collection; isRelease also drops the reference
+    /// (false keeps the emptied collection for reuse, as a purged pooled object or a restart
+    /// needs), and isDisposeItem also disposes every element that is an IDispose.
     /// </summary>
     public static class Utils
     {
@@ -25,7 +26,7 @@ namespace Jalnera.Framework.Tools
             }
         }
 
-        public static void Reclaim<T>(ref List<T> target, bool isClear = true, bool isDisposeItem = false)
+        public static void Reclaim<T>(ref List<T> target, bool isRelease = true, bool isDisposeItem = false)
         {
             if (target == null)
             {
@@ -35,14 +36,14 @@ namespace Jalnera.Framework.Tools
             {
                 DisposeItems(target);
             }
-            if (isClear)
+            target.Clear();
+            if (isRelease)
             {
-                target.Clear();
+                target = null;
             }
-            target = null;
         }
 
-        public static void Reclaim<T>(ref T[] target, bool isClear = true, bool isDisposeItem = false)
+        public static void Reclaim<T>(ref T[] target, bool isRelease = true, bool isDisposeItem = false)
         {
             if (target == null)
             {
@@ -52,14 +53,14 @@ namespace Jalnera.Framework.Tools
             {
                 DisposeItems(target);
             }
-            if (isClear)
+            System.Array.Clear(target, 0, target.Length);
+            if (isRelease)
             {
-                System.Array.Clear(target, 0, target.Length);
+                target = null;
             }
-            target = null;
         }
 
-        public static void Reclaim<T>(ref Stack<T> target, bool isClear = true, bool isDisposeItem = false)
+        public static void Reclaim<T>(ref Stack<T> target, bool isRelease = true, bool isDisposeItem = false)
         {
             if (target == null)
             {
@@ -69,14 +70,14 @@ namespace Jalnera.Framework.Tools
             {
                 DisposeItems(target);
             }
-            if (isClear)
+            target.Clear();
+            if (isRelease)
             {
-                target.Clear();
+                target = null;
             }
-            target = null;
         }
 
-        public static void Reclaim<T>(ref Queue<T> target, bool isClear = true, bool isDisposeItem = false)
+        public static void Reclaim<T>(ref Queue<T> target, bool isRelease = true, bool isDisposeItem = false)
         {
             if (target == null)
             {
@@ -86,14 +87,14 @@ namespace Jalnera.Framework.Tools
             {
                 DisposeItems(target);
             }
-            if (isClear)
+            target.Clear();
+            if (isRelease)
             {
-                target.Clear();
+                target = null;
             }
-            target = null;
         }
 
-        public static void Reclaim<K, V>(ref Dictionary<K, V> target, bool isClear = true, bool isDisposeItem = false)
+        public static void Reclaim<K, V>(ref Dictionary<K, V> target, bool isRelease = true, bool isDisposeItem = false)
         {
             if (target == null)
             {
@@ -103,14 +104,14 @@ namespace Jalnera.Framework.Tools
             {
                 DisposeItems(target.Values);
             }
-            if (isClear)
+            target.Clear();
+            if (isRelease)
             {
-                target.Clear();
+                target = null;
             }
-            target = null;
         }
 
-        public static void Reclaim<K, V>(ref KeyValueList<K, V> target, bool isClear = true, bool isDisposeItem = false)
+        public static void Reclaim<K, V>(ref KeyValueList<K, V> target, bool isRelease = true, bool isDisposeItem = false)
         {
             if (target == null)
             {
@@ -120,11 +121,11 @@ namespace Jalnera.Framework.Tools
             {
                 DisposeItems(target.Values);
             }
-            if (isClear)
+            target.Clear();
+            if (isRelease)
             {
-                target.Clear();
+                target = null;
             }
-            target = null;
         }
 
         /// <summary>

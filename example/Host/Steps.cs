@@ -1,0 +1,108 @@
+// The child's taps past the first page (Program's --steps): each named step taps what an open page holds, as a child
+// would, and runs frames until the page or state that the tap opens is there. Nothing else is done for the game.
+using System;
+using System.Reflection;
+using Jalnera.Framework;
+using Jalnera.Framework.Cores.Notices;
+using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Managers;
+using Jalnera.Framework.Tools;
+using Jalnera.Framework.UI;
+using Jalnera.Game;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	static class Steps
+	{
+		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "parents", "store", "signin" };
+
+		/// <summary>Prints each page that the game opens or closes (its notices 3094 and 2040).</summary>
+		public static void Watch()
+		{
+			Singletons<NoticeManager>.Instance.Register(3094, (ref INotice n) => Console.WriteLine("host: opened " + (n as IValueHolder<string>)?.GetValue()));
+			Singletons<NoticeManager>.Instance.Register(2040, (ref INotice n) => Console.WriteLine("host: closed " + (n as IValueHolder<string>)?.GetValue()));
+		}
+
+		public static bool Run(string step, float seconds)
+		{
+			switch (step)
+			{
+				case "start": // the start page's start button -> the main state and page
+					return TapThen(() => View<GameStartPage>("GameStartPage"), "m_StartButton",
+						() => AppState() == ApplicationStateNames.MAINEST && View<MainestPage>("MainestPage") != null, seconds);
+				case "evaluate": // the evaluating pop-up's start button -> the mission state machine's evaluating state and its game
+					return TapThen(() => Part<PublicityEvaluating>(View<EvaluatingPage>("EvaluatingPage")), "m_StartEvaluating",
+						() => MissionState() == MissionStateNames.GAME_EVALUATING && Singletons<GameInstanceManager>.Instance.GetGameFoundation(40001) != null, seconds);
+				case "skip": // the evaluating pop-up's back button -> the pop-up closed, the main page under it
+					return TapThen(() => View<EvaluatingPage>("EvaluatingPage"), "m_btnGoBack", () => View<EvaluatingPage>("EvaluatingPage") == null, seconds);
+				case "songs": // the main page's bottom buttons -> the state and its page
+					return Entrance(0, ApplicationStateNames.CHILDREN_SONG, () => View<IView>(Consts.UI_PAGE_CHILDREN_SONG) != null, seconds);
+				case "picbook":
+					return Entrance(1, ApplicationStateNames.PICTURE_BOOK, () => View<PicbookSelectPage>("PicbookSelectPage") != null, seconds);
+				case "parents":
+					return Entrance(2, ApplicationStateNames.PARENTS_CENTER, () => View<IView>("ParentCenterPage") != null, seconds);
+				case "store": // the user overview's entrances -> their pages
+					return TapThen(() => Entrance("StoreEntrance"), "m_Button", () => View<ShopPage>("ShopPage") != null, seconds);
+				case "signin":
+					return TapThen(() => Entrance("SignInEntrance"), "m_Button", () => View<IView>(Consts.UI_PAGE_SIGN_IN) != null, seconds);
+				default: throw new ArgumentException("no step " + step + "; steps: " + string.Join(",", Names));
+			}
+		}
+
+		/// <summary>Taps a bottom button of the main page, then runs until the application is in the button's state and its
+		/// page is shown.</summary>
+		static bool Entrance(int button, int state, Func<bool> shown, float seconds)
+		{
+			Component page = null;
+			if (!StandInHost.RunUntil(() => (page = View<MainestPage>("MainestPage")) != null, seconds)) return false;
+			var buttons = (Button[])page.GetType().GetField("m_MainestBottomButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+			Console.WriteLine("host: tap MainestPage.m_MainestBottomButtons[" + button + "]" + (StandInHost.Tap(buttons[button].gameObject) ? "" : " (nothing took it)"));
+			return StandInHost.RunUntil(() => AppState() == state && shown(), seconds);
+		}
+
+		/// <summary>An entrance of the user overview widget, once it is shown.</summary>
+		static UIEntrancerInfo Entrance(string name)
+		{
+			IView overview = View<TopicUserOverviewWidget>("TopicUserOverviewWidget"); // views are named after their script
+			return overview == null ? null : Array.Find(overview.GetComponentsInChildren<UIEntrancerInfo>(), e => e.name == name && e.gameObject.activeInHierarchy);
+		}
+
+		/// <summary>The state of the application's state machine (the "appFSM" component), -1 before it runs.</summary>
+		static int AppState() => FinessECS.FindComponent<AppFSMComponent>("appFSM")?.FSM?.Current?.StateName ?? -1;
+
+		/// <summary>The state of the mission state machine (the "missionFSM" component).</summary>
+		static int MissionState() => FinessECS.FindComponent<MissionFSMComponent>("missionFSM")?.FSM?.Current?.StateName ?? -1;
+
+		/// <summary>A part of a page (a component on the page's objects), once it is shown.</summary>
+		static T Part<T>(Component page) where T : Component
+		{
+			T part = page != null ? page.GetComponentInChildren<T>(true) : null;
+			return part != null && part.gameObject.activeInHierarchy ? part : null;
+		}
+
+		/// <summary>An open page, once it is shown.</summary>
+		static T View<T>(string name) where T : IView
+		{
+			T view = UIService<UIManager>.Instance.GetView<T>(name, false);
+			return view != null && view.IsVisable && view.gameObject.activeInHierarchy ? view : null;
+		}
+
+		/// <summary>Waits for what holds the object to tap, taps the object that its field holds (a button, an image, a child
+		/// object...), then runs until the tap has led where it should.</summary>
+		static bool TapThen(Func<Component> holder, string field, Func<bool> reached, float seconds)
+		{
+			Component c = null;
+			if (!StandInHost.RunUntil(() => (c = holder()) != null, seconds))
+			{
+				Console.WriteLine("host: nothing shown to tap for " + field);
+				return false;
+			}
+			object value = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
+			GameObject go = value as GameObject ?? ((Component)value).gameObject;
+			Console.WriteLine("host: tap " + c.GetType().Name + "." + field + (StandInHost.Tap(go) ? "" : " (nothing took it)"));
+			return StandInHost.RunUntil(reached, seconds);
+		}
+	}
+}

@@ -1,0 +1,249 @@
+using System.Collections.Generic;
+using Jalnera.Framework.Components;
+using Jalnera.Framework.Cores.Notices;
+using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Managers;
+using Jalnera.Framework.ObjectPool;
+using Jalnera.Framework.StateMachines;
+using Jalnera.Framework.StateMachines.States;
+using Jalnera.Framework.Tools;
+using Jalnera.Game;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The framework core (issue 5): notices, commands, pools, state machines, queues, the frame updater.</summary>
+    public class FrameworkTests
+    {
+        public FrameworkTests()
+        {
+            TestWorld.Reset();
+        }
+
+        [Fact]
+        public void NoticeReachesItsHandlersInOrderAndNotOneRemoved()
+        {
+            var got = new List<string>();
+            NoticeDelegate first = (ref INotice n) => got.Add("first " + n.SubCommand);
+            NoticeDelegate removed = (ref INotice n) => got.Add("removed");
+            NoticeDelegate second = (ref INotice n) => got.Add("second");
+            Consts.NOTICE_VIDEO_GAME_LOADING_END.AddNotice(first);
+            Consts.NOTICE_VIDEO_GAME_LOADING_END.AddNotice(removed);
+            Consts.NOTICE_VIDEO_GAME_LOADING_END.AddNotice(second);
+            Consts.NOTICE_VIDEO_GAME_LOADING_END.RemoveNotice(removed);
+
+            var notice = Pooling<Notice>.From();
+            notice.SetSubCommand(7);
+            notice.Call(Consts.NOTICE_VIDEO_GAME_LOADING_END);
+            Pooling<Notice>.To(notice);
+            Consts.NOTICE_VIDEO_GAME_LOADING.Dispatch();
+
+            Assert.Equal(new[] { "first 7", "second" }, got);
+        }
+
+        [Fact]
+        public void GameTimeCommandCountsPlayTimeThroughItsController()
+        {
+            SceneSetup.GameTimer();
+
+            var start = Pooling<GameTimeNotice>.From();
+            start.StartTimer(true);
+            Pooling<GameTimeNotice>.To(start);
+            StandInHost.RunSeconds(1f);
+
+            var used = Pooling<CommonValueNotice<float>>.From();
+            used.Call(116, 1032, GameTimeToolCommand.SUB_GET_USE_TIME_IN_PURSE, 0f, false);
+            Assert.InRange(used.Value, 0.9f, 1.05f);
+        }
+
+        [Fact]
+        public void PooledNoticeComesBackResetAndOnlyOnce()
+        {
+            int seen = 0;
+            NoticeDelegate handler = (ref INotice n) => seen = (n as CommonValueNotice<int>).Value;
+            (-1002).AddNotice(handler);
+            var notice = Pooling<CommonValueNotice<int>>.From();
+            notice.Call(-1002, 42);
+            Pooling<CommonValueNotice<int>>.To(notice);
+            Pooling<CommonValueNotice<int>>.To(notice);
+
+            var again = Pooling<CommonValueNotice<int>>.From();
+            Assert.Equal(42, seen);
+            Assert.Same(notice, again);
+            Assert.Equal((0, int.MaxValue, -1, false), (again.Value, again.Name, again.SubCommand, again.IsRecivedNotice));
+            Assert.NotSame(again, Pooling<CommonValueNotice<int>>.From());
+        }
+
+        [Fact]
+        public void StateMachineMovesBetweenStatesWithTheirParam()
+        {
+            var fsm = new LessonMachine();
+            int changedTo = 0;
+            fsm.OnFSMChanged = (m, state) => changedTo = state;
+            fsm.Run();
+            var idle = (FState)fsm.Current;
+
+            fsm.ChangeState(StepState.NAME, new StepParam { step = 3 });
+            var step = (StepState)fsm.Current;
+            Assert.Equal((3, StepState.NAME, MissionStateNames.MISSION_IDLE, false), (step.Step, changedTo, fsm.PreviousStateName, idle.IsActive));
+
+            step.Finish();
+            Assert.Same(idle, fsm.Current);
+            Assert.Equal((false, null, MissionStateNames.MISSION_IDLE), (step.IsActive, step.StateParam, changedTo));
+        }
+
+        [Fact]
+        public void QueueRunsItsStepsInOrderWaitingForATweenStep()
+        {
+            var log = new List<string>();
+            var hand = new GameObject("hand");
+            var queue = new QueueExecuter(false);
+            queue.Add(() => log.Add("start"));
+            queue.Add(new FollowReadGameShapePhase.SimpleVoiceDOTweenExecuter(hand, 2f, 0.5f, 1));
+            queue.Add(() => log.Add("x " + hand.transform.localPosition.x));
+            queue.Add(new HTTPTokenStep());
+            queue.Add(new FollowReadGameShapePhase.SimpleVoiceSoundExecuter("", () => log.Add("read")));
+            queue.OnUnitCompleted += q => log.Add("done");
+
+            queue.Commit();
+            Assert.Equal(new[] { "start" }, log);
+            StandInHost.RunSeconds(0.6f);
+            Assert.Equal(new[] { "start", "x 2", "read", "done" }, log);
+            Assert.False(queue.isRunning);
+        }
+
+        [Fact]
+        public void FrameUpdaterComponentRunsTheGameUpdaterEachFrame()
+        {
+            var frames = new List<int>();
+            int later = 0;
+            Singletons<GameUpdater>.Instance.CallLater(ms => later++);
+            new GameObject("Core").AddComponent<FrameUpdatersComponent>();
+            Singletons<GameUpdater>.Instance.Add(frames.Add, "test");
+
+            StandInHost.Frame();
+            StandInHost.Frame();
+            Singletons<GameUpdater>.Instance.Remove(frames.Add, "test");
+            StandInHost.Frame();
+
+            Assert.Equal(new[] { 33, 33 }, frames);
+            Assert.Equal(1, later);
+        }
+
+        // ---- rules and error paths the jobs rest on ----
+
+        [Fact]
+        public void NoticeRulesHoldAcrossResetReplacementAndSelfRemoval()
+        {
+            // Core.CloseUp disposes the NoticeManager; code that cached it (NoticeManagerExtensions) must still meet Notice.Call.
+            Singletons<NoticeManager>.Instance.Dispose();
+            var got = new List<string>();
+            NoticeDelegate once = null;
+            once = (ref INotice n) => { Consts.NOTICE_VIDEO_GAME_LOADING.RemoveNotice(once); got.Add("once"); };
+            NoticeDelegate replace = (ref INotice n) => { n = new Notice(n.Name, 5); };
+            NoticeDelegate last = (ref INotice n) => got.Add("last " + n.SubCommand);
+            Consts.NOTICE_VIDEO_GAME_LOADING.AddNotice(once);
+            Consts.NOTICE_VIDEO_GAME_LOADING.AddNotice(replace);
+            Consts.NOTICE_VIDEO_GAME_LOADING.AddNotice(last);
+
+            new Notice().Call(Consts.NOTICE_VIDEO_GAME_LOADING);
+            new Notice().Call(Consts.NOTICE_VIDEO_GAME_LOADING);
+
+            Assert.Equal(new[] { "once", "last 5", "last 5" }, got);
+        }
+
+        [Fact]
+        public void CommandsReachOnlyAnActiveRegisteredController()
+        {
+            SceneSetup.GameTimer(commandFirst: true);
+            Singletons<ControllerManager>.Instance.DeactiveController(116);
+            var start = Pooling<GameTimeNotice>.From();
+            start.StartTimer(true);
+            Singletons<NoticeManager>.Instance.SendCommand(999, 1032, start);
+            StandInHost.RunSeconds(0.5f);
+
+            Singletons<ControllerManager>.Instance.ActiveController(116);
+            var used = Pooling<CommonValueNotice<float>>.From();
+            used.Call(116, 1032, GameTimeToolCommand.SUB_GET_USE_TIME_IN_PURSE, -1f, false);
+            Assert.Equal(0f, used.Value);
+        }
+
+        [Fact]
+        public void StateMachineIgnoresAnUnknownStateAndDeinitsALateStateAfterTheNext()
+        {
+            var fsm = new LessonMachine();
+            fsm.Run();
+            fsm.ChangeState(12345);
+            Assert.Equal(MissionStateNames.MISSION_IDLE, fsm.CurrentStateName);
+
+            var order = new List<string>();
+            fsm.ChangeState(StepState.NAME, new StepParam { step = 1, log = order, deinitLater = true });
+            fsm.OnFSMChanged = (m, s) => order.Add("changed " + s);
+            ((StepState)fsm.Current).Finish();
+            Assert.Equal(new[] { "step deinit, current " + MissionStateNames.MISSION_IDLE, "changed " + MissionStateNames.MISSION_IDLE }, order);
+        }
+
+        [Fact]
+        public void QueueRunsStepsAddedWhileRunningAndStopsWhenReset()
+        {
+            var log = new List<string>();
+            var queue = new QueueExecuter(false);
+            var waiting = new StepQueueItem();
+            queue.Add(() => { log.Add("a"); queue.Add(() => log.Add("added")); });
+            queue.Add(() => log.Add("b"));
+            queue.Commit();
+            Assert.Equal(new[] { "a", "b", "added" }, log);
+
+            queue.Add(waiting);
+            queue.Add(() => log.Add("never"));
+            queue.Commit();
+            queue.ResetQueue();
+            queue.Add(() => log.Add("after reset"));
+            queue.Commit();
+            Assert.Equal(new[] { "a", "b", "added", "after reset" }, log);
+        }
+
+        class StepParam : IStateParam
+        {
+            public int step;
+            public List<string> log;
+            public bool deinitLater;
+        }
+
+        /// <summary>A lesson step as the game writes its states: it reads its param on entry and moves the machine on when done.</summary>
+        class StepState : FState
+        {
+            public const int NAME = 5;
+            List<string> mLog;
+            public StepState() : base(NAME) { }
+            public int Step;
+
+            public override void InitState(IStateParam param = null)
+            {
+                base.InitState(param);
+                var p = param as StepParam;
+                Step = p.step;
+                mLog = p.log;
+                IsDeinitLater = p.deinitLater;
+            }
+
+            public override void DeinitState()
+            {
+                base.DeinitState();
+                mLog?.Add("step deinit, current " + FSM.Current.StateName);
+            }
+
+            public void Finish()
+            {
+                ChangeToState(MissionStateNames.MISSION_IDLE);
+            }
+        }
+
+        class LessonMachine : StateMachine
+        {
+            public LessonMachine() : base(77) { }
+            protected override IState[] StateInfos => new IState[] { new MissionIdleState(), new StepState() };
+        }
+    }
+}

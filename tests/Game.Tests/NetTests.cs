@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Jalnera.Framework.Components.Cores;
+using Jalnera.Framework.Cores.Commands;
+using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Managers;
+using Jalnera.Framework.ObjectPool;
+using Jalnera.Framework.Tools;
+using Jalnera.Game;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The game-server stand-in (stubs/GameServer) as its own process on a free 127.0.0.1 port, with one lesson
+	/// (word 101 of level 1, one game) in its course tables; stopped when the tests of the class are done.</summary>
+	public sealed class GameServerProcess : IDisposable
+	{
+		public const string TestCode = "246810";
+		public readonly int Port;
+		public readonly string Folder = Path.Combine(Path.GetTempPath(), "net-tests-" + Guid.NewGuid().ToString("N"));
+		/// <summary>The game's config bundle (a folder bundle) with the course tables, served to the game and read by the server.</summary>
+		public string ConfigBundle => Path.Combine(Folder, "files", "main_confs", "main_confs.ab");
+		readonly Process m_Process;
+
+		public GameServerProcess() : this(null) { }
+
+		/// <summary>The server serving that files folder instead (none of the course tables above).</summary>
+		internal GameServerProcess(string files)
+		{
+			Directory.CreateDirectory(ConfigBundle);
+			if (files == null)
+			{
+				File.WriteAllText(Path.Combine(ConfigBundle, "LessonLevelsSetting.json"), "{\"actived_max_level\":1}");
+				File.WriteAllText(Path.Combine(ConfigBundle, "en_word.json"), "{\"101\":{\"level\":1,\"word_sort\":1}}");
+				File.WriteAllText(Path.Combine(ConfigBundle, "en_game_relate_v1.json"),
+					"{\"1\":{\"en_word_id\":101,\"game_id\":5,\"stage_list\":[{\"stage_id\":7,\"subject_list\":[70]}]}}");
+			}
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+			foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--port", Port.ToString(), "--test-code", TestCode, "--files", files ?? Path.Combine(Folder, "files") })
+				info.ArgumentList.Add(a);
+			m_Process = Process.Start(info);
+			string line;
+			while ((line = m_Process.StandardOutput.ReadLine()) != null && !line.StartsWith("game server stand-in on")) { }
+			Assert.NotNull(line);
+			m_Process.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
+		}
+
+		public void Dispose()
+		{
+			m_Process.Kill();
+			m_Process.WaitForExit();
+			m_Process.Dispose();
+			Directory.Delete(Folder, true);
+		}
+	}
+
+	/// <summary>The net jobs: the Net*Commands as the game sends them (its notices, commands and NetIOC appoints), against the server stand-in.</summary>
+	public class NetTests : IClassFixture<GameServerProcess>, IObserver, IDisposable
+	{
+		readonly List<(int name, int task, bool ok, GameServerResult result)> m_Results = new List<(int, int, bool, GameServerResult)>();
+		readonly List<(int name, GameServerResult result)> m_ProfileNotices = new List<(int, GameServerResult)>();
+		readonly ProfileProxy m_Profile;
+
+		/// <summary>A fresh player (no saved account or token) in a world with the net parts that the start scene and the
+		/// application bring up: the frame updater, coroutines, the entity prefab, the root and net containers, the net
+		/// controller with its commands, the login entity; the server address set as the start sets it.</summary>
+		public NetTests(GameServerProcess server)
+		{
+			TestWorld.Restart(new NetIOC());
+			StandInHost.RealTime = true;
+			new GameObject("Coroutine").AddComponent<CoroutineComponent>();
+			var net = new GameObject("NetController");
+			net.SetActive(false);
+			var controller = net.AddComponent<NetController>();
+			controller.m_IsInitInRun = controller.m_IsActiveInRun = true;
+			TestWorld.Set(controller, "m_Commands", new List<Command> { net.AddComponent<NetTokenCommand>(), net.AddComponent<NetCommonCommand>(), net.AddComponent<NetChildCommand>(), net.AddComponent<NetGameCommand>() });
+			net.SetActive(true);
+			// the preload's end: the config bundle in, the mission data read from it, the login entity
+			AssetBundlesManager.SetClientConfigsABName("main_confs/main_confs.ab");
+			Singletons<AssetBundlesManager>.Instance.AddABConfig("main_confs/main_confs.ab", AssetBundle.LoadFromFile(server.ConfigBundle));
+			ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).InitProxy();
+			FinessECS.UpdateEntitas("NetEntitas", null, new NetLoginInfoComponent());
+			Singletons<NetDistributer>.Instance.SetServer("http://127.0.0.1", server.Port.ToString());
+			2023.AddNotice(OnResult);
+			2035.AddNotice(OnResult);
+			m_Profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+			m_Profile.Register(this);
+		}
+
+		public void Dispose() => TestWorld.Restore();
+
+		void OnResult(ref INotice notice)
+		{
+			var n = (NetResultNotice)notice;
+			m_Results.Add((n.Name, n.NetTaskID, n.IsNetSuccess, n.GetNetResult<GameServerResult>()));
+		}
+
+		/// <summary>What the login page hears from the profile (416 logged in, 418 login error, 419 registered).</summary>
+		public void Notify(INotice body) => m_ProfileNotices.Add((body.Name, (body as NetResultNotice)?.GetNetResult<GameServerResult>()));
+
+		/// <summary>Runs frames until the result notice of that command and sub-command is in.</summary>
+		(int name, int task, bool ok, GameServerResult result) Answer(int resultName, int sub, Action send)
+		{
+			int from = m_Results.Count;
+			send();
+			Assert.True(StandInHost.RunUntil(() => m_Results.Skip(from).Any(r => r.name == resultName && r.task == sub), 10), "no answer to " + resultName + "/" + sub);
+			return m_Results.Skip(from).Last(r => r.name == resultName && r.task == sub);
+		}
+
+		/// <summary>Runs frames until the notice comes.</summary>
+		static void Await(int noticeName, Action send)
+		{
+			int heard = 0;
+			NoticeDelegate onNotice = (ref INotice n) => heard++;
+			noticeName.AddNotice(onNotice);
+			send();
+			Assert.True(StandInHost.RunUntil(() => heard > 0, 10), "no notice " + noticeName);
+			noticeName.RemoveNotice(onNotice);
+		}
+
+		/// <summary>The lesson list of a level with the child's progress, asked for as the lessons container does.</summary>
+		static void GetCourseProgress(int level)
+		{
+			INetGameNotice notice = IOCExtensions.Resolve<INetGameNotice>("NetGameNotice");
+			((ILevelValue)notice).Level = level;
+			((ICommandParam)notice).SendCommand(101, 1029, NetGameCommand.SUB_GET_CHILD_COURSE_PROGRESS);
+		}
+
+		/// <summary>The login page's way: the code sent to the phone, a login with phone and code, and for a new phone
+		/// (4009) the register, after which the game logs in again.</summary>
+		UserDataInfo LogIn(string phone)
+		{
+			Assert.True(Answer(2023, NetCommonCommand.SUB_MSG_CODE, () => Pooling<NetNotice>.From().GetMsgCode(phone, MSGType.LOGIN_REGISTER)).ok);
+			var login = Answer(2023, NetCommonCommand.SUB_LOGIN, () =>
+				"LoginByComponentInfo".Var(new NetLoginInfo { cellPhone = phone, msgCode = GameServerProcess.TestCode }).VarEnd<INotice>("Notice"));
+			if (!login.ok && m_ProfileNotices.Last().result.ret_code == NetErrorParser.RETCODE_NO_REGISTER_USER)
+			{
+				var register = Pooling<NetNotice>.From();
+				register.CellPhone = phone;
+				register.MessageCode = GameServerProcess.TestCode;
+				login = Answer(2023, NetCommonCommand.SUB_LOGIN, () => register.SendCommand(101, 1025, NetCommonCommand.SUB_REGISTER));
+			}
+			Assert.True(login.ok);
+			return (UserDataInfo)login.result;
+		}
+
+		[Fact]
+		public void LoginWithPhoneAndCodeGetsTokenAndChildren()
+		{
+			UserDataInfo user = LogIn("13800000001");
+			Assert.Equal(new[] { 418, 419, 416 }, m_ProfileNotices.Select(n => n.name));
+			Assert.NotEmpty(Singletons<NetDistributer>.Instance.Token);
+			Assert.Equal(Singletons<NetDistributer>.Instance.Token, m_Profile.AccessToken);
+			Assert.True(Answer(2035, NetChildCommand.SUB_GET_CHILD_INFORMATION, () =>
+				"GetChildInformationFromServer".Var(user.client_user_id).VarEnd<IProfileNetNotice>("NetNotice")).ok);
+			Assert.False(string.IsNullOrEmpty(m_Profile.ChildID));
+		}
+
+		[Fact]
+		public void PlayedGameIsReadBackInTheLessonProgress()
+		{
+			UserDataInfo user = LogIn("13800000003");
+			Answer(2035, NetChildCommand.SUB_GET_CHILD_INFORMATION, () => "GetChildInformationFromServer".Var(user.client_user_id).VarEnd<IProfileNetNotice>("NetNotice"));
+			var missions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+			Await(2088, () => "GetNetNextGame".Var(1).Var(true).VarEnd<INetGameNotice>("NetGameNotice"));
+			Await(3209, () => GetCourseProgress(1));
+			Assert.False(missions.GetCourseProgressDataByID(1, 101).IsCompleted);
+			Await(2088, () =>
+			{
+				// the game's end (GameFoundation.CommitGameUsedTime), then the save that the played data goes to
+				IPlayedData played = "SavePlayedData".Var(new GamePlayedDataParam { dataCorrect = 3, star = 3, usedTime = 20 }).VarEnd<IPlayedData>("PlayedDataNotice");
+				"SaveGameResult".VarEnd("PlayedDataNotice", played);
+			});
+			Await(3209, () => GetCourseProgress(1));
+			Assert.True(missions.GetCourseProgressDataByID(1, 101).IsCompleted);
+		}
+
+		[Fact]
+		public void ExpiredTokenIsRenewedAndTheRequestSentAgain()
+		{
+			Singletons<NetDistributer>.Instance.SetToken("expired", string.Empty);
+			Assert.True(Answer(2023, NetCommonCommand.SUB_MSG_CODE, () => Pooling<NetNotice>.From().GetMsgCode("13800000004", MSGType.LOGIN_REGISTER)).ok);
+			Assert.NotEqual("expired", Singletons<NetDistributer>.Instance.Token);
+		}
+
+		[Fact]
+		public void WrongCodeGetsTheServersErrorOnTheLoginErrorPath()
+		{
+			Assert.True(Answer(2023, NetCommonCommand.SUB_MSG_CODE, () => Pooling<NetNotice>.From().GetMsgCode("13800000002", MSGType.LOGIN_REGISTER)).ok);
+			var login = Answer(2023, NetCommonCommand.SUB_LOGIN, () =>
+				"LoginByComponentInfo".Var(new NetLoginInfo { cellPhone = "13800000002", msgCode = "0" }).VarEnd<INotice>("Notice"));
+			Assert.False(login.ok);
+			Assert.Equal(NetErrorParser.RETCODE_MSG_CODE_NOT_MATCH, (int)m_ProfileNotices.Single(n => n.name == 418).result.ret_code);
+			Assert.False(Singletons<NetDistributer>.Instance.IsLoginSend);
+		}
+	}
+}
