@@ -56,14 +56,6 @@ public static class GExtension
         }
     }
 
-    public static void Visible(this GameObject target, bool visible)
-    {
-        if (target != null)
-        {
-            target.SetActive(visible);
-        }
-    }
-
     /// <summary>
     /// 按语言表把id翻译成当前语言的文字
     /// </summary>
@@ -112,18 +104,6 @@ public static class GExtension
         }
         target.Add(item);
         return true;
-    }
-
-    /// <summary>
-    /// 清空，isTrimExcess为真时同时释放多余的容量
-    /// </summary>
-    public static void Clear<T>(this List<T> target, bool isTrimExcess)
-    {
-        target.Clear();
-        if (isTrimExcess)
-        {
-            target.TrimExcess();
-        }
     }
 
     /// <summary>

@@ -16,7 +16,7 @@ namespace Host
 {
 	static class Steps
 	{
-		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "parents", "store", "signin" };
+		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin" };
 
 		/// <summary>Prints each page that the game opens or closes (its notices 3094 and 2040).</summary>
 		public static void Watch()
@@ -41,6 +41,9 @@ namespace Host
 					return Entrance(0, ApplicationStateNames.CHILDREN_SONG, () => View<IView>(Consts.UI_PAGE_CHILDREN_SONG) != null, seconds);
 				case "picbook":
 					return Entrance(1, ApplicationStateNames.PICTURE_BOOK, () => View<PicbookSelectPage>("PicbookSelectPage") != null, seconds);
+				case "book": // the picture-book select page's centre book -> the book's page
+					return TapThen(() => { var page = View<PicbookSelectPage>("PicbookSelectPage"); return page == null ? null : (PicbookItem)typeof(PicbookSelectPage)
+						.GetField("tempCenterItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page); }, "m_selfBtn", () => View<PicbookMainPage>("PicbookMainPage") != null, seconds);
 				case "parents":
 					return Entrance(2, ApplicationStateNames.PARENTS_CENTER, () => View<IView>("ParentCenterPage") != null, seconds);
 				case "store": // the user overview's entrances -> their pages

@@ -10,7 +10,5 @@ namespace RenderHeads.Media.AVProVideo
     {
         /// <summary>The texture shown while the player has no picture.</summary>
         public Texture _defaultTexture;
-
-        public override Texture mainTexture { get { return _defaultTexture; } }
     }
 }

@@ -27,7 +27,6 @@ namespace RenderHeads.Media.AVProVideo
     public enum ErrorCode
     {
         None = 0,
-        LoadFailed = 100,
-        DecodeFailed = 200
+        LoadFailed = 100
     }
 }

@@ -12,8 +12,6 @@ namespace DG.Tweening.Core
     {
         /// <summary>The tween the component made (null before it woke or when it has nothing to tween).</summary>
         public Tween tween;
-
-        public abstract void DOPlay();
     }
 }
 
@@ -90,7 +88,7 @@ namespace DG.Tweening
             return isFrom ? t.From(isRelative) : t;
         }
 
-        public override void DOPlay()
+        public void DOPlay()
         {
             tween.Play();
         }

@@ -16,20 +16,10 @@ namespace UnityEngine
 		public WrapMode preWrapMode { get; set; } = WrapMode.Clamp;
 		public WrapMode postWrapMode { get; set; } = WrapMode.Clamp;
 
-		public Keyframe[] keys { get => m_Keys.ToArray(); set { m_Keys = new List<Keyframe>(value ?? new Keyframe[0]); Sort(); } }
 		public int length => m_Keys.Count;
 		public Keyframe this[int index] => m_Keys[index];
 
 		void Sort() => m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
-
-		public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-		public int AddKey(Keyframe key)
-		{
-			foreach (Keyframe k in m_Keys) if (k.time == key.time) return -1;
-			m_Keys.Add(key);
-			Sort();
-			return m_Keys.IndexOf(key);
-		}
 
 		public float Evaluate(float time)
 		{
@@ -68,9 +58,6 @@ namespace UnityEngine
 			float tangent = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
 		}
-
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-			=> new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
 	}
 
 	[Serializable]
@@ -80,16 +67,12 @@ namespace UnityEngine
 		public float value;
 		public float inTangent;
 		public float outTangent;
-		public float inWeight;
-		public float outWeight;
 
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-			inWeight = outWeight = 1f / 3f;
 		}
 	}
 
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, Clamp = 1 }
 }

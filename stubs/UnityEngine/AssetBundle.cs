@@ -20,7 +20,6 @@ namespace UnityEngine
 
 		// ---- loading bundles ----
 		public static AssetBundle LoadFromFile(string path) => LoadFromFile(path, 0u, 0ul);
-		public static AssetBundle LoadFromFile(string path, uint crc) => LoadFromFile(path, crc, 0ul);
 		public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
 		{
 			if (string.IsNullOrEmpty(path) || !File.Exists(path) && !Directory.Exists(path))
@@ -54,10 +53,6 @@ namespace UnityEngine
 			b.Fill(binary, "asset");
 			return b.Register();
 		}
-
-		public static AssetBundleCreateRequest LoadFromFileAsync(string path) => LoadFromFileAsync(path, 0u);
-		public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) => AssetBundleCreateRequest.Start(() => LoadFromFile(path, crc));
-		public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc, ulong offset) => AssetBundleCreateRequest.Start(() => LoadFromFile(path, crc, offset));
 
 		void Fill(byte[] data, string fileName)
 		{
@@ -120,9 +115,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool Contains(string name) => FindEntry(name) != null;
-
-		public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
 		public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
 
 		public Object LoadAsset(string name, Type type)
@@ -144,32 +136,5 @@ namespace UnityEngine
 			if (asset != null) m_Assets[key] = asset;
 			return asset;
 		}
-
-		public T[] LoadAssetWithSubAssets<T>(string name) where T : Object { T a = LoadAsset<T>(name); return a != null ? new[] { a } : new T[0]; }
-
-		public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
-		public T[] LoadAllAssets<T>() where T : Object
-		{
-			var l = new List<T>();
-			foreach (Object o in LoadAllAssets(typeof(T))) if (o is T t) l.Add(t);
-			return l.ToArray();
-		}
-		public Object[] LoadAllAssets(Type type)
-		{
-			var l = new List<Object>();
-			foreach (string k in new List<string>(m_Entries.Keys))
-			{
-				Object o = LoadAsset(k, type);
-				if (o != null) l.Add(o);
-			}
-			return l.ToArray();
-		}
-
-		public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
-		public AssetBundleRequest LoadAssetAsync<T>(string name) => LoadAssetAsync(name, typeof(T));
-		public AssetBundleRequest LoadAssetAsync(string name, Type type) => AssetBundleRequest.Start(() => { Object a = LoadAsset(name, type); return a != null ? new[] { a } : new Object[0]; });
-		public AssetBundleRequest LoadAllAssetsAsync() => LoadAllAssetsAsync(typeof(Object));
-		public AssetBundleRequest LoadAllAssetsAsync<T>() => LoadAllAssetsAsync(typeof(T));
-		public AssetBundleRequest LoadAllAssetsAsync(Type type) => AssetBundleRequest.Start(() => LoadAllAssets(type));
 	}
 }

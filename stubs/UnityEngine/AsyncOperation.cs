@@ -19,7 +19,6 @@ namespace UnityEngine
 
 		public bool isDone => IsDoneCore;
 		public float progress => IsDoneCore ? 1f : ProgressCore;
-		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
 
 		internal virtual bool IsDoneCore => m_Done;

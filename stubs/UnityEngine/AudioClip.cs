@@ -19,7 +19,6 @@ namespace UnityEngine
 		public delegate void PCMSetPositionCallback(int position);
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => Create(name, lengthSamples, channels, frequency, stream, null, null);
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream, PCMReaderCallback pcmreadercallback) => Create(name, lengthSamples, channels, frequency, stream, pcmreadercallback, null);
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream, PCMReaderCallback pcmreadercallback, PCMSetPositionCallback pcmsetpositioncallback)
 		{
 			var c = new AudioClip { m_Name = name ?? "", samples = lengthSamples, channels = Math.Max(1, channels), frequency = frequency };
@@ -67,7 +66,4 @@ namespace UnityEngine
 		}
 
 	}
-
-	public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
-	public enum AudioClipLoadType { DecompressOnLoad = 0, CompressedInMemory = 1, Streaming = 2 }
 }

@@ -6,11 +6,7 @@ namespace UnityEngine
 	{
 		public Font() { }
 		public Font(string name) { m_Name = name ?? ""; }
-		public bool dynamic => true;
 		public int fontSize => 14;
-		public Material material { get; set; }
-		public void RequestCharactersInTexture(string characters) { }
-		public void RequestCharactersInTexture(string characters, int size) { }
 		public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
 		/// <summary>A glyph's advance, estimated as UI.Text measures it (there are no font files here).</summary>
 		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size)

@@ -66,7 +66,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		[Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
 
 		public void SetActive(bool value)
 		{
@@ -128,20 +127,8 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-				for (Type t = c.GetType(); t != null; t = t.BaseType)
-					if (t.Name == type) return c;
-			return null;
-		}
-
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-		public bool TryGetComponent(Type type, out Component component) { component = GetComponent(type); return component != null; }
-
 		public T[] GetComponents<T>() { var l = new List<T>(); GetComponents(l); return l.ToArray(); }
 		public void GetComponents<T>(List<T> results) { results.Clear(); foreach (Component c in m_Components) if (c is T t) results.Add(t); }
-		public Component[] GetComponents(Type type) { var l = new List<Component>(); foreach (Component c in m_Components) if (type.IsInstanceOfType(c)) l.Add(c); return l.ToArray(); }
 
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive)
@@ -149,26 +136,12 @@ namespace UnityEngine
 			foreach (Component c in Walk(includeInactive)) if (c is T t) return t;
 			return default(T);
 		}
-		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			foreach (Component c in Walk(includeInactive)) if (type.IsInstanceOfType(c)) return c;
-			return null;
-		}
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); GetComponentsInChildren(includeInactive, l); return l.ToArray(); }
-		public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
 		{
 			results.Clear();
 			foreach (Component c in Walk(includeInactive)) if (c is T t) results.Add(t);
-		}
-		public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			var l = new List<Component>();
-			foreach (Component c in Walk(includeInactive)) if (type.IsInstanceOfType(c)) l.Add(c);
-			return l.ToArray();
 		}
 
 		public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
@@ -176,25 +149,6 @@ namespace UnityEngine
 		{
 			foreach (Component c in WalkUp(includeInactive)) if (c is T t) return t;
 			return default(T);
-		}
-		public Component GetComponentInParent(Type type)
-		{
-			foreach (Component c in WalkUp(false)) if (type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-		public T[] GetComponentsInParent<T>(bool includeInactive) { var l = new List<T>(); GetComponentsInParent(includeInactive, l); return l.ToArray(); }
-		public void GetComponentsInParent<T>(bool includeInactive, List<T> results)
-		{
-			results.Clear();
-			foreach (Component c in WalkUp(includeInactive)) if (c is T t) results.Add(t);
-		}
-		public Component[] GetComponentsInParent(Type type) => GetComponentsInParent(type, false);
-		public Component[] GetComponentsInParent(Type type, bool includeInactive)
-		{
-			var l = new List<Component>();
-			foreach (Component c in WalkUp(includeInactive)) if (type.IsInstanceOfType(c)) l.Add(c);
-			return l.ToArray();
 		}
 
 		/// <summary>Components of this object and its descendants, depth first; inactive objects are skipped unless asked for.</summary>
@@ -218,46 +172,6 @@ namespace UnityEngine
 		}
 
 		// ---- messages ----
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			if (!Deliver(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName) => SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, object value) => SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool any = false;
-			for (Transform t = transform; t != null; t = t.m_Parent) any |= Deliver(t.m_GameObject, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool any = false;
-			foreach (Transform t in transform.SelfAndDescendants())
-				if (t.m_GameObject.activeInHierarchy) any |= Deliver(t.m_GameObject, methodName, parameter);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		static bool Deliver(GameObject go, string methodName, object value)
-		{
-			bool any = false;
-			foreach (Component c in go.m_Components.ToArray())
-			{
-				if (!(c is MonoBehaviour mb)) continue;
-				MethodInfo m = StandInWorld.FindMessage(mb.GetType(), methodName, -1);
-				if (m == null) continue;
-				any = true;
-				StandInWorld.Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
-			}
-			return any;
-		}
 
 		// ---- find ----
 		public static GameObject Find(string name)
@@ -282,14 +196,5 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in StandInWorld.LiveObjects())
-				if (go.m_Tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-
 	}
-
-	public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
 }

@@ -34,19 +34,10 @@ namespace UnityEngine
 			return StandInCoroutines.Start(this, routine, methodName);
 		}
 
-		[Obsolete] public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
-
-		public void StopCoroutine(IEnumerator routine) => StandInCoroutines.Stop(this, c => c.Root == routine);
 		public void StopCoroutine(Coroutine routine) { if (routine != null) StandInCoroutines.Stop(this, c => c == routine.m_State); }
 		public void StopCoroutine(string methodName) => StandInCoroutines.Stop(this, c => c.MethodName == methodName);
-		public void StopAllCoroutines() => StandInCoroutines.Stop(this, c => true);
 
 		// ---- Invoke ----
 		public void Invoke(string methodName, float time) => StandInWorld.AddInvoke(this, methodName, time, -1f);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => StandInWorld.AddInvoke(this, methodName, time, repeatRate);
-		public void CancelInvoke() => StandInWorld.CancelInvoke(this, null);
-		public void CancelInvoke(string methodName) => StandInWorld.CancelInvoke(this, methodName);
-		public bool IsInvoking() => StandInWorld.IsInvoking(this, null);
-		public bool IsInvoking(string methodName) => StandInWorld.IsInvoking(this, methodName);
 	}
 }

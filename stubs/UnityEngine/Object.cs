@@ -39,11 +39,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object exists) => IsAlive(exists);
 
 		// ---- Instantiate ----
-		public static Object Instantiate(Object original) => StandInClone.Instantiate(original, null, false, null, null);
-		public static Object Instantiate(Object original, Transform parent) => StandInClone.Instantiate(original, parent, false, null, null);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => StandInClone.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => StandInClone.Instantiate(original, null, false, position, rotation);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => StandInClone.Instantiate(original, parent, false, position, rotation);
 		public static T Instantiate<T>(T original) where T : Object => (T)StandInClone.Instantiate(original, null, false, null, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)StandInClone.Instantiate(original, parent, false, null, null);
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)StandInClone.Instantiate(original, parent, worldPositionStays, null, null);
@@ -72,14 +67,6 @@ namespace UnityEngine
 		}
 
 		// ---- Find ----
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
-		public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
-		public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
-		public static Object FindObjectOfType(Type type, bool includeInactive)
-		{
-			foreach (Object o in StandInWorld.FindObjects(type, includeInactive)) return o;
-			return null;
-		}
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
 		{
@@ -87,14 +74,12 @@ namespace UnityEngine
 			foreach (Object o in StandInWorld.FindObjects(typeof(T), includeInactive)) list.Add((T)o);
 			return list.ToArray();
 		}
-		public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
-		public static Object[] FindObjectsOfType(Type type, bool includeInactive) => new List<Object>(StandInWorld.FindObjects(type, includeInactive)).ToArray();
 	}
 
 	[Flags]
 	public enum HideFlags
 	{
-		None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-		DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+		HideInHierarchy = 1,
+		DontSave = 52
 	}
 }

@@ -15,10 +15,6 @@ namespace UnityEngine
 		public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
 		public enum Axis { Horizontal = 0, Vertical = 1 }
 
-		public delegate void ReapplyDrivenProperties(RectTransform driven);
-		public static event ReapplyDrivenProperties reapplyDrivenProperties;
-		internal static void Reapply(RectTransform rt) => reapplyDrivenProperties?.Invoke(rt);
-
 		Rect ParentRect => m_Parent is RectTransform p ? p.rect : new Rect(0f, 0f, 0f, 0f);
 
 		Vector2 AnchorReference()
@@ -39,11 +35,10 @@ namespace UnityEngine
 		public Vector2 anchorMax { get => m_AnchorMax; set { m_AnchorMax = value; Changed(); } }
 		public Vector2 pivot { get => m_Pivot; set { m_Pivot = value; Changed(); } }
 		public Vector2 sizeDelta { get => m_SizeDelta; set { m_SizeDelta = value; Changed(); } }
-		public Vector2 anchoredPosition { get => m_AnchoredPosition; set { m_AnchoredPosition = value; hasChanged = true; } }
+		public Vector2 anchoredPosition { get => m_AnchoredPosition; set => m_AnchoredPosition = value; }
 
 		void Changed()
 		{
-			hasChanged = true;
 			StandInWorld.SendDimensionsChanged(this);
 		}
 

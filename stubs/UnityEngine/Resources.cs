@@ -14,7 +14,6 @@ namespace UnityEngine
 
 		internal static void ClearCache() { lock (s_Cache) s_Cache.Clear(); }
 
-		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
 		public static Object Load(string path, Type systemTypeInstance)
@@ -45,41 +44,6 @@ namespace UnityEngine
 			return File.Exists(full) ? full : null;
 		}
 
-		public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-		public static ResourceRequest LoadAsync(string path, Type type)
-		{
-			var r = new ResourceRequest { m_Path = path, m_Type = type };
-			r.Track();
-			return r;
-		}
-
-		public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			var l = new List<T>();
-			foreach (Object o in LoadAll(path, typeof(T))) if (o is T t) l.Add(t);
-			return l.ToArray();
-		}
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			var l = new List<Object>();
-			string dir = Path.Combine(StandInHost.ResourcesRoot, (path ?? "").Replace('\\', '/').Trim('/'));
-			if (!Directory.Exists(dir)) return l.ToArray();
-			foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
-			{
-				if (f.EndsWith(".meta", StringComparison.Ordinal)) continue;
-				string rel = Path.GetRelativePath(StandInHost.ResourcesRoot, f).Replace('\\', '/');
-				rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-				Object o = Load(rel, systemTypeInstance);
-				if (o != null) l.Add(o);
-			}
-			return l.ToArray();
-		}
-
-		public static T GetBuiltinResource<T>(string path) where T : Object => (T)StandInAssets.Make(path, null, typeof(T));
-		public static Object GetBuiltinResource(Type type, string path) => StandInAssets.Make(path, null, type);
-
 		public static void UnloadAsset(Object assetToUnload)
 		{
 			lock (s_Cache)
@@ -93,22 +57,6 @@ namespace UnityEngine
 			op.Finish();
 			op.Track();
 			return op;
-		}
-
-		public static T[] FindObjectsOfTypeAll<T>() where T : Object
-		{
-			var l = new List<T>();
-			foreach (Object o in FindObjectsOfTypeAll(typeof(T))) l.Add((T)o);
-			return l.ToArray();
-		}
-
-		public static Object[] FindObjectsOfTypeAll(Type type)
-		{
-			var l = new List<Object>(StandInWorld.FindObjects(type, true));
-			lock (s_Cache)
-				foreach (Object o in s_Cache.Values)
-					if (Object.IsAlive(o) && type.IsInstanceOfType(o) && !l.Contains(o)) l.Add(o);
-			return l.ToArray();
 		}
 	}
 }

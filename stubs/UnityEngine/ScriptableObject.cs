@@ -8,14 +8,6 @@ namespace UnityEngine
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 
-		public static ScriptableObject CreateInstance(string className)
-		{
-			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
-				foreach (Type t in asm.GetTypes())
-					if ((t.Name == className || t.FullName == className) && typeof(ScriptableObject).IsAssignableFrom(t)) return CreateInstance(t);
-			return null;
-		}
-
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			ScriptableObject so = CreateRaw(type);

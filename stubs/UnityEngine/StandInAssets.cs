@@ -9,7 +9,6 @@ namespace UnityEngine
 {
 	internal static class StandInAssets
 	{
-		static readonly string[] s_Text = { ".txt", ".json", ".xml", ".csv", ".bytes", ".html", ".htm", ".yaml", ".fnt", ".md", ".lua" };
 		static readonly string[] s_Image = { ".png", ".jpg", ".jpeg", ".tga", ".psd", ".bmp" };
 		static readonly string[] s_Sound = { ".wav", ".mp3", ".ogg", ".aif", ".aiff" };
 

@@ -1,7 +1,7 @@
 // Part of the stand-in for the Unity engine (Unity is not on this machine): runs MonoBehaviour coroutines.
 // A coroutine runs at once to its first yield; then, once a frame, it resumes when what it waits for is over:
 // null (next frame), WaitForSeconds (scaled time), WaitForEndOfFrame (after LateUpdate), another Coroutine,
-// an AsyncOperation, or a nested IEnumerator (CustomYieldInstruction, WWW, WaitUntil... are such enumerators).
+// an AsyncOperation, or a nested IEnumerator (CustomYieldInstruction, WWW... are such enumerators).
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -35,8 +35,6 @@ namespace UnityEngine
 		/// keeps pace with real work outside it (network answers, files); when false (default) frames run as fast as they can.</summary>
 		public static bool RealTime { get; set; }
 
-		public static bool QuitRequested => Application.s_Quitting;
-
 		static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
 		static double s_NextFrameAt;
 
@@ -54,14 +52,6 @@ namespace UnityEngine
 		}
 
 		internal static string ResourcesRoot => ResourcesFolder ?? Path.Combine(Application.dataPath, "Resources");
-
-		/// <summary>Names the scenes in build order (index 0 first) and makes the first one the active scene; call it before
-		/// building objects (or right after Reset).</summary>
-		public static void SetScenes(params string[] buildScenes)
-		{
-			s_Scenes = buildScenes == null || buildScenes.Length == 0 ? new[] { "Main" } : buildScenes;
-			SceneManager.ResetScenes(s_Scenes);
-		}
 
 		/// <summary>Runs one frame of the given length (seconds of unscaled time).</summary>
 		public static void Frame(float step)
@@ -102,16 +92,6 @@ namespace UnityEngine
 		/// <summary>Drags a GameObject by delta (screen pixels) in that many moves through DragHandler; false when nothing handles it.</summary>
 		public static bool Drag(GameObject target, Vector2 delta, int steps = 10) => DragHandler != null && Object.IsAlive(target) && DragHandler(target, delta, steps);
 
-		public static void Pause(bool paused) => StandInWorld.SendToAll("OnApplicationPause", paused);
-
-		public static void Focus(bool focused)
-		{
-			Application.RaiseFocus(focused);
-			StandInWorld.SendToAll("OnApplicationFocus", focused);
-		}
-
-		public static void LowMemory() => Application.RaiseLowMemory();
-
 		/// <summary>Turns a GameObject tree into a prefab asset, as if loaded from a prefab file: it leaves the scene, never runs,
 		/// and Instantiate makes live copies of it (active or not as given). Build it while inactive, so nothing in it wakes.</summary>
 		public static GameObject AsPrefab(GameObject root, bool active = true)
@@ -128,7 +108,6 @@ namespace UnityEngine
 			StandInWorld.Reset();
 			SceneManager.ResetScenes(s_Scenes);
 			SceneManager.ClearEvents();
-			Application.ResetEvents();
 			AssetBundle.UnloadAllAssetBundles(true);
 			PlayerPrefs.Forget();
 		}

@@ -112,12 +112,6 @@ namespace UnityEngine
 			if (m != null) Call(mb, m, null);
 		}
 
-		static void Message(MonoBehaviour mb, string name, bool arg)
-		{
-			MethodInfo m = FindMessage(mb.GetType(), name, 1);
-			if (m != null && m.GetParameters()[0].ParameterType == typeof(bool)) Call(mb, m, new object[] { arg });
-		}
-
 		// ---- life ----
 		internal static void AwakeAndEnable(MonoBehaviour mb)
 		{
@@ -202,14 +196,10 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb && mb.m_EnableCalled) Message(mb, "OnRectTransformDimensionsChange");
 		}
 
-		internal static void SendToAll(string name, bool? arg)
+		internal static void SendToAll(string name)
 		{
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-			{
-				if (mb.m_Destroyed || !mb.m_Awoken) continue;
-				if (arg.HasValue) Message(mb, name, arg.Value);
-				else Message(mb, name);
-			}
+				if (!mb.m_Destroyed && mb.m_Awoken) Message(mb, name);
 		}
 
 		internal static void MakeAsset(GameObject root)
@@ -326,13 +316,6 @@ namespace UnityEngine
 			s_Invokes.RemoveAll(e => e.Cancelled);
 		}
 
-		internal static bool IsInvoking(MonoBehaviour mb, string method)
-		{
-			foreach (InvokeEntry e in s_Invokes)
-				if (!e.Cancelled && e.Owner == (object)mb && (method == null || e.Method == method)) return true;
-			return false;
-		}
-
 		static void RunInvokes(int frame)
 		{
 			foreach (InvokeEntry e in s_Invokes.ToArray())
@@ -396,14 +379,12 @@ namespace UnityEngine
 			SceneManager.RunPendingLoads();
 			RunStarts();
 			s_FixedAccumulator += Time.deltaTime;
-			Time.inFixedTimeStep = true;
 			while (s_FixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
 			{
 				s_FixedAccumulator -= Time.fixedDeltaTime;
 				Time.s_FixedTime += Time.fixedDeltaTime;
 				RunUpdate("FixedUpdate");
 			}
-			Time.inFixedTimeStep = false;
 			RunUpdate("Update");
 			RunInvokes(Time.frameCount);
 			RunOperations();

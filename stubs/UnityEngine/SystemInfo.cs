@@ -9,7 +9,6 @@ namespace UnityEngine
 {
 	public static class SystemInfo
 	{
-
 		public static string deviceUniqueIdentifier
 		{
 			get
@@ -20,6 +19,5 @@ namespace UnityEngine
 		}
 
 		public static string deviceModel => RuntimeInformation.OSDescription + " (" + RuntimeInformation.OSArchitecture + ")";
-		public static string deviceName => Environment.MachineName;
 	}
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
 		public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(string name, byte[] bytes) { m_Name = name ?? ""; m_Bytes = bytes ?? new byte[0]; }
 
-		public byte[] bytes => (byte[])m_Bytes.Clone();
-
 		public string text
 		{
 			get

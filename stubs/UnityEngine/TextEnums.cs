@@ -1,11 +1,10 @@
 // Stand-in for Unity's text enums FontStyle and TextAnchor (Unity is not on this machine).
 namespace UnityEngine
 {
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+	public enum FontStyle { Normal = 0,  }
 
 	public enum TextAnchor
 	{
-		UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5,
-		LowerLeft = 6, LowerCenter = 7, LowerRight = 8
+		UpperLeft = 0, MiddleCenter = 4
 	}
 }

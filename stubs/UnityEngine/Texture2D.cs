@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { Init(width, height); format = textureFormat; }
-		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
 
 		void Init(int w, int h)
 		{
@@ -27,32 +26,13 @@ namespace UnityEngine
 
 		void Fill(Color32 c) { for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = c; }
 
-		public Color GetPixel(int x, int y) => m_Pixels.Length == 0 ? default(Color) : (Color)m_Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)];
-		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) m_Pixels[y * m_Width + x] = color; }
-
 		public Color[] GetPixels() { var r = new Color[m_Pixels.Length]; for (int i = 0; i < r.Length; i++) r[i] = m_Pixels[i]; return r; }
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			var r = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = GetPixel(x + i, y + j);
-			return r;
-		}
 
 		public void SetPixels(Color[] colors) { for (int i = 0; i < colors.Length && i < m_Pixels.Length; i++) m_Pixels[i] = colors[i]; }
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-		}
-		public void SetPixels32(Color32[] colors) { for (int i = 0; i < colors.Length && i < m_Pixels.Length; i++) m_Pixels[i] = colors[i]; }
 
 		public void Apply() { m_Encoded = null; }
-		public void Apply(bool updateMipmaps) => Apply();
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) => Apply();
 
-		public bool Resize(int width, int height) { Init(width, height); return true; }
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
 		public void ReadPixels(Rect source, int destX, int destY) { }
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 
 		/// <summary>Takes the size from a PNG or JPEG header and keeps the bytes; false when the data is neither.</summary>
 		public bool LoadImage(byte[] data) => LoadImage(data, false);
@@ -95,7 +75,6 @@ namespace UnityEngine
 		}
 
 		public byte[] EncodeToJPG() => EncodeToPNG();
-		public byte[] EncodeToJPG(int quality) => EncodeToPNG();
 
 		/// <summary>A real PNG (RGBA, 8 bits) of the pixel array; rows go top first, as the array's last row is the image's top.</summary>
 		public byte[] EncodeToPNG()

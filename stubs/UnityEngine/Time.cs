@@ -13,11 +13,9 @@ namespace UnityEngine
 		public static float unscaledTime => s_UnscaledTime;
 		public static float unscaledDeltaTime => s_UnscaledDeltaTime;
 		public static float realtimeSinceStartup => s_UnscaledTime;
-		public static float fixedTime => s_FixedTime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static int frameCount => s_FrameCount;
-		public static bool inFixedTimeStep { get; internal set; }
 
 		public static float timeScale
 		{

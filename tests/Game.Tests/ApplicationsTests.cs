@@ -16,14 +16,14 @@ using Xunit;
 // Issue 7: entity systems through FinessECS, and texts from the locals bundle's language table.
 public class ApplicationsTests
 {
-    public ApplicationsTests() => IocTests.FreshIoc();
+    public ApplicationsTests() => TestWorld.FreshIoc();
 
     [Fact]
     public void FinessECS_AddsSystemsOnceContainersFinish_AndSystemChangedRefreshesThem()
     {
         new JalneraIOC().Registered();
         new StateMachineIOC().Registered();
-        IocTests.RunUntilContainersFinished();
+        TestWorld.RunUntilContainersFinished();
 
         Assert.NotNull(FinessECS.GetSystem<StateMachineIOC>("FSMSystem"));
 
@@ -49,9 +49,9 @@ public class ApplicationsTests
     public void FinessECS_AddsTheSystemsOfContainersStartedInALaterPass()
     {
         new JalneraIOC().Registered();
-        IocTests.RunUntilContainersFinished();
+        TestWorld.RunUntilContainersFinished();
         new StateMachineIOC().Registered();
-        IocTests.RunUntilContainersFinished();
+        TestWorld.RunUntilContainersFinished();
         Assert.NotNull(FinessECS.GetSystem<StateMachineIOC>("FSMSystem"));
     }
 

@@ -175,7 +175,7 @@ namespace Game.Tests
             var fsm = new LessonMachine();
             fsm.Run();
             fsm.ChangeState(12345);
-            Assert.Equal(MissionStateNames.MISSION_IDLE, fsm.CurrentStateName);
+            Assert.Equal(MissionStateNames.MISSION_IDLE, fsm.Current.StateName);
 
             var order = new List<string>();
             fsm.ChangeState(StepState.NAME, new StepParam { step = 1, log = order, deinitLater = true });

@@ -16,18 +16,7 @@ using Xunit;
 // appointed handlers.
 public class IocTests
 {
-    public IocTests() => FreshIoc();
-
-    /// <summary>A fresh world with the frame updater the start scene holds: its frames run GameUpdater's CallLater passes
-    /// that start the containers.</summary>
-    internal static void FreshIoc()
-    {
-        TestWorld.Reset();
-        new GameObject("FrameUpdaters").AddComponent<FrameUpdatersComponent>();
-    }
-
-    internal static void RunUntilContainersFinished() =>
-        Assert.True(StandInHost.RunUntil(() => Singletons<IOCManager>.Instance.IsContainersFinished, 1f));
+    public IocTests() => TestWorld.FreshIoc();
 
     [Fact]
     public void Containers_StartByPriority_ResolveByAlias_AndEmitToAppointedHandler()
@@ -35,7 +24,7 @@ public class IocTests
         // JalneraIOC registers ParamsContainer, CommandIOC, NotificationIOC, SystemContainer, ComponentsContainer,
         // then itself registers: one batch, started on later frames.
         new JalneraIOC().Registered();
-        RunUntilContainersFinished();
+        TestWorld.RunUntilContainersFinished();
 
         var containers = Singletons<IOCManager>.Instance.Containers;
         Assert.Equal(new[] { 15, 15, 10, 9, 0, 0 }, containers.Values.Select(c => c.ContainerInitPrioriity));
@@ -64,7 +53,7 @@ public class IocTests
     public void OnceNotices_NamedResolvers_AndTheExitEmptyingTheIoc()
     {
         new JalneraIOC().Registered();
-        RunUntilContainersFinished();
+        TestWorld.RunUntilContainersFinished();
 
         // NotificationIOC registers handlers by their RegisterNotification; a one-time handler leaves after its first notice.
         IOCManager.AddNotices(OnOnce);
@@ -85,7 +74,7 @@ public class IocTests
         Assert.Empty(Singletons<IOCManager>.Instance.Containers.Keys);
         Assert.Null("GetStringNotice".Resolve<IValueHolder<string>>());
         new JalneraIOC().Registered();
-        RunUntilContainersFinished();
+        TestWorld.RunUntilContainersFinished();
         Assert.NotNull("GetStringNotice".Resolve<IValueHolder<string>>());
     }
 }

@@ -47,12 +47,22 @@ namespace Game.Tests
 			StandInHost.SetDataFolder(Data);
 		}
 
-		/// <summary>A fresh world (Reset) started as the application starts: the start scene's frame updater and assets holder
-		/// with its prefabs, the local player data ready, the root containers and the given ones.</summary>
-		public static void Restart(params ContainerIOC[] containers)
+		/// <summary>A fresh world (Reset) with the frame updater the start scene holds: its frames run GameUpdater's CallLater
+		/// passes that start the containers.</summary>
+		public static void FreshIoc()
 		{
 			Reset();
 			new GameObject("FrameUpdaters").AddComponent<FrameUpdatersComponent>();
+		}
+
+		public static void RunUntilContainersFinished() =>
+			Assert.True(StandInHost.RunUntil(() => Singletons<IOCManager>.Instance.IsContainersFinished, 1));
+
+		/// <summary>A fresh world (FreshIoc) started as the application starts: the start scene's assets holder with its
+		/// prefabs, the local player data ready, the root containers and the given ones.</summary>
+		public static void Restart(params ContainerIOC[] containers)
+		{
+			FreshIoc();
 			var holder = new GameObject("Assets");
 			holder.SetActive(false);
 			var assets = holder.AddComponent<AssetsComponent>();
@@ -63,7 +73,7 @@ namespace Game.Tests
 			Singletons<PlayerLocalData>.Instance.SingletonReadyNoticeName.Dispatch();
 			new JalneraIOC().Registered();
 			foreach (var c in containers) c.Registered();
-			Assert.True(StandInHost.RunUntil(() => Singletons<IOCManager>.Instance.IsContainersFinished, 1));
+			RunUntilContainersFinished();
 			StandInHost.Frame();
 		}
 

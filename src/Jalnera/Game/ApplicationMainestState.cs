@@ -362,7 +362,7 @@ namespace Jalnera.Game
                 IsAutoRelease = true
             };
             loader.OnLoaded += OnPreloadComplete;
-            loader.AddConfigUpdate("en_guide_conf/en_guide_conf.ab", Consts.SplitToResVersionName("en_guide_conf/en_guide_conf.ab"));
+            loader.AddConfigUpdate("en_guide_conf/en_guide_conf.ab", Consts.SplitToResVersionName("en_guide_conf/en_guide_conf.ab", false));
             loader.AddABUpdate(Consts.GetUIABName("ui_evaluating_page"), Consts.TailWithDotAB("ui_evaluating_page"));
             loader.AddABUpdate(Consts.GetUIABName("ui_lessons_card"), Consts.TailWithDotAB("ui_lessons_card"));
             loader.StartLoad();

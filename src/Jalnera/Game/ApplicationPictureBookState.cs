@@ -61,6 +61,8 @@ namespace Jalnera.Game
             // The state counts as loading until OpenUI runs from the view loader callback.
             IsWaitingLoading = true;
             "ExitViewProcess".Var("userOverviews").Var("common").VarEnd<INotice>("Notice", null, false);
+            // The book list is loaded before the select page is made: the page reads it in Init (Awake).
+            Singletons<PicturebookData>.Instance.LoadPicbookModuleConfigAndLoadAB();
             ViewLoader.CheckUpdateAndOpenView("ui_picturebook_page", "PicbookSelectPage", OpenUI);
         }
 
@@ -74,7 +76,6 @@ namespace Jalnera.Game
             // Permissions are asked only after the page has opened, so each entry to the state
             // checks them again.
             AccessPrivileges();
-            Singletons<PicturebookData>.Instance.LoadPicbookModuleConfigAndLoadAB();
             //关闭弹框
             Singletons<UIRootBusiness>.Instance.Target.Mask.Visible(false);
         }

@@ -7,8 +7,8 @@ using Jalnera.Framework.Tools;
 namespace Jalnera.Game
 {
     /// <summary>
-    /// 应用状态机（名为 0，AppFSMComponent 运行它）：首页、家长中心、绘本各有自己的状态，
-    /// 学习、单词卡、儿歌、跳转、回顾是没有额外行为的状态；状态 8 是过渡状态，切换都经过它。
+    /// 应用状态机（名为 0，AppFSMComponent 运行它）：首页、儿歌、家长中心、绘本各有自己的状态，
+    /// 学习、单词卡、跳转、回顾是没有额外行为的状态；状态 8 是过渡状态，切换都经过它。
     /// 没有默认状态：运行时不进入任何状态，开始页点开始后才经过渡状态转入首页。
     /// </summary>
     public class ApplicationStateMachine : StateMachine
@@ -31,7 +31,7 @@ namespace Jalnera.Game
                     new ApplicationMainestState(),
                     new FState(ApplicationStateNames.STUDYING),
                     new FState(ApplicationStateNames.WORDS_CARD),
-                    new FState(ApplicationStateNames.CHILDREN_SONG),
+                    new ApplicationChildrenSongState(),
                     new ApplicationPictureBookState(),
                     new ApplicationParentsCenterState(),
                     new FState(ApplicationStateNames.APP_TRANSITION),

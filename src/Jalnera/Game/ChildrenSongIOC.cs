@@ -334,7 +334,7 @@ namespace Jalnera.Game
 			string text = "en_children_songs/".Append("song_", mInfoFromLesson.LessonId, ".ab");
 			string name = "song_".Append(mInfoFromLesson.LessonId, ".ab");
 			simpleLoader.AddABUpdate(text, name, false, false);
-			simpleLoader.AddConfigUpdate("en_child_song_config/en_child_song_config.ab", Consts.SplitToResVersionName("en_child_song_config/en_child_song_config.ab"), false, true);
+			simpleLoader.AddConfigUpdate("en_child_song_config/en_child_song_config.ab", Consts.SplitToResVersionName("en_child_song_config/en_child_song_config.ab", false), false, true);
 			simpleLoader.AddABUpdate(Consts.GetUIABName("ui_children_song"), Consts.TailWithDotAB("ui_children_song"), false, true);
 			simpleLoader.AddABUpdate(Consts.GetUIABName("ui_children_song_opening"), Consts.TailWithDotAB("ui_children_song_opening"), false, true);
 			simpleLoader.AddABUpdate(Consts.GetUIABName("ui_children_song_admire"), Consts.TailWithDotAB("ui_children_song_admire"), false, true);
@@ -387,7 +387,7 @@ namespace Jalnera.Game
 			IsFromNavigation = true;
 			SimpleLoader simpleLoader = new SimpleLoader();
 			simpleLoader.OnLoaded = OnStateAssetLoaded;
-			simpleLoader.AddConfigUpdate("en_child_song_config/en_child_song_config.ab", Consts.SplitToResVersionName("en_child_song_config/en_child_song_config.ab"), false, false);
+			simpleLoader.AddConfigUpdate("en_child_song_config/en_child_song_config.ab", Consts.SplitToResVersionName("en_child_song_config/en_child_song_config.ab", false), false, false);
 			simpleLoader.AddABUpdate(Consts.GetUIABName("ui_children_song_admire"), Consts.TailWithDotAB("ui_children_song_admire"), true, false);
 		}
 

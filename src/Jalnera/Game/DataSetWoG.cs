@@ -5,7 +5,6 @@ namespace Jalnera.Game
     /// </summary>
     public enum DataSetWoG
     {
-        StageRes = Consts.TABLE_EN_STAGE_RES,
         Word = Consts.TABLE_EN_WORD,
         BasicWs = Consts.TABLE_EN_WS_LIST,
         WSRelate = Consts.TABLE_EN_WS_RELATE,

@@ -9,10 +9,5 @@ namespace Jalnera.Game
         /// 测评游戏
         /// </summary>
         public const int eEhEvaluating = MissionStateNames.GAME_EVALUATING;
-
-        /// <summary>
-        /// 视频课
-        /// </summary>
-        public const int eEhVideoGame = MissionStateNames.GAME_VIDEO_LESSON;
     }
 }

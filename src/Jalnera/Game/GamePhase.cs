@@ -14,7 +14,6 @@ namespace Jalnera.Game
         private readonly GamePhaseEvent m_PhaseFinish = new GamePhaseEvent();
         private GameFoundation mFoundation;
         private GamePhase mNextPhase;
-        private GamePhase mPrevPhase;
 
         protected virtual void Awake()
         {
@@ -27,7 +26,6 @@ namespace Jalnera.Game
         {
             mFoundation = target;
             mNextPhase = next;
-            mPrevPhase = prev;
             m_PhaseStart.RemoveListener(StartPhase);
             m_PhaseStart.AddListener(StartPhase);
             m_PhaseFinish.RemoveListener(StartNextPhase);
@@ -123,16 +121,6 @@ namespace Jalnera.Game
         public GameFoundation Foundation
         {
             get { return mFoundation; }
-        }
-
-        public GamePhase NextPhase
-        {
-            get { return mNextPhase; }
-        }
-
-        public GamePhase PrevPhase
-        {
-            get { return mPrevPhase; }
         }
     }
 }

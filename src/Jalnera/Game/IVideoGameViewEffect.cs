@@ -13,11 +13,6 @@ namespace Jalnera.Game
         void AddCompleteEvent(UnityAction handler);
 
         /// <summary>
-        /// 清除视频平面切换完成的回调
-        /// </summary>
-        void ResetVideoPlaneChangeCompleteEvent();
-
-        /// <summary>
         /// 绑定视频游戏管理器定义
         /// </summary>
         void SetVideoGameFullScreenDef(ref VideoGameManagerDef target);

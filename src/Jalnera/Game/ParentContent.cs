@@ -5,7 +5,5 @@ namespace Jalnera.Game
     /// </summary>
     public class ParentContent
     {
-        public int Id;
-        public string Text;
     }
 }

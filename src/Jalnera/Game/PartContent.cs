@@ -5,20 +5,5 @@ namespace Jalnera.Game
     /// </summary>
     public class PartContent
     {
-        /// <summary>
-        /// 块名的文字 id
-        /// </summary>
-        public int NameId;
-
-        /// <summary>
-        /// 唯一索引
-        /// </summary>
-        public string BlockKeyName;
-
-        /// <summary>
-        /// 单项 id 范围（含两端）
-        /// </summary>
-        public int ItemStartId;
-        public int ItemEndId;
     }
 }

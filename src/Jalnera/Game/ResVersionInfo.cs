@@ -31,11 +31,6 @@ namespace Jalnera.Game
         public string VersionCode { get { return version_code; } }
         public string AppVersion { get { return app_version; } }
 
-        /// <summary>
-        /// 加载类型：配置为 2，资源包为 1
-        /// </summary>
-        public int LoadType { get { return isConfig ? 2 : 1; } }
-
         public bool IsAutoUpdate { get { return is_auto_update == 1; } }
         public bool IsConfigFile { get { return isConfig; } }
         public bool IsNeedDynamicUpdate { get; set; }

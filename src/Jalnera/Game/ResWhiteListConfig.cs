@@ -8,9 +8,5 @@ namespace Jalnera.Game
     /// </summary>
     public class ResWhiteListConfig : ScriptableObject
     {
-        /// <summary>
-        /// 白名单里的资源名
-        /// </summary>
-        public List<string> resNames = new List<string>();
     }
 }

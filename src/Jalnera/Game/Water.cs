@@ -31,7 +31,6 @@ namespace Jalnera.Game
         private float[] mRightDeltas;
         private float mDeepZ;
         private float mBottom;
-        private float mTop;
         private bool mIsUpdating;
 
         /// <summary>
@@ -90,13 +89,12 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// deepZ 为水面离父节点的深度，bottom 与 top 为最低与最高水位；水面静止于最低水位
+        /// deepZ 为水面离父节点的深度，bottom 为最低水位（top 最高水位由过场页面自己控制）；水面静止于最低水位
         /// </summary>
         public void InitWater(float deepZ, float bottom, float top)
         {
             mDeepZ = deepZ;
             mBottom = bottom;
-            mTop = top;
             mHeights = new float[m_ColumnCount];
             mVelocities = new float[m_ColumnCount];
             mLeftDeltas = new float[m_ColumnCount];

@@ -14,7 +14,6 @@ namespace Spine.Unity
         Skeleton mSkeleton;
         AnimationState mState;
 
-        public SkeletonDataAsset SkeletonDataAsset { get { return skeletonDataAsset; } }
         public AnimationState AnimationState { get { Initialize(false); return mState; } }
         public Skeleton Skeleton { get { Initialize(false); return mSkeleton; } }
         public SkeletonData SkeletonData { get { return Skeleton.data; } }

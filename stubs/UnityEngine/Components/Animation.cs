@@ -18,7 +18,6 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public bool isPlaying => m_Playing != null;
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -50,9 +49,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool IsPlaying(string name) => m_Playing != null && m_Playing == GetClip(name);
 		public void Stop() { m_Playing = null; }
-		public void Stop(string name) { if (IsPlaying(name)) m_Playing = null; }
 
 		void Tick()
 		{

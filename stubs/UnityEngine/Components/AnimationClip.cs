@@ -19,7 +19,6 @@ namespace UnityEngine
 
 		public bool legacy { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public float frameRate { get; set; } = 60f;
 
 		public float length
 		{

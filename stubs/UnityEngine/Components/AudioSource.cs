@@ -70,13 +70,6 @@ namespace UnityEngine
 			m_Position = 0f;
 		}
 
-		public void Pause()
-		{
-			if (!m_Playing || m_Paused) return;
-			m_Position = RawPosition;
-			m_Paused = true;
-		}
-
 		/// <summary>Ends a clip that has run out, so a later Play starts it again from the beginning.</summary>
 		void Tick()
 		{

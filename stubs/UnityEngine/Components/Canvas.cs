@@ -19,12 +19,9 @@ namespace UnityEngine
 		public RenderMode renderMode { get => m_RenderMode; set { m_RenderMode = value; Fit(); } }
 		public Camera worldCamera { get => m_WorldCamera; set { m_WorldCamera = value; Fit(); } }
 		public float scaleFactor { get => m_ScaleFactor; set { m_ScaleFactor = value > 0f ? value : 1f; Fit(); } }
-		public float planeDistance { get => m_PlaneDistance; set { m_PlaneDistance = value; Fit(); } }
 		public float referencePixelsPerUnit { get; set; } = 100f;
 		public bool overrideSorting { get; set; }
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public int sortingLayerID { get; set; }
 
 		public bool isRootCanvas
 		{

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.FFTWindow (Unity is not on this machine): the window AudioSource.GetSpectrumData applies.
 namespace UnityEngine
 {
-	public enum FFTWindow { Rectangular = 0, Triangle = 1, Hamming = 2, Hanning = 3, Blackman = 4, BlackmanHarris = 5 }
+	public enum FFTWindow { Triangle = 1, Hamming = 2, Hanning = 3, Blackman = 4, BlackmanHarris = 5 }
 }

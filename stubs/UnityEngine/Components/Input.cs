@@ -69,7 +69,6 @@ namespace UnityEngine
 		internal static void StandInPress(Vector2 pos) { Add(Kind.Press, pos); s_Position = pos; }
 		internal static void StandInMove(Vector2 pos) { Add(Kind.Move, pos); s_Position = pos; }
 		internal static void StandInRelease() => Add(Kind.Release, s_Position);
-		internal static void StandInKey(KeyCode key, bool down) { if (down) s_KeyDown[key] = Frame + 1; }
 
 		// ---- pointer ----
 		public static Vector3 mousePosition => PositionAt(Frame);
@@ -88,7 +87,7 @@ namespace UnityEngine
 			Vector2 pos = PositionAt(Frame);
 			return new Touch
 			{
-				fingerId = 0, position = pos, rawPosition = pos, tapCount = 1, phase = phase,
+				fingerId = 0, position = pos, phase = phase,
 				deltaPosition = phase == TouchPhase.Moved ? pos - PositionAt(Frame - 1) : Vector2.zero, deltaTime = Time.deltaTime
 			};
 		}

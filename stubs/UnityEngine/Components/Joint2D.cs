@@ -3,6 +3,5 @@ namespace UnityEngine
 {
 	public class Joint2D : Behaviour
 	{
-		public Rigidbody2D attachedRigidbody => gameObject != null ? GetComponent<Rigidbody2D>() : null;
 	}
 }

@@ -13,12 +13,8 @@ namespace UnityEngine
 
 		int m_Mask;
 
-		public int value { get => m_Mask; set => m_Mask = value; }
-
 		public static implicit operator int(LayerMask mask) => mask.m_Mask;
 		public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
-		internal static void StandInNameLayer(int layer, string name) { if (layer >= 0 && layer < 32) s_Names[layer] = name; }
 
 		public static string LayerToName(int layer) => s_Names.TryGetValue(layer, out string n) ? n : "";
 

@@ -8,23 +8,11 @@ namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
 	{
-		/// <summary>The main settings; like Unity's, a handle onto the system (set its members through a copy).</summary>
-		public struct MainModule
-		{
-			readonly ParticleSystem m_System;
-			internal MainModule(ParticleSystem s) { m_System = s; }
-
-			public float duration { get => m_System.m_Duration; set => m_System.m_Duration = Mathf.Max(0.05f, value); }
-			public bool loop { get => m_System.m_Loop; set => m_System.m_Loop = value; }
-		}
-
 		[SerializeField] float m_Duration = 5f;
 		[SerializeField] bool m_Loop = true;
 		[SerializeField] bool m_PlayOnAwake = true;
 		[NonSerialized] bool m_Playing;
 		[NonSerialized] float m_Start;
-
-		public MainModule main => new MainModule(this);
 
 		float Elapsed => Time.time - m_Start;
 		public bool isPlaying => m_Playing && (m_Loop || Elapsed < m_Duration);
@@ -43,7 +31,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Stop() => Stop(true);
 		public void Stop(bool withChildren) { foreach (ParticleSystem s in Systems(withChildren)) s.m_Playing = false; }
 
 		internal override void OnStandInActiveChanged(bool active)

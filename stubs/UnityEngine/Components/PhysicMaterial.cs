@@ -4,6 +4,5 @@ namespace UnityEngine
 	public class PhysicMaterial : Object
 	{
 		public PhysicMaterial() { }
-		public PhysicMaterial(string name) { m_Name = name ?? ""; }
 	}
 }

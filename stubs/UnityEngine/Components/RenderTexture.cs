@@ -4,8 +4,5 @@ namespace UnityEngine
 {
 	public class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
-
-		public int depth { get; set; }
 	}
 }

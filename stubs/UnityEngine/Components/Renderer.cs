@@ -12,10 +12,8 @@ namespace UnityEngine
 		[NonSerialized] bool m_Instanced;
 
 		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-		public bool isVisible => m_Enabled && gameObject != null && gameObject.activeInHierarchy;
 		public int sortingOrder { get; set; }
 		public string sortingLayerName { get; set; } = "Default";
-		public int sortingLayerID { get; set; }
 
 		public Material sharedMaterial
 		{

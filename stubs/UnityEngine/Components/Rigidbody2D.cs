@@ -5,8 +5,5 @@ namespace UnityEngine
 	public sealed class Rigidbody2D : Component
 	{
 		public bool simulated { get; set; } = true;
-		public float mass { get; set; } = 1f;
-		public bool isKinematic { get; set; }
-		public Vector2 velocity { get; set; }
 	}
 }

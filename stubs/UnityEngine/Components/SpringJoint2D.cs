@@ -5,6 +5,5 @@ namespace UnityEngine
 	public sealed class SpringJoint2D : Joint2D
 	{
 		public float distance { get; set; } = 1f;
-		public float frequency { get; set; } = 1f;
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.SpriteMaskInteraction (Unity is not on this machine): how a SpriteRenderer meets sprite masks.
 namespace UnityEngine
 {
-	public enum SpriteMaskInteraction { None = 0, VisibleInsideMask = 1, VisibleOutsideMask = 2 }
+	public enum SpriteMaskInteraction { None = 0,  }
 }

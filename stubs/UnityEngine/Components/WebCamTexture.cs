@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		public WebCamTexture() { m_Width = 16; m_Height = 16; }
 
-		public string deviceName { get; set; } = "";
 		public bool isPlaying { get; private set; }
 
 		public void Play()

@@ -10,7 +10,6 @@ namespace UnityEngine.EventSystems
 	public class EventSystem : UIBehaviour
 	{
 		static readonly List<EventSystem> s_Systems = new List<EventSystem>();
-		GameObject m_Selected;
 
 		public static EventSystem current
 		{
@@ -19,9 +18,6 @@ namespace UnityEngine.EventSystems
 		}
 
 		public int pixelDragThreshold { get; set; } = 10;
-		public GameObject currentSelectedGameObject => m_Selected;
-
-		public void SetSelectedGameObject(GameObject selected) { m_Selected = selected; }
 
 		protected override void OnEnable() { base.OnEnable(); s_Systems.Add(this); }
 		protected override void OnDisable() { s_Systems.Remove(this); base.OnDisable(); }
@@ -62,7 +58,7 @@ namespace UnityEngine.EventSystems
 					RectTransformUtility.ScreenPointToWorldPointInRectangle(g.rectTransform, position, cam, out Vector3 world);
 					found.Add((new RaycastResult
 					{
-						gameObject = g.gameObject, depth = depth, sortingOrder = order, worldPosition = world, screenPosition = position,
+						gameObject = g.gameObject, depth = depth, sortingOrder = order, screenPosition = position,
 						distance = cam != null ? Vector3.Distance(cam.transform.position, world) : 0f
 					}, overlay, order));
 				}

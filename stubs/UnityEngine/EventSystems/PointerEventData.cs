@@ -6,7 +6,6 @@ namespace UnityEngine.EventSystems
 	{
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-		public int pointerId;
 		public Vector2 position;
 		public Vector2 delta;
 		public Vector2 pressPosition;
@@ -15,7 +14,6 @@ namespace UnityEngine.EventSystems
 		public bool useDragThreshold = true;
 		public RaycastResult pointerCurrentRaycast;
 		public RaycastResult pointerPressRaycast;
-		public GameObject pointerEnter;
 		public GameObject rawPointerPress;
 		public GameObject pointerDrag;
 		public GameObject pointerPress;

@@ -8,7 +8,6 @@ namespace UnityEngine.EventSystems
 		public int index;
 		public int depth;
 		public int sortingOrder;
-		public Vector3 worldPosition;
 		public Vector2 screenPosition;
 	}
 }

@@ -51,7 +51,7 @@ namespace UnityEngine.EventSystems
 			var d = new PointerEventData(EventSystem.current)
 			{
 				position = pos, pressPosition = pos, eligibleForClick = true,
-				rawPointerPress = target, pointerEnter = target
+				rawPointerPress = target
 			};
 			d.pointerCurrentRaycast = d.pointerPressRaycast = new RaycastResult { gameObject = target, screenPosition = pos };
 			s_Data = d;

@@ -32,7 +32,6 @@ namespace UnityEngine.Networking
 		}
 		protected virtual bool ReceiveData(byte[] data, int dataLength) => true;
 		protected virtual void CompleteContent() { }
-		protected virtual float GetProgress() => isDone ? 1f : 0f;
 		public virtual void Dispose() { }
 
 		internal static T Of<T>(UnityWebRequest www) where T : DownloadHandler
@@ -44,7 +43,6 @@ namespace UnityEngine.Networking
 
 	public sealed class DownloadHandlerBuffer : DownloadHandler
 	{
-		public static string GetContent(UnityWebRequest www) => Of<DownloadHandlerBuffer>(www).text;
 	}
 
 	public sealed class DownloadHandlerAudioClip : DownloadHandler
@@ -52,7 +50,6 @@ namespace UnityEngine.Networking
 		readonly string m_Url;
 		AudioClip m_Clip;
 		public DownloadHandlerAudioClip(string url, AudioType audioType) { m_Url = url; }
-		public DownloadHandlerAudioClip(Uri uri, AudioType audioType) : this(uri.OriginalString, audioType) { }
 		public AudioClip audioClip
 		{
 			get
@@ -68,7 +65,6 @@ namespace UnityEngine.Networking
 	{
 		AssetBundle m_Bundle;
 		public DownloadHandlerAssetBundle(string url, uint crc) { }
-		public DownloadHandlerAssetBundle(string url, uint version, uint crc) { }
 		public AssetBundle assetBundle
 		{
 			get

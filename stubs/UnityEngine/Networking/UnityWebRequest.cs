@@ -18,17 +18,13 @@ namespace UnityEngine.Networking
 	public class UnityWebRequest : IDisposable
 	{
 		public const string kHttpVerbGET = "GET";
-		public const string kHttpVerbHEAD = "HEAD";
 		public const string kHttpVerbPOST = "POST";
-		public const string kHttpVerbPUT = "PUT";
-		public const string kHttpVerbDELETE = "DELETE";
 
 		public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
 
 		static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = true, AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate }) { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
 
 		readonly Dictionary<string, string> m_RequestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-		Dictionary<string, string> m_ResponseHeaders;
 		CancellationTokenSource m_Cancel;
 		UnityWebRequestAsyncOperation m_Operation;
 		volatile bool m_Done;
@@ -37,13 +33,10 @@ namespace UnityEngine.Networking
 		string m_Error;
 		Result m_Result = Result.InProgress;
 		long m_ResponseCode;
-		ulong m_Downloaded;
 
 		public UnityWebRequest() { method = kHttpVerbGET; }
 		public UnityWebRequest(string url) : this() { this.url = url; }
-		public UnityWebRequest(Uri uri) : this(uri.OriginalString) { }
 		public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-		public UnityWebRequest(Uri uri, string method) : this(uri.OriginalString, method) { }
 		public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) : this(url, method)
 		{
 			this.downloadHandler = downloadHandler;
@@ -51,7 +44,6 @@ namespace UnityEngine.Networking
 		}
 
 		public string url { get; set; }
-		public Uri uri { get => new Uri(url); set => url = value.OriginalString; }
 		public string method { get; set; }
 		public int timeout { get; set; }
 		public bool disposeDownloadHandlerOnDispose { get; set; } = true;
@@ -60,14 +52,11 @@ namespace UnityEngine.Networking
 		public UploadHandler uploadHandler { get; set; }
 
 		public bool isDone => m_Done;
-		public Result result => m_Done ? m_Result : Result.InProgress;
 		public bool isNetworkError => m_Done && m_Result == Result.ConnectionError;
 		public bool isHttpError => m_Done && m_Result == Result.ProtocolError;
 		public string error => m_Done ? m_Error : null;
 		public long responseCode => m_ResponseCode;
 		public float downloadProgress => m_Done ? 1f : m_DownloadProgress;
-		public float uploadProgress => m_Done || m_DownloadProgress > 0f ? 1f : 0f;
-		public ulong downloadedBytes => m_Downloaded;
 
 		public void SetRequestHeader(string name, string value)
 		{
@@ -76,8 +65,6 @@ namespace UnityEngine.Networking
 		}
 
 		public string GetRequestHeader(string name) => m_RequestHeaders.TryGetValue(name, out string v) ? v : null;
-		public string GetResponseHeader(string name) => m_ResponseHeaders != null && m_ResponseHeaders.TryGetValue(name, out string v) ? v : null;
-		public Dictionary<string, string> GetResponseHeaders() => m_ResponseHeaders == null ? null : new Dictionary<string, string>(m_ResponseHeaders);
 
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
@@ -91,8 +78,6 @@ namespace UnityEngine.Networking
 			return m_Operation;
 		}
 
-		[Obsolete] public UnityWebRequestAsyncOperation Send() => SendWebRequest();
-
 		public void Abort()
 		{
 			if (m_Done || m_Cancel == null) return;
@@ -105,7 +90,6 @@ namespace UnityEngine.Networking
 			string error = null;
 			Result res = Result.Success;
 			long code = 0;
-			var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 			bool timedOut = false;
 			try
 			{
@@ -129,8 +113,6 @@ namespace UnityEngine.Networking
 					using (HttpResponseMessage resp = await s_Client.SendAsync(msg, HttpCompletionOption.ResponseHeadersRead, m_Cancel.Token))
 					{
 						code = (long)resp.StatusCode;
-						foreach (var h in resp.Headers) headers[h.Key] = string.Join(", ", h.Value);
-						foreach (var h in resp.Content.Headers) headers[h.Key] = string.Join(", ", h.Value);
 						long? total = resp.Content.Headers.ContentLength;
 						var ms = new MemoryStream();
 						using (Stream s = await resp.Content.ReadAsStreamAsync(m_Cancel.Token))
@@ -140,7 +122,6 @@ namespace UnityEngine.Networking
 							while ((n = await s.ReadAsync(buf, 0, buf.Length, m_Cancel.Token)) > 0)
 							{
 								ms.Write(buf, 0, n);
-								m_Downloaded = (ulong)ms.Length;
 								if (total > 0) m_DownloadProgress = Math.Min(0.99f, (float)ms.Length / total.Value);
 							}
 						}
@@ -171,10 +152,8 @@ namespace UnityEngine.Networking
 				res = Result.ConnectionError;
 			}
 			m_ResponseCode = code;
-			m_ResponseHeaders = headers;
 			if (body != null)
 			{
-				m_Downloaded = (ulong)body.Length;
 				if (downloadHandler != null)
 				{
 					try { downloadHandler.Receive(body); }
@@ -218,19 +197,6 @@ namespace UnityEngine.Networking
 
 		// ---- factories ----
 		public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-		public static UnityWebRequest Get(Uri uri) => Get(uri.OriginalString);
-		public static UnityWebRequest Delete(string uri) => new UnityWebRequest(uri, kHttpVerbDELETE);
-		public static UnityWebRequest Head(string uri) => new UnityWebRequest(uri, kHttpVerbHEAD);
-
-		public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-		public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
-
-		public static UnityWebRequest Post(string uri, string postData) => Post(uri, postData, "application/x-www-form-urlencoded");
-		public static UnityWebRequest Post(string uri, string postData, string contentType)
-		{
-			byte[] data = string.IsNullOrEmpty(postData) ? null : Encoding.UTF8.GetBytes(postData);
-			return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(data) { contentType = contentType });
-		}
 
 		public static UnityWebRequest Post(string uri, WWWForm formData)
 		{
@@ -239,18 +205,6 @@ namespace UnityEngine.Networking
 				foreach (var h in formData.headers) r.SetRequestHeader(h.Key, h.Value);
 			return r;
 		}
-
-		public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-		{
-			var form = new WWWForm();
-			if (formFields != null) foreach (var kv in formFields) form.AddField(kv.Key, kv.Value);
-			return Post(uri, form);
-		}
-
-		public static string EscapeURL(string s) => s == null ? null : WebUtility.UrlEncode(s);
-		public static string EscapeURL(string s, Encoding e) => EscapeURL(s);
-		public static string UnEscapeURL(string s) => s == null ? null : WebUtility.UrlDecode(s);
-		public static string UnEscapeURL(string s, Encoding e) => UnEscapeURL(s);
 
 	}
 }

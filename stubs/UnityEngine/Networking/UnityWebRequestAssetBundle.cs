@@ -6,6 +6,5 @@ namespace UnityEngine.Networking
 		public static UnityWebRequest GetAssetBundle(string uri) => GetAssetBundle(uri, 0u);
 		public static UnityWebRequest GetAssetBundle(string uri, uint crc)
 			=> new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null);
-		public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc) => GetAssetBundle(uri, crc);
 	}
 }

@@ -7,6 +7,5 @@ namespace UnityEngine.Networking
 	{
 		public static UnityWebRequest GetAudioClip(string uri, AudioType audioType)
 			=> new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAudioClip(uri, audioType), null);
-		public static UnityWebRequest GetAudioClip(Uri uri, AudioType audioType) => GetAudioClip(uri.OriginalString, audioType);
 	}
 }

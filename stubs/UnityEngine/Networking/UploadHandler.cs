@@ -8,7 +8,6 @@ namespace UnityEngine.Networking
 		internal byte[] m_Data;
 		public byte[] data => m_Data;
 		public string contentType { get; set; }
-		public float progress => 1f;
 		public void Dispose() { }
 	}
 

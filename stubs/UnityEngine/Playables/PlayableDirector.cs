@@ -16,24 +16,16 @@ namespace UnityEngine.Playables
 		public double duration => playableAsset != null ? playableAsset.duration : 0d;
 
 		public event Action<PlayableDirector> played;
-		public event Action<PlayableDirector> paused;
 		public event Action<PlayableDirector> stopped;
 
 		void Awake() { if (playOnAwake && playableAsset != null) Play(); }
 
 		public void Play() { time = initialTime; Resume(); }
-		public void Play(PlayableAsset asset) { playableAsset = asset; Play(); }
 
 		public void Resume()
 		{
 			state = PlayState.Playing;
 			played?.Invoke(this);
-		}
-
-		public void Pause()
-		{
-			state = PlayState.Paused;
-			paused?.Invoke(this);
 		}
 
 		public void Stop()
@@ -43,8 +35,6 @@ namespace UnityEngine.Playables
 			time = initialTime;
 			if (was) stopped?.Invoke(this);
 		}
-
-		public void Evaluate() { }
 
 		void Update()
 		{
@@ -60,6 +50,6 @@ namespace UnityEngine.Playables
 		}
 	}
 
-	public enum PlayState { Paused = 0, Playing = 1, Delayed = 2 }
+	public enum PlayState { Paused = 0, Playing = 1 }
 	public enum DirectorWrapMode { Hold = 0, Loop = 1, None = 2 }
 }

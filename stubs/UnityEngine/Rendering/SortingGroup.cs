@@ -6,6 +6,5 @@ namespace UnityEngine.Rendering
 	{
 		public int sortingOrder { get; set; }
 		public string sortingLayerName { get; set; } = "Default";
-		public int sortingLayerID { get; set; }
 	}
 }

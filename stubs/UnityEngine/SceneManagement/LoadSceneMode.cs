@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.SceneManagement.LoadSceneMode (Unity is not on this machine).
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
+	public enum LoadSceneMode { Single = 0 }
 }

@@ -11,20 +11,8 @@ namespace UnityEngine.SceneManagement
 
 		SceneManager.SceneInfo Info => SceneManager.Info(m_Handle);
 
-		public int handle => m_Handle;
 		public string name => Info?.Name;
-		public string path => Info?.Path;
 		public int buildIndex => Info?.BuildIndex ?? -1;
-		public bool isLoaded => Info != null && Info.Loaded;
-		public bool IsValid() => Info != null;
-
-		public GameObject[] GetRootGameObjects() => new List<GameObject>(StandInWorld.Roots(this)).ToArray();
-
-		public void GetRootGameObjects(List<GameObject> rootGameObjects)
-		{
-			rootGameObjects.Clear();
-			rootGameObjects.AddRange(StandInWorld.Roots(this));
-		}
 
 		public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
 		public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;

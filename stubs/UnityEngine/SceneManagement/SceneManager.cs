@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.SceneManagement.SceneManager (Unity is not on this machine).
-// Scenes are not written files here: a scene is a name with a build index (the host may list them with StandInHost.SetScenes;
-// unknown names get the next index). Loading one in Single mode destroys the root objects of the loaded scenes that are not
+// Scenes are not written files here: a scene is a name with a build index ("Main" is 0;
+// other names get the next index). Loading one in Single mode destroys the root objects of the loaded scenes that are not
 // DontDestroyOnLoad, makes the new (empty) scene active and raises sceneLoaded; the host may build its content from that event.
 // LoadScene takes effect at the start of the next frame, as in Unity; LoadSceneAsync returns an AsyncOperation for it.
 using System;
@@ -39,16 +39,12 @@ namespace UnityEngine.SceneManagement
 		static SceneInfo s_DontDestroy;
 
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-		public static event UnityAction<Scene> sceneUnloaded;
-		public static event UnityAction<Scene, Scene> activeSceneChanged;
 
 		static SceneManager() { ResetScenes(new[] { "Main" }); }
 
 		internal static void ClearEvents()
 		{
 			sceneLoaded = null;
-			sceneUnloaded = null;
-			activeSceneChanged = null;
 		}
 
 		internal static Scene DontDestroyScene => new Scene(s_DontDestroy.Handle);
@@ -89,26 +85,14 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene() => new Scene(s_Active);
 
-		public static bool SetActiveScene(Scene scene)
-		{
-			if (!scene.isLoaded) return false;
-			Scene old = GetActiveScene();
-			s_Active = scene.m_Handle;
-			activeSceneChanged?.Invoke(old, scene);
-			return true;
-		}
-
 		public static Scene GetSceneByName(string name) => new Scene(Known(name).Handle);
 		public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(Known(buildIndex).Handle);
 
-		public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 		public static void LoadScene(string sceneName, LoadSceneMode mode) => Queue(Known(sceneName), mode);
 		public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => Queue(Known(sceneBuildIndex), mode);
 
-		public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Queue(Known(sceneName), mode);
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => Queue(Known(sceneBuildIndex), mode);
 
 		static AsyncOperation Queue(SceneInfo info, LoadSceneMode mode)
@@ -120,23 +104,11 @@ namespace UnityEngine.SceneManagement
 			return load.Operation;
 		}
 
-		public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-		public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
-		public static AsyncOperation UnloadSceneAsync(Scene scene)
-		{
-			var op = new AsyncOperation();
-			Unload(Info(scene.m_Handle));
-			op.Finish();
-			op.Track();
-			return op;
-		}
-
 		static void Unload(SceneInfo info)
 		{
 			if (info == null || !info.Loaded) return;
 			foreach (GameObject go in StandInWorld.Roots(new Scene(info.Handle))) StandInWorld.DestroyNow(go);
 			info.Loaded = false;
-			sceneUnloaded?.Invoke(new Scene(info.Handle));
 		}
 
 		/// <summary>Carries out the loads asked for since the last frame (called at the start of a frame).</summary>
@@ -147,14 +119,12 @@ namespace UnityEngine.SceneManagement
 				PendingLoad load = s_Pending[0];
 				if (!load.Operation.allowSceneActivation) return;
 				s_Pending.RemoveAt(0);
-				Scene old = GetActiveScene();
 				if (load.Mode == LoadSceneMode.Single)
 					foreach (SceneInfo i in s_Scenes.ToArray()) Unload(i);
 				load.Info.Loaded = true;
 				var scene = new Scene(load.Info.Handle);
 				if (load.Mode == LoadSceneMode.Single) s_Active = load.Info.Handle;
 				sceneLoaded?.Invoke(scene, load.Mode);
-				if (load.Mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(old, scene);
 				load.Operation.Finish();
 			}
 		}

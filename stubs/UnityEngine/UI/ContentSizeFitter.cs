@@ -8,13 +8,10 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(RectTransform))]
 	public class ContentSizeFitter : UIBehaviour
 	{
-		public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
+		public enum FitMode { Unconstrained = 0, PreferredSize = 2 }
 
 		[SerializeField] FitMode m_HorizontalFit = FitMode.Unconstrained;
 		[SerializeField] FitMode m_VerticalFit = FitMode.Unconstrained;
-
-		public FitMode horizontalFit { get => m_HorizontalFit; set => m_HorizontalFit = value; }
-		public FitMode verticalFit { get => m_VerticalFit; set => m_VerticalFit = value; }
 
 		void Fit(int axis, FitMode mode)
 		{

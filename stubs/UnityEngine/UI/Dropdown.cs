@@ -17,9 +17,6 @@ namespace UnityEngine.UI
 			[SerializeField] Sprite m_Image;
 
 			public OptionData() { }
-			public OptionData(string text) { m_Text = text; }
-			public OptionData(Sprite image) { m_Image = image; }
-			public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
 
 			public string text { get => m_Text; set => m_Text = value; }
 			public Sprite image { get => m_Image; set => m_Image = value; }
@@ -35,24 +32,8 @@ namespace UnityEngine.UI
 		[NonSerialized] bool m_Expanded;
 
 		public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
-		public Image captionImage { get => m_CaptionImage; set { m_CaptionImage = value; RefreshShownValue(); } }
 		public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
 		public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-		public bool IsExpanded => m_Expanded;
-
-		public int value { get => m_Value; set => Set(value, true); }
-		public void SetValueWithoutNotify(int input) => Set(input, false);
-
-		void Set(int input, bool sendCallback)
-		{
-			m_Expanded = false;
-			int v = Mathf.Clamp(input, 0, m_Options.Count - 1);
-			if (m_Options.Count == 0) v = 0;
-			if (v == m_Value) return;
-			m_Value = v;
-			RefreshShownValue();
-			if (sendCallback) m_OnValueChanged.Invoke(m_Value);
-		}
 
 		public void RefreshShownValue()
 		{
@@ -65,10 +46,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
-		public void AddOptions(List<string> options) { foreach (string s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-		public void AddOptions(List<Sprite> options) { foreach (Sprite s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-
 		public void ClearOptions()
 		{
 			m_Options.Clear();
@@ -77,7 +54,6 @@ namespace UnityEngine.UI
 		}
 
 		public void Show() { if (IsActive() && IsInteractable()) m_Expanded = true; }
-		public void Hide() { m_Expanded = false; }
 
 		public virtual void OnPointerClick(PointerEventData eventData) => Show();
 	}

@@ -24,7 +24,6 @@ namespace UnityEngine.UI
 		public virtual Color color { get => m_Color; set { if (m_Color != value) { m_Color = value; SetVerticesDirty(); } } }
 		public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
 		public virtual Material material { get => m_Material; set => m_Material = value; }
-		public virtual Texture mainTexture => null;
 
 		public RectTransform rectTransform => transform as RectTransform;
 		public Canvas canvas => GetComponentInParent<Canvas>();
@@ -73,8 +72,6 @@ namespace UnityEngine.UI
 			vh.AddTriangle(0, 1, 2);
 			vh.AddTriangle(2, 3, 0);
 		}
-
-		public virtual void SetNativeSize() { }
 
 		/// <summary>Asks the filters on this object and its parents (up to a canvas that sorts by itself) whether the point counts.</summary>
 		public virtual bool Raycast(Vector2 sp, Camera eventCamera)

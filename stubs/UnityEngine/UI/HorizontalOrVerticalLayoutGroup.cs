@@ -6,8 +6,6 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] protected float m_Spacing;
 
-		public float spacing { get => m_Spacing; set => m_Spacing = value; }
-
 		protected abstract int Axis { get; }
 
 		internal override float GetPreferredSize(int axis)

@@ -11,9 +11,8 @@ namespace UnityEngine.UI
 		public Sprite sprite { get => m_Sprite; set { if (m_Sprite != value) { m_Sprite = value; SetAllDirty(); } } }
 		public float fillAmount { get => m_FillAmount; set { m_FillAmount = Mathf.Clamp01(value); SetVerticesDirty(); } }
 		public bool preserveAspect { get => m_PreserveAspect; set { m_PreserveAspect = value; SetVerticesDirty(); } }
-		public override Texture mainTexture => m_Sprite != null ? m_Sprite.texture : null;
 
-		public override void SetNativeSize()
+		public void SetNativeSize()
 		{
 			if (m_Sprite == null) return;
 			Canvas c = canvas;

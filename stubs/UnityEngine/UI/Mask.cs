@@ -11,7 +11,6 @@ namespace UnityEngine.UI
 
 		public bool showMaskGraphic { get => m_ShowMaskGraphic; set => m_ShowMaskGraphic = value; }
 		public RectTransform rectTransform => transform as RectTransform;
-		public Graphic graphic => GetComponent<Graphic>();
 
 		public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) =>
 			!isActiveAndEnabled || RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);

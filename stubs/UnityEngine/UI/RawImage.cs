@@ -7,14 +7,5 @@ namespace UnityEngine.UI
 		[SerializeField] Texture m_Texture;
 
 		public Texture texture { get => m_Texture; set { if (m_Texture != value) { m_Texture = value; SetAllDirty(); } } }
-		public override Texture mainTexture => m_Texture;
-
-		public override void SetNativeSize()
-		{
-			if (m_Texture == null) return;
-			RectTransform rt = rectTransform;
-			rt.anchorMax = rt.anchorMin;
-			rt.sizeDelta = new Vector2(m_Texture.width, m_Texture.height);
-		}
 	}
 }

@@ -29,24 +29,10 @@ namespace UnityEngine.UI
 		[NonSerialized] bool m_Dragging;
 		[NonSerialized] Vector2 m_LastNormalized = new Vector2(float.NaN, float.NaN);
 
-		public RectTransform content { get => m_Content; set => m_Content = value; }
-		public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
-		public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
-		public bool vertical { get => m_Vertical; set => m_Vertical = value; }
-		public MovementType movementType { get => m_MovementType; set => m_MovementType = value; }
-		public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
-		public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-
 		public Scrollbar horizontalScrollbar
 		{
 			get => m_HorizontalScrollbar;
 			set { m_HorizontalScrollbar?.onValueChanged.RemoveListener(SetHorizontalNormalizedPosition); m_HorizontalScrollbar = value; Link(); }
-		}
-
-		public Scrollbar verticalScrollbar
-		{
-			get => m_VerticalScrollbar;
-			set { m_VerticalScrollbar?.onValueChanged.RemoveListener(SetVerticalNormalizedPosition); m_VerticalScrollbar = value; Link(); }
 		}
 
 		void Link()

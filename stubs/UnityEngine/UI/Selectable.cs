@@ -7,7 +7,7 @@ namespace UnityEngine.UI
 {
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
 	{
-		public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
+		public enum Transition { ColorTint = 1, SpriteSwap = 2 }
 
 		[SerializeField] bool m_Interactable = true;
 		[SerializeField] Transition m_Transition = Transition.ColorTint;

@@ -4,6 +4,5 @@ namespace UnityEngine.UI
 	[System.Serializable]
 	public struct SpriteState
 	{
-		[SerializeField] Sprite m_HighlightedSprite, m_PressedSprite, m_SelectedSprite, m_DisabledSprite;
 	}
 }

@@ -20,7 +20,6 @@ namespace UnityEngine.UI
 		public int fontSize { get => m_FontSize; set { m_FontSize = value; SetAllDirty(); } }
 		public FontStyle fontStyle { get => m_FontStyle; set { m_FontStyle = value; SetAllDirty(); } }
 		public TextAnchor alignment { get => m_Alignment; set { m_Alignment = value; SetVerticesDirty(); } }
-		public override Texture mainTexture => null;
 
 		string Plain => s_Tags.Replace(m_Text ?? "", "");
 

@@ -5,14 +5,9 @@ namespace UnityEngine.Video
 	public sealed class VideoClip : Object
 	{
 		internal double m_Length = 1.0;
-		internal double m_FrameRate = 30.0;
 
 		internal VideoClip() { }
 
 		public double length => m_Length;
-		public double frameRate => m_FrameRate;
-		public ulong frameCount => (ulong)System.Math.Round(m_Length * m_FrameRate);
-		public uint width { get; internal set; } = 1280;
-		public uint height { get; internal set; } = 720;
 	}
 }

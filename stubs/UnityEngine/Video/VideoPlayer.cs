@@ -1,8 +1,8 @@
 // Stand-in for Unity's UnityEngine.Video.VideoPlayer (Unity is not on this machine): plays a VideoClip or a url on the
 // stand-in clock (unscaled time); no picture is made. Prepare (or Play) makes it prepared on the next
 // frame (prepareCompleted); a playing video raises started on its first frame, moves time on each frame, and at the end
-// raises loopPointReached and then loops or stops. The length of a url is read from the file when it is a local
-// MP4/MOV (its movie header), else taken as one second; a missing local file raises errorReceived.
+// loops or stops. The length of a url is read from the file when it is a local MP4/MOV (its movie header), else taken
+// as one second; a missing local file is not prepared.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,7 +12,6 @@ namespace UnityEngine.Video
 	public sealed class VideoPlayer : Behaviour
 	{
 		public delegate void EventHandler(VideoPlayer source);
-		public delegate void ErrorEventHandler(VideoPlayer source, string message);
 
 		static readonly List<VideoPlayer> s_All = new List<VideoPlayer>();
 
@@ -25,8 +24,6 @@ namespace UnityEngine.Video
 
 		public event EventHandler prepareCompleted;
 		public event EventHandler started;
-		public event EventHandler loopPointReached;
-		public event ErrorEventHandler errorReceived;
 
 		public VideoSource source { get; set; }
 		public bool playOnAwake { get; set; } = true;
@@ -34,16 +31,10 @@ namespace UnityEngine.Video
 		public RenderTexture targetTexture { get; set; }
 
 		public VideoClip clip { get => m_Clip; set { if (m_Clip != value) { m_Clip = value; Unload(); } } }
-		public string url { get => m_Url; set { if (m_Url != value) { m_Url = value ?? ""; m_UrlLength = -1; Unload(); } } }
 
 		public bool isPrepared => m_Prepared;
 		public bool isPlaying => m_Playing && !m_Paused;
-		public bool isPaused => m_Paused;
 		public double length => source == VideoSource.Url ? UrlLength() : m_Clip != null ? m_Clip.length : 0.0;
-		public float frameRate => source == VideoSource.VideoClip && m_Clip != null ? (float)m_Clip.frameRate : 30f;
-		public ulong frameCount => (ulong)Math.Round(length * frameRate);
-		public long frame { get => m_Prepared ? (long)(m_Time * frameRate) : -1; set => time = value / (double)frameRate; }
-		public double time { get => m_Time; set => m_Time = Math.Max(0.0, Math.Min(value, length)); }
 
 		bool HasSource => source == VideoSource.Url ? m_Url.Length > 0 : m_Clip != null;
 
@@ -82,7 +73,6 @@ namespace UnityEngine.Video
 				if (source == VideoSource.Url && IsLocalFile(m_Url) && !File.Exists(LocalPath(m_Url)))
 				{
 					Unload();
-					errorReceived?.Invoke(this, "Cannot read file " + m_Url);
 					return;
 				}
 				m_Prepared = true;
@@ -99,7 +89,6 @@ namespace UnityEngine.Video
 			m_Time += Time.unscaledDeltaTime;
 			double len = length;
 			if (m_Time < len) return;
-			loopPointReached?.Invoke(this);
 			if (isLooping && len > 0) m_Time %= len;
 			else { m_Time = len; m_Playing = false; }
 		}

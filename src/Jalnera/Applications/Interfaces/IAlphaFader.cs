@@ -5,8 +5,5 @@ namespace Jalnera.Applications.Interfaces
     /// </summary>
     public interface IAlphaFader : IUI
     {
-        float A { get; set; }
-
-        bool HasTween { get; set; }
     }
 }

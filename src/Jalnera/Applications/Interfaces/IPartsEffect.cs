@@ -12,17 +12,11 @@ namespace Jalnera.Applications.Interfaces
 
         void SetInfo(EffectInfo info);
 
-        void SetAutoRelease(bool value);
-
         void Apply(int time);
 
         void EffectUpdater(int time);
 
         void DirectSet();
-
-        void Stop();
-
-        void Proceed();
 
         void ResetEffect();
     }

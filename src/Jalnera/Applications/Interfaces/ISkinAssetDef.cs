@@ -7,6 +7,5 @@ namespace Jalnera.Applications.Interfaces
     /// </summary>
     public interface ISkinAssetDef
     {
-        void SetAssetDef(AssetDef assetDef);
     }
 }

@@ -7,8 +7,5 @@ namespace Jalnera.Applications.Interfaces
     /// </summary>
     public interface ISkinRectTransform
     {
-        void SetRectOffset(Vector2 sizeDelta, Vector2 anchoredPosition);
-
-        void SetRectScale(Vector2 localScale);
     }
 }

@@ -6,7 +6,5 @@ namespace Jalnera.Applications.Interfaces
     public interface IUIPartTheme<T>
     {
         T GetUI();
-
-        void SetUI(T target);
     }
 }

@@ -5,10 +5,5 @@ namespace Jalnera.Applications.Interfaces
     /// </summary>
     public interface IUISkin<T>
     {
-        void SetTheme(IUIPartTheme<T> theme);
-
-        void UpdateSkin();
-
-        void ResetSkin();
     }
 }

@@ -5,10 +5,5 @@ namespace Jalnera.Applications.Interfaces
     /// </summary>
     public interface IUITheme
     {
-        void InitTheme();
-
-        void UpdateTheme();
-
-        void DeactiveTheme();
     }
 }

@@ -5,8 +5,5 @@ namespace Jalnera.Applications.Interfaces
     /// </summary>
     public interface IViewProcess : Framework.Interfaces.IDispose
     {
-        void EnterView();
-
-        void ExitView();
     }
 }

@@ -5,8 +5,5 @@ namespace Jalnera.Applications.Interfaces
     /// </summary>
     public interface IViewProcessUnit : Framework.Interfaces.IDispose
     {
-        IViewEffect EnterEffect { get; set; }
-
-        IViewEffect ExitEffect { get; set; }
     }
 }

@@ -1,29 +1,9 @@
 namespace Jalnera.Applications.SDK
 {
     /// <summary>
-    /// SDKs for iOS. The outside SDKs (WeChat, TalkingData analytics, oral evaluation) are
-    /// native libraries not on this machine: their stand-ins (stubs/PlatformSDK) are created here.
+    /// SDKs for iOS.
     /// </summary>
-    public sealed class IOSCreator : ISDKCreator
+    public sealed class IOSCreator : SDKCreator
     {
-        public INativeSDK CreateNativeSDK()
-        {
-            return new NativeSDK();
-        }
-
-        public IWechatSDK CreateWechatSDK()
-        {
-            return new StandIns.WechatSDKStandIn();
-        }
-
-        public ITalkingDataSDK CreateTalkingDataSDK()
-        {
-            return new StandIns.TalkingDataSDKStandIn();
-        }
-
-        public IOralEvaluation CreateOralEvaluation()
-        {
-            return new StandIns.OralEvaluationStandIn();
-        }
     }
 }

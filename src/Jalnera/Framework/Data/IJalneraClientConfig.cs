@@ -5,10 +5,5 @@ namespace Jalnera.Framework.Data
     /// </summary>
     public interface IJalneraClientConfig
     {
-        void ResetValues();
-
-        void Resync();
-
-        IJalneraDebugConfig DebugInfos { get; }
     }
 }

@@ -6,9 +6,5 @@ namespace Jalnera.Framework.Data
     public interface IJalneraDebugConfig
     {
         void ResetValues();
-
-        bool IsShowFPS { get; }
-
-        bool IsShowMEM { get; }
     }
 }

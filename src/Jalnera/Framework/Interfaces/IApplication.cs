@@ -14,8 +14,6 @@ namespace Jalnera.Framework.Interfaces
 
         void ResetApplication();
 
-        bool IsInited { get; }
-
         bool IsDisposed { get; }
 
         GameObject gameObject { get; }

@@ -19,9 +19,5 @@ namespace Jalnera.Framework.Interfaces
         IController GetController();
 
         void Execute(ICommandParam param);
-
-        void Revoke(ICommandParam param);
-
-        void ReExecution(ICommandParam param);
     }
 }

@@ -7,14 +7,5 @@ namespace Jalnera.Framework.Interfaces
     /// </summary>
     public interface ICommandSender
     {
-        void SendCommand(int controllerName, int commandName, ICommandParam param = null);
-
-        void AddNotice(int name, NoticeDelegate handler);
-
-        void RemoveNotice(int name, NoticeDelegate handler);
-
-        void SendNotice(INotice param);
-
-        void SendNotice(int name);
     }
 }

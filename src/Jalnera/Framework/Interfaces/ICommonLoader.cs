@@ -15,7 +15,5 @@ namespace Jalnera.Framework.Interfaces
         List<string> LoadedABNames { get; }
 
         void AddABUpdate(string abName, string dynamicLoadName, bool isStartLoad = false, bool isLoadAlway = false);
-
-        void StartLoad();
     }
 }

@@ -16,7 +16,5 @@ namespace Jalnera.Framework.Interfaces
         bool CheckCommandForActive(int commandName);
 
         void RegisterCommand(ICommand command, bool isIgnore = false);
-
-        void UnregisterCommand(int commandName);
     }
 }

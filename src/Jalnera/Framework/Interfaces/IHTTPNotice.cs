@@ -7,10 +7,5 @@ namespace Jalnera.Framework.Interfaces
     /// </summary>
     public interface IHTTPNotice : ICommandParam, IPoolItem
     {
-        string RequestMethod { get; }
-
-        void HTTPError(HTTPRequest request, RequesetErrorInfo errorInfo);
-
-        void HTTPSuccessed(int reciveID, byte[] param);
     }
 }

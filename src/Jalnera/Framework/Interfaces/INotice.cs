@@ -24,16 +24,9 @@ namespace Jalnera.Framework.Interfaces
         /// </summary>
         INoticeSender NoticeSender { get; set; }
 
-        bool CheckSender(INoticeSender target);
-
         /// <summary>
         /// 是否已经接受到通知，在订阅者分发通知的时候内部使用
         /// </summary>
         bool IsRecivedNotice { get; set; }
-
-        /// <summary>
-        /// 处理该通知的命令是否可以释放它
-        /// </summary>
-        bool IsDisposeInCommand { get; }
     }
 }

@@ -5,6 +5,5 @@ namespace Jalnera.Framework.Interfaces
     /// </summary>
     public interface IProxy : ISubject
     {
-        void InitProxy();
     }
 }

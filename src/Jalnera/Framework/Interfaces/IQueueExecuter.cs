@@ -14,20 +14,8 @@ namespace Jalnera.Framework.Interfaces
         /// </summary>
         int QueueSize { get; }
 
-        /// <summary>
-        /// 执行单元时调用的方法
-        /// </summary>
-        System.Action ActionUnit { get; set; }
-
-        /// <summary>
-        /// 执行单元时调用的方法及其参数
-        /// </summary>
-        MethodElement MethodUnit { get; set; }
-
         QueueNextUnit OnNextUnit { get; set; }
 
         QueueUnitCompleted OnUnitCompleted { get; set; }
-
-        QueueUnitExecuted OnUnitExecuted { get; set; }
     }
 }

@@ -18,8 +18,6 @@ namespace Jalnera.Framework.Interfaces
 
         string AppVersion { get; }
 
-        int LoadType { get; }
-
         bool IsAutoUpdate { get; }
 
         bool IsConfigFile { get; }

@@ -7,10 +7,5 @@ namespace Jalnera.Framework.Interfaces
     /// </summary>
     public interface ISimpleLoaderTaskNotice : ICommandParam, IPoolItem
     {
-        SimpleLoader Loader { get; set; }
-
-        int LoadCount { get; set; }
-
-        string LoadTitle { get; set; }
     }
 }

@@ -16,16 +16,6 @@ namespace Jalnera.Framework.Interfaces
 
         void DeinitState();
 
-        /// <summary>
-        /// 当前子状态，没有时为null
-        /// </summary>
-        IState SubState { get; }
-
-        /// <summary>
-        /// 该状态包含的子状态
-        /// </summary>
-        IState[] SubStateInfos { get; }
-
         void ChangeSubState(int subStateName, IStateParam param = null);
 
         /// <summary>

@@ -27,9 +27,5 @@ namespace Jalnera.Framework.Interfaces
         void Run(IStateParam param = null, int defaultState = int.MaxValue);
 
         void ChangeState(int stateName, IStateParam param = null);
-
-        void ChangeToDefaultState(IStateParam param = null);
-
-        IState GetState(int stateName);
     }
 }

@@ -12,7 +12,5 @@ namespace Jalnera.Framework.Interfaces
         void Register(IObserver observer);
 
         void UnRegister(IObserver observer);
-
-        bool HasObserver(ref IObserver target);
     }
 }

@@ -5,12 +5,6 @@ namespace Jalnera.Framework.Interfaces
     /// </summary>
     public class MethodElement
     {
-        public MethodElement(System.Delegate method, params object[] args)
-        {
-            Method = method;
-            Args = args;
-        }
-
         public System.Delegate Method { get; set; }
 
         public object[] Args { get; set; }

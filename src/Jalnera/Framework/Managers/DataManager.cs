@@ -84,11 +84,6 @@ namespace Jalnera.Framework.Managers
             }
         }
 
-        public bool HasDataProxy(int name)
-        {
-            return mProxies.IsContainsKey(name);
-        }
-
         /// <summary>
         /// 释放所有代理
         /// </summary>

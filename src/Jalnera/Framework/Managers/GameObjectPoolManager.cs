@@ -143,12 +143,6 @@ namespace Jalnera.Framework.Managers
             }
         }
 
-        public int IdleCount(int poolName)
-        {
-            Pool pool;
-            return mPools.TryGetValue(poolName, out pool) ? pool.idle.Count : 0;
-        }
-
         public override void Dispose()
         {
             base.Dispose();

@@ -32,11 +32,6 @@ namespace Jalnera.Framework.Managers
             return result is T ? (T)result : default(T);
         }
 
-        public bool HasStateMachine(int name)
-        {
-            return mStateMachines.IsContainsKey(name);
-        }
-
         /// <summary>
         /// 释放所有状态机
         /// </summary>

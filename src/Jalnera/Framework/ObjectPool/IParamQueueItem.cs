@@ -6,10 +6,5 @@ namespace Jalnera.Framework.ObjectPool
     public interface IParamQueueItem
     {
         IMethodParams MethodParamsOwner { get; set; }
-
-        /// <summary>
-        /// 把自身还回对象池
-        /// </summary>
-        void Release();
     }
 }

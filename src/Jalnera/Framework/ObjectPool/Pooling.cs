@@ -69,14 +69,6 @@ namespace Jalnera.Framework.ObjectPool
             return true;
         }
 
-        /// <summary>
-        /// 池中空闲对象的数量
-        /// </summary>
-        public static int Count
-        {
-            get { lock (sInstance.mLock) { return sInstance.mFree.Count; } }
-        }
-
         private T Take(Func<T> creater)
         {
             T item = default(T);

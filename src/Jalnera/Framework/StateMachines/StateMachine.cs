@@ -63,16 +63,6 @@ namespace Jalnera.Framework.StateMachines
             mStates.Put(state.StateName, state);
         }
 
-        public void RemoveState(int stateName)
-        {
-            var state = mStates.Remove(stateName);
-            if (state != null && state == Current)
-            {
-                Current.DeinitState();
-                Current = null;
-            }
-        }
-
         public IState GetState(int stateName)
         {
             return mStates.GetValue(stateName);
@@ -176,11 +166,6 @@ namespace Jalnera.Framework.StateMachines
         public int Name { get; private set; }
 
         public IState Current { get; private set; }
-
-        public int CurrentStateName
-        {
-            get { return Current != null ? Current.StateName : int.MaxValue; }
-        }
 
         /// <summary>
         /// 上一个状态的名称，int.MaxValue表示没有

@@ -73,11 +73,6 @@ namespace Jalnera.Framework.Tools
             GoOn();
         }
 
-        public void SetTime(float time)
-        {
-            SetDuration(time);
-        }
-
         /// <summary>
         /// 暂停，onPaused得到本次计时剩余的毫秒
         /// </summary>

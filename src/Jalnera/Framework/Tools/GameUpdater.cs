@@ -51,11 +51,6 @@ namespace Jalnera.Framework.Tools
             }
         }
 
-        public bool Contains(Action<int> method, string name = "")
-        {
-            return IndexOf(method, name) >= 0;
-        }
-
         /// <summary>
         /// 下一帧调用一次
         /// </summary>
@@ -127,17 +122,7 @@ namespace Jalnera.Framework.Tools
         /// </summary>
         public void OnUpdate(int dTime)
         {
-            if (mCallLaters.Count > 0)
-            {
-                var temp = mCallLatersRunning;
-                mCallLatersRunning = mCallLaters;
-                mCallLaters = temp;
-                for (int i = 0; i < mCallLatersRunning.Count; i++)
-                {
-                    mCallLatersRunning[i](dTime);
-                }
-                mCallLatersRunning.Clear();
-            }
+            RunCallLaters(ref mCallLaters, ref mCallLatersRunning, dTime);
 
             mRunning.Clear();
             mRunning.AddRange(mUpdaters);
@@ -150,6 +135,25 @@ namespace Jalnera.Framework.Tools
                 }
             }
             mRunning.Clear();
+        }
+
+        /// <summary>
+        /// Runs once the methods queued by CallLater (here and in TicksUpdater); ones queued while they run wait for the next run.
+        /// </summary>
+        internal static void RunCallLaters(ref List<Action<int>> queued, ref List<Action<int>> running, int dTime)
+        {
+            if (queued.Count == 0)
+            {
+                return;
+            }
+            var temp = running;
+            running = queued;
+            queued = temp;
+            for (int i = 0; i < running.Count; i++)
+            {
+                running[i](dTime);
+            }
+            running.Clear();
         }
 
         public void OnLateUpdate()

@@ -106,16 +106,6 @@ namespace Jalnera.Framework.Tools
             return result;
         }
 
-        public K GetKeyAt(int index)
-        {
-            return mKeys[index];
-        }
-
-        public V GetValueAt(int index)
-        {
-            return mValues[index];
-        }
-
         public void Clear()
         {
             mMap.Clear();

@@ -41,14 +41,6 @@ namespace Jalnera.Framework.Tools
             }
         }
 
-        public void Add(MethodElement method)
-        {
-            if (method != null)
-            {
-                Add(new StepQueueItem { MethodUnit = method });
-            }
-        }
-
         /// <summary>
         /// 开始执行；运行中再次调用无效
         /// </summary>

@@ -5,8 +5,6 @@ namespace Jalnera.Framework.Tools
     /// </summary>
     public static class TestLogType
     {
-        public const int Log = ColorType.Log;
-        public const int Warning = ColorType.Warn;
         public const int Error = ColorType.Error;
     }
 }

@@ -90,17 +90,7 @@ namespace Jalnera.Framework.Tools
 
         private void Tick(int dTime)
         {
-            if (mCallLaters.Count > 0)
-            {
-                var temp = mCallLatersRunning;
-                mCallLatersRunning = mCallLaters;
-                mCallLaters = temp;
-                for (int i = 0; i < mCallLatersRunning.Count; i++)
-                {
-                    mCallLatersRunning[i](dTime);
-                }
-                mCallLatersRunning.Clear();
-            }
+            GameUpdater.RunCallLaters(ref mCallLaters, ref mCallLatersRunning, dTime);
             var targets = mTargets.ToArray();
             for (int i = 0; i < targets.Length; i++)
             {

@@ -28,90 +28,38 @@ namespace Jalnera.Framework.Tools
 
         public static void Reclaim<T>(ref List<T> target, bool isRelease = true, bool isDisposeItem = false)
         {
-            if (target == null)
-            {
-                return;
-            }
-            if (isDisposeItem)
-            {
-                DisposeItems(target);
-            }
-            target.Clear();
-            if (isRelease)
-            {
-                target = null;
-            }
+            Reclaim(ref target, isRelease, isDisposeItem, t => t, t => t.Clear());
         }
 
         public static void Reclaim<T>(ref T[] target, bool isRelease = true, bool isDisposeItem = false)
         {
-            if (target == null)
-            {
-                return;
-            }
-            if (isDisposeItem)
-            {
-                DisposeItems(target);
-            }
-            System.Array.Clear(target, 0, target.Length);
-            if (isRelease)
-            {
-                target = null;
-            }
+            Reclaim(ref target, isRelease, isDisposeItem, t => t, t => System.Array.Clear(t, 0, t.Length));
         }
 
         public static void Reclaim<T>(ref Stack<T> target, bool isRelease = true, bool isDisposeItem = false)
         {
-            if (target == null)
-            {
-                return;
-            }
-            if (isDisposeItem)
-            {
-                DisposeItems(target);
-            }
-            target.Clear();
-            if (isRelease)
-            {
-                target = null;
-            }
+            Reclaim(ref target, isRelease, isDisposeItem, t => t, t => t.Clear());
         }
 
         public static void Reclaim<T>(ref Queue<T> target, bool isRelease = true, bool isDisposeItem = false)
         {
-            if (target == null)
-            {
-                return;
-            }
-            if (isDisposeItem)
-            {
-                DisposeItems(target);
-            }
-            target.Clear();
-            if (isRelease)
-            {
-                target = null;
-            }
+            Reclaim(ref target, isRelease, isDisposeItem, t => t, t => t.Clear());
         }
 
         public static void Reclaim<K, V>(ref Dictionary<K, V> target, bool isRelease = true, bool isDisposeItem = false)
         {
-            if (target == null)
-            {
-                return;
-            }
-            if (isDisposeItem)
-            {
-                DisposeItems(target.Values);
-            }
-            target.Clear();
-            if (isRelease)
-            {
-                target = null;
-            }
+            Reclaim(ref target, isRelease, isDisposeItem, t => t.Values, t => t.Clear());
         }
 
         public static void Reclaim<K, V>(ref KeyValueList<K, V> target, bool isRelease = true, bool isDisposeItem = false)
+        {
+            Reclaim(ref target, isRelease, isDisposeItem, t => t.Values, t => t.Clear());
+        }
+
+        /// <summary>
+        /// The collection overloads' one body: items gives the elements to dispose, clear empties the collection.
+        /// </summary>
+        private static void Reclaim<C, T>(ref C target, bool isRelease, bool isDisposeItem, System.Func<C, IEnumerable<T>> items, System.Action<C> clear) where C : class
         {
             if (target == null)
             {
@@ -119,9 +67,16 @@ namespace Jalnera.Framework.Tools
             }
             if (isDisposeItem)
             {
-                DisposeItems(target.Values);
+                foreach (var item in new List<T>(items(target)))
+                {
+                    var dispose = item as IDispose;
+                    if (dispose != null)
+                    {
+                        dispose.Dispose();
+                    }
+                }
             }
-            target.Clear();
+            clear(target);
             if (isRelease)
             {
                 target = null;
@@ -138,18 +93,6 @@ namespace Jalnera.Framework.Tools
                 Object.Destroy(target);
             }
             target = null;
-        }
-
-        private static void DisposeItems<T>(IEnumerable<T> items)
-        {
-            foreach (var item in new List<T>(items))
-            {
-                var dispose = item as IDispose;
-                if (dispose != null)
-                {
-                    dispose.Dispose();
-                }
-            }
         }
 
         /// <summary>

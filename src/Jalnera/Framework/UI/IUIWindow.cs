@@ -5,7 +5,5 @@ namespace Jalnera.Framework.UI
     /// </summary>
     public interface IUIWindow
     {
-        void Open(object sender = null, IUIEventArg arg = null);
-        void Close(object sender = null, IUIEventArg arg = null);
     }
 }

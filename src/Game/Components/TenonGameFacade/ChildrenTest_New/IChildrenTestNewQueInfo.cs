@@ -20,11 +20,6 @@ namespace Game.Components.TenonGameFacade.ChildrenTest_New
         void PlaySound(string s, bool showAni = false, Action callBack = null);
 
         /// <summary>
-        /// 播放提示音，结束 1 秒后调用 call
-        /// </summary>
-        void PlayeQuestionSound(string s, Action call);
-
-        /// <summary>
         /// 游戏结束，之后的回调不再生效
         /// </summary>
         void GameCancel();

@@ -9,8 +9,6 @@ namespace Jalnera.Framework.Cores.Commands
     {
         bool IsUpdateTitle { get; set; }
 
-        int ResLoadedCount { get; set; }
-
         int ResTotalCount { get; set; }
 
         string LoadingTitle { get; set; }

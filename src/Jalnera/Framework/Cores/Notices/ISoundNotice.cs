@@ -20,11 +20,7 @@ namespace Jalnera.Framework.Cores.Notices
 
         float Interval { get; set; }
 
-        float SoundLength { get; set; }
-
         float FadeTime { get; set; }
-
-        string ResourcePath { get; set; }
 
         string SoundName { get; set; }
 

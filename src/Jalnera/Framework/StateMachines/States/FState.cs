@@ -129,14 +129,6 @@ namespace Jalnera.Framework.StateMachines.States
             }
         }
 
-        public void SendNotice(INotice notice)
-        {
-            if (mNoticeManager != null)
-            {
-                mNoticeManager.SendNotice(notice);
-            }
-        }
-
         public void SendNotice(int name)
         {
             if (mNoticeManager != null)
