@@ -44,5 +44,25 @@ namespace Game.Tests
 			Assert.True(Singletons<IOCManager>.Instance.IsContainersFinished);
 			Assert.Equal("http://127.0.0.1:" + m_Server.Port + "/", Singletons<NetDistributer>.Instance.Host);
 		}
+
+		/// <summary>Each job from the start, as a child reaches it with taps (the host's steps): the main page, the
+		/// evaluation's mission state machine and its game, the parents' centre, the store, sign-in, children's songs and
+		/// a picture book.</summary>
+		[Theory]
+		[InlineData("start")]
+		[InlineData("start,evaluate")]
+		[InlineData("start,skip,parents")]
+		[InlineData("start,skip,store")]
+		[InlineData("start,skip,signin")]
+		[InlineData("start,skip,songs")]
+		[InlineData("start,skip,picbook,book")]
+		public void ChildReachesTheJobFromTheStart(string steps)
+		{
+			StandInHost.RealTime = true;
+			StartScene.Load(StandInHost.DataFolder, Data(), "http://127.0.0.1", m_Server.Port.ToString());
+			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
+			foreach (string step in steps.Split(','))
+				Assert.True(Steps.Run(step, 30), step);
+		}
 	}
 }

@@ -30,11 +30,13 @@ namespace Game.Tests
 		{
 			Singletons<Core>.Instance.Run(null);
 			Singletons<Core>.Instance.CloseUp();
+			// the objects go after the app has closed, as in Unity; their OnDestroy may ask for data proxies again
+			StandInHost.Reset();
 			Singletons<IOCManager>.Instance.Dispose();
+			if (Singletons<DataManager>.HasInstance) Singletons<DataManager>.Instance.Dispose();
 			if (Singletons<PlayerLocalData>.HasInstance) Singletons<PlayerLocalData>.Instance.Dispose();
 			if (Singletons<NetDistributer>.HasInstance) Singletons<NetDistributer>.Instance.Dispose();
 			if (Singletons<LocalsManager>.HasInstance) Singletons<LocalsManager>.Instance.Dispose();
-			StandInHost.Reset();
 			StandInHost.AssetProvider = null;
 			if (Directory.Exists(Data)) Directory.Delete(Data, true);
 			Restore();

@@ -1,4 +1,3 @@
-using Jalnera.Framework.Managers;
 
 namespace Jalnera.Framework.Interfaces
 {

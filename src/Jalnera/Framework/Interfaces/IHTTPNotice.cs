@@ -1,4 +1,3 @@
-using Jalnera.Framework.Tools;
 
 namespace Jalnera.Framework.Interfaces
 {

@@ -143,16 +143,12 @@ namespace Jalnera.Framework.StateMachines
         }
 
         /// <summary>
-        /// 退出当前状态并释放所有状态
+        /// 释放所有状态（不再让当前状态离开：退出时数据代理和容器已先释放）
         /// </summary>
         public virtual void Dispose()
         {
             IsRunning = false;
-            if (Current != null)
-            {
-                Current.DeinitState();
-                Current = null;
-            }
+            Current = null;
             var states = mStates.Values.ToArray();
             mStates.Clear();
             for (int i = 0; i < states.Length; i++)
