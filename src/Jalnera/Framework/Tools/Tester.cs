@@ -132,19 +132,8 @@ namespace Jalnera.Framework.Tools
         {
             Dictionary<int, Logger> map;
             Logger logger;
-            if (tester != null)
-            {
-                return mLoggers.TryGetValue(tester, out map) && map.TryGetValue(id, out logger) ? logger : null;
-            }
-            // Without a tester, the first tester that registered the id supplies the format.
-            for (int i = 0; i < mTesters.Count; i++)
-            {
-                if (mLoggers.TryGetValue(mTesters[i], out map) && map.TryGetValue(id, out logger))
-                {
-                    return logger;
-                }
-            }
-            return null;
+            // Without a tester the id is only the log's kind: another tester's format for the same id would not fit.
+            return tester != null && mLoggers.TryGetValue(tester, out map) && map.TryGetValue(id, out logger) ? logger : null;
         }
 
         private void Output(ITester tester, int id, string[] values)
