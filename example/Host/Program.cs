@@ -53,6 +53,7 @@ namespace Host
 				Console.WriteLine("host: step " + step + (reached ? " reached" : " not reached after " + seconds + " s"));
 				if (!(shown = reached)) break;
 			}
+			Application.Quit(); // the app closes as the player does: Core.CloseUp, the profile saved
 			if (fresh) Directory.Delete(player, true);
 			return shown ? 0 : 1;
 		}

@@ -37,8 +37,12 @@ namespace UnityEngine
 
 		public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 
-		/// <summary>Calls OnApplicationQuit on every script.</summary>
-		public static void Quit() => StandInWorld.SendToAll("OnApplicationQuit");
+		/// <summary>Quits as the player does: OnApplicationQuit on every script, then every object goes (OnDisable, OnDestroy).</summary>
+		public static void Quit()
+		{
+			StandInWorld.SendToAll("OnApplicationQuit");
+			StandInWorld.DestroyAll();
+		}
 
 		internal static bool HasLogListeners => logMessageReceived != null;
 

@@ -394,10 +394,16 @@ namespace UnityEngine
 			RunDestroys();
 		}
 
-		internal static void Reset()
+		/// <summary>Destroys every live object now (OnDisable, OnDestroy), as the player does when it unloads.</summary>
+		internal static void DestroyAll()
 		{
 			foreach (GameObject go in s_Objects.ToArray())
 				if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyNow(go);
+		}
+
+		internal static void Reset()
+		{
+			DestroyAll();
 			foreach (Object o in s_DestroyQueue.ToArray()) if (Object.IsAlive(o)) o.m_Destroyed = true;
 			s_Objects.Clear();
 			s_Behaviours.Clear();

@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.Animation, the legacy animation component (Unity is not on this machine): holds named
 // clips; Play samples the clip's curves into the objects every frame (game time) until it ends (Once), or forever
-// (Loop, PingPong, ClampForever). Only the curves the stand-in clip can apply are played.
+// (Loop, PingPong, ClampForever), and fires the clip's events as their times pass. Only the curves the stand-in clip can
+// apply are played.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,6 +14,7 @@ namespace UnityEngine
 		[SerializeField] List<string> m_Names = new List<string>();
 		[System.NonSerialized] AnimationClip m_Playing;
 		[System.NonSerialized] float m_Time;
+		[System.NonSerialized] float m_EventsFired; // play time up to which the clip's events have been fired
 
 		public Animation() { s_All.Add(this); }
 
@@ -45,6 +47,7 @@ namespace UnityEngine
 			if (c == null || !isActiveAndEnabled) return false;
 			m_Playing = c;
 			m_Time = 0f;
+			m_EventsFired = -1f;
 			c.Sample(gameObject, 0f);
 			return true;
 		}
@@ -65,6 +68,10 @@ namespace UnityEngine
 			else t = Mathf.Min(m_Time, len);
 			AnimationClip c = m_Playing;
 			c.Sample(gameObject, t);
+			float fired = m_EventsFired;
+			m_EventsFired = m_Time;
+			c.FireEvents(gameObject, fired, m_Time, mode == WrapMode.Loop);
+			if (m_Playing != c) return; // an event stopped it or played another clip
 			if (m_Time >= len && (mode == WrapMode.Once || mode == WrapMode.Default)) m_Playing = null;
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.AnimationClip (Unity is not on this machine): curves bound to properties of the objects
-// under an animated one (path, component type, property such as "m_AnchoredPosition.y"); its length is its last key.
+// under an animated one (path, component type, property such as "m_AnchoredPosition.y"), and events that call a function
+// of the animated object's scripts at a time; its length is its last key or event.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +17,7 @@ namespace UnityEngine
 		}
 
 		[NonSerialized] internal readonly List<Binding> m_Bindings = new List<Binding>();
+		[NonSerialized] readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
 
 		public bool legacy { get; set; }
 		public WrapMode wrapMode { get; set; }
@@ -27,6 +29,7 @@ namespace UnityEngine
 				float len = 0f;
 				foreach (Binding b in m_Bindings)
 					if (b.Curve != null && b.Curve.length > 0) len = Mathf.Max(len, b.Curve[b.Curve.length - 1].time);
+				foreach (AnimationEvent e in m_Events) len = Mathf.Max(len, e.time);
 				return len;
 			}
 		}
@@ -35,6 +38,31 @@ namespace UnityEngine
 		{
 			m_Bindings.RemoveAll(b => b.Path == relativePath && b.Type == type && b.Property == propertyName);
 			if (curve != null) m_Bindings.Add(new Binding { Path = relativePath ?? "", Type = type, Property = propertyName, Curve = curve });
+		}
+
+		public void AddEvent(AnimationEvent evt) => m_Events.Add(evt);
+
+		/// <summary>Calls the functions of the events whose time is in (from, to] of play time on root's scripts, as Unity
+		/// does (an error when no script has it); a looping clip's events come again each cycle.</summary>
+		internal void FireEvents(GameObject root, float from, float to, bool loop)
+		{
+			float len = length;
+			foreach (AnimationEvent e in m_Events.ToArray())
+				for (float at = e.time; at <= to; at += len)
+				{
+					if (at > from && IsAlive(root))
+					{
+						bool heard = false;
+						foreach (MonoBehaviour mb in root.GetComponents<MonoBehaviour>())
+							if (StandInWorld.FindMessage(mb.GetType(), e.functionName, 0) is System.Reflection.MethodInfo m)
+							{
+								heard = true;
+								StandInWorld.Call(mb, m, null);
+							}
+						if (!heard) Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + name + "' has no receiver!");
+					}
+					if (!loop || len <= 0f) break;
+				}
 		}
 
 		/// <summary>Writes every curve's value at time t into the objects under root.</summary>

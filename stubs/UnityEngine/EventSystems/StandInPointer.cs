@@ -2,7 +2,8 @@
 // Unity's input module. Down/Move/Up build one PointerEventData and call, on the pressed object or its first parent that
 // has one, the IPointerDownHandler, then IBeginDragHandler/IDragHandler once it has moved past the drag threshold, then
 // IPointerUpHandler, IPointerClickHandler (when released over the object it was pressed on) and IEndDragHandler, as Unity
-// does. Input sees the same press, moves and release. StandInHost.TapHandler/DragHandler are filled here.
+// does; an exception thrown by a handler is logged and the event goes on. Input sees the same press, moves and release.
+// StandInHost.TapHandler/DragHandler are filled here.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -137,7 +138,12 @@ namespace UnityEngine.EventSystems
 			if (go == null) return false;
 			bool any = false;
 			foreach (Component c in go.GetComponents<Component>())
-				if (c is T h && ShouldSend(c)) { f(h, data); any = true; }
+				if (c is T h && ShouldSend(c))
+				{
+					any = true;
+					try { f(h, data); }
+					catch (Exception e) { Debug.LogException(e, c); } // logged, and the next handler still runs, as Unity's ExecuteEvents does
+				}
 			return any;
 		}
 
