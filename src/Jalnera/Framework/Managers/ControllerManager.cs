@@ -265,7 +265,7 @@ namespace Jalnera.Framework.Managers
             return comand;
         }
 
-        public bool HasController(int name) => mControllersMap != null && mControllersMap.IsContainsKey(name);
+        public bool HasController(int name) => mControllersMap.IsContainsKey(name);
 
         private bool HasCommand(int controllerName, int commandName)
         {
