@@ -16,7 +16,7 @@ namespace Host
 {
 	static class Steps
 	{
-		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin" };
+		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin", "lessons", "item", "lesson" };
 
 		/// <summary>Prints each page that the game opens or closes (its notices 3094 and 2040).</summary>
 		public static void Watch()
@@ -50,6 +50,14 @@ namespace Host
 					return TapThen(() => Entrance("StoreEntrance"), "m_Button", () => View<ShopPage>("ShopPage") != null, seconds);
 				case "signin":
 					return TapThen(() => Entrance("SignInEntrance"), "m_Button", () => View<IView>(Consts.UI_PAGE_SIGN_IN) != null, seconds);
+				case "lessons": // the user overview's lessons entrance -> the lesson page, its levels and the shown level's lessons
+					return TapThen(() => Entrance("LessonsEntrance"), "m_Button", () => View<LessonsPage>("LessonsPage")?.ShownLevel > 0, seconds);
+				case "item": // the lesson page's item of the server's current lesson -> the lesson's mission state (or the window that stops it)
+					return TapThen(() => Array.Find(View<LessonsPage>("LessonsPage")?.GetComponentsInChildren<LessonsItemRender>() ?? new LessonsItemRender[0], item =>
+						((LessonViewItemData)typeof(LessonsItemRender).GetField("mData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(item))?.lessonID.ToString()
+						== ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).Words[0]), "lessonBtn", LessonTaken, seconds);
+				case "lesson": // the main page's recommended lesson card -> the lesson's mission state (or the window that stops it)
+					return TapThen(() => Part<MainestLessonCardComponent>(View<MainestPage>("MainestPage")), "m_StartLessonBtn", LessonTaken, seconds);
 				default: throw new ArgumentException("no step " + step + "; steps: " + string.Join(",", Names));
 			}
 		}
@@ -71,6 +79,9 @@ namespace Host
 			IView overview = View<TopicUserOverviewWidget>("TopicUserOverviewWidget"); // views are named after their script
 			return overview == null ? null : Array.Find(overview.GetComponentsInChildren<UIEntrancerInfo>(), e => e.name == name && e.gameObject.activeInHierarchy);
 		}
+
+		/// <summary>A lesson taken: the mission state machine in the lesson's video state, or the window that stops a lesson.</summary>
+		static bool LessonTaken() => MissionState() == MissionStateNames.GAME_VIDEO_LESSON || View<IView>("NoClassTimeWindow") != null;
 
 		/// <summary>The state of the application's state machine (the "appFSM" component), -1 before it runs.</summary>
 		static int AppState() => FinessECS.FindComponent<AppFSMComponent>("appFSM")?.FSM?.Current?.StateName ?? -1;

@@ -164,7 +164,7 @@ namespace UnityEngine
 		}
 
 		static bool IsSerializableClass(Type t) =>
-			t.IsClass && !t.IsAbstract && (t.Assembly == s_Engine || t.IsSerializable && !t.Assembly.GetName().Name.StartsWith("System", StringComparison.Ordinal) && t.Assembly != typeof(object).Assembly);
+			t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && (t.Assembly == s_Engine || t.IsSerializable && !t.Assembly.GetName().Name.StartsWith("System", StringComparison.Ordinal) && t.Assembly != typeof(object).Assembly);
 
 		static bool TryCopy(object value, Dictionary<object, object> map, bool engine, int depth, out object result)
 		{

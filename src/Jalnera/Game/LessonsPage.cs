@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Jalnera.Applications.UI;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
@@ -7,6 +9,8 @@ namespace Jalnera.Game
 {
     /// <summary>
     /// 课程页：级别列表与课程列表（LessonSliderCtrlComponent）加课程介绍标签（LessonsDecsWidget）。
+    /// 打开时列出级别（课程容器按级别设置建出），再列出所学级别的课程及其进度；点一个级别，向服务器取该级别的
+    /// 课程进度（通知 3209 到达）后换成该级别的课程。
     /// 有别的界面盖在上面时禁止列表滑动，关掉后再允许；通知 3201 关闭本页。
     /// </summary>
     public class LessonsPage : UIPage
@@ -26,6 +30,14 @@ namespace Jalnera.Game
         /// </summary>
         public bool IsLoginedButPageOpen { get; private set; }
 
+        /// <summary>
+        /// 课程列表已进场的级别，0：还没有
+        /// </summary>
+        public int ShownLevel { get; private set; }
+
+        private int mLevel;
+        private int mListLevel;
+
         protected override void Init()
         {
             base.Init();
@@ -41,6 +53,7 @@ namespace Jalnera.Game
         {
             NoticeManagerExtensions.RemoveNotice(3201, OnCloseRequested);
             NoticeManagerExtensions.RemoveNotice(2012, OnLoginStatuChanged);
+            NoticeManagerExtensions.RemoveNotice(3209, OnCourseProgressData);
             base.Purge();
             m_SliderCtrl = null;
             m_DecsWidget = null;
@@ -51,7 +64,41 @@ namespace Jalnera.Game
             base.OnOpen(sender, arg);
             IsOpen = true;
             IsLoginedButPageOpen = false;
+            "InitLessonData".Var<ClickLevelItem>(OnLevelClick).Var(true).VarEnd<INotice>("Notice", null, false);
+            var levels = "UpdateLevelListData".Emit<List<IItemData>>(null, "GetListItemDataNotice", "");
+            m_SliderCtrl.InitLevelData(ref levels);
+            var learnd = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).LearnOverviewData;
+            OnLevelClick(learnd != null && learnd.LevelLearnd > 0 ? learnd.LevelLearnd : 1);
             AllowSlider();
+        }
+
+        /// <summary>
+        /// 点了级别：选定级别，向服务器取它的课程进度
+        /// </summary>
+        private void OnLevelClick(int level)
+        {
+            mLevel = level;
+            NoticeManagerExtensions.Dispatch(3090, false);
+            NoticeManagerExtensions.AddNotice(3209, OnCourseProgressData);
+            IOCExtensions.Emit<int>("SetLessonChooseLevel", level, "GetIntNotice", "");
+            IOCExtensions.Appoints<INetGameNotice>("GetLessonCourseDataFromServer", "");
+        }
+
+        /// <summary>
+        /// 课程进度到了：把进度填进该级别的课程数据，换上该级别的课程列表
+        /// </summary>
+        private void OnCourseProgressData(ref INotice notice)
+        {
+            NoticeManagerExtensions.RemoveNotice(3209, OnCourseProgressData);
+            "UpdateCourseProgress".Appoints<INotice>("Notice");
+            var lessons = "GetLessonListByLevel".Var(mLevel).VarEnd<List<IItemData>>("GetListItemDataNotice", null, true);
+            if (mListLevel > 0)
+            {
+                m_SliderCtrl.RevertLessonList();
+            }
+            mListLevel = mLevel;
+            ShownLevel = 0;
+            m_SliderCtrl.InitLessonsData(ref lessons, () => ShownLevel = mListLevel);
         }
 
         protected override void OnClose(object sender = null, IUIEventArg arg = null)

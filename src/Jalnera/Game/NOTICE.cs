@@ -9,7 +9,7 @@ namespace Jalnera.Game
         QUIT_LOGIN = Consts.NOTICE_QUIT_LOGIN,
         EVALUATION_FINISH = Consts.NOTICE_EVALUATED,
         ON_LESSON_FINISH = Consts.NOTICE_LESSON_FINISH,
-        UPDATE_COURSE_ITEM_RENDERER = Consts.NOTICE_UPDATE_COURSE_ITEM_RENDERERS,
+        UPDATE_COURSE_ITEM_RENDERER = Consts.NOTICE_UPDATE_MAINEST_COURSE_ITEM,
         /// <summary>
         /// 推荐课数据同步（ProfileProxy 通知其观察者）
         /// </summary>
