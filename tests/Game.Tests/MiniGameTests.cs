@@ -63,7 +63,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A bundle in the stand-in's form: a zip of its asset files.</summary>
-		static void Bundle(string path, params (string name, string text)[] files)
+		internal static void Bundle(string path, params (string name, string text)[] files)
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			using var zip = ZipFile.Open(path, ZipArchiveMode.Create);
@@ -72,7 +72,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Instances the game as the lesson does: the words' bundles, the game's bundle by stage, then the prefab, started at once.</summary>
-		static GameFoundation Play(GameObject prefab)
+		internal static GameFoundation Play(GameObject prefab)
 		{
 			StandInHost.AssetProvider = (name, type) => name == prefab.name && type == typeof(GameObject) ? prefab : null;
 			var games = Singletons<GameInstanceManager>.Instance;
@@ -105,7 +105,7 @@ namespace Game.Tests
 			Assert.Equal("", game.GetConfValueByName("game3_config", "2", "levels").Value);
 		}
 
-		static T Child<T>(GameObject root, string name, float x = 0) where T : Component
+		internal static T Child<T>(GameObject root, string name, float x = 0) where T : Component
 		{
 			var go = new GameObject(name);
 			go.transform.SetParent(root.transform);

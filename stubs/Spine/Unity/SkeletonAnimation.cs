@@ -13,8 +13,9 @@ namespace Spine.Unity
         public bool loop;
         public float timeScale = 1f;
 
-        Skeleton mSkeleton;
-        AnimationState mState;
+        // runtime state, not serialized (a copy builds its own when it wakes)
+        [System.NonSerialized] Skeleton mSkeleton;
+        [System.NonSerialized] AnimationState mState;
 
         public SkeletonDataAsset SkeletonDataAsset { get { return skeletonDataAsset; } }
 

@@ -9,7 +9,7 @@ namespace Game.Components.TenonGameFacade.ChildrenTest_New
 {
     /// <summary>
     /// 新版孩子测评：起始页之后按配置逐题显示题目页和三个答案，每题只答一次，
-    /// 答对、答错计入成绩，最后一题后结算。
+    /// 答对、答错计入成绩，最后一题后按答对的比例上传测评结果。
     /// <para>配置 en_game_children_test_new_config：第 "1" 行 allNum 为题数；第 i 行 que_type 为题目页
     /// (1 文字，2 发音+文字，3 随机图片，4 文字+图片)，que 为题目内容，ans_type 为答案形式(0 文字，1 图片)，
     /// ans 为 ';' 分隔的三个答案，right 为正确答案序号(从 1 开始；随机图片题为 0 时取随机到的图片)。</para>
@@ -213,6 +213,9 @@ namespace Game.Components.TenonGameFacade.ChildrenTest_New
             NextQuestion();
         }
 
+        /// <summary>
+        /// 结束测评：像旧版测评一样上传测评结果(SaveEvluationResult)，级别由答对、答错的比例得出
+        /// </summary>
         private void GameOver()
         {
             isGameOver = true;
@@ -222,9 +225,19 @@ namespace Game.Components.TenonGameFacade.ChildrenTest_New
                 (questionPages[i] as IChildrenTestNewQueInfo)?.GameCancel();
             }
             mouseInputer.onClickObjDown -= OnClickGo;
-            Foundation.CommitGameUsedTime(true);
             Foundation.IsCheckMistake = false;
-            Foundation.PlaySuccessAnim();
+
+            int answered = Foundation.DataCorrect + Foundation.DataMistake;
+            int lowest = (int)EvaluatingResult.EvaluateLevel.Hear;
+            int highest = (int)EvaluatingResult.EvaluateLevel.Recognize_4;
+            int level = answered > 0 ? lowest + (highest - lowest) * Foundation.DataCorrect / answered : lowest;
+            JSONObject json = JSONObject.Create(JSONObject.Type.OBJECT);
+            json.AddField("eval_level", level);
+            json.AddField("true_level", level);
+            string result = json.ToString();
+            Singletons<Tester>.Instance.Log(-1, result);
+            MethodParmsExtensions.VarEnd<INetGameNotice>(MethodParmsExtensions.Var<string>("SaveEvluationResult", result),
+                "NetGameNotice", null, false);
             Next();
         }
 

@@ -9,7 +9,7 @@ namespace Jalnera.Framework.Cores.Interacters
     /// a frame; it reads the pointer, casts a ray from the main camera and calls the callbacks.
     /// A press that moves more than the drag distance (in screen pixels) becomes a drag; a press
     /// released without a drag on the object it started on is a click (onClickObj); a release over
-    /// any object calls onClickObjUp with that object.
+    /// any object calls onClickObjUp with that object. Callbacks of destroyed objects are dropped.
     /// </summary>
     public class MouseInputer : Singletons<MouseInputer>
     {
@@ -80,11 +80,11 @@ namespace Jalnera.Framework.Cores.Interacters
                 mOverTarget = hit;
                 if (hit != null)
                 {
-                    onClickObjDown?.Invoke(Fill(screenPos, hit));
+                    Call(ref onClickObjDown, Fill(screenPos, hit));
                 }
                 else
                 {
-                    onClickNoneDown?.Invoke(Fill(screenPos, null));
+                    Call(ref onClickNoneDown, Fill(screenPos, null));
                 }
                 // a callback may have closed the input
                 if (!IsOpenInput)
@@ -100,11 +100,11 @@ namespace Jalnera.Framework.Cores.Interacters
                     && Vector3.Distance(screenPos, mPressScreenPosition) > mDragDistance)
                 {
                     mIsDragging = true;
-                    onDragStart?.Invoke(Fill(screenPos, mPressTarget));
+                    Call(ref onDragStart, Fill(screenPos, mPressTarget));
                 }
                 if (mIsDragging)
                 {
-                    onDrag?.Invoke(Fill(screenPos, mPressTarget));
+                    Call(ref onDrag, Fill(screenPos, mPressTarget));
                 }
             }
             else if (!mIsPressing)
@@ -120,14 +120,14 @@ namespace Jalnera.Framework.Cores.Interacters
                 ResetPress();
                 if (wasDragging)
                 {
-                    onDragEnd?.Invoke(Fill(screenPos, pressTarget));
+                    Call(ref onDragEnd, Fill(screenPos, pressTarget));
                 }
                 if (hit != null)
                 {
-                    onClickObjUp?.Invoke(Fill(screenPos, hit));
+                    Call(ref onClickObjUp, Fill(screenPos, hit));
                     if (!wasDragging && hit == pressTarget)
                     {
-                        onClickObj?.Invoke(hit.gameObject);
+                        Call(ref onClickObj, hit.gameObject);
                     }
                 }
             }
@@ -160,7 +160,32 @@ namespace Jalnera.Framework.Cores.Interacters
             if (over != mOverTarget)
             {
                 mOverTarget = over;
-                onEnter(over != null ? over.gameObject : null);
+                Call(ref onEnter, over != null ? over.gameObject : null);
+            }
+        }
+
+        /// <summary>
+        /// Calls each callback in turn. A callback whose owner (a scene object) has been destroyed is
+        /// dropped instead: a game leaves its callbacks here when it is destroyed, and the next game's
+        /// taps must not reach it.
+        /// </summary>
+        private static void Call<T>(ref Action<T> callbacks, T arg)
+        {
+            if (callbacks == null)
+            {
+                return;
+            }
+            foreach (Action<T> callback in callbacks.GetInvocationList())
+            {
+                UnityEngine.Object owner = callback.Target as UnityEngine.Object;
+                if (!ReferenceEquals(owner, null) && owner == null)
+                {
+                    callbacks -= callback;
+                }
+                else
+                {
+                    callback(arg);
+                }
             }
         }
 
