@@ -4,7 +4,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
+using Game.Components.TenonGameFacade.ChildrenTest;
+using Game.Components.TenonGameFacade.ChildrenTest_New;
 using Game.Components.TenonGameFacade.PicBookGame_1;
 using Game.Components.TenonGameFacade.PicBookGame_2;
 using Jalnera.Applications.Data;
@@ -157,6 +160,7 @@ namespace Game.Tests
 				return type == typeof(GameObject) ? go : go.GetComponent(type);
 			}
 			Component part = go.AddComponent(type);
+			if (inList) Tappable(go, clickInfo, index);
 			if (part is MonoBehaviour) Wire(part, items, clickInfo, phases);
 			return part;
 		}
@@ -449,6 +453,149 @@ namespace Game.Tests
 			Assert.True(StandInHost.RunUntil(() => game.PlayedDataParam.star > 0, 10));
 			Assert.Equal(3 * items - 1, Score(phase));
 			Assert.Equal((0, 0, 3), (game.PlayedDataParam.dataCorrect, game.PlayedDataParam.dataMistake, game.PlayedDataParam.star));
+		}
+
+		// ---------------- the children's evaluations ----------------
+
+		/// <summary>The evaluation's save as the net controller's evaluation command gets it from NetIOC's
+		/// SaveEvluationResult sender (its result text); no server here.</summary>
+		sealed class SavedEvaluations : Command
+		{
+			public readonly List<string> Results = new List<string>();
+			public override int Name => 1045;
+			public override void Execute(ICommandParam param) => Results.Add(((ITextValue)param).TextResult);
+		}
+
+		/// <summary>The net container (the game's net senders) and the net controller with the evaluation's save.</summary>
+		static SavedEvaluations Saves()
+		{
+			new NetIOC().Registered();
+			TestWorld.RunUntilContainersFinished();
+			var net = new GameObject("NetController");
+			net.SetActive(false);
+			var controller = net.AddComponent<NetController>();
+			controller.m_IsInitInRun = controller.m_IsActiveInRun = true;
+			var saves = net.AddComponent<SavedEvaluations>();
+			TestWorld.Set(controller, "m_Commands", new List<Command> { saves });
+			net.SetActive(true);
+			return saves;
+		}
+
+		/// <summary>The older evaluation's prefab: its config (three games of nine levels: three answers, which of them is
+		/// right), the resource phase reading the letters' test bundles, and the game phase with its answer groups (three and
+		/// four tappable answers, each with its text, picture and Spine frame), the speaker and the word picture.</summary>
+		static GameObject ChildrenTestGame()
+		{
+			string levels = string.Join(",", Enumerable.Range(1, 9).Select(j => $"\"level_{j}\":\"3;1.0;2.1;3.0;1;{(j - 1) % 3 + 1}\""));
+			GameObject root = Root(("en_game_children_test_config", "{" + string.Join(",", new[] { 1, 2, 3 }.Select(r => $"\"{r}\":{{\"id\":{r},{levels}}}")) + "}"));
+			for (int w = 1; w <= 3; w++)
+				Bundle(Path.Combine(Res, $"word_test_{w}/word_test_{w}.ab"), ($"cut_null_word_test_{w}.wav", ""), ($"ws_pic_{w}.png", ""), ($"cut_null_ws_chd_sq_{w}.wav", ""));
+			var res = Part<ChildrenTestResPhase>(root.transform, "Res");
+			res.ResReader = res.gameObject.AddComponent<ChildrenTestResReader>();
+			res.ResReader.ResPhase = res;
+			var game = Part<ChildrenTestGamePhase>(root.transform, "Game");
+			game.layerMask = 1 << Layer;
+			game.GameRes = res;
+			List<AnswerPicInfo> Answers(Component group, int count) => Enumerable.Range(0, count).Select(i =>
+			{
+				var answer = Part<AnswerPicInfo>(group, "Answer" + (i + 1), 3 * i - 3, -2);
+				answer.AnswerID = i + 1;
+				Tappable(answer.gameObject, null, i);
+				Part<SkeletonAnimation>(answer, "Frame");
+				answer.Text = Part<TextMesh>(answer, "Text");
+				answer.WordPic = Part<SpriteRenderer>(answer, "Picture");
+				return answer;
+			}).ToList();
+			game.ThreeAnsGO = Part<ThreeAnsList>(root.transform, "ThreeAnswers");
+			game.ThreeAnsGO.AnsList = Answers(game.ThreeAnsGO, 3);
+			game.FourAnsGO = Part<FourAnsList>(root.transform, "FourAnswers");
+			game.FourAnsGO.AnsList = Answers(game.FourAnsGO, 4);
+			game.LabaGO = Part<AnswerPicInfo>(root.transform, "Laba", 0, 2).gameObject;
+			Tappable(game.LabaGO, null, 0);
+			game.LabaPic = Part<SkeletonAnimation>(root.transform, "LabaPic", 0, 2).gameObject;
+			game.WordPic = Part<SpriteRenderer>(root.transform, "WordPic", 0, 2);
+			foreach (string p in new[] { "p1", "p2", "p3", "p1_1", "p2_1", "p3_1" })
+				typeof(ChildrenTestGamePhase).GetField(p).SetValue(game, Part(root.transform, p, 0, 4));
+			StandInHost.AsPrefab(root);
+			return root;
+		}
+
+		/// <summary>The older evaluation's three games (letters, pictures, words), each level a word heard and its answer
+		/// tapped (the first a wrong one): two right levels in a row skip a level, and at level 8 the game; the result is
+		/// saved (the first commit's fixed level) after the last game.</summary>
+		[Fact]
+		public void ChildrenTestPlaysItsThreeGamesAndSavesTheResult()
+		{
+			SavedEvaluations saves = Saves();
+			GameFoundation game = Play(ChildrenTestGame());
+			var phase = game.GetPhase<ChildrenTestGamePhase>();
+			var words = new HashSet<string>(new[] { 1, 2, 3 }.SelectMany(w => new[] { "cut_null_word_test_" + w, "cut_null_ws_chd_sq_" + w }));
+			for (int level = 0; level < 19; level++)
+			{
+				string word = Heard(words);
+				Tap(phase.ThreeAnsGO.AnsList.First(a => (a.WordSoundName == word) == (level > 0)));
+			}
+			Assert.True(StandInHost.RunUntil(() => saves.Results.Count > 0, 5));
+			Assert.Equal((18, 1, 2), (game.DataCorrect, game.DataMistake, game.StarNum));
+			Assert.Equal("{\"eval_level\":1,\"true_level\":6}", saves.Results.Single());
+		}
+
+		/// <summary>The host's data folder (the game's bundles as the server stand-in serves them).</summary>
+		static string HostData([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data/AB_Res"));
+
+		/// <summary>A bundle of the host's data, as the server serves a folder bundle (zipped).</summary>
+		static void Shipped(string kind, string bundle) => Bundle(Path.Combine(Application.streamingAssetsPath, "AB_Res", kind, bundle),
+			Directory.GetFiles(Path.Combine(HostData(), kind, bundle)).Select(f => (Path.GetFileName(f), File.ReadAllText(f))).ToArray());
+
+		/// <summary>The evaluation's prefab (game 40001): its config from the host's data, the resource phase reading the
+		/// host's pictures and sounds bundle, and the game phase with its start page and question pages (texts, sound and
+		/// text, a random picture, text and picture; each with its text, picture or speaker), three tappable picture answers
+		/// and three tappable text answers, and the text and speaker positions.</summary>
+		static GameObject EvaluationGame()
+		{
+			const string config = "en_game_children_test_conf_new/en_game_children_test_conf_new.ab";
+			Shipped("datas", config);
+			Shipped("res", "children_test_new/children_test_new.ab");
+			var root = new GameObject("game_3");
+			root.SetActive(false);
+			TestWorld.Set(root.AddComponent<GameFoundation>(), "m_ConfDefs", new[] { new ConfDef { ABPath = config,
+				sourcePath = "en_game_children_test_new_config.json", name = "en_game_children_test_new_config", proxyConfigName = ++s_ConfigId } });
+			var res = Part<ChildrenTestResPhaseNew>(root.transform, "Res");
+			res.ResReader = res.gameObject.AddComponent<ChildrenTestResReaderNew>();
+			res.ResReader.ResPhase = res;
+			var game = Part<ChildrenTestGamePhaseNew>(root.transform, "Game");
+			game.layerMask = 1 << Layer;
+			foreach (Type page in new[] { typeof(queStartPage), typeof(ChildrenTestNewQueInfo4Texts), typeof(ChildrenTestNewQueInfo4PronunciationAndTexts),
+				typeof(ChildrenTestNewQueInfo4RandomPic), typeof(ChildrenTestNewQueInfo4TextsAndPic) })
+			{
+				var info = (ChildrenTestNewQuestionInfoBase)Part(root.transform, page.Name, 0, 0, page).GetComponent(page);
+				Wire(info, 3, null, res, game);
+				game.questionPages.Add(info);
+			}
+			Wire(game, 3, null, res);
+			StandInHost.AsPrefab(root);
+			return root;
+		}
+
+		/// <summary>The evaluation (40001) from its shipped config and bundle: after the start page, each question's page shows
+		/// and plays its prompt, then one answer is tapped (the second one wrong; the random picture's answer is the picture
+		/// shown); at the end its result is saved as the older evaluation saves it, the level from the share of right answers.</summary>
+		[Fact]
+		public void EvaluationSavesTheLevelOfItsAnswers()
+		{
+			SavedEvaluations saves = Saves();
+			GameFoundation game = Play(EvaluationGame());
+			var phase = game.GetPhase<ChildrenTestGamePhaseNew>();
+			var pic = (ChildrenTestNewQueInfo4RandomPic)phase.questionPages[3];
+			Func<Component>[] answers = { () => phase.answerTexts[0], () => phase.answerTexts[0], () => phase.answerPics[Index(pic.pic6.sprite.name) - 1], () => phase.answerPics[2] };
+			for (int question = 1; question <= answers.Length; question++)
+			{
+				Assert.True(StandInHost.RunUntil(() => phase.curreGame == question && phase.canClick, 10), "question " + question);
+				Tap(answers[question - 1]());
+			}
+			Assert.True(StandInHost.RunUntil(() => saves.Results.Count > 0, 5));
+			Assert.Equal((3, 1), (game.DataCorrect, game.DataMistake));
+			Assert.Equal("{\"eval_level\":4,\"true_level\":4}", saves.Results.Single());
 		}
 	}
 }
