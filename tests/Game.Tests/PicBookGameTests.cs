@@ -132,7 +132,7 @@ namespace Game.Tests
 					f.SetValue(owner, Make(owner, f.Name, type, false, owner is GamePhase ? -9 : 8, y, 0, items, clickInfo, phases));
 					continue;
 				}
-				// the transfer panels lie a screen apart, as their scenes slide them (19 units); the evaluation shows three answers
+				// the transfer panels lie a screen apart, as their scenes slide them (19 units); a question shows three pictures
 				bool panels = f.Name.StartsWith("transferList");
 				var parts = (IList)Activator.CreateInstance(f.FieldType);
 				for (int i = 0, count = panels ? 2 : f.Name == "quePicList" ? 3 : items; i < count; i++)
@@ -262,23 +262,6 @@ namespace Game.Tests
 			return root;
 		}
 
-		static Picbook1Answers Answers() => new Picbook1Answers();
-
-		/// <summary>What the lesson hears of the question game (notice 2135): each answer, right or not, and its place.</summary>
-		sealed class Picbook1Answers : IDisposable
-		{
-			public readonly List<(bool right, int index)> Heard = new List<(bool, int)>();
-			readonly NoticeDelegate mOnAnswer;
-
-			public Picbook1Answers()
-			{
-				mOnAnswer = (ref INotice n) => Heard.Add((((Picbook1ResultNotice)n).IsRight, ((Picbook1ResultNotice)n).AnsId));
-				2135.AddNotice(mOnAnswer);
-			}
-
-			public void Dispose() => 2135.RemoveNotice(mOnAnswer);
-		}
-
 		/// <summary>The quick game as the lesson plays it (its video's notices 2134: the countdown, then the next word, then
 		/// the end): bubbles of the current word count, another word's bubble is only turned off, and the result shows the
 		/// score; taps after the end count nothing.</summary>
@@ -327,7 +310,8 @@ namespace Game.Tests
 			var games = Singletons<GameInstanceManager>.Instance;
 			games.DestroyGamePrefab(quick.ReadyNoticeName);
 			StandInHost.Frame();
-			using var answers = Answers();
+			var answers = new List<(bool right, int index)>(); // what the lesson hears of each answer (notice 2135)
+			2135.AddNotice((ref INotice n) => answers.Add((((Picbook1ResultNotice)n).IsRight, ((Picbook1ResultNotice)n).AnsId)));
 			GameFoundation game = Play(QuestionGame());
 			var phase = game.GetPhase<PicBookGame_1_GamePhase>();
 			PicBookGame_1_PageType_1 Page() => game.GetComponentsInChildren<PicBookGame_1_PageType_1>().Single(p => p._canClick);
@@ -343,7 +327,7 @@ namespace Game.Tests
 			Singletons<MouseInputer>.Instance.OpenInput();
 			Tap(Page().quePicList[0]);
 			NoticeManagerExtensions.Dispatch(2134);
-			Assert.Equal(new[] { (true, 1), (false, 0) }, answers.Heard);
+			Assert.Equal(new[] { (true, 1), (false, 0) }, answers);
 			Assert.Equal(0, phase.score);
 			games.PassGame(game.ReadyNoticeName);
 			Assert.Equal((0, 0, 3), (game.PlayedDataParam.dataCorrect, game.PlayedDataParam.dataMistake, game.PlayedDataParam.star));
@@ -444,7 +428,9 @@ namespace Game.Tests
 			Dictionary<Transform, Vector3> home = game.GetComponentsInChildren<Transform>(true).ToDictionary(t => t, t => t.position);
 			GamePhase phase = game.GetComponentsInChildren<GamePhase>().Single(phaseType.IsInstanceOfType);
 			var scenes = ((IList)phaseType.GetField("sceneList").GetValue(phase)).Cast<Component>().ToList();
-			var words = new HashSet<string>(Enumerable.Range(0, items).Select(i => (phaseType.Name.StartsWith("PicBookGame_3") ? "wordSound" : "sound") + i));
+			GamePhase res = game.GetComponentsInChildren<GamePhase>().First(p => p.GetType().GetField("resList") != null);
+			var words = new HashSet<string>(((IList)res.GetType().GetField("resList").GetValue(res)).Cast<object>()
+				.SelectMany(word => word.GetType().GetFields().Select(f => f.GetValue(word)).OfType<AudioClip>()).Select(clip => clip.name));
 			foreach (Component scene in scenes)
 			{
 				Assert.True(StandInHost.RunUntil(() => scenes.All(s => s.gameObject.activeSelf == (s == scene)), 30), scene.name);
