@@ -1,6 +1,7 @@
 // The child's taps past the first page (Program's --steps): each named step taps what an open page holds, as a child
 // would, and runs frames until the page or state that the tap opens is there. Nothing else is done for the game.
 using System;
+using System.IO;
 using System.Reflection;
 using Jalnera.Framework;
 using Jalnera.Framework.Cores.Notices;
@@ -16,7 +17,19 @@ namespace Host
 {
 	static class Steps
 	{
-		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin" };
+		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin", "account", "wrongcode", "login" };
+
+		/// <summary>The phone that the login steps type.</summary>
+		public const string Phone = "13800138000";
+
+		/// <summary>The SMS code that the server stand-in sent to a phone: the last one it printed ("[sms] code for &lt;phone&gt;
+		/// ...: &lt;code&gt;") in its output, the file that GAME_SERVER_LOG names (start.sh sets it); null before one.</summary>
+		public static Func<string, string> SmsCode = phone =>
+		{
+			string log = Environment.GetEnvironmentVariable("GAME_SERVER_LOG");
+			string line = log == null || !File.Exists(log) ? null : Array.FindLast(File.ReadAllLines(log), l => l.StartsWith("[sms] code for " + phone + " "));
+			return line?.Substring(line.LastIndexOf(' ') + 1);
+		};
 
 		/// <summary>Prints each page that the game opens or closes (its notices 3094 and 2040).</summary>
 		public static void Watch()
@@ -50,8 +63,41 @@ namespace Host
 					return TapThen(() => Entrance("StoreEntrance"), "m_Button", () => View<ShopPage>("ShopPage") != null, seconds);
 				case "signin":
 					return TapThen(() => Entrance("SignInEntrance"), "m_Button", () => View<IView>(Consts.UI_PAGE_SIGN_IN) != null, seconds);
+				case "account": // the evaluating pop-up's "I have an account" button -> the login page
+					return TapThen(() => View<EvaluatingPage>("EvaluatingPage"), "m_HasAccount", () => View<LoginPage>("LoginPage") != null, seconds);
+				case "wrongcode": // the login page: the phone and a code that was never sent -> the wrong code's tip
+					return Login("0000", () => Array.Exists(UnityEngine.Object.FindObjectsOfType<TipBox>(), t => t.GetComponentInChildren<Text>().text == "msg_code_valid".ToLocalsLanguage()), seconds);
+				case "login": // the login page: the phone, "get code", the code that the server sent -> logged in (the child list in), the page closed
+					return Login(null, () => Singletons<PlayerLocalData>.Instance.IsLogined && View<LoginPage>("LoginPage") == null, seconds);
 				default: throw new ArgumentException("no step " + step + "; steps: " + string.Join(",", Names));
 			}
+		}
+
+		/// <summary>Types the phone on the login page and the code (null: taps "get code" and, once its answer is in, types the
+		/// code that the server sent), taps the confirm button, then runs until the login has led where it should.</summary>
+		static bool Login(string code, Func<bool> reached, float seconds)
+		{
+			LoginPage page = null;
+			if (!StandInHost.RunUntil(() => (page = View<LoginPage>("LoginPage")) != null, seconds)) return false;
+			Input(page, "m_CellphoneNumber", Phone);
+			if (code == null) // the code's answer (net task 0 of notice 2023) in, as the SMS on the phone
+			{
+				bool answered = false;
+				NoticeDelegate onCode = (ref INotice n) => answered |= (n as INetResultNotice)?.NetTaskID == NetCommonCommand.SUB_MSG_CODE;
+				Singletons<NoticeManager>.Instance.Register(2023, onCode);
+				bool sent = TapThen(() => page, "m_GetMessageCode", () => answered && (code = SmsCode(Phone)) != null, seconds);
+				Singletons<NoticeManager>.Instance.Unregister(2023, onCode);
+				if (!sent) return false;
+			}
+			Input(page, "m_MessageCode", code);
+			return TapThen(() => page, "m_Confirm", reached, seconds);
+		}
+
+		/// <summary>Types into an input field of a page.</summary>
+		static void Input(Component page, string field, string text)
+		{
+			((InputField)page.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page)).text = text;
+			Console.WriteLine("host: type " + page.GetType().Name + "." + field + " " + text);
 		}
 
 		/// <summary>Taps a bottom button of the main page, then runs until the application is in the button's state and its

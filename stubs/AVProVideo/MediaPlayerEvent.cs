@@ -20,7 +20,7 @@ namespace RenderHeads.Media.AVProVideo
 
         public bool HasListeners()
         {
-            return Calls().Length > 0;
+            return Calls(typeof(UnityAction<MediaPlayer, EventType, ErrorCode>)).Length > 0;
         }
     }
 

@@ -108,7 +108,9 @@ namespace GameServer
 		{
 			var a = new Account { Id = m_NextAccount++, Phone = phone ?? "", Guest = guest };
 			m_Accounts[a.Id] = a;
-			var c = new Child { Id = m_NextChild++, AccountId = a.Id };
+			// a real account's child has a birthday and a gender (ProfileProxy reads them at a login), until the game sends its
+			// own: the day it was registered, and the child form's first choice (CreateRect: "2")
+			var c = new Child { Id = m_NextChild++, AccountId = a.Id, Birthday = DateTime.Today.ToString("yyyy-M-d"), Gender = "2" };
 			m_Children[c.Id] = c;
 			a.CurrentChild = c.Id;
 			return a;
@@ -151,11 +153,12 @@ namespace GameServer
 			return new JObject { ["access_token"] = access, ["refresh_token"] = refresh };
 		}
 
-		/// <summary>"Sends" the code: a random 4 to 6 digit code kept for 10 minutes and printed on the console.</summary>
+		/// <summary>"Sends" the code: a random 6 digit code (LoginPage.CheckCodeNumberInput takes 4 or 6 digits) kept for 10
+		/// minutes and printed on the console.</summary>
 		public JToken SendCode(Req r)
 		{
 			string phone = Phone(r);
-			string code = RandomNumberGenerator.GetInt32(1000, 1000000).ToString();
+			string code = RandomNumberGenerator.GetInt32(100000, 1000000).ToString();
 			m_Codes[phone] = (code, DateTime.Now.AddMinutes(10));
 			Console.WriteLine("[sms] code for " + phone + " (type " + r.S("type") + "): " + code);
 			return new JObject { ["cellphone"] = phone, ["expires_in"] = 600 };
@@ -192,6 +195,10 @@ namespace GameServer
 			JObject answer = IssueTokens(a.Id);
 			answer["user_info"] = new JObject { ["user_id"] = a.Id, ["cellphone"] = a.Phone };
 			answer["client_user_info"] = UserIds(a);
+			// and the account's child's birthday and gender (UserDataInfo), which the profile holds at the login (ProfileProxy.UpdateAfterLogin)
+			Child child = m_Children[a.CurrentChild];
+			answer["client_user_info"]["birthday"] = child.Birthday;
+			answer["client_user_info"]["gender"] = child.Gender;
 			return answer;
 		}
 

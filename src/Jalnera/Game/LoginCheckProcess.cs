@@ -86,6 +86,7 @@ namespace Jalnera.Game
         {
             IOCManager.AddNotices(this.OnLoginSuccessed);
             IOCManager.AddNotices(this.OnQuitLogin);
+            IOCManager.AddNotices(LoginCallBack);
         }
 
         private void CheckLoginMode()
@@ -135,8 +136,6 @@ namespace Jalnera.Game
         }
         private void ForceLoginMode()
         {
-            IOCManager.AddNotices(LoginCallBack);
-
             IOCManager.Appoint<INotice>("ShowStartPageLogin", null, "GetStringNotice");
             ViewLoader.CheckUpdateAndOpenView("ui_login_page", "LoginPage");
 
@@ -193,6 +192,8 @@ namespace Jalnera.Game
                 {
                     if (res.NetTaskID == 2)
                     {
+                        // Logged in: later replies with the same task id (v1/Course/getPreCourse) are not logins.
+                        IOCManager.RemoveNotices(2023, LoginCallBack);
                         Singletons<TesterApp>.Instance.IsChildrenInfoError(userInfo.client_user_id, 2);
                         mProfileProxy.UpdateAfterLogin(ref userInfo, GetChildInfoCallBack, true, true);
                     }

@@ -147,6 +147,8 @@ namespace Jalnera.Game
                                 var childInfo = GameServerResult.CreateFromObject<ChildDataInfo>(res[0]);
                                 // int.MaxValue is passed as the notice id for this update.
                                 childInfo.UpdateData(ref proxy, int.MaxValue);
+                                // 417: the profile's observers (LoginCheckProcess, LoginPage) read the children info from it.
+                                childInfo.NotifyNetResultNotice(proxy, 417);
 
                                 return childInfo;
                             }

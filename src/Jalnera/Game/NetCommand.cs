@@ -99,8 +99,8 @@ namespace Jalnera.Game
 
 
             "SetNetResult".Var(netTaskID).Var(isOk).Var(result).Var(WillSendNoticesWhenRecived(netTaskID)).VarEnd<INetResultNotice>("NetResultNotice", null, false);
-            // The cache entry is removed only after the result notice is dispatched.
-            mNetCommandSender.RemoveNetTaskCache(netTaskID);
+            // The cache entry (keyed by the request's receive id) is removed only after the result notice is dispatched.
+            mNetCommandSender.RemoveNetTaskCache(Singletons<NetDistributer>.Instance.GetReciveIDByResult(ref obj));
         }
     }
 }

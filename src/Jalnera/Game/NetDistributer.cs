@@ -692,7 +692,9 @@ namespace Jalnera.Game
             GameHTTPToken newRequest = null;
             if (request.RequestMethod == GameHTTPToken.REQUEST_METHOD_GET)
             {
-                KeyValueList<string, string> param = request.GETParam;
+                // its own fields: the old request's are cleared when it goes back to its pool
+                KeyValueList<string, string> param = null;
+                request.GETParam.Clone(ref param);
                 newRequest = SendGET(request.Action,
                                      ref param,
                                      request.OnSuccessed,

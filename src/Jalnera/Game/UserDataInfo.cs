@@ -13,6 +13,11 @@ namespace Jalnera.Game
         public string client_user_id;
         public string cellphone;
         /// <summary>
+        /// 登录时账号当前孩子的生日、性别
+        /// </summary>
+        public string birthday;
+        public string gender;
+        /// <summary>
         /// 微信头像地址
         /// </summary>
         public string head;
@@ -38,6 +43,8 @@ namespace Jalnera.Game
                 if (!string.IsNullOrEmpty(account_id)) profile.ClientAccountID = account_id;
                 if (!string.IsNullOrEmpty(client_user_id)) profile.AccountId = client_user_id;
                 if (!string.IsNullOrEmpty(cellphone)) profile.CellPhone = cellphone;
+                if (!string.IsNullOrEmpty(birthday)) profile.BirthDay = birthday;
+                if (!string.IsNullOrEmpty(gender)) profile.ChildGender = gender;
                 profile.FlushToLocal();
             }
             base.UpdateData(ref proxy, notifyNoticeName);

@@ -9,7 +9,7 @@ namespace UnityEngine.Events
 	{
 		public void AddListener(UnityAction call) => AddCall(call);
 		public void RemoveListener(UnityAction call) => RemoveCall(call);
-		public void Invoke() { foreach (Delegate d in Calls()) ((UnityAction)d)(); }
+		public void Invoke() { foreach (Delegate d in Calls(typeof(UnityAction))) ((UnityAction)d)(); }
 	}
 
 	[Serializable]
@@ -17,20 +17,20 @@ namespace UnityEngine.Events
 	{
 		public void AddListener(UnityAction<T0> call) => AddCall(call);
 		public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
-		public void Invoke(T0 arg0) { foreach (Delegate d in Calls()) ((UnityAction<T0>)d)(arg0); }
+		public void Invoke(T0 arg0) { foreach (Delegate d in Calls(typeof(UnityAction<T0>))) ((UnityAction<T0>)d)(arg0); }
 	}
 
 	[Serializable]
 	public class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1> call) => AddCall(call);
-		public void Invoke(T0 arg0, T1 arg1) { foreach (Delegate d in Calls()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
+		public void Invoke(T0 arg0, T1 arg1) { foreach (Delegate d in Calls(typeof(UnityAction<T0, T1>))) ((UnityAction<T0, T1>)d)(arg0, arg1); }
 	}
 
 	[Serializable]
 	public class UnityEvent<T0, T1, T2> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1, T2> call) => AddCall(call);
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (Delegate d in Calls()) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2); }
+		public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (Delegate d in Calls(typeof(UnityAction<T0, T1, T2>))) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2); }
 	}
 }
