@@ -631,10 +631,9 @@ namespace Jalnera.Game
 
         void ShouldPreUpdateAsset(int resCount)
         {
-            // With nothing to auto-update, a skip is emitted on a later update instead of starting
-            // an empty loader.
-            if (resCount > 0) mResVerisionLoader.StartLoad();
-            else Singletons<GameUpdater>.Instance.CallLater(SkipAssetPreUpdate);
+            // With nothing to auto-update, a skip is emitted on a later update; otherwise the loader
+            // is started by the one who waits for it (PreloadCommand.OnResVersionGet, on 2036 below).
+            if (resCount <= 0) Singletons<GameUpdater>.Instance.CallLater(SkipAssetPreUpdate);
             ResVersionsChecked();
             // The list is cleared after the checked notice has been sent, since the notice holds
             // this same list as its Result.
