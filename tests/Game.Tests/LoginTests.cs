@@ -13,19 +13,27 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The phone login from the start, as a child's taps reach it (the host's steps: the evaluating pop-up's "I have an
-	/// account", the login page), against the game-server stand-in serving the host's data folder; the account kept for the
-	/// next start with the same player folder.</summary>
+	/// account", the login page), against the game-server stand-in serving a copy of the host's data folder; what the next
+	/// start with the same player folder keeps (the account) and updates (a bundle changed in the data folder).</summary>
 	public class LoginTests : IObserver, IDisposable
 	{
 		readonly GameServerProcess m_Server;
 		readonly string m_Player = Path.Combine(Path.GetTempPath(), "login-tests-" + Guid.NewGuid().ToString("N"));
+		readonly string m_Data;
 		readonly Func<string, string> m_SmsCode = Steps.SmsCode;
 		int m_CourseStatus;
 
 		public LoginTests()
 		{
 			TestWorld.Reset();
-			m_Server = new GameServerProcess(Data());
+			m_Data = Path.Combine(m_Player, "data");
+			foreach (string file in Directory.GetFiles(Data(), "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(m_Data, Path.GetRelativePath(Data(), file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+			m_Server = new GameServerProcess(m_Data);
 			Steps.SmsCode = phone => GameServerProcess.TestCode; // the code that this server takes besides the one it sends
 		}
 
@@ -45,7 +53,7 @@ namespace Game.Tests
 		void Start(params string[] steps)
 		{
 			StandInHost.RealTime = true;
-			StartScene.Load(m_Player, Data(), "http://127.0.0.1", m_Server.Port.ToString());
+			StartScene.Load(m_Player, m_Data, "http://127.0.0.1", m_Server.Port.ToString());
 			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
 			foreach (string step in steps)
 				Assert.True(Steps.Run(step, 30), step);
@@ -98,6 +106,26 @@ namespace Game.Tests
 			Assert.Equal(GameStartPage.LOGIN_SUCCESS, StartScene.FirstPage);
 			Assert.True(Singletons<PlayerLocalData>.Instance.IsLogined);
 			Assert.Equal(child, Profile.ChildID);
+		}
+
+		/// <summary>A bundle changed in the data folder after the install is downloaded at the next start, written over the
+		/// installed one, its version recorded, and loaded (the game shows its text); changed again, it is fetched again.</summary>
+		[Fact]
+		public void ChangedBundleIsDownloadedAndLoadedAtTheNextStart()
+		{
+			string language = Path.Combine(m_Data, "AB_Res", "datas", "locals", "locals.ab", "language.json");
+			string[] texts = { "Connected", "Connected again", "Connected once more" };
+			Start();
+			for (int i = 1; i < texts.Length; i++)
+			{
+				Assert.Equal(texts[i - 1], "retry_success".ToLocalsLanguage());
+				Application.Quit(); // the host's exit
+				TestWorld.Reset();
+				File.WriteAllText(language, File.ReadAllText(language).Replace("\"" + texts[i - 1] + "\"", "\"" + texts[i] + "\""));
+				File.SetLastWriteTimeUtc(language, DateTime.UtcNow.AddMinutes(i)); // a newer version (in seconds) than the last one
+				Start();
+			}
+			Assert.Equal(texts[^1], "retry_success".ToLocalsLanguage());
 		}
 	}
 }

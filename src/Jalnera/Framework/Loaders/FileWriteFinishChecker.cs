@@ -89,13 +89,14 @@ namespace Jalnera.Framework.Loaders
 
         private void CheckFinish()
         {
-            // The queue advances before OnFinish runs. The references are cleared afterwards,
-            // ready for another StartCheck.
-            Executer.QueueNext();
+            // OnFinish (the loader back to its pool) runs before the queue advances: advancing may
+            // end the queue's item, whose purge reclaims this loader, and start loads that take it
+            // from the pool again. The references are cleared afterwards, ready for another StartCheck.
             if( OnFinish != null )
             {
                 OnFinish( ResLoader );
             }
+            Executer.QueueNext();
             OnFinish = null;
             Executer = null;
             ResLoader = null;
