@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Game.Components.TenonGameFacade.ChildrenTest_New;
 using Jalnera.Framework;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
@@ -18,7 +19,7 @@ namespace Host
 	static class Steps
 	{
 		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin", "account", "wrongcode", "login",
-			"lessons", "item", "lesson" };
+			"evacard", "answer", "result", "lessons", "item", "lesson" };
 
 		/// <summary>The phone that the login steps type.</summary>
 		public const string Phone = "13800138000";
@@ -47,8 +48,7 @@ namespace Host
 					return TapThen(() => View<GameStartPage>("GameStartPage"), "m_StartButton",
 						() => AppState() == ApplicationStateNames.MAINEST && View<MainestPage>("MainestPage") != null, seconds);
 				case "evaluate": // the evaluating pop-up's start button -> the mission state machine's evaluating state and its game
-					return TapThen(() => Part<PublicityEvaluating>(View<EvaluatingPage>("EvaluatingPage")), "m_StartEvaluating",
-						() => MissionState() == MissionStateNames.GAME_EVALUATING && Singletons<GameInstanceManager>.Instance.GetGameFoundation(40001) != null, seconds);
+					return TapThen(() => Part<PublicityEvaluating>(View<EvaluatingPage>("EvaluatingPage")), "m_StartEvaluating", Evaluating, seconds);
 				case "skip": // the evaluating pop-up's back button -> the pop-up closed, the main page under it
 					return TapThen(() => View<EvaluatingPage>("EvaluatingPage"), "m_btnGoBack", () => View<EvaluatingPage>("EvaluatingPage") == null, seconds);
 				case "songs": // the main page's bottom buttons -> the state and its page
@@ -64,6 +64,13 @@ namespace Host
 					return TapThen(() => Entrance("StoreEntrance"), "m_Button", () => View<ShopPage>("ShopPage") != null, seconds);
 				case "signin":
 					return TapThen(() => Entrance("SignInEntrance"), "m_Button", () => View<IView>(Consts.UI_PAGE_SIGN_IN) != null, seconds);
+				case "evacard": // the main page's evaluation card -> the mission state machine's evaluating state and its game
+					return TapThen(() => Part<MainestEvaCardComponent>(View<MainestPage>("MainestPage"))?.GetComponentInChildren<Button>(), null, Evaluating, seconds);
+				case "answer": // the evaluation's questions, each answered once, the second one wrong -> the evaluating state left
+					return Answer(seconds);
+				case "result": // the evaluation result's start button -> the result closed, the trial course received (an hour on the account)
+					return TapThen(() => Part<EvaluatingResult>(View<EvaluatingPage>("EvaluatingPage")), "m_StartGame",
+						() => View<EvaluatingPage>("EvaluatingPage") == null && ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview?.course_total > 0, seconds);
 				case "lessons": // the user overview's lessons entrance -> the lesson page, its levels and the shown level's lessons
 					return TapThen(() => Entrance("LessonsEntrance"), "m_Button", () => View<LessonsPage>("LessonsPage")?.ShownLevel > 0, seconds);
 				case "item": // the lesson page's item of the server's current lesson -> the lesson's mission state (or the window that stops it)
@@ -127,6 +134,26 @@ namespace Host
 			return overview == null ? null : Array.Find(overview.GetComponentsInChildren<UIEntrancerInfo>(), e => e.name == name && e.gameObject.activeInHierarchy);
 		}
 
+		/// <summary>The evaluating state with its game (40001) in it.</summary>
+		static bool Evaluating() => MissionState() == MissionStateNames.GAME_EVALUATING && Singletons<GameInstanceManager>.Instance.GetGameFoundation(40001) != null;
+
+		/// <summary>Taps an answer of each question of the evaluation as it comes (the one the game takes as right, but a wrong
+		/// one for the second question), then runs until the mission state machine has left the evaluating state.</summary>
+		static bool Answer(float seconds)
+		{
+			var game = Singletons<GameInstanceManager>.Instance.GetGameFoundation(40001)?.GetPhase<ChildrenTestGamePhaseNew>();
+			for (int question = 1; game != null && MissionState() == MissionStateNames.GAME_EVALUATING; question++)
+			{
+				if (!StandInHost.RunUntil(() => game == null || game.curreGame == question && game.canClick || MissionState() != MissionStateNames.GAME_EVALUATING, seconds)) return false;
+				if (game == null || MissionState() != MissionStateNames.GAME_EVALUATING) break;
+				int right = (int)typeof(ChildrenTestGamePhaseNew).GetField("rightIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
+				int tap = question == 2 ? (right + 1) % 3 : right;
+				Component answer = game.answerType == ChildrenTestNewAnswerType.Pictures ? game.answerPics[tap] : game.answerTexts[tap];
+				Console.WriteLine("host: tap " + answer.name + " (question " + question + ")" + (StandInHost.Tap(answer.gameObject) ? "" : " (nothing took it)"));
+			}
+			return StandInHost.RunUntil(() => MissionState() != MissionStateNames.GAME_EVALUATING, seconds);
+		}
+
 		/// <summary>A lesson taken: the mission state machine in the lesson's video state, or the window that stops a lesson.</summary>
 		static bool LessonTaken() => MissionState() == MissionStateNames.GAME_VIDEO_LESSON || View<IView>("NoClassTimeWindow") != null;
 
@@ -151,7 +178,7 @@ namespace Host
 		}
 
 		/// <summary>Waits for what holds the object to tap, taps the object that its field holds (a button, an image, a child
-		/// object...), then runs until the tap has led where it should.</summary>
+		/// object...; no field: the holder), then runs until the tap has led where it should.</summary>
 		static bool TapThen(Func<Component> holder, string field, Func<bool> reached, float seconds)
 		{
 			Component c = null;
@@ -160,9 +187,9 @@ namespace Host
 				Console.WriteLine("host: nothing shown to tap for " + field);
 				return false;
 			}
-			object value = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
+			object value = field == null ? c : c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
 			GameObject go = value as GameObject ?? ((Component)value).gameObject;
-			Console.WriteLine("host: tap " + c.GetType().Name + "." + field + (StandInHost.Tap(go) ? "" : " (nothing took it)"));
+			Console.WriteLine("host: tap " + c.GetType().Name + "." + (field ?? c.name) + (StandInHost.Tap(go) ? "" : " (nothing took it)"));
 			return StandInHost.RunUntil(reached, seconds);
 		}
 	}

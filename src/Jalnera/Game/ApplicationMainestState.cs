@@ -279,6 +279,7 @@ namespace Jalnera.Game
         {
             mIsEvaluated = mProfile.IsEvaluated;
             CheckEvaluated();
+            ChangeSubState((int)MainestSubState.ShowEvaluationResult, null);
             CheckAndGetChildCard();
             // 内部的加载已结束
             IsWaitingLoading = false;

@@ -1,10 +1,11 @@
 using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.StateMachines.States;
 
 namespace Jalnera.Game
 {
     /// <summary>
-    /// 首页的子状态：检查测评。没有参数时，未测评且未提示过的用户看到测评页；
+    /// 首页的子状态：检查测评。没有参数时，未测评且未提示过的用户看到测评页，测评完的用户看到测评结果；
     /// 带 CheckNeedEvalutingParam 时按 TypeId 处理测评之后的引导。
     /// </summary>
     public class CheckNeedEvalutingState : FState
@@ -55,10 +56,19 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// 未测评且未提示过：打开测评页，并记下已提示
+        /// 未测评且未提示过：打开测评页，并记下已提示；测评完还没看过结果：打开测评页的结果部分
         /// </summary>
         private void CheckShowEvaluating(ProfileProxy profile)
         {
+            if (profile != null && profile.IsEvaluated && !profile.IsEvaluatedResultShowed)
+            {
+                var arg = Pooling<EvaluationUIArg>.From();
+                arg.evluationStep = StudyEvaluatingContainer.EVLUATION_STEP_FINISH;
+                arg.UIName = Consts.UI_PAGE_EVALUATING;
+                arg.UIABName = Consts.GetUIABName(Consts.KEY_AB_EVALUATING_PAGE);
+                ViewLoader.CheckUpdateAndOpenView(arg, Consts.KEY_AB_EVALUATING_PAGE, Consts.UI_PAGE_EVALUATING, this);
+                return;
+            }
             if (profile == null || profile.IsEvaluated || profile.IsEvaluatingPrompted)
             {
                 return;

@@ -37,6 +37,7 @@ namespace Jalnera.Game
                         new TabelSource(Consts.TABLE_SIGN_IN_CONFIG, Consts.AB_SIGNIN_CONFIG, "signin_config.json"),
                         new TabelSource(Consts.TABLE_SIGN_IN_DETAILS, Consts.AB_SIGNIN_CONFIG, "signin_details.json"),
                         new TabelSource(Consts.TABLE_SIGN_IN_CONTENT, Consts.AB_SIGNIN_CONFIG, "signin_content.json"),
+                        new TabelSource(Consts.TABLE_EVALUATIONG_CONFIG, Consts.AB_ENALUATIONG_CONFIG, "evaluating_config.json"),
                     };
                 }
                 return mTabelSourceList;
