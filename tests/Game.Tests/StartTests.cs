@@ -50,7 +50,6 @@ namespace Game.Tests
 		/// a picture book.</summary>
 		[Theory]
 		[InlineData("start")]
-		[InlineData("start,evaluate")]
 		[InlineData("start,skip,parents")]
 		[InlineData("start,skip,store")]
 		[InlineData("start,skip,signin")]

@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
+using Host;
+using Jalnera.Applications.UI;
+using Jalnera.Framework.Tools;
+using Jalnera.Framework.UI;
+using Jalnera.Game;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Lessons from the start, as a child's taps reach them (the host's steps), against the game-server stand-in
+	/// serving the host's data folder: the course status and the lesson page, the evaluation's end for a phone-logged-in
+	/// child with its trial hour, and the hour check before a lesson.</summary>
+	public class LessonTests : IDisposable
+	{
+		readonly GameServerProcess m_Server;
+		readonly Func<string, string> m_SmsCode = Steps.SmsCode;
+
+		public LessonTests()
+		{
+			TestWorld.Reset();
+			m_Server = new GameServerProcess(Data());
+			Steps.SmsCode = phone => GameServerProcess.TestCode; // the code that this server takes besides the one it sends
+		}
+
+		public void Dispose()
+		{
+			Steps.SmsCode = m_SmsCode;
+			TestWorld.Restore();
+			m_Server.Dispose();
+		}
+
+		static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
+
+		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+
+		static ProxyEnMissions Missions => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+
+		void Start(params string[] steps)
+		{
+			StandInHost.RealTime = true;
+			StartScene.Load(StandInHost.DataFolder, Data(), "http://127.0.0.1", m_Server.Port.ToString());
+			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
+			foreach (string step in steps)
+				Assert.True(Steps.Run(step, 30), step);
+		}
+
+		/// <summary>The hours left on the account, as the server tells them (its user overview, asked with the game's token).</summary>
+		int ServerHours()
+		{
+			using var http = new HttpClient();
+			string answer = http.GetStringAsync($"http://127.0.0.1:{m_Server.Port}/v1/common/getUserInfo?user_id={Profile.UserId}&child_id={Profile.ChildID}"
+				+ $"&access_token={Profile.AccessToken}").Result;
+			return (int)JObject.Parse(answer)["result"]["course_total"];
+		}
+
+		/// <summary>A guest: the main page's card shows the server's current lesson (its course status); the lesson page lists
+		/// the levels and the learned level's lessons with their progress from the server; the current lesson, tapped, is
+		/// stopped by the course check (no hours): the no-class-time window opens, no hour is taken and no lesson starts.</summary>
+		[Fact]
+		public void LessonIsBlockedWithoutHours()
+		{
+			Start("start", "skip");
+			Assert.True(StandInHost.RunUntil(() => Missions.MainItemData?.lessonID == 1, 10));
+			Assert.True(Steps.Run("lessons", 30));
+			var page = UIService<UIManager>.Instance.GetView<LessonsPage>("LessonsPage", false);
+			Assert.True(page.GetComponentsInChildren<LessonLevelItemRender>().Select(l => l.mDataSource.level).Distinct().Count() > 1);
+			var lessons = Missions.GetChildCourseProgressData(1);
+			Assert.Equal(new[] { 1, 2, 3, 4 }, lessons.Select(l => l.word_id));
+			Assert.Equal(4, Missions.GetCourseCountInfoByLevel(1).total);
+
+			Assert.True(Steps.Run("item", 30));
+			Assert.NotNull(UIService<UIManager>.Instance.GetView<IView>("NoClassTimeWindow", false));
+			Assert.Equal(0, ServerHours());
+			Assert.NotEqual(MissionStateNames.GAME_VIDEO_LESSON, FinessECS.FindComponent<MissionFSMComponent>("missionFSM").FSM.Current.StateName);
+		}
+
+		/// <summary>A child logged in with the phone takes the evaluation from the main page's card and answers its questions,
+		/// the second wrong: the server saves the level that the answers give, the evaluating state ends, the result shows;
+		/// its start button receives the trial course, an hour on the account.</summary>
+		[Fact]
+		public void EvaluationResultIsSavedFromTheAnswers()
+		{
+			Start("start", "account", "login", "evacard", "answer");
+			Assert.Equal(4, Profile.EvaluationLevel);
+			Assert.True(Profile.IsEvaluated);
+			Assert.Equal(0, ServerHours());
+			Assert.True(Steps.Run("result", 30));
+			Assert.Equal(1, ServerHours());
+		}
+	}
+}
