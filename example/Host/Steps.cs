@@ -78,7 +78,9 @@ namespace Host
 						((LessonViewItemData)typeof(LessonsItemRender).GetField("mData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(item))?.lessonID.ToString()
 						== ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).Words[0]), "lessonBtn", LessonTaken, seconds);
 				case "lesson": // the main page's recommended lesson card -> the lesson's mission state (or the window that stops it)
-					return TapThen(() => Part<MainestLessonCardComponent>(View<MainestPage>("MainestPage")), "m_StartLessonBtn", LessonTaken, seconds);
+					return TapThen(() => { var card = Part<MainestLessonCardComponent>(View<MainestPage>("MainestPage")); return card == null ? null
+						: Shown((Button)typeof(MainestLessonCardComponent).GetField("m_StartLessonBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(card)); },
+						null, LessonTaken, seconds);
 				case "account": // the evaluating pop-up's "I have an account" button -> the login page
 					return TapThen(() => View<EvaluatingPage>("EvaluatingPage"), "m_HasAccount", () => View<LoginPage>("LoginPage") != null, seconds);
 				case "wrongcode": // the login page: the phone and a code that was never sent -> the wrong code's tip
@@ -169,6 +171,9 @@ namespace Host
 			T part = page != null ? page.GetComponentInChildren<T>(true) : null;
 			return part != null && part.gameObject.activeInHierarchy ? part : null;
 		}
+
+		/// <summary>A part, once it is shown (null: none).</summary>
+		static T Shown<T>(T part) where T : Component => part != null && part.gameObject.activeInHierarchy ? part : null;
 
 		/// <summary>An open page, once it is shown.</summary>
 		static T View<T>(string name) where T : IView

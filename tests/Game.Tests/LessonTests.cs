@@ -94,5 +94,22 @@ namespace Game.Tests
 			Assert.True(Steps.Run("result", 30));
 			Assert.Equal(1, ServerHours());
 		}
+
+		/// <summary>With the trial hour, the main page's recommended lesson (the server's current one, level 2's first) passes
+		/// the course check: the hour is consumed on the server, the lesson's next step is fetched and its video state loads
+		/// the lesson's videos, its game (instanced) and pages, then opens the lesson page on that lesson, whose flow starts.</summary>
+		[Fact]
+		public void LessonConsumesAnHourAndStartsItsFlow()
+		{
+			Start("start", "account", "login", "evacard", "answer", "result");
+			Assert.True(StandInHost.RunUntil(() => Missions.MainItemData?.lessonID == 5, 10));
+			Assert.True(Steps.Run("lesson", 30));
+			Assert.Equal(0, ServerHours());
+			VideoGameManager lesson = null;
+			Assert.True(StandInHost.RunUntil(() => (lesson = UIService<UIManager>.Instance.GetView<VideoGameManager>("VideoGameManager", false)) != null, 30));
+			Assert.Equal((2, "5"), (lesson.curLevel, lesson.curWordId));
+			Assert.NotNull(Singletons<GameInstanceManager>.Instance.GetGameFoundation(50002));
+			Assert.True(StandInHost.RunUntil(() => Missions.CurSongId == 5, 10));
+		}
 	}
 }
