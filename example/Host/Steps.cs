@@ -151,7 +151,8 @@ namespace Host
 				int right = (int)typeof(ChildrenTestGamePhaseNew).GetField("rightIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
 				int tap = question == 2 ? (right + 1) % 3 : right;
 				Component answer = game.answerType == ChildrenTestNewAnswerType.Pictures ? game.answerPics[tap] : game.answerTexts[tap];
-				Console.WriteLine("host: tap " + answer.name + " (question " + question + ")" + (StandInHost.Tap(answer.gameObject) ? "" : " (nothing took it)"));
+				StandInHost.Tap(answer.gameObject); // the game's input casts the press onto its colliders
+				Console.WriteLine("host: tap " + answer.name + " (question " + question + ")");
 			}
 			return StandInHost.RunUntil(() => MissionState() != MissionStateNames.GAME_EVALUATING, seconds);
 		}

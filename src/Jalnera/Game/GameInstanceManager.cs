@@ -144,7 +144,8 @@ namespace Jalnera.Game
             GameFoundation foundation = game.GetComponentInChildren<GameFoundation>(true);
             if (foundation == null)
             {
-                foundation = game.AddComponent<GameFoundation>();
+                Debug.LogError("game prefab without a GameFoundation: " + res.abUrl + " " + res.abName);
+                Object.Destroy(game);
             }
             return foundation;
         }
