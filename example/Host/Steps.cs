@@ -1,7 +1,10 @@
 // The child's taps past the first page (Program's --steps): each named step taps what an open page holds, as a child
 // would, and runs frames until the page or state that the tap opens is there. Nothing else is done for the game.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Jalnera.Framework;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
@@ -16,7 +19,16 @@ namespace Host
 {
 	static class Steps
 	{
-		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin" };
+		/// <summary>The parents' centre's items (their keys in the centre's config) and the pages that they open.</summary>
+		static readonly Dictionary<string, string> s_CentreItems = new Dictionary<string, string>
+		{
+			["child_info"] = "ChildPage", ["growth_record"] = "GrowthRecordPage", ["study_report"] = "StudyReportPage", ["sign_in"] = "SignInPage",
+			["shop"] = "ShopPage", ["redeem_code"] = "RedeemCodeWidget", ["game_time"] = "ExtendGameTime",
+			["language"] = "EnglishChineseSettingPage", ["about_us"] = "AboutUsPage", ["feedback"] = "FeedbackPage", ["customer_service"] = "CustomerServicePage",
+		};
+
+		public static readonly string[] Names = new[] { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin", "gate", "wrong", "buy", "pay", "redeem", "settime" }
+			.Concat(s_CentreItems.Keys).ToArray();
 
 		/// <summary>Prints each page that the game opens or closes (its notices 3094 and 2040).</summary>
 		public static void Watch()
@@ -50,7 +62,37 @@ namespace Host
 					return TapThen(() => Entrance("StoreEntrance"), "m_Button", () => View<ShopPage>("ShopPage") != null, seconds);
 				case "signin":
 					return TapThen(() => Entrance("SignInEntrance"), "m_Button", () => View<IView>(Consts.UI_PAGE_SIGN_IN) != null, seconds);
-				default: throw new ArgumentException("no step " + step + "; steps: " + string.Join(",", Names));
+				case "gate": // the parental gate's question, answered rightly -> the gate closed, the page behind it let through
+					return Answer(true, seconds);
+				case "wrong": // the parental gate's question, answered wrongly -> the gate still open, asking again
+					return Answer(false, seconds);
+				case "buy": // the store's first product's buy button -> the pay page, or for a guest the login page
+					return TapThen(() => { var page = View<ShopPage>("ShopPage"); return page == null ? null : Array.Find(page.GetComponentsInChildren<ShopItemBase>(), i => i.gameObject.activeInHierarchy); },
+						"m_BuyBtn", () => View<IView>("ConfirmPayPage") != null || View<IView>(Consts.UI_PAGE_LOGIN) != null, seconds);
+				case "pay": // the pay page's confirm button -> the order made, WeChat pay not done (cancelled): the page closed
+					return TapThen(() => View<ConfirmPayPage>("ConfirmPayPage"), "m_ConfirmButton", () => View<ConfirmPayPage>("ConfirmPayPage") == null, seconds);
+				case "redeem": // the redeem code widget: a code typed in, its confirm button -> the widget's answer (a message box)
+					return TapThen(() => { var widget = View<RedeemCodeWidget>("RedeemCodeWidget"); if (widget != null) widget.GetComponentInChildren<InputField>().text = "TESTCODE"; return widget; },
+						"m_Confirm", () => View<IView>("MessageBox") != null, seconds);
+				case "settime": // the game-time page: its time list opened, "1" (minute) picked, its confirm button -> the page closed
+					return TapThen(() =>
+					{
+						var page = View<ExtendGameTime>("ExtendGameTime");
+						Dropdown times = page == null ? null : page.GetComponentInChildren<Dropdown>();
+						if (times == null || times.options.Count == 0) return null;
+						StandInHost.Tap(times.gameObject);
+						times.value = times.options.FindIndex(o => o.text == "1");
+						return page;
+					}, "m_SetGameTIme", () => View<ExtendGameTime>("ExtendGameTime") == null, seconds);
+				default:
+					if (s_CentreItems.TryGetValue(step, out string page)) // a parents' centre item -> its page
+					{
+						IItemEntry item = null;
+						if (!StandInHost.RunUntil(() => (item = CentreItem(step)) != null, seconds)) return false;
+						Console.WriteLine("host: tap the parents' centre's " + step + (StandInHost.Tap(item.GetComponentInChildren<Button>().gameObject) ? "" : " (nothing took it)"));
+						return StandInHost.RunUntil(() => View<IView>(page) != null, seconds);
+					}
+					throw new ArgumentException("no step " + step + "; steps: " + string.Join(",", Names));
 			}
 		}
 
@@ -70,6 +112,29 @@ namespace Host
 		{
 			IView overview = View<TopicUserOverviewWidget>("TopicUserOverviewWidget"); // views are named after their script
 			return overview == null ? null : Array.Find(overview.GetComponentsInChildren<UIEntrancerInfo>(), e => e.name == name && e.gameObject.activeInHierarchy);
+		}
+
+		/// <summary>Answers the parental gate's question ("a × b = ?") with the button showing the product, or with another
+		/// one, then runs until the gate has closed, or has asked again.</summary>
+		static bool Answer(bool right, float seconds)
+		{
+			ParentUnlockPage gate = null;
+			if (!StandInHost.RunUntil(() => (gate = View<ParentUnlockPage>("ParentUnlockPage")) != null, seconds)) return false;
+			var question = (Text)gate.GetType().GetField("m_Question", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gate);
+			string asked = question.text;
+			MatchCollection numbers = Regex.Matches(asked, @"\d+");
+			string product = (int.Parse(numbers[0].Value) * int.Parse(numbers[1].Value)).ToString();
+			var answers = (Button[])gate.GetType().GetField("m_Answers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gate);
+			Button answer = Array.Find(answers, b => (b.GetComponentInChildren<Text>().text == product) == right);
+			Console.WriteLine("host: answer " + asked + " with " + answer.GetComponentInChildren<Text>().text + (StandInHost.Tap(answer.gameObject) ? "" : " (nothing took it)"));
+			return StandInHost.RunUntil(() => right ? View<ParentUnlockPage>("ParentUnlockPage") == null : View<ParentUnlockPage>("ParentUnlockPage") != null && question.text != asked, seconds);
+		}
+
+		/// <summary>An item of the parents' centre's setting panel by its key, once the panel is shown (past the gate).</summary>
+		static IItemEntry CentreItem(string key)
+		{
+			var setting = Part<ParentSetting>(View<ParentCenterPage>("ParentCenterPage"));
+			return setting == null ? null : Array.Find(setting.GetComponentsInChildren<IItemEntry>(), i => i.ItemKeyName == key && i.gameObject.activeInHierarchy);
 		}
 
 		/// <summary>The state of the application's state machine (the "appFSM" component), -1 before it runs.</summary>

@@ -574,28 +574,26 @@ namespace GameServer
 
 		// ---------------- sign-in ----------------
 
-		/// <summary>SignInResult with its sign_detail (NetSignInCommand); one sign-in a day, the count of days in a row in per_count.</summary>
+		/// <summary>SignInResult with its sign_detail (NetSignInCommand); one sign-in a day (a second one is refused, 5003), the
+		/// count of days in a row in per_count.</summary>
 		public JToken SignIn(Req r)
 		{
 			Child c = Kid(r);
 			Account a = m_Accounts[c.AccountId];
 			JObject last = c.SignIns.LastOrDefault();
 			DateTime lastDay = last != null ? DateTimeOffset.FromUnixTimeSeconds((long)last["add_time"]).LocalDateTime.Date : DateTime.MinValue;
-			JObject sign = last;
-			if (lastDay != DateTime.Today)
+			if (lastDay == DateTime.Today) throw new ApiError(5003, "already signed in today"); // SignInPage then loads the record
+			foreach (JObject s in c.SignIns) s["is_current"] = 0;
+			int reward = r.I("reward");
+			var sign = new JObject
 			{
-				foreach (JObject s in c.SignIns) s["is_current"] = 0;
-				int reward = r.I("reward");
-				sign = new JObject
-				{
-					["child_sign_id"] = m_NextSign++, ["user_id"] = c.AccountId, ["child_id"] = c.Id, ["word_id"] = r.I("word_id"),
-					["sign_count"] = c.SignIns.Count + 1, ["per_count"] = lastDay == DateTime.Today.AddDays(-1) ? (int)last["per_count"] + 1 : 1,
-					["time_length"] = r.I("time_length"), ["is_current"] = 1, ["add_time"] = Now, ["motto_id"] = r.I("motto_id"),
-					["is_reward"] = reward > 0 ? 1 : 0, ["img_id"] = 0,
-					["reward"] = new JObject { ["exchange_code"] = "", ["is_exchange"] = 0, ["star"] = reward > 0 ? reward.ToString() : "0", ["course"] = "0" },
-				};
-				c.SignIns.Add(sign);
-			}
+				["child_sign_id"] = m_NextSign++, ["user_id"] = c.AccountId, ["child_id"] = c.Id, ["word_id"] = r.I("word_id"),
+				["sign_count"] = c.SignIns.Count + 1, ["per_count"] = lastDay == DateTime.Today.AddDays(-1) ? (int)last["per_count"] + 1 : 1,
+				["time_length"] = r.I("time_length"), ["is_current"] = 1, ["add_time"] = Now, ["motto_id"] = r.I("motto_id"),
+				["is_reward"] = reward > 0 ? 1 : 0, ["img_id"] = 0,
+				["reward"] = new JObject { ["exchange_code"] = "", ["is_exchange"] = 0, ["star"] = reward > 0 ? reward.ToString() : "0", ["course"] = "0" },
+			};
+			c.SignIns.Add(sign);
 			var detail = (JObject)sign.DeepClone();
 			detail.Remove("reward");
 			detail["next_count"] = "0";

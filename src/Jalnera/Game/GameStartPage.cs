@@ -213,6 +213,7 @@ namespace Jalnera.Game
         {
             AppFSMComponent component = FinessECS.FindComponent<AppFSMComponent>("appFSM");
             component.TransferToNextState = ApplicationStateNames.MAINEST;
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_ENTER_GAME); // a logged-in child's play time is fetched (PreloadCommand)
             // The page waits for GAME_START before it plays its exit effect. The handler removes
             // itself on first call.
             NoticeManagerExtensions.AddNotice(NoticeName.GAME_START, OnExitView);

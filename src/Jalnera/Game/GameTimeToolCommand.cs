@@ -72,6 +72,12 @@ namespace Jalnera.Game
 
         private void GamingTimer(ref GameTimeNotice notice, bool isStart)
         {
+            // A logged-in child's play time (fetched at login, LockGame) runs while a game is timed: its start and its end
+            // toggle the lock game's count (2093), which sends the time left to the server when it pauses.
+            if (isStart != m_isResidueTimeStarted && Singletons<PlayerLocalData>.Instance.IsLogined)
+            {
+                mNoticeManager.SendNotice(Consts.NOTICE_CAL_GAME_TIME);
+            }
             m_IsTimer = isStart;
             m_isResidueTimeStarted = isStart;
             if (m_IsTimer)

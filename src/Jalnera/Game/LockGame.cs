@@ -100,7 +100,7 @@ namespace  Jalnera.Game
             ClientLockDownTimeNotice clientLockDownTimeNotice = Pooling<ClientLockDownTimeNotice>.From();
             clientLockDownTimeNotice.SetTimeForClientLock(0);
             Pooling<ClientLockDownTimeNotice>.To(clientLockDownTimeNotice);
-
+            Singletons<NoticeManager>.Instance.SendNotice((int)NoticeID.ShowLockGameScreen);
         }
         private void ShowLock(ref INotice param)
         {

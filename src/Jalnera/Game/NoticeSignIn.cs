@@ -13,7 +13,7 @@ namespace Jalnera.Game
         public string WordId { get; private set; }
         public string MottoId { get; private set; }
         public int Reward { get; private set; }
-        public void SignInCourse(string userId, string childId, string wordId, string timeLength, string mottoId, int reward = 0)
+        public void SignInCourse(string userId, string childId, string wordId, string timeLength, string mottoId, int reward)
         {
             SetSubCommand(1);
             ChildId = childId;

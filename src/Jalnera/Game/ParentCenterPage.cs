@@ -1,3 +1,4 @@
+using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.UI;
 using UnityEngine;
 
@@ -5,7 +6,8 @@ namespace Jalnera.Game
 {
     /// <summary>
     /// 家长中心页面：一组面板每次只显示一个，NextPanel/PrevPanel 翻页（切换过程中 IsTransting 为真，
-    /// 切换后发出通知 PARENT_CENTER_PAGE_CHANGE）。
+    /// 切换后发出通知 PARENT_CENTER_PAGE_CHANGE）。面板按家长中心配置建出；每次打开先过家长验证，
+    /// 通过后显示面板，未通过或返回时回到主页。
     /// </summary>
     public class ParentCenterPage : UIPage, IParentsCeneterUI
     {
@@ -56,11 +58,49 @@ namespace Jalnera.Game
             }
         }
 
+        protected override void Init()
+        {
+            base.Init();
+            IParentConfig config = new ParentConfig().Init();
+            RectTransform view = transform as RectTransform;
+            for (int i = 0; i < m_Panels.Length; i++)
+            {
+                m_Panels[i].Init(config, view.rect.height, view);
+            }
+        }
+
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)
         {
             base.OnOpen(sender, arg);
             IsOpen = true;
-            ShowPanel(mSelectedPanel);
+            for (int i = 0; i < m_Panels.Length; i++)
+            {
+                m_Panels[i].Visable = false;
+            }
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_CLOSE_PARENT_UNLOCK_PAGER, OnUnlockRefused);
+            var unlock = new ParentUnlockArg
+            {
+                onOpenTarget = () =>
+                {
+                    NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_CLOSE_PARENT_UNLOCK_PAGER, OnUnlockRefused);
+                    ShowPanel(mSelectedPanel);
+                }
+            };
+            ViewLoader.CheckUpdateAndOpenView(unlock, Consts.KEY_AB_PARENT_UNLOCK_PAGE, Consts.UI_PAGE_PARENT_UNLOCK, this);
+        }
+
+        private void OnUnlockRefused(ref INotice notice)
+        {
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_CLOSE_PARENT_UNLOCK_PAGER, OnUnlockRefused);
+            BeforePageClose();
+        }
+
+        /// <summary>
+        /// 返回主页：主状态退出家长中心状态时关闭本页
+        /// </summary>
+        protected override void BeforePageClose()
+        {
+            FinessECS.SearchComponent<AppFSMComponent>("appFSM").TransferToNextState = ApplicationStateNames.MAINEST;
         }
 
         protected override void OnClose(object sender = null, IUIEventArg arg = null)

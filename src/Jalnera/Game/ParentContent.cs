@@ -5,5 +5,6 @@ namespace Jalnera.Game
     /// </summary>
     public class ParentContent
     {
+        public string Text;
     }
 }

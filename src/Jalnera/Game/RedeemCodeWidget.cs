@@ -28,6 +28,7 @@ namespace Jalnera.Game
             {
                 Close();
             });
+            m_Confirm.onClick.AddListener(HandleCode);
         }
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)
         {

@@ -259,7 +259,9 @@ namespace Jalnera.Game
             int count = missionProxy.LearnOverviewData.LessonLearnd;
             // The second-to-last argument is a random int in 40..59; Random.Range with ints
             // excludes the upper bound.
-            notice.SignInCourse(profile.UserId, profile.ChildID, count.ToString(), Random.Range(40, 60).ToString(), GetMottoId());
+            // The reward is the configured stars of the day being signed (the day after the loaded records).
+            int day = Mathf.Min(mRecords == null ? 0 : mRecords.Length, mConfig.TotalDay - 1);
+            notice.SignInCourse(profile.UserId, profile.ChildID, count.ToString(), Random.Range(40, 60).ToString(), GetMottoId(), mConfig[day].StarCount);
             Pooling<NoticeSignIn>.To(notice);
             NormalLoadingWidget.Loading();
         }

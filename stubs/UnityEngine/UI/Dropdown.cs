@@ -35,6 +35,19 @@ namespace UnityEngine.UI
 		public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
 		public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
+		public int value
+		{
+			get => m_Value;
+			set
+			{
+				m_Expanded = false;
+				if (m_Value == value) return;
+				m_Value = value;
+				RefreshShownValue();
+				m_OnValueChanged.Invoke(m_Value);
+			}
+		}
+
 		public void RefreshShownValue()
 		{
 			OptionData data = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : null;
