@@ -2,6 +2,7 @@
 // would, and runs frames until the page or state that the tap opens is there. Nothing else is done for the game.
 using System;
 using System.Reflection;
+using Jalnera.Applications;
 using Jalnera.Framework;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
@@ -16,7 +17,7 @@ namespace Host
 {
 	static class Steps
 	{
-		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin" };
+		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin", "guide" };
 
 		/// <summary>Prints each page that the game opens or closes (its notices 3094 and 2040).</summary>
 		public static void Watch()
@@ -50,6 +51,8 @@ namespace Host
 					return TapThen(() => Entrance("StoreEntrance"), "m_Button", () => View<ShopPage>("ShopPage") != null, seconds);
 				case "signin":
 					return TapThen(() => Entrance("SignInEntrance"), "m_Button", () => View<IView>(Consts.UI_PAGE_SIGN_IN) != null, seconds);
+				case "guide": // the guide layer, once it shows a guide: its next button on each step, its send button on the last -> the layer closed
+					return StandInHost.RunUntil(() => GuideLayer() != null, seconds) && StandInHost.RunUntil(() => GuideLayer() == null || TapGuide(GuideLayer()), seconds);
 				default: throw new ArgumentException("no step " + step + "; steps: " + string.Join(",", Names));
 			}
 		}
@@ -70,6 +73,19 @@ namespace Host
 		{
 			IView overview = View<TopicUserOverviewWidget>("TopicUserOverviewWidget"); // views are named after their script
 			return overview == null ? null : Array.Find(overview.GetComponentsInChildren<UIEntrancerInfo>(), e => e.name == name && e.gameObject.activeInHierarchy);
+		}
+
+		/// <summary>The guide layer (the guide overlay of ui_guides.ab), while it shows.</summary>
+		static GuideComponent GuideLayer() => Array.Find(UnityEngine.Object.FindObjectsOfType<GuideComponent>(), g => g.gameObject.activeInHierarchy);
+
+		/// <summary>Taps the button that the guide's step shows (next, or the window's), else the send button; false: the guide goes on.</summary>
+		static bool TapGuide(GuideComponent guide)
+		{
+			string button = guide.NextGuideVisible ? "m_NextStepBtn" : guide.WindowBtnVisible ? "m_WindowBtn" : "m_SendBtn";
+			var text = (Text)typeof(GuideComponent).GetField("m_DialogContent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(guide);
+			var go = ((Button)typeof(GuideComponent).GetField(button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(guide)).gameObject;
+			Console.WriteLine("host: guide shows \"" + text.text + "\", tap GuideComponent." + button + (StandInHost.Tap(go) ? "" : " (nothing took it)"));
+			return false;
 		}
 
 		/// <summary>The state of the application's state machine (the "appFSM" component), -1 before it runs.</summary>

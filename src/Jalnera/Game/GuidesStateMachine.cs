@@ -33,15 +33,16 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// 空闲状态加上配置表中的每个引导状态；各引导的步骤表在这里载入
+        /// 空闲状态加上配置表中的每个引导状态；引导状态表和各引导的步骤表在这里载入（引导配置随预载入的配置包载入）
         /// </summary>
         protected override IState[] StateInfos
         {
             get
             {
                 ProxyEnGuides guides = ProxyGuides;
-                int count = guides != null && guides.GetTabelModel(Consts.TABLE_EN_GUIDE_SETTING) != null ? guides.GuideStateCount : 0;
-                if (guides != null && count > 0)
+                guides.InitProxy();
+                int count = guides.GetTabelModel(Consts.TABLE_EN_GUIDE_SETTING)?.Source != null ? guides.GuideStateCount : 0;
+                if (count > 0)
                 {
                     guides.InitOtherGuideTabels();
                 }

@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Host;
+using Jalnera.Applications;
+using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Managers;
+using Jalnera.Framework.StateMachines.States;
+using Jalnera.Framework.Tools;
+using Jalnera.Game;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The guides: the guide layer (GuideIOC's overlay), the guide state machine and its step tables
+	/// (en_guide_conf.ab), started as the host starts the game.</summary>
+	public class GuideTests : IDisposable
+	{
+		readonly GameServerProcess m_Server;
+
+		public GuideTests()
+		{
+			TestWorld.Reset();
+			m_Server = new GameServerProcess(Data());
+		}
+
+		public void Dispose()
+		{
+			TestWorld.Restore();
+			m_Server.Dispose();
+		}
+
+		static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
+
+		/// <summary>The free-course guide, asked of the main page as the evaluation's end asks it (GuideNotice 1 on 2002):
+		/// the main state's guide sub-state opens the guide layer on its first step (its dialog, its target: the main page's
+		/// step marker); the next button steps it, the last step's send button ends it: the layer closes and the main state
+		/// leaves its guide sub-state.</summary>
+		[Fact]
+		public void FreeCourseGuideStepsToItsEnd()
+		{
+			StandInHost.RealTime = true;
+			StartScene.Load(StandInHost.DataFolder, Data(), "http://127.0.0.1", m_Server.Port.ToString());
+			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
+			Assert.True(Steps.Run("start", 30));
+			Assert.True(Steps.Run("skip", 30));
+
+			var notice = new GuideNotice { GuideType = GuideNotice.GUIDE_FREE_COURSE };
+			notice.SetNoticeName(Consts.NOTICE_PREPARE_OPEN_GUIDE);
+			Singletons<NoticeManager>.Instance.SendNotice(notice);
+			StandInHost.Frame();
+
+			GuideComponent guide = UnityEngine.Object.FindObjectsOfType<GuideComponent>(true)[0];
+			IStateMachine guides = Singletons<StateMachineManager>.Instance.GetStateMachine<IStateMachine>(GuidesStateMachine.FSM_NAME);
+			var main = (FState)FinessECS.FindComponent<AppFSMComponent>("appFSM").FSM.Current;
+			Assert.Equal((int)MainestSubState.ShowEvaluationResult, main.SubState.StateName);
+			Assert.True(guide.gameObject.activeInHierarchy);
+			Assert.Equal(1, guides.Current.StateName);
+			Assert.Equal("You have a free lesson!", Dialog(guide));
+			Assert.Equal("GuideFreeCourseLesson", ((RectTransform)Get(guide.GuideMasker, "m_Target")).parent.name);
+			Assert.True(guide.NextGuideVisible);
+
+			StandInHost.Tap(((Button)Get(guide, "m_NextStepBtn")).gameObject);
+			Assert.Equal("Tap the lesson card to start", Dialog(guide));
+			Assert.Equal("GuideFreeCourseStart", ((RectTransform)Get(guide.GuideMasker, "m_Target")).parent.name);
+			Assert.False(guide.NextGuideVisible);
+
+			Assert.True(Steps.Run("guide", 30));
+			Assert.False(guide.gameObject.activeSelf);
+			Assert.Equal((int)MainestSubState.None, main.SubState.StateName);
+		}
+
+		static string Dialog(GuideComponent guide) => ((Text)Get(guide, "m_DialogContent")).text;
+
+		static object Get(object target, string field) => target.GetType().GetField(field,
+			System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+	}
+}
