@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Jalnera.Applications;
 using Jalnera.Framework;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
@@ -17,7 +18,7 @@ namespace Host
 {
 	static class Steps
 	{
-		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin", "account", "wrongcode", "login" };
+		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin", "account", "wrongcode", "login", "guide" };
 
 		/// <summary>The phone that the login steps type.</summary>
 		public const string Phone = "13800138000";
@@ -69,6 +70,8 @@ namespace Host
 					return Login("0000", () => Array.Exists(UnityEngine.Object.FindObjectsOfType<TipBox>(), t => t.GetComponentInChildren<Text>().text == "msg_code_valid".ToLocalsLanguage()), seconds);
 				case "login": // the login page: the phone, "get code", the code that the server sent -> logged in (the child list in), the page closed
 					return Login(null, () => Singletons<PlayerLocalData>.Instance.IsLogined && View<LoginPage>("LoginPage") == null, seconds);
+				case "guide": // the guide layer, once it shows a guide: its next button on each step, its send button on the last -> the layer closed
+					return StandInHost.RunUntil(() => GuideLayer() != null, seconds) && StandInHost.RunUntil(() => GuideLayer() == null || TapGuide(GuideLayer()), seconds);
 				default: throw new ArgumentException("no step " + step + "; steps: " + string.Join(",", Names));
 			}
 		}
@@ -116,6 +119,19 @@ namespace Host
 		{
 			IView overview = View<TopicUserOverviewWidget>("TopicUserOverviewWidget"); // views are named after their script
 			return overview == null ? null : Array.Find(overview.GetComponentsInChildren<UIEntrancerInfo>(), e => e.name == name && e.gameObject.activeInHierarchy);
+		}
+
+		/// <summary>The guide layer (the guide overlay of ui_guides.ab), while it shows.</summary>
+		static GuideComponent GuideLayer() => Array.Find(UnityEngine.Object.FindObjectsOfType<GuideComponent>(), g => g.gameObject.activeInHierarchy);
+
+		/// <summary>Taps the button that the guide's step shows (next, or the window's), else the send button; false: the guide goes on.</summary>
+		static bool TapGuide(GuideComponent guide)
+		{
+			string button = guide.NextGuideVisible ? "m_NextStepBtn" : guide.WindowBtnVisible ? "m_WindowBtn" : "m_SendBtn";
+			var text = (Text)typeof(GuideComponent).GetField("m_DialogContent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(guide);
+			var go = ((Button)typeof(GuideComponent).GetField(button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(guide)).gameObject;
+			Console.WriteLine("host: guide shows \"" + text.text + "\", tap GuideComponent." + button + (StandInHost.Tap(go) ? "" : " (nothing took it)"));
+			return false;
 		}
 
 		/// <summary>The state of the application's state machine (the "appFSM" component), -1 before it runs.</summary>
