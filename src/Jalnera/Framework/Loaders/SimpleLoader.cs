@@ -201,6 +201,8 @@ namespace Jalnera.Framework.Loaders
         public void StartLoad()
         {
             Singletons<Tester>.Instance.Log(Singletons<TesterAssets>.Instance, 16, Assets == null ? "E" : Assets.LoadID);
+            // 先把已添加、尚未开始的更新任务(AddXXXUpdate 时未 isStartLoad)加入加载
+            if (mDynamicUpdateLoaderInfos != null && mDynamicUpdateLoaderInfos.Count > 0) GetUpdateAndLoadList();
             SetAssetDefs();
             NoticeManagerExtensions.AddNotice(-1018, OnAssetsLoaded);
             // A loader waiting in a queue only subscribes here; its commit is left to whoever runs
