@@ -6,10 +6,14 @@ using System.Reflection;
 using Game.Components.TenonGameFacade.ClickBubble;
 using Game.Components.TenonGameFacade.DrinkMilk;
 using Jalnera.Applications.Data;
+using Jalnera.Framework.Components.Cores;
+using Jalnera.Framework.Cores;
+using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 namespace Game.Tests
@@ -32,8 +36,8 @@ namespace Game.Tests
 			string res = Path.Combine(Application.streamingAssetsPath, "AB_Res", "res"), datas = Path.Combine(Application.streamingAssetsPath, "AB_Res", "datas");
 			foreach (string bundle in new[] { "res", "games/game_3.ab", "word_2/word_2.ab", "word_3/word_3.ab" })
 				Bundle(Path.Combine(res, bundle));
-			// letter 1's bundle holds the sound of its third word (other art is missing: blank)
-			Bundle(Path.Combine(res, "word_1/word_1.ab"), ("ws_chd_sq_13.wav", ""));
+			// letter 1's bundle holds the sound of its third word and its slow and quick sounds (other art is missing: blank)
+			Bundle(Path.Combine(res, "word_1/word_1.ab"), ("ws_chd_sq_13.wav", ""), ("word_ad_single3_sl_1.wav", ""), ("word_chd_single3_qk_1.wav", ""));
 			Bundle(Path.Combine(datas, "en_game_conf/en_game_conf.ab"), ("en_game_3_config.json", "{\"1\":{\"id\":1,\"levels\":\"1;2;3\"}}"));
 			// the mission proxy's tables (empty but for the letters, their words and groups, and the game's stage)
 			var tables = new Dictionary<string, string>
@@ -60,6 +64,23 @@ namespace Game.Tests
 			mMission.InitProxy();
 			Singletons<AllLettersData>.Instance.Dispose();
 			Singletons<AllLettersData>.Instance.Init();
+			// the start scene's main camera, with its water-wave effect, looks at the games from z -10
+			var camera = new GameObject("Camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>();
+			camera.AddComponent<WaterWaveEffect>();
+			camera.transform.position = new Vector3(0, 0, -10);
+			// and its core controller plays the games' sounds (the player prefab: an audio source)
+			var core = new GameObject("CoreController");
+			core.SetActive(false);
+			var controller = core.AddComponent<CoreController>();
+			controller.m_IsInitInRun = controller.m_IsActiveInRun = true;
+			var sound = core.AddComponent<SoundCommand>();
+			TestWorld.Set(sound, "m_Controller", controller);
+			var player = new GameObject("SoundPlayer");
+			player.SetActive(false);
+			TestWorld.Set(player.AddComponent<SoundPlayerComponent>(), "m_Player", player.AddComponent<AudioSource>());
+			TestWorld.Set(sound, "m_SoundPrefab", StandInHost.AsPrefab(player).GetComponent<SoundPlayerComponent>());
+			core.SetActive(true);
 		}
 
 		/// <summary>A bundle in the stand-in's form: a zip of its asset files.</summary>
@@ -113,45 +134,127 @@ namespace Game.Tests
 			return go.AddComponent<T>();
 		}
 
-		[Fact]
-		public void PickPhaseCountsRightAndWrongAnswersThroughFoundation()
+		/// <summary>A game prefab's root, built inactive, with its foundation.</summary>
+		static GameObject GameRoot()
 		{
-			// the pick game's prefab: a ready phase with one level, whose answers are two tappable shapes, and the pick phase
 			var root = new GameObject("game_3");
 			root.SetActive(false);
 			root.AddComponent<GameFoundation>();
-			var ready = Child<ReadyGamePhase>(root, "Ready");
-			Child<PickShapeClickPhase>(root, "Pick").layerMask = 1 << 8;
-			var level = Child<LevelComponent>(root, "Level");
+			return root;
+		}
+
+		/// <summary>Wires the component's empty serialized references as its prefab does: each GameObject, Transform or
+		/// component field (but a phase, which the test hands in) gets a blank child of that name carrying it.</summary>
+		static T Wire<T>(T c) where T : Component
+		{
+			for (System.Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					System.Type ft = f.FieldType;
+					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField)) || f.GetValue(c) is Object o && o != null
+						|| ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || typeof(GamePhase).IsAssignableFrom(ft))) continue;
+					var go = new GameObject(f.Name);
+					go.transform.SetParent(c.transform);
+					f.SetValue(c, ft == typeof(GameObject) ? go : ft == typeof(Transform) ? go.transform : go.AddComponent(ft));
+				}
+			return c;
+		}
+
+		/// <summary>A tappable shape: a ClickResult with a collider on layer 8, at (x, y) before the camera.</summary>
+		static ClickResult Shape(GameObject root, string name, float x, float y = 0)
+		{
+			var shape = Child<ClickResult>(root, name, x);
+			shape.transform.localPosition = new Vector3(x, y, 0);
+			shape.gameObject.layer = 8;
+			shape.gameObject.AddComponent<BoxCollider>();
+			return shape;
+		}
+
+		/// <summary>A pick level: its answers are tappable shapes in a row at height y, the right ones named "R..".</summary>
+		static LevelComponent PickLevel(GameObject root, float y, params string[] shapes)
+		{
+			var level = Child<LevelComponent>(root, "Level" + y);
 			var answers = level.gameObject.AddComponent<PickAnswerList>();
+			answers.answers = new List<Answer>();
 			level.answer = answers;
-			TestWorld.Set(ready, "m_Levels", new List<LevelComponent> { level });
-			foreach (var (name, x) in new[] { ("Right", -2f), ("Wrong", 2f) })
-			{
-				var shape = Child<ClickResult>(root, name, x);
-				shape.gameObject.layer = 8;
-				shape.gameObject.AddComponent<BoxCollider>();
-				answers.answers.Add(new Answer { name = name, isCorrect = name == "Right", answerResult = shape });
-			}
+			for (int i = 0; i < shapes.Length; i++)
+				answers.answers.Add(new Answer { name = shapes[i], isCorrect = shapes[i][0] == 'R', answerResult = Shape(root, shapes[i], 3 * i - 3, y) });
+			return level;
+		}
+
+		/// <summary>Taps the shape by its name and lets the game run a while.</summary>
+		static void Tap(GameFoundation game, string name, float seconds = 0.5f)
+		{
+			StandInHost.Tap(game.transform.Find(name).gameObject);
+			StandInHost.RunSeconds(seconds);
+		}
+
+		/// <summary>What the game last committed (its counts and stars; all 0 before its first commit).</summary>
+		static (int right, int wrong, int star) Committed(GameFoundation game)
+		{
+			GamePlayedDataParam data = game.PlayedDataParam;
+			return (data.dataCorrect, data.dataMistake, data.star);
+		}
+
+		[Fact]
+		public void PickShapePlaysItsLevelsAndCommitsItsCounts()
+		{
+			// the pick game's prefab: the ready phase with two levels, the letter's config, the pick and the pass phases
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			Child<PickBubbleConfigPhase>(root, "Config").gameObject.AddComponent<GameSourceReader_1>();
+			Child<PickShapeClickPhase>(root, "Pick").layerMask = 1 << 8;
+			Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
+			TestWorld.Set(root.GetComponentInChildren<PickBubbleConfigPhase>(true), "m_Game1Res", root.GetComponentInChildren<GameSourceReader_1>(true));
+			TestWorld.Set(ready, "m_Levels", new List<LevelComponent> { PickLevel(root, 0, "R1", "W1", "R2"), PickLevel(root, 3, "R3", "W2") });
 			StandInHost.AsPrefab(root);
-			var camera = new GameObject("Camera") { tag = "MainCamera" };
-			camera.AddComponent<Camera>();
-			camera.transform.position = new Vector3(0, 0, -10);
 
 			GameFoundation game = Play(root);
 			var pick = game.GetPhase<PickShapeClickPhase>();
-			Assert.True(StandInHost.RunUntil(() => pick.IsRunning, 1));
-			// a wrong shape: mistakes (the phase checks the press and again the release), no right answer
-			StandInHost.Tap(game.transform.Find("Wrong").gameObject);
-			StandInHost.RunSeconds(0.2f);
-			int mistakes = game.DataMistake;
-			Assert.Equal(0, game.DataCorrect);
-			Assert.True(mistakes > 0);
-			// the last right shape counts once and passes the phase
-			StandInHost.Tap(game.transform.Find("Right").gameObject);
-			StandInHost.RunSeconds(0.2f);
-			Assert.Equal((1, mistakes), (game.DataCorrect, game.DataMistake));
-			Assert.False(pick.IsRunning);
+			Assert.True(StandInHost.RunUntil(() => pick.IsRunning, 2));
+			// level 1: a wrong shape (its press and its release count), two right ones; level 2 starts
+			Tap(game, "W1");
+			Tap(game, "R1");
+			Tap(game, "R2", 2);
+			Assert.Equal((2, 2), (game.DataCorrect, game.DataMistake));
+			Assert.True(StandInHost.RunUntil(() => pick.IsRunning, 2));
+			Tap(game, "W2");
+			Tap(game, "R3", 2);
+			Assert.Equal((3, 4, 1), Committed(game));
+		}
+
+		[Fact]
+		public void Game1CountsEachBubbleOnce()
+		{
+			// game 1's prefab: its pick phase counts the taps itself, so the foundation's click counting is off; the left
+			// bubble's right answer lets the right bubble be tapped
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			TestWorld.Set(root.GetComponent<GameFoundation>(), "m_IsCheckMistake", false);
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var config = Child<PickBubbleConfigPhase>(root, "Config");
+			TestWorld.Set(config, "m_Game1Res", config.gameObject.AddComponent<GameSourceReader_1>());
+			var init = Child<Game1InitAnimPhase>(root, "Init");
+			Wire(Child<Game1PickPhase>(root, "Pick")).layerMask = 1 << 8;
+			Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
+			LevelComponent level = PickLevel(root, 0, "R1", "W1", "R2");
+			TestWorld.Set(ready, "m_Levels", new List<LevelComponent> { level });
+			var answers = ((PickAnswerList)level.answer).answers;
+			TestWorld.Set(init, "init_1", answers[0].answerResult.transform);
+			TestWorld.Set(init, "init_2", answers[2].answerResult.transform);
+			answers[0].answerResult.right = new UnityEvent();
+			Wire(init);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			game.transform.Find("R1").GetComponent<ClickResult>().right.AddListener(() => game.transform.Find("R2").GetComponent<Collider>().enabled = true);
+			var pick = game.GetPhase<Game1PickPhase>();
+			Assert.True(StandInHost.RunUntil(() => pick.IsRunning, 20));
+			Tap(game, "W1");
+			Tap(game, "R1", 1);
+			Tap(game, "R2", 2);
+			Assert.Equal((2, 2, 2), Committed(game));
 		}
 
 		[Fact]

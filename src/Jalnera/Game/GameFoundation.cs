@@ -43,6 +43,9 @@ namespace Jalnera.Game
         [SerializeField]
         private List<GamePhase> m_Phases = new List<GamePhase>();
 
+        [SerializeField]
+        private bool m_IsCheckMistake = true;
+
         /// <summary>
         /// 游戏用到的配置表
         /// </summary>
@@ -246,13 +249,13 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// 除 except 外的阶段清理数据，准备重新开始一关
+        /// 各阶段做游戏结束的清理（游戏销毁时）
         /// </summary>
-        public void ResetPhases(GamePhase except = null)
+        public void ResetPhases()
         {
             for (int i = 0; i < m_Phases.Count; i++)
             {
-                if (m_Phases[i] != except && m_Phases[i] != null)
+                if (m_Phases[i] != null)
                 {
                     m_Phases[i].ResetPhase();
                 }
@@ -421,9 +424,14 @@ namespace Jalnera.Game
         public int DataMistake { get; set; }
 
         /// <summary>
-        /// 是否统计对错
+        /// 点击阶段(PickShapeClickPhase)是否统计对错：自己统计对错的游戏（如 Game1PickPhase）在预制体上关掉；
+        /// 通关后设为 false，之后的点击不再计入
         /// </summary>
-        public bool IsCheckMistake { get; set; } = true;
+        public bool IsCheckMistake
+        {
+            get { return m_IsCheckMistake; }
+            set { m_IsCheckMistake = value; }
+        }
 
         /// <summary>
         /// 星星：没有错 3 颗，错 1 到 2 次 2 颗，更多 1 颗

@@ -41,7 +41,7 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// 回到开始前的状态（清理本轮的数据）
+        /// 回到开始前的状态（游戏结束的清理）
         /// </summary>
         public void ResetPhase(IGamePhaseParam param = null)
         {
@@ -97,7 +97,7 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// 清理本轮数据，重新开始一关或游戏销毁时调用
+        /// 游戏结束的清理，游戏销毁时调用；换关时不调用（各阶段在 OnPhaseStart 里准备新的一关）
         /// </summary>
         protected virtual void Purge()
         {

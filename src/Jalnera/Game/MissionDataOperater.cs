@@ -87,11 +87,17 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// 当前单词组里各单词的名字
+        /// 当前单词组里各单词的 id（字符串）
         /// </summary>
         public List<string> GetCurGroupWordsStr()
         {
-            return new List<string>(GetCurGroupWords().Values);
+            KeyValueList<int, string> words = GetCurGroupWords();
+            List<string> ids = new List<string>();
+            for (int i = 0; i < words.Size; i++)
+            {
+                ids.Add(words.Keys[i].ToString());
+            }
+            return ids;
         }
 
         /// <summary>

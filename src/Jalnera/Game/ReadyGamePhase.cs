@@ -6,7 +6,8 @@ namespace Jalnera.Game
     /// <summary>
     /// 准备阶段：游戏的第一个阶段。GameFoundation 收到准备通知(ReadyNoticeName)或重新触发 PhaseStart 时
     /// 开始第 curCount 关：取出当前关卡、播放开场动画，然后把 ReadyParam 交给下一个阶段。
-    /// NextLevel 把 curCount 加一；把 curCount 设回 1 即从头开始。
+    /// NextLevel 把 curCount 加一；把 curCount 设回 1 即从头开始。换关时其余阶段不清理：各阶段在 OnPhaseStart
+    /// 里准备本关，Purge 只在游戏销毁时执行。
     /// </summary>
     public class ReadyGamePhase : GamePhase, IReadyGamePhase
     {
@@ -23,17 +24,17 @@ namespace Jalnera.Game
         private MissionSections m_MissionSections = new MissionSections();
 
         private readonly ReadyParam mReadyParam = new ReadyParam { curCount = 1 };
-        private bool mHasStarted;
 
         protected override void OnPhaseStart(IGamePhaseParam param)
         {
             base.OnPhaseStart(param);
-            if (mHasStarted && Foundation != null)
+            if (mReadyParam.curCount == 1)
             {
-                // 再次进入时，其余阶段先清理上一关的数据
-                Foundation.ResetPhases(this);
+                // 第一关从课程当前的关卡开始，之后由游戏按配置改为下一关卡
+                ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                string[] stages = proxy != null ? proxy.StageIDs : null;
+                GameStageID = stages != null && stages.Length > 0 ? stages[0] : string.Empty;
             }
-            mHasStarted = true;
             mReadyParam.levelParam = CurLevel;
 
             AnimList startAnims = StartAnimList;
@@ -79,7 +80,6 @@ namespace Jalnera.Game
         protected override void Purge()
         {
             base.Purge();
-            mHasStarted = false;
             StageNext = 0;
             mReadyParam.curCount = 1;
             mReadyParam.levelParam = null;
@@ -100,9 +100,12 @@ namespace Jalnera.Game
 
         public int StageNext { get; set; }
 
+        /// <summary>
+        /// 游戏自己开始（不受时间线控制，如课程的游戏环节）时也处于测试阶段
+        /// </summary>
         public bool IsTest
         {
-            get { return m_IsTest; }
+            get { return m_IsTest || Foundation != null && Foundation.IsStandalone; }
         }
 
         public string GameStageID { get; set; }

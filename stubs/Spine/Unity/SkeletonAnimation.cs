@@ -13,8 +13,9 @@ namespace Spine.Unity
         public bool loop;
         public float timeScale = 1f;
 
-        Skeleton mSkeleton;
-        AnimationState mState;
+        // runtime state, built from the data asset: a copy (Instantiate) builds its own
+        [System.NonSerialized] Skeleton mSkeleton;
+        [System.NonSerialized] AnimationState mState;
 
         public SkeletonDataAsset SkeletonDataAsset { get { return skeletonDataAsset; } }
 

@@ -11,8 +11,9 @@ namespace Spine.Unity
         public SkeletonDataAsset skeletonDataAsset;
         public float timeScale = 1f;
 
-        Skeleton mSkeleton;
-        AnimationState mState;
+        // runtime state, built from the data asset: a copy (Instantiate) builds its own
+        [System.NonSerialized] Skeleton mSkeleton;
+        [System.NonSerialized] AnimationState mState;
 
         public AnimationState AnimationState { get { Initialize(false); return mState; } }
         public Skeleton Skeleton { get { Initialize(false); return mSkeleton; } }

@@ -11,13 +11,41 @@ namespace Jalnera.Framework.Managers
     /// <summary>
     /// 游戏物体对象池：按int池名保存闲置的物体。取出时池空则复制预制体；还回时停放到
     /// GameObjectPoolComponent下，超过池的上限则销毁。
+    /// <para>物体保持还回时的状态，只由同一种方式取回：ToPool(GameObject) 还回的由 FromPool 取出（取出者自己重置，
+    /// 如 PicBookGame_2 的泡泡），ToPool&lt;T&gt; 还回的由 FromComponentPool&lt;T&gt; 取出；FromPool 不会拿到
+    /// 以组件还回的物体（如点泡泡游戏中 BubbleBody 还回的已点破的泡泡），而是复制预制体。</para>
     /// </summary>
     public class GameObjectPoolManager : Singletons<GameObjectPoolManager>
     {
         private class Pool
         {
-            public readonly Stack<GameObject> idle = new Stack<GameObject>();
+            /// <summary>
+            /// 按还回的方式分开：GameObject 或组件类型
+            /// </summary>
+            public readonly Dictionary<Type, Stack<GameObject>> idle = new Dictionary<Type, Stack<GameObject>>();
             public int max = int.MaxValue;
+
+            public Stack<GameObject> Idle(Type kind)
+            {
+                Stack<GameObject> stack;
+                if (!idle.TryGetValue(kind, out stack))
+                {
+                    stack = new Stack<GameObject>();
+                    idle[kind] = stack;
+                }
+                return stack;
+            }
+
+            public void DestroyIdle(int keep)
+            {
+                foreach (var stack in idle.Values)
+                {
+                    while (stack.Count > keep)
+                    {
+                        GameObjectPoolManager.DestroyIdle(stack.Pop());
+                    }
+                }
+            }
         }
 
         private readonly Dictionary<int, Pool> mPools = new Dictionary<int, Pool>();
@@ -27,7 +55,7 @@ namespace Jalnera.Framework.Managers
         /// </summary>
         public GameObject FromPool(int poolName, ref GameObject prefab, Transform parent = null, bool isActive = true)
         {
-            GameObject target = TakeIdle(poolName);
+            GameObject target = TakeIdle(poolName, typeof(GameObject));
             if (target == null)
             {
                 if (prefab == null)
@@ -46,14 +74,14 @@ namespace Jalnera.Framework.Managers
         public T FromComponentPool<T>(int poolName, ref T prefab, Transform parent = null, bool isActive = true) where T : Component
         {
             T result = null;
-            GameObject target = TakeIdle(poolName);
+            GameObject target = TakeIdle(poolName, typeof(T));
             while (target != null && result == null)
             {
                 result = target.GetComponent<T>();
                 if (result == null)
                 {
                     Object.Destroy(target);
-                    target = TakeIdle(poolName);
+                    target = TakeIdle(poolName, typeof(T));
                 }
             }
             if (result == null)
@@ -77,12 +105,31 @@ namespace Jalnera.Framework.Managers
             {
                 onRecycle(target);
             }
-            Pool pool = GetPool(poolName);
-            if (pool.idle.Contains(target))
+            Park(poolName, typeof(GameObject), target, isActive);
+        }
+
+        public void ToPool<T>(int poolName, T target, Action<T> onRecycle = null, bool isActive = false) where T : Component
+        {
+            if (target == null)
             {
                 return;
             }
-            if (pool.idle.Count >= pool.max)
+            if (onRecycle != null)
+            {
+                onRecycle(target);
+            }
+            Park(poolName, typeof(T), target.gameObject, isActive);
+        }
+
+        private void Park(int poolName, Type kind, GameObject target, bool isActive)
+        {
+            Pool pool = GetPool(poolName);
+            Stack<GameObject> idle = pool.Idle(kind);
+            if (idle.Contains(target))
+            {
+                return;
+            }
+            if (idle.Count >= pool.max)
             {
                 Object.Destroy(target);
                 return;
@@ -96,20 +143,7 @@ namespace Jalnera.Framework.Managers
             {
                 target.SetActive(isActive);
             }
-            pool.idle.Push(target);
-        }
-
-        public void ToPool<T>(int poolName, T target, Action<T> onRecycle = null, bool isActive = false) where T : Component
-        {
-            if (target == null)
-            {
-                return;
-            }
-            if (onRecycle != null)
-            {
-                onRecycle(target);
-            }
-            ToPool(poolName, target.gameObject, null, isActive);
+            idle.Push(target);
         }
 
         /// <summary>
@@ -121,10 +155,7 @@ namespace Jalnera.Framework.Managers
             pool.max = max < 0 ? 0 : max;
             if (isTrimNow)
             {
-                while (pool.idle.Count > pool.max)
-                {
-                    DestroyIdle(pool.idle.Pop());
-                }
+                pool.DestroyIdle(pool.max);
             }
         }
 
@@ -136,10 +167,7 @@ namespace Jalnera.Framework.Managers
             Pool pool;
             if (mPools.TryGetValue(poolName, out pool))
             {
-                while (pool.idle.Count > 0)
-                {
-                    DestroyIdle(pool.idle.Pop());
-                }
+                pool.DestroyIdle(0);
             }
         }
 
@@ -148,10 +176,7 @@ namespace Jalnera.Framework.Managers
             base.Dispose();
             foreach (var pool in mPools.Values)
             {
-                while (pool.idle.Count > 0)
-                {
-                    DestroyIdle(pool.idle.Pop());
-                }
+                pool.DestroyIdle(0);
             }
             mPools.Clear();
         }
@@ -170,16 +195,17 @@ namespace Jalnera.Framework.Managers
         /// <summary>
         /// Objects destroyed while parked are skipped.
         /// </summary>
-        private GameObject TakeIdle(int poolName)
+        private GameObject TakeIdle(int poolName, Type kind)
         {
             Pool pool;
             if (!mPools.TryGetValue(poolName, out pool))
             {
                 return null;
             }
-            while (pool.idle.Count > 0)
+            Stack<GameObject> idle = pool.Idle(kind);
+            while (idle.Count > 0)
             {
-                var target = pool.idle.Pop();
+                var target = idle.Pop();
                 if (target != null)
                 {
                     return target;

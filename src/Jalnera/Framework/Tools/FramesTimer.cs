@@ -5,6 +5,7 @@ namespace Jalnera.Framework.Tools
 
     /// <summary>
     /// 计时器：由GameUpdater逐帧推进，每满time秒调用一次完成回调，共repeatCount次；isLoop为真时一直重复。
+    /// 释放后的计时器由Start或ResetTimer换上新的回调再次使用（如换关时的PickShapePassPhase）。
     /// </summary>
     public class FramesTimer : IDispose
     {
@@ -33,10 +34,7 @@ namespace Jalnera.Framework.Tools
         /// </summary>
         public void Start(Action onComplete, Action<int> onTimer = null, float timeScale = 1f)
         {
-            if (mIsDisposed)
-            {
-                return;
-            }
+            mIsDisposed = false;
             mOnComplete = onComplete;
             mOnTimer = onTimer;
             mTimeScale = timeScale;
@@ -51,6 +49,7 @@ namespace Jalnera.Framework.Tools
         public void ResetTimer(bool isStart, Action onComplete = null, Action<int> onTimer = null, float timeScale = 1f)
         {
             Stop();
+            mIsDisposed = false;
             mOnComplete = onComplete;
             mOnTimer = onTimer;
             mTimeScale = timeScale;
