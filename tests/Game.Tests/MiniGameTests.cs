@@ -9,9 +9,11 @@ using Jalnera.Applications.Data;
 using Jalnera.Framework.Components.Cores;
 using Jalnera.Framework.Cores;
 using Jalnera.Framework.Cores.Commands;
+using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
@@ -34,17 +36,24 @@ namespace Game.Tests
 			setting.SetActive(true);
 
 			string res = Path.Combine(Application.streamingAssetsPath, "AB_Res", "res"), datas = Path.Combine(Application.streamingAssetsPath, "AB_Res", "datas");
-			foreach (string bundle in new[] { "res", "games/game_3.ab", "word_2/word_2.ab", "word_3/word_3.ab" })
+			foreach (string bundle in new[] { "res", "games/game_3.ab" })
 				Bundle(Path.Combine(res, bundle));
+			for (int letter = 2; letter <= 3; letter++)
+				Bundle(Path.Combine(res, $"word_{letter}/word_{letter}.ab"), ($"word_chd_{letter}.wav", ""));
 			// letter 1's bundle holds the sound of its third word and its slow and quick sounds (other art is missing: blank)
-			Bundle(Path.Combine(res, "word_1/word_1.ab"), ("ws_chd_sq_13.wav", ""), ("word_ad_single3_sl_1.wav", ""), ("word_chd_single3_qk_1.wav", ""));
-			Bundle(Path.Combine(datas, "en_game_conf/en_game_conf.ab"), ("en_game_3_config.json", "{\"1\":{\"id\":1,\"levels\":\"1;2;3\"}}"));
+			Bundle(Path.Combine(res, "word_1/word_1.ab"), ("ws_chd_sq_11.wav", ""), ("ws_chd_sq_12.wav", ""), ("ws_chd_sq_13.wav", ""),
+				("word_ad_single3_sl_1.wav", ""), ("word_chd_single3_qk_1.wav", ""), ("word_chd_1.wav", ""));
+			// the games' configs: bubble levels, and the drag game's stages (from the lesson's stage 301 on to 302, the last)
+			Bundle(Path.Combine(datas, "en_game_conf/en_game_conf.ab"), ("en_game_3_config.json", "{\"1\":{\"id\":1,\"levels\":\"1;2;3\"}}"),
+				("en_game_2_config.json", "{\"301\":{\"id\":301,\"open_window\":0,\"capital_small\":0,\"next\":302},\"302\":{\"id\":302,\"open_window\":1,\"capital_small\":1,\"next\":-1}}"),
+				("en_game_7_config.json", "{\"1\":{\"id\":1,\"game_type\":0,\"word_count\":1,\"cur_correct_count\":2,\"cur_word_index\":1,\"is_case_sensitive\":false},"
+					+ "\"2\":{\"id\":2,\"game_type\":0,\"word_count\":1,\"cur_correct_count\":2,\"cur_word_index\":1,\"is_case_sensitive\":true}}"));
 			// the mission proxy's tables (empty but for the letters, their words and groups, and the game's stage)
 			var tables = new Dictionary<string, string>
 			{
 				["en_word_contrast.json"] = "{\"1\":{\"id\":1,\"w_name\":\"A\"},\"2\":{\"id\":2,\"w_name\":\"B\"},\"3\":{\"id\":3,\"w_name\":\"C\"}}",
-				["en_ws_list.json"] = "{\"1\":{\"id\":1,\"lis\":[\"11\",\"12\",\"13\"]}}",
-				["en_ws_relate.json"] = "{\"11\":{\"id\":11,\"en_name\":\"apple\"},\"12\":{\"id\":12,\"en_name\":\"ant\"},\"13\":{\"id\":13,\"en_name\":\"axe\"}}",
+				["en_ws_list.json"] = "{\"1\":{\"id\":1,\"lis\":[\"11\",\"12\",\"13\"]},\"2\":{\"id\":2,\"lis\":[\"21\",\"22\",\"23\"]},\"3\":{\"id\":3,\"lis\":[\"31\",\"32\",\"33\"]}}",
+				["en_ws_relate.json"] = "{\"11\":{\"id\":11,\"en_name\":\"apple\"},\"12\":{\"id\":12,\"en_name\":\"ant\"},\"13\":{\"id\":13,\"en_name\":\"axe\"},\"21\":{\"id\":21,\"en_name\":\"bag\"},\"22\":{\"id\":22,\"en_name\":\"bee\"},\"23\":{\"id\":23,\"en_name\":\"bus\"},\"31\":{\"id\":31,\"en_name\":\"cat\"},\"32\":{\"id\":32,\"en_name\":\"cup\"},\"33\":{\"id\":33,\"en_name\":\"cow\"}}",
 				["en_word_group.json"] = "{\"1\":{\"id\":1,\"level_count\":1,\"lis\":[1,2,3]}}",
 				["en_c_stage_res.json"] = "{\"301\":{\"id\":301,\"prefab_id\":" + ReadyId + ",\"ab_name\":\"games/game_3.ab\",\"stage_res_name\":\"game_3\"}}",
 			};
@@ -255,6 +264,215 @@ namespace Game.Tests
 			Tap(game, "R1", 1);
 			Tap(game, "R2", 2);
 			Assert.Equal((2, 2, 2), Committed(game));
+		}
+
+		/// <summary>Runs until the phase waits for taps (it runs and the input is open).</summary>
+		static void WaitForTaps(GamePhase phase, float seconds = 10) =>
+			Assert.True(StandInHost.RunUntil(() => phase.IsRunning && Singletons<MouseInputer>.Instance.IsOpenInput, seconds));
+
+		[Fact]
+		public void SubmarinePlaysThreeRoundsOfTheLettersPictures()
+		{
+			// the submarine's prefab: three levels over one answer list (its three buttons), the letter's reader
+			mMission.WordIDs = new[] { "1" };
+			mMission.GroupID = "1";
+			var root = GameRoot();
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var init = Child<SubmarineInitPhase>(root, "Init");
+			var answers = init.gameObject.AddComponent<PickAnswerList>();
+			answers.answers = new List<Answer>();
+			TestWorld.Set(init, "m_PickAnswerList", answers);
+			TestWorld.Set(init, "gameSourceReader", init.gameObject.AddComponent<GameSourceReader_5_Submarine>());
+			init.submarineButtons = Enumerable.Range(0, 3).Select(i =>
+			{
+				var button = Wire(Shape(root, "B" + i, 3 * i - 3).gameObject.AddComponent<SubmarineButton>());
+				return button;
+			}).ToList();
+			Wire(Wire(init).submarine);
+			Child<SubmarinePickPhase>(root, "Pick").layerMask = 1 << 8;
+			Wire(Child<SubmarineExitPhase>(root, "Exit"));
+			Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
+			var levels = Enumerable.Range(0, 3).Select(i => Child<LevelComponent>(root, "Level" + i)).ToList();
+			levels.ForEach(l => l.answer = answers);
+			TestWorld.Set(ready, "m_Levels", levels);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var pick = game.GetPhase<SubmarinePickPhase>();
+			var buttons = game.GetPhase<SubmarineInitPhase>().submarineButtons;
+			for (int round = 0; round < 3; round++)
+			{
+				WaitForTaps(pick);
+				if (round == 0)
+					Tap(game, buttons.First(b => !b.isCorrect).name);
+				Tap(game, buttons.First(b => b.isCorrect).name);
+			}
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 10));
+			Assert.Equal((3, 2, 2), Committed(game));
+		}
+
+		/// <summary>Drags the piece onto the target (its place on screen) and lets the game run a while.</summary>
+		static void DragOnto(GameObject piece, GameObject target, float seconds = 1)
+		{
+			Camera cam = Camera.main;
+			StandInHost.Drag(piece, cam.WorldToScreenPoint(target.transform.position) - cam.WorldToScreenPoint(piece.transform.position));
+			StandInHost.RunSeconds(seconds);
+		}
+
+		static T At<T>(T c, float x, float y) where T : Component
+		{
+			c.transform.localPosition = new Vector3(x, y, 0);
+			return c;
+		}
+
+		[Fact]
+		public void FerrisWheelPairsTheLettersWithTheOpenShells()
+		{
+			// the wheel's prefab: three levels over one pair list; three shells (drop targets, layer 9) and the capital and
+			// lowercase bubbles (dragged, layer 8)
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var init = Child<FerrisWheelInitPhase>(root, "Init");
+			var pairs = init.gameObject.AddComponent<ShapePairAnswerList>();
+			TestWorld.Set(init, "answerList", pairs);
+			TestWorld.Set(init, "gameSourceReader", init.gameObject.AddComponent<GameSourceReader_2_FerrisWheel>());
+			init.shellPosList = Enumerable.Range(0, 3).Select(i => At(Child<Transform>(root, "Slot" + i), 3 * i - 3, 3)).ToList();
+			init.shellList = Enumerable.Range(0, 3).Select(i =>
+			{
+				ClickResult shell = Shape(root, "Shell" + i, 3 * i - 3, 3);
+				shell.gameObject.layer = 9;
+				return Wire(shell.gameObject.AddComponent<Shell>());
+			}).ToList();
+			init.paopao_l = Shape(root, "Capital", -2, -3).gameObject.AddComponent<SkeletonAnimation>();
+			init.paopao_r = Shape(root, "Lowercase", 2, -3).gameObject.AddComponent<SkeletonAnimation>();
+			TestWorld.Set(init, "word_C_stay_pos", At(Child<Transform>(root, "StayC"), -2, -3));
+			TestWorld.Set(init, "word_L_stay_pos", At(Child<Transform>(root, "StayL"), 2, -3));
+			Wire(init);
+			var drag = Child<FerrisWhellDragPhase>(root, "Drag");
+			drag.layerMask = 1 << 8;
+			drag.pairLayerMask = 1 << 9;
+			Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
+			var levels = Enumerable.Range(0, 3).Select(i => Child<LevelComponent>(root, "Level" + i)).ToList();
+			levels.ForEach(l => l.answer = pairs);
+			TestWorld.Set(ready, "m_Levels", levels);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var phase = game.GetPhase<FerrisWhellDragPhase>();
+			var answers = game.GetPhase<FerrisWheelInitPhase>();
+			var list = (ShapePairAnswerList)answers.GetComponent<ShapePairAnswerList>();
+			// round 1: the capital dropped on a shut shell goes back (a mistake), then onto the open one
+			WaitForTaps(phase);
+			StandInHost.RunSeconds(3);
+			DragOnto(answers.paopao_l.gameObject, answers.shellList.First(sh => !sh.isOpenState).gameObject);
+			DragOnto(answers.paopao_l.gameObject, list.GetPairObjFromCode(1)[0], 2);
+			Assert.Equal((1, 1), (game.DataCorrect, game.DataMistake));
+			// round 2: the lowercase; round 3: both
+			WaitForTaps(phase);
+			StandInHost.RunSeconds(3);
+			DragOnto(answers.paopao_r.gameObject, list.GetPairObjFromCode(2)[0], 2);
+			WaitForTaps(phase);
+			StandInHost.RunSeconds(3);
+			DragOnto(answers.paopao_l.gameObject, list.GetPairObjFromCode(1)[0]);
+			DragOnto(answers.paopao_r.gameObject, list.GetPairObjFromCode(2)[0], 2);
+			Assert.Equal((4, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void DragShapeFollowsItsStagesConfig()
+		{
+			// the drag game's prefab: its stages config, two levels over one pair list; the submarine's two windows (drop
+			// targets, layer 9) and the capital and lowercase bubbles (dragged, layer 8)
+			mMission.WordIDs = new[] { "1" };
+			mMission.StageIDs = new[] { "301" };
+			var root = GameRoot();
+			TestWorld.Set(root.GetComponent<GameFoundation>(), "m_ConfDefs", new[] { new ConfDef { ABPath = "en_game_conf/en_game_conf.ab", sourcePath = "en_game_2_config.json", name = "en_game_2", proxyConfigName = 2001 } });
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var anim = Child<DragShapeAnimPhase>(root, "Anim");
+			var pairs = anim.gameObject.AddComponent<ShapePairAnswerList>();
+			TestWorld.Set(anim, "answerList", pairs);
+			TestWorld.Set(anim, "gameSourceReader", anim.gameObject.AddComponent<GameSourceReader_2>());
+			foreach (var (side, x) in new[] { ("L", -3), ("R", 3) })
+			{
+				TestWorld.Set(anim, "window_" + side, Shape(root, "Window" + side, x, 3).gameObject.AddComponent<SpriteRenderer>());
+				root.transform.Find("Window" + side).gameObject.layer = 9;
+				TestWorld.Set(anim, "answer_" + side, Shape(root, "Bubble" + side, x, -3).gameObject.AddComponent<SkeletonAnimation>());
+				TestWorld.Set(anim, "anchor_" + side, At(Child<Transform>(root, "Anchor" + side), x, -3));
+			}
+			Wire(anim);
+			var drag = Child<DragPhase>(root, "Drag");
+			drag.layerMask = 1 << 8;
+			drag.pairLayerMask = 1 << 9;
+			Wire(Child<DragShapePassAnimPhase>(root, "PassAnim"));
+			Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
+			var levels = Enumerable.Range(0, 2).Select(i => Child<LevelComponent>(root, "Level" + i)).ToList();
+			levels.ForEach(l => l.answer = pairs);
+			TestWorld.Set(ready, "m_Levels", levels);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var phase = game.GetPhase<DragPhase>();
+			var list = game.GetPhase<DragShapeAnimPhase>().GetComponent<ShapePairAnswerList>();
+			GameObject Bubble(int code) => new[] { "BubbleL", "BubbleR" }.Select(n => game.transform.Find(n).gameObject).First(b => list.GetPairCode(b) == code);
+			// stage 301 opens both windows: each bubble onto its window
+			WaitForTaps(phase, 15);
+			DragOnto(Bubble(1), list.GetPairObjFromCode(1)[0]);
+			DragOnto(Bubble(2), list.GetPairObjFromCode(2)[0]);
+			// stage 302 opens the capital's window only: the lowercase dropped there goes back, then the capital
+			WaitForTaps(phase, 15);
+			DragOnto(Bubble(2), list.GetPairObjFromCode(1)[0]);
+			DragOnto(Bubble(1), list.GetPairObjFromCode(1)[0]);
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 15));
+			Assert.Equal((3, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void KnockToothPlaysBothStagesOfItsConfig()
+		{
+			// the crab game's prefab (a word stage): its stages config, two levels over one pick list, one group of four cards
+			mMission.WordIDs = new[] { "1" };
+			mMission.GroupID = "1";
+			var root = GameRoot();
+			TestWorld.Set(root.GetComponent<GameFoundation>(), "m_ConfDefs", new[] { new ConfDef { ABPath = "en_game_conf/en_game_conf.ab", sourcePath = "en_game_7_config.json", name = "stage_1_conf", proxyConfigName = 7001 } });
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var init = Child<KnockToothInitPhase>(root, "Init");
+			init.stageType = 0;
+			init.jumpCurve = AnimationCurve.Linear(0, 0, 1, 1);
+			init.gameSourceReader_Review_Crab = init.gameObject.AddComponent<GameSourceReader_Review_Crab>();
+			var answers = init.gameObject.AddComponent<PickAnswerList>();
+			answers.answers = new List<Answer>();
+			TestWorld.Set(init, "pickAnswerList", answers);
+			var group = Child<Transform>(root, "Group").gameObject;
+			init.crabPuzzleGroups = new List<CrabPuzzleGroup> { new CrabPuzzleGroup { index = 0, crabCards = Enumerable.Range(0, 4).Select(i =>
+			{
+				ClickResult card = Shape(group, "Card" + i, 3 * i - 4.5f);
+				card.gameObject.AddComponent<Rigidbody>();
+				return Wire(card.gameObject.AddComponent<CrabCard>());
+			}).ToList() } };
+			Child<CrabGamePhase>(root, "Pick").layerMask = 1 << 8;
+			Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
+			var levels = Enumerable.Range(0, 2).Select(i => Child<LevelComponent>(root, "Level" + i)).ToList();
+			levels.ForEach(l => l.answer = answers);
+			TestWorld.Set(ready, "m_Levels", levels);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var pick = game.GetPhase<CrabGamePhase>();
+			var cards = game.GetPhase<KnockToothInitPhase>().crabPuzzleGroups[0].crabCards;
+			// stage 1: a card of another letter, then the letter's two cards; stage 2 (the cards dealt again): its two. Each
+			// stage's taps begin after the letter's hint.
+			for (int stage = 1; stage <= 2; stage++)
+			{
+				Assert.True(StandInHost.RunUntil(() => game.GetReadyGamePhase().CurPlayIndex == stage && pick.IsRunning, 10));
+				StandInHost.RunSeconds(1.5f);
+				if (stage == 1)
+					Tap(game, "Group/" + cards.First(c => c.wordName != "1").name);
+				foreach (CrabCard card in cards.Where(c => c.wordName == "1").ToList())
+					Tap(game, "Group/" + card.name);
+			}
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 4, 10));
+			Assert.Equal((4, 1, 2), Committed(game));
 		}
 
 		[Fact]
