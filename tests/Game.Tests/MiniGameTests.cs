@@ -3,8 +3,10 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
+using Game.Components.TenonGameFacade.CatchToy;
 using Game.Components.TenonGameFacade.ClickBubble;
 using Game.Components.TenonGameFacade.DrinkMilk;
+using Game.Components.TenonGameFacade.ShootFish;
 using Jalnera.Applications.Data;
 using Jalnera.Framework.Components.Cores;
 using Jalnera.Framework.Cores;
@@ -38,13 +40,15 @@ namespace Game.Tests
 			string res = Path.Combine(Application.streamingAssetsPath, "AB_Res", "res"), datas = Path.Combine(Application.streamingAssetsPath, "AB_Res", "datas");
 			foreach (string bundle in new[] { "res", "games/game_3.ab" })
 				Bundle(Path.Combine(res, bundle));
-			for (int letter = 2; letter <= 3; letter++)
-				Bundle(Path.Combine(res, $"word_{letter}/word_{letter}.ab"), ($"word_chd_{letter}.wav", ""));
-			// letter 1's bundle holds the sound of its third word and its slow and quick sounds (other art is missing: blank)
-			Bundle(Path.Combine(res, "word_1/word_1.ab"), ("ws_chd_sq_11.wav", ""), ("ws_chd_sq_12.wav", ""), ("ws_chd_sq_13.wav", ""),
-				("word_ad_single3_sl_1.wav", ""), ("word_chd_single3_qk_1.wav", ""), ("word_chd_1.wav", ""));
+			// each letter's bundles hold the sounds the games play (its words', slow, quick, normal...; art is missing: blank)
+			for (int l = 1; l <= 3; l++)
+			{
+				Bundle(Path.Combine(res, $"word_{l}/word_{l}.ab"), new[] { $"ws_chd_sq_{l}1", $"ws_chd_sq_{l}2", $"ws_chd_sq_{l}3", $"word_ad_single3_sl_{l}",
+					$"word_chd_single3_qk_{l}", $"word_chd_{l}", $"word_sound_normal_{l}" }.Select(n => (n + ".wav", "")).ToArray());
+				Bundle(Path.Combine(res, $"word_test_{l}/word_test_{l}.ab"), ($"cut_null_ws_chd_sq_{l}.wav", ""));
+			}
 			// the games' configs: bubble levels, and the drag game's stages (from the lesson's stage 301 on to 302, the last)
-			Bundle(Path.Combine(datas, "en_game_conf/en_game_conf.ab"), ("en_game_3_config.json", "{\"1\":{\"id\":1,\"levels\":\"1;2;3\"}}"),
+			Bundle(Path.Combine(datas, "en_game_conf/en_game_conf.ab"), ("en_game_3_config.json", "{\"1\":{\"id\":1,\"levels\":\"1;2\"}}"),
 				("en_game_2_config.json", "{\"301\":{\"id\":301,\"open_window\":0,\"capital_small\":0,\"next\":302},\"302\":{\"id\":302,\"open_window\":1,\"capital_small\":1,\"next\":-1}}"),
 				("en_game_7_config.json", "{\"1\":{\"id\":1,\"game_type\":0,\"word_count\":1,\"cur_correct_count\":2,\"cur_word_index\":1,\"is_case_sensitive\":false},"
 					+ "\"2\":{\"id\":2,\"game_type\":0,\"word_count\":1,\"cur_correct_count\":2,\"cur_word_index\":1,\"is_case_sensitive\":true}}"));
@@ -112,29 +116,6 @@ namespace Game.Tests
 			return games.GetGameFoundation(ReadyId);
 		}
 
-		[Fact]
-		public void ClickBubbleResourcePhaseReadsLetterWordsAndLevels()
-		{
-			mMission.WordIDs = new[] { "1" };
-			var root = new GameObject("game_3");
-			root.SetActive(false);
-			var foundation = root.AddComponent<GameFoundation>();
-			TestWorld.Set(foundation, "m_ConfDefs", new[] { new ConfDef { ABPath = "en_game_conf/en_game_conf.ab", sourcePath = "en_game_3_config.json", name = "game3_config", proxyConfigName = 3001 } });
-			var phase = Child<Game_3_SetResPhase>(root, "SetRes");
-			phase.gameRes = phase.gameObject.AddComponent<Game_3_res>();
-			phase.gameRes.wordList.Add(new Game3ResItem());
-			phase.gameResTemp = phase.gameObject.AddComponent<GameSourceReader_Game_3>();
-			StandInHost.AsPrefab(root);
-
-			GameFoundation game = Play(root);
-			Game3ResItem letter = game.GetPhase<Game_3_SetResPhase>().gameRes.wordList[0];
-			Assert.True(StandInHost.RunUntil(() => letter.wordItemList != null && letter.wordItemList.Count == 5, 2));
-			Assert.Equal("A", letter.itemName);
-			Assert.Equal("ws_chd_sq_13", letter.wordItemList[4].wordSound.name);
-			Assert.Equal("1;2;3", game.GetConfValueByName("game3_config", "1", "levels").Value);
-			Assert.Equal("", game.GetConfValueByName("game3_config", "2", "levels").Value);
-		}
-
 		static T Child<T>(GameObject root, string name, float x = 0) where T : Component
 		{
 			var go = new GameObject(name);
@@ -169,15 +150,19 @@ namespace Game.Tests
 			return c;
 		}
 
-		/// <summary>A tappable shape: a ClickResult with a collider on layer 8, at (x, y) before the camera.</summary>
-		static ClickResult Shape(GameObject root, string name, float x, float y = 0)
+		/// <summary>A tappable object carrying T, with a collider on layer 8, at (x, y) before the camera.</summary>
+		static T Tappable<T>(GameObject root, string name, float x, float y = 0) where T : Component
 		{
-			var shape = Child<ClickResult>(root, name, x);
-			shape.transform.localPosition = new Vector3(x, y, 0);
-			shape.gameObject.layer = 8;
-			shape.gameObject.AddComponent<BoxCollider>();
-			return shape;
+			var c = At(Child<T>(root, name), x, y);
+			c.gameObject.layer = 8;
+			c.gameObject.AddComponent<BoxCollider>();
+			return c;
 		}
+
+		static ClickResult Shape(GameObject root, string name, float x, float y = 0) => Tappable<ClickResult>(root, name, x, y);
+
+		/// <summary>A private field's value.</summary>
+		static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
 		/// <summary>A pick level: its answers are tappable shapes in a row at height y, the right ones named "R..".</summary>
 		static LevelComponent PickLevel(GameObject root, float y, params string[] shapes)
@@ -476,20 +461,179 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DrinkMilkResourcePhasePutsTheRightLetterFirst()
+		public void ClickBubblePlaysItsConfiguredLevelsWithFreshBubbles()
 		{
-			mMission.WordIDs = new[] { "2" };
-			mMission.GroupID = "1";
-			var root = new GameObject("game_3");
-			root.SetActive(false);
-			root.AddComponent<GameFoundation>();
-			var phase = Child<DrinkMilkResPhase>(root, "Res");
-			phase.MilkResReader = phase.gameObject.AddComponent<DrinkMilkResReader>();
+			// the bubble game's prefab: its levels config, the letter's resources, the bubble phase with its bubble prefab
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			TestWorld.Set(root.GetComponent<GameFoundation>(), "m_ConfDefs", new[] { new ConfDef { ABPath = "en_game_conf/en_game_conf.ab", sourcePath = "en_game_3_config.json", name = "game3_config", proxyConfigName = 3001 } });
+			var res = Child<Game_3_SetResPhase>(root, "SetRes");
+			res.gameRes = res.gameObject.AddComponent<Game_3_res>();
+			res.gameRes.wordList.Add(new Game3ResItem());
+			res.gameResTemp = res.gameObject.AddComponent<GameSourceReader_Game_3>();
+			var bubble = new GameObject("Bubble") { layer = 8 };
+			bubble.SetActive(false);
+			bubble.AddComponent<Rigidbody>();
+			bubble.AddComponent<BoxCollider>();
+			Wire(bubble.AddComponent<BubbleBody>()).animationCurve = AnimationCurve.Linear(0, 0, 1, 1);
+			var phase = Child<ClickBubblePhase>(root, "Bubbles");
+			phase.bubblePrefab = StandInHost.AsPrefab(bubble);
+			phase.gameRes = res.gameRes;
+			phase.layerMask = 1 << 8;
+			Wire(phase);
+			At(phase.leftStartPoint, -3, 0);
+			At(phase.rightStartPoint, 3, 0);
 			StandInHost.AsPrefab(root);
 
-			var res = Play(root).GetPhase<DrinkMilkResPhase>();
-			Assert.True(StandInHost.RunUntil(() => res.DrinkMilkResList.Count == 3, 2));
-			Assert.Equal(new[] { "2", "1", "3" }, res.DrinkMilkResList.Select(i => i.ID));
+			GameFoundation game = Play(root);
+			var bubbles = game.GetPhase<ClickBubblePhase>().bubbleListParent;
+			List<BubbleBody> Flying(int count)
+			{
+				Assert.True(StandInHost.RunUntil(() => bubbles.GetComponentsInChildren<BubbleBody>().Count(b => !b.isClick) == count, 10));
+				StandInHost.RunSeconds(1);
+				return bubbles.GetComponentsInChildren<BubbleBody>().Where(b => !b.isClick).ToList();
+			}
+			// level 1: one bubble; once it has popped (and gone back to the pool) it takes no tap
+			BubbleBody first = Flying(1)[0];
+			StandInHost.Tap(first.gameObject);
+			StandInHost.RunSeconds(2.2f);
+			StandInHost.Tap(first.gameObject);
+			// level 2: two new bubbles, each popped by a tap; then the game ends, counting no answers
+			foreach (BubbleBody b in Flying(2))
+				StandInHost.Tap(b.gameObject);
+			Assert.True(StandInHost.RunUntil(() => Committed(game).star == 3, 5));
+			Assert.Equal((0, 0, 3), Committed(game));
+		}
+
+		[Fact]
+		public void CatchToyGrabsABallForEachRightButton()
+		{
+			// the claw game's prefab: the group's resources (its reader), the claw phase with three balls in the sliding row and
+			// three letter buttons
+			mMission.WordIDs = new[] { "1" };
+			mMission.GroupID = "1";
+			var root = GameRoot();
+			var res = Child<CatchToyResPhase>(root, "Res");
+			res.CatchToyResReader = res.gameObject.AddComponent<CatchToyResReader>();
+			res.CatchToyResReader.ResPhase = res;
+			var phase = Child<CatchToyPhase>(root, "Catch");
+			phase.ResPhase = res;
+			phase.layerMask = 1 << 8;
+			phase.TransferList = Child<Transform>(root, "Row").gameObject;
+			for (int i = 1; i <= 3; i++)
+			{
+				var ball = Wire(Child<CatchInfo>(phase.TransferList, "Ball" + i));
+				ball.gameObject.AddComponent<SpriteRenderer>();
+				ball.gameObject.AddComponent<SphereCollider>();
+				ball.gameObject.AddComponent<Rigidbody>();
+				TestWorld.Set(phase, "Ball_" + i, ball.gameObject);
+				var button = Wire(Tappable<CatchInfo>(root, "Button" + i, 3 * i - 6, -3));
+				button.ID = i;
+				button.gameObject.AddComponent<SkeletonAnimation>();
+				TestWorld.Set(phase, "Btn_" + i, button.gameObject);
+			}
+			phase.Zhuazi = Child<SkeletonAnimation>(root, "Claw").gameObject;
+			Wire(phase);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var claw = game.GetPhase<CatchToyPhase>();
+			void Press(bool right)
+			{
+				Assert.True(StandInHost.RunUntil(() => Field<bool>(claw, "_isInitRes"), 15));
+				int id = Field<int>(claw, "_gameRightID");
+				Tap(game, "Button" + (right ? id : id % 3 + 1));
+			}
+			// round 1: a wrong letter, then the right one; rounds 2 and 3: the right one
+			Press(false);
+			for (int round = 0; round < 3; round++)
+				Press(true);
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 15));
+			Assert.Equal((3, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void ShootFishSendsEachFishWithItsOtherCase()
+		{
+			// the fish game's prefab: the group's resources, three fish and three answer buttons
+			mMission.WordIDs = new[] { "1" };
+			mMission.GroupID = "1";
+			var root = GameRoot();
+			var res = Child<ShootFishResPhase>(root, "Res");
+			res.FishResReader = res.gameObject.AddComponent<ShootFishResReader>();
+			var phase = Child<ShootFishPhase>(root, "Fish");
+			phase.ResPhase = res;
+			phase.layerMask = 1 << 8;
+			phase.FishBtnList = Enumerable.Range(0, 6).Select(i =>
+			{
+				var info = Wire(Tappable<FishOrBtnInfo>(root, (i < 3 ? "Fish" : "Button") + i, 3 * (i % 3) - 3, i < 3 ? 3 : -3));
+				info.IsFish = i < 3;
+				info.gameObject.AddComponent<SkeletonAnimation>();
+				info.Gu.AddComponent<SkeletonAnimation>();
+				return info;
+			}).ToList();
+			phase.PaoPao = Child<SkeletonAnimation>(root, "Bubbles").gameObject;
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var fish = game.GetPhase<ShootFishPhase>();
+			// two times three fish: the first time a wrong button first (it greys out)
+			for (int shot = 0; shot < 6; shot++)
+			{
+				Assert.True(StandInHost.RunUntil(() => Field<bool>(fish, "_canClick"), 15));
+				int right = Field<int>(fish, "_curreBtnID");
+				if (shot == 0)
+					Tap(game, "Button" + (right == 3 ? 4 : 3));
+				Tap(game, "Button" + right);
+			}
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 6, 15));
+			Assert.Equal((6, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void DrinkMilkPlaysThreeRoundsOfTheLetter()
+		{
+			// the milk game's prefab (letter 2 of group 1): the group's resources, the crocodile and three bottles
+			mMission.WordIDs = new[] { "2" };
+			mMission.GroupID = "1";
+			var root = GameRoot();
+			var res = Child<DrinkMilkResPhase>(root, "Res");
+			res.MilkResReader = res.gameObject.AddComponent<DrinkMilkResReader>();
+			var phase = Child<DrinkMilkPhase>(root, "Milk");
+			phase.ResPhase = res;
+			phase.layerMask = 1 << 8;
+			phase.MilkList = Child<Transform>(root, "Bottles").gameObject;
+			phase.MilkInfoList = Enumerable.Range(1, 3).Select(i =>
+			{
+				var milk = Wire(Tappable<MilkInfo>(phase.MilkList, "Milk" + i, 3 * i - 6));
+				milk.ID = i;
+				milk.gameObject.AddComponent<SkeletonAnimation>();
+				TestWorld.Set(phase, "Milk_" + i, milk.gameObject);
+				return milk;
+			}).ToList();
+			// the crocodile's skeleton has a skin for each bottle
+			var crocodile = At(Child<SkeletonAnimation>(root, "Crocodile"), 0, 3);
+			crocodile.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+			crocodile.skeletonDataAsset.skeletonJSON = new TextAsset("{\"skins\":{\"bai\":{},\"hong\":{},\"huang\":{}}}");
+			phase.Fish = crocodile.gameObject;
+			Wire(phase);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var milk = game.GetPhase<DrinkMilkPhase>();
+			void Press(bool right)
+			{
+				Assert.True(StandInHost.RunUntil(() => Field<bool>(milk, "_isInitRes"), 20));
+				int id = Field<int>(milk, "_gameRightID");
+				// the letter played is the mission's: its sound is the right bottle's
+				Assert.Equal("word_sound_normal_2", milk.MilkInfoList[id - 1].WordSoundName);
+				Tap(game, "Bottles/Milk" + (right ? id : id % 3 + 1), 2);
+			}
+			Press(false);
+			for (int round = 0; round < 3; round++)
+				Press(true);
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 20));
+			Assert.Equal((3, 1, 2), Committed(game));
 		}
 	}
 }
