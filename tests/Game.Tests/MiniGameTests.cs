@@ -3,13 +3,17 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Game.Components.TenonGameFacade.CatchToy;
 using Game.Components.TenonGameFacade.ClickBubble;
 using Game.Components.TenonGameFacade.DrinkMilk;
 using Game.Components.TenonGameFacade.ShootFish;
 using Game.Components.TenonGameFacade.VideoGame1;
 using Game.Components.TenonGameFacade.VideoGame2;
+using Game.Components.TenonGameFacade.WordTestTest;
+using Host;
 using Jalnera.Applications.Data;
+using Jalnera.Applications.UI;
 using Jalnera.Framework.Components.Cores;
 using Jalnera.Framework.Cores;
 using Jalnera.Framework.Cores.Commands;
@@ -139,15 +143,17 @@ namespace Game.Tests
 		}
 
 		/// <summary>Wires the component's empty serialized references as its prefab does: each GameObject, Transform or
-		/// component field (but a phase, which the test hands in) gets a blank child of that name carrying it.</summary>
+		/// component field (but a phase, which the test hands in) gets a blank child of that name carrying it, and a curve
+		/// field a curve (Unity's serializer never leaves one null).</summary>
 		static T Wire<T>(T c) where T : Component
 		{
 			for (System.Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					System.Type ft = f.FieldType;
-					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField)) || f.GetValue(c) is Object o && o != null
-						|| ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || typeof(GamePhase).IsAssignableFrom(ft))) continue;
+					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField)) || f.GetValue(c) != null && !(f.GetValue(c) is Object o && o == null)) continue;
+					if (ft == typeof(AnimationCurve)) f.SetValue(c, new AnimationCurve());
+					if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || typeof(GamePhase).IsAssignableFrom(ft))) continue;
 					var go = new GameObject(f.Name);
 					go.transform.SetParent(c.transform);
 					f.SetValue(c, ft == typeof(GameObject) ? go : ft == typeof(Transform) ? go.transform : go.AddComponent(ft));
@@ -181,6 +187,22 @@ namespace Game.Tests
 			return level;
 		}
 
+		/// <summary>The ready phase's levels: count of them, all over the one answer list (a game that deals its answers each round).</summary>
+		static void Levels(ReadyGamePhase ready, int count, AnswerComponent answer) =>
+			TestWorld.Set(ready, "m_Levels", Enumerable.Range(0, count).Select(i =>
+			{
+				var level = Child<LevelComponent>(ready.transform.parent.gameObject, "Level" + i);
+				level.answer = answer;
+				return level;
+			}).ToList());
+
+		/// <summary>The pass phase, its passing event serialized (never null in a prefab) but wired to nothing.</summary>
+		static void PassPhase(GameObject root) => Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
+
+		/// <summary>The game's config table (from the games' config bundle) under its name.</summary>
+		static void Config(GameObject root, string file, string name, int id) => TestWorld.Set(root.GetComponent<GameFoundation>(), "m_ConfDefs",
+			new[] { new ConfDef { ABPath = "en_game_conf/en_game_conf.ab", sourcePath = file, name = name, proxyConfigName = id } });
+
 		/// <summary>Taps the shape by its name and lets the game run a while.</summary>
 		static void Tap(GameFoundation game, string name, float seconds = 0.5f)
 		{
@@ -204,7 +226,7 @@ namespace Game.Tests
 			var ready = Child<ReadyGamePhase>(root, "Ready");
 			Child<PickBubbleConfigPhase>(root, "Config").gameObject.AddComponent<GameSourceReader_1>();
 			Child<PickShapeClickPhase>(root, "Pick").layerMask = 1 << 8;
-			Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
+			PassPhase(root);
 			TestWorld.Set(root.GetComponentInChildren<PickBubbleConfigPhase>(true), "m_Game1Res", root.GetComponentInChildren<GameSourceReader_1>(true));
 			TestWorld.Set(ready, "m_Levels", new List<LevelComponent> { PickLevel(root, 0, "R1", "W1", "R2"), PickLevel(root, 3, "R3", "W2") });
 			StandInHost.AsPrefab(root);
@@ -236,7 +258,7 @@ namespace Game.Tests
 			TestWorld.Set(config, "m_Game1Res", config.gameObject.AddComponent<GameSourceReader_1>());
 			var init = Child<Game1InitAnimPhase>(root, "Init");
 			Wire(Child<Game1PickPhase>(root, "Pick")).layerMask = 1 << 8;
-			Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
+			PassPhase(root);
 			LevelComponent level = PickLevel(root, 0, "R1", "W1", "R2");
 			TestWorld.Set(ready, "m_Levels", new List<LevelComponent> { level });
 			var answers = ((PickAnswerList)level.answer).answers;
@@ -273,18 +295,12 @@ namespace Game.Tests
 			answers.answers = new List<Answer>();
 			TestWorld.Set(init, "m_PickAnswerList", answers);
 			TestWorld.Set(init, "gameSourceReader", init.gameObject.AddComponent<GameSourceReader_5_Submarine>());
-			init.submarineButtons = Enumerable.Range(0, 3).Select(i =>
-			{
-				var button = Wire(Shape(root, "B" + i, 3 * i - 3).gameObject.AddComponent<SubmarineButton>());
-				return button;
-			}).ToList();
+			init.submarineButtons = Enumerable.Range(0, 3).Select(i => Wire(Shape(root, "B" + i, 3 * i - 3).gameObject.AddComponent<SubmarineButton>())).ToList();
 			Wire(Wire(init).submarine);
 			Child<SubmarinePickPhase>(root, "Pick").layerMask = 1 << 8;
 			Wire(Child<SubmarineExitPhase>(root, "Exit"));
-			Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
-			var levels = Enumerable.Range(0, 3).Select(i => Child<LevelComponent>(root, "Level" + i)).ToList();
-			levels.ForEach(l => l.answer = answers);
-			TestWorld.Set(ready, "m_Levels", levels);
+			PassPhase(root);
+			Levels(ready, 3, answers);
 			StandInHost.AsPrefab(root);
 
 			GameFoundation game = Play(root);
@@ -342,16 +358,14 @@ namespace Game.Tests
 			var drag = Child<FerrisWhellDragPhase>(root, "Drag");
 			drag.layerMask = 1 << 8;
 			drag.pairLayerMask = 1 << 9;
-			Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
-			var levels = Enumerable.Range(0, 3).Select(i => Child<LevelComponent>(root, "Level" + i)).ToList();
-			levels.ForEach(l => l.answer = pairs);
-			TestWorld.Set(ready, "m_Levels", levels);
+			PassPhase(root);
+			Levels(ready, 3, pairs);
 			StandInHost.AsPrefab(root);
 
 			GameFoundation game = Play(root);
 			var phase = game.GetPhase<FerrisWhellDragPhase>();
 			var answers = game.GetPhase<FerrisWheelInitPhase>();
-			var list = (ShapePairAnswerList)answers.GetComponent<ShapePairAnswerList>();
+			var list = answers.GetComponent<ShapePairAnswerList>();
 			// round 1: the capital dropped on a shut shell goes back (a mistake), then onto the open one
 			WaitForTaps(phase);
 			StandInHost.RunSeconds(3);
@@ -377,7 +391,7 @@ namespace Game.Tests
 			mMission.WordIDs = new[] { "1" };
 			mMission.StageIDs = new[] { "301" };
 			var root = GameRoot();
-			TestWorld.Set(root.GetComponent<GameFoundation>(), "m_ConfDefs", new[] { new ConfDef { ABPath = "en_game_conf/en_game_conf.ab", sourcePath = "en_game_2_config.json", name = "en_game_2", proxyConfigName = 2001 } });
+			Config(root, "en_game_2_config.json", "en_game_2", 2001);
 			var ready = Child<ReadyGamePhase>(root, "Ready");
 			var anim = Child<DragShapeAnimPhase>(root, "Anim");
 			var pairs = anim.gameObject.AddComponent<ShapePairAnswerList>();
@@ -395,10 +409,8 @@ namespace Game.Tests
 			drag.layerMask = 1 << 8;
 			drag.pairLayerMask = 1 << 9;
 			Wire(Child<DragShapePassAnimPhase>(root, "PassAnim"));
-			Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
-			var levels = Enumerable.Range(0, 2).Select(i => Child<LevelComponent>(root, "Level" + i)).ToList();
-			levels.ForEach(l => l.answer = pairs);
-			TestWorld.Set(ready, "m_Levels", levels);
+			PassPhase(root);
+			Levels(ready, 2, pairs);
 			StandInHost.AsPrefab(root);
 
 			GameFoundation game = Play(root);
@@ -424,11 +436,10 @@ namespace Game.Tests
 			mMission.WordIDs = new[] { "1" };
 			mMission.GroupID = "1";
 			var root = GameRoot();
-			TestWorld.Set(root.GetComponent<GameFoundation>(), "m_ConfDefs", new[] { new ConfDef { ABPath = "en_game_conf/en_game_conf.ab", sourcePath = "en_game_7_config.json", name = "stage_1_conf", proxyConfigName = 7001 } });
+			Config(root, "en_game_7_config.json", "stage_1_conf", 7001);
 			var ready = Child<ReadyGamePhase>(root, "Ready");
 			var init = Child<KnockToothInitPhase>(root, "Init");
 			init.stageType = 0;
-			init.jumpCurve = AnimationCurve.Linear(0, 0, 1, 1);
 			init.gameSourceReader_Review_Crab = init.gameObject.AddComponent<GameSourceReader_Review_Crab>();
 			var answers = init.gameObject.AddComponent<PickAnswerList>();
 			answers.answers = new List<Answer>();
@@ -440,11 +451,10 @@ namespace Game.Tests
 				card.gameObject.AddComponent<Rigidbody>();
 				return Wire(card.gameObject.AddComponent<CrabCard>());
 			}).ToList() } };
+			Wire(init);
 			Child<CrabGamePhase>(root, "Pick").layerMask = 1 << 8;
-			Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
-			var levels = Enumerable.Range(0, 2).Select(i => Child<LevelComponent>(root, "Level" + i)).ToList();
-			levels.ForEach(l => l.answer = answers);
-			TestWorld.Set(ready, "m_Levels", levels);
+			PassPhase(root);
+			Levels(ready, 2, answers);
 			StandInHost.AsPrefab(root);
 
 			GameFoundation game = Play(root);
@@ -471,7 +481,7 @@ namespace Game.Tests
 			// the bubble game's prefab: its levels config, the letter's resources, the bubble phase with its bubble prefab
 			mMission.WordIDs = new[] { "1" };
 			var root = GameRoot();
-			TestWorld.Set(root.GetComponent<GameFoundation>(), "m_ConfDefs", new[] { new ConfDef { ABPath = "en_game_conf/en_game_conf.ab", sourcePath = "en_game_3_config.json", name = "game3_config", proxyConfigName = 3001 } });
+			Config(root, "en_game_3_config.json", "game3_config", 3001);
 			var res = Child<Game_3_SetResPhase>(root, "SetRes");
 			res.gameRes = res.gameObject.AddComponent<Game_3_res>();
 			res.gameRes.wordList.Add(new Game3ResItem());
@@ -480,7 +490,7 @@ namespace Game.Tests
 			bubble.SetActive(false);
 			bubble.AddComponent<Rigidbody>();
 			bubble.AddComponent<BoxCollider>();
-			Wire(bubble.AddComponent<BubbleBody>()).animationCurve = AnimationCurve.Linear(0, 0, 1, 1);
+			Wire(bubble.AddComponent<BubbleBody>());
 			var phase = Child<ClickBubblePhase>(root, "Bubbles");
 			phase.bubblePrefab = StandInHost.AsPrefab(bubble);
 			phase.gameRes = res.gameRes;
@@ -639,11 +649,9 @@ namespace Game.Tests
 			res.writeDownGoList = new List<GameObject> { WritingLetter(res.gameObject, "Down") };
 			var phase = Child<VideoGame1Phase>(root, "Game");
 			phase.layerMask = 1 << 8;
-			phase.curve = AnimationCurve.Linear(0, 0, 1, 1);
 			var scene = phase.scene3 = Child<VideoGame1Scene3>(root, "Scene3");
 			scene.gamePhase = phase;
 			scene.resPhase = res;
-			scene.curve = phase.curve;
 			for (int i = 1; i <= 7; i++)
 			{
 				var letter = Tappable<SkeletonAnimation>(scene.gameObject, "L" + i, 2 * i - 8, 2);
@@ -652,6 +660,7 @@ namespace Game.Tests
 				typeof(VideoGame1Scene3).GetField("letterPic" + i).SetValue(scene, letter);
 			}
 			Wire(scene);
+			Wire(phase);
 			StandInHost.AsPrefab(root);
 
 			GameFoundation game = Play(root);
@@ -816,6 +825,94 @@ namespace Game.Tests
 				Press(true);
 			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 20));
 			Assert.Equal((3, 1, 2), Committed(game));
+		}
+
+		/// <summary>The word-card test, a game out of the lessons: its card resources come by the start's resource versions, so it
+		/// is played after the start (the host's start scene, against the game-server stand-in serving the host's data).</summary>
+		public class WordCardTestFromTheStart
+		{
+			static string HostData([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
+
+			[Fact]
+			public void WordCardTestAsksEachCardTwiceThenCloses()
+			{
+				TestWorld.Reset();
+				using var server = new GameServerProcess(HostData());
+				StandInHost.RealTime = true;
+				StartScene.Load(StandInHost.DataFolder, HostData(), "http://127.0.0.1", server.Port.ToString());
+				Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
+				StandInHost.RealTime = false;
+				// the word-card test's prefab: the cards' resources (the child's six cards of category 3, from the word-card
+				// table), the two answer rows (pictures, then words), the speaker, the back button and the score panel
+				var cards = new List<string> { "11", "12", "13", "21", "22", "23" };
+				ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).SetWordCardGameInfo(3, ref cards);
+				var root = GameRoot();
+				root.name = "WordCardTest";
+				var res = Child<WordCardTestResPhase>(root, "Res");
+				res.ResReader = res.gameObject.AddComponent<WordCardTestResReader>();
+				res.ResReader.ResPhase = res;
+				var phase = Child<WordCardTestGamePhase>(root, "Test");
+				phase.layerMask = 1 << 8;
+				phase.GameRes = res;
+				AnswerPicInfo_WordCard1 Button(GameObject parent, string name, int id, float x, float y)
+				{
+					var button = Wire(Tappable<AnswerPicInfo_WordCard1>(parent, name, x, y));
+					button.AnswerID = id;
+					button.gameObject.AddComponent<SkeletonAnimation>();
+					return button;
+				}
+				foreach (string row in new[] { "answerGO", "answerGO2" })
+				{
+					var answers = Child<FourAnsList_WordCard1>(root, row);
+					answers.AnsList = Enumerable.Range(1, 4).Select(i => Button(answers.gameObject, "A" + i, i, 3 * i - 7.5f, 0)).ToList();
+					answers.gameObject.SetActive(row == "answerGO");
+					typeof(WordCardTestGamePhase).GetField(row).SetValue(phase, answers);
+				}
+				phase.LabaGO = Button(root, "Speaker", 0, 0, 3).gameObject;
+				phase.LabaPic = phase.LabaGO;
+				phase.backBtn = Button(root, "Back", 99, -6, 3).gameObject;
+				phase.infoPanel = Child<Transform>(root, "Panel").gameObject;
+				phase.ReGameBtn = Button(phase.infoPanel, "Again", -1, -3, -3).gameObject;
+				phase.NextGameBtn = Button(phase.infoPanel, "Next", -2, 3, -3).gameObject;
+				phase.NewGameOverBtnPic = Button(phase.infoPanel, "Finish", -2, 0, -3).gameObject;
+				Wire(phase).infoPanel.SetActive(false);
+				StandInHost.AsPrefab(root);
+
+				// as the word-card table enters it: its prefab (stage 400002), the game made, then (notice 3083) the main page hidden
+				// and the game entered
+				var host = StandInHost.AssetProvider;
+				StandInHost.AssetProvider = (name, type) => name == root.name ? root : host(name, type);
+				var games = Singletons<GameInstanceManager>.Instance;
+				games.InstanceGamePrefab(new KeyValueList<int, bool> { [400002] = true }, Vector3.zero, () => games.InstanceGame(40002, false, 0, null, false), true);
+				Assert.True(StandInHost.RunUntil(() => games.GetGameFoundation(40002) != null, 5));
+				GameFoundation game = games.GetGameFoundation(40002);
+				FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", "UISystem").IsViewVisible = false;
+				games.EnterGame();
+				var test = game.GetPhase<WordCardTestGamePhase>();
+				void Answer(FourAnsList_WordCard1 row, bool right)
+				{
+					Assert.True(StandInHost.RunUntil(() => Field<bool>(test, "canClick"), 10));
+					int id = Field<int>(test, "rightAnsID");
+					StandInHost.Tap(row.AnsList[right ? id - 1 : id % 4].gameObject);
+					StandInHost.RunSeconds(1);
+				}
+				void Panel(string button, string score, string rating)
+				{
+					Assert.True(StandInHost.RunUntil(() => test.infoPanel.activeSelf, 10));
+					Assert.Equal((score, rating), (test.rightRateTextMesh.text, test.pingJiaTextMesh.text));
+					Tap(game, "Panel/" + button, 2);
+				}
+				// level 1, a picture for each card heard (the first one wrong); level 2, a word for each card seen
+				for (int i = 0; i < 6; i++)
+					Answer(test.answerGO, i > 0);
+				Panel("Next", "83", "great");
+				for (int i = 0; i < 6; i++)
+					Answer(test.answerGO2, true);
+				Panel("Finish", "100", "excellent");
+				// the game closes itself: it is gone and the main page (hidden when the game was entered) shows again
+				Assert.True(StandInHost.RunUntil(() => games.GetGameFoundation(40002) == null, 5));
+				Assert.True(FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", "UISystem").IsViewVisible);
+			}
 		}
 	}
 }

@@ -94,6 +94,8 @@ namespace Jalnera.Game
             // 重复实例化同一个游戏时只保留一个监听
             NoticeManagerExtensions.RemoveNotice(m_ReadyNoticeName, OnReadyNotice);
             NoticeManagerExtensions.AddNotice(m_ReadyNoticeName, OnReadyNotice);
+            NoticeManagerExtensions.RemoveNotice(EventID.GameClose, OnGameClose);
+            NoticeManagerExtensions.AddNotice(EventID.GameClose, OnGameClose);
 
             if (m_ConfDefs.Length == 0 && m_AssetDefs.Length == 0)
             {
@@ -163,6 +165,14 @@ namespace Jalnera.Game
             {
                 first.PhaseBegin(notice);
             }
+        }
+
+        /// <summary>
+        /// 游戏自己关闭（单词卡游戏的返回、卡片不足或全部答完）
+        /// </summary>
+        private void OnGameClose(ref INotice notice)
+        {
+            Singletons<GameInstanceManager>.Instance.CloseGame(m_ReadyNoticeName);
         }
 
         private void LinkPhases()
@@ -567,6 +577,7 @@ namespace Jalnera.Game
         private void OnDestroy()
         {
             NoticeManagerExtensions.RemoveNotice(m_ReadyNoticeName, OnReadyNotice);
+            NoticeManagerExtensions.RemoveNotice(EventID.GameClose, OnGameClose);
             ResetPhases();
             if (mAudioClips.Count > 0)
             {

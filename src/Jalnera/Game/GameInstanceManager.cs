@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Jalnera.Applications.Interfaces;
+using Jalnera.Applications.UI;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
@@ -210,6 +212,17 @@ namespace Jalnera.Game
                 Singletons<AssetBundlesManager>.Instance.UnloadAB(res.abUrl, false);
                 mAllRes.Remove(res.abUrl);
             }
+        }
+
+        /// <summary>
+        /// 游戏自己关闭（EventID.GameClose，如单词卡游戏）：销毁游戏并卸载其资源包，重新显示进入游戏时隐藏的首页
+        /// </summary>
+        public void CloseGame(int readyId)
+        {
+            DestroyGamePrefab(readyId, true);
+            IUIAgent mainest = FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", "UISystem");
+            mainest.IsViewVisible = true;
+            ((IVaildabel)mainest).Vaild = true;
         }
 
         public void DestroyAllPrefab(bool isUnloadRes)
