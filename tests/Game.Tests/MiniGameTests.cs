@@ -105,17 +105,18 @@ namespace Game.Tests
 			core.SetActive(true);
 		}
 
-		/// <summary>A bundle in the stand-in's form: a zip of its asset files.</summary>
-		static void Bundle(string path, params (string name, string text)[] files)
+		/// <summary>A bundle in the stand-in's form: a zip of its asset files (in place of the bundle that was there).</summary>
+		internal static void Bundle(string path, params (string name, string text)[] files)
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			File.Delete(path);
 			using var zip = ZipFile.Open(path, ZipArchiveMode.Create);
 			foreach (var f in files)
 				using (var w = new StreamWriter(zip.CreateEntry(f.name).Open())) w.Write(f.text);
 		}
 
 		/// <summary>Instances the game as the lesson does: the words' bundles, the game's bundle by stage, then the prefab, started at once.</summary>
-		static GameFoundation Play(GameObject prefab)
+		internal static GameFoundation Play(GameObject prefab)
 		{
 			StandInHost.AssetProvider = (name, type) => name == prefab.name && type == typeof(GameObject) ? prefab : null;
 			var games = Singletons<GameInstanceManager>.Instance;
@@ -125,7 +126,7 @@ namespace Game.Tests
 			return games.GetGameFoundation(ReadyId);
 		}
 
-		static T Child<T>(GameObject root, string name, float x = 0) where T : Component
+		internal static T Child<T>(GameObject root, string name, float x = 0) where T : Component
 		{
 			var go = new GameObject(name);
 			go.transform.SetParent(root.transform);

@@ -13,7 +13,7 @@ namespace Spine.Unity
         public bool loop;
         public float timeScale = 1f;
 
-        // runtime state, built from the data asset: a copy (Instantiate) builds its own
+        // runtime state, not serialized (a copy builds its own when it wakes)
         [System.NonSerialized] Skeleton mSkeleton;
         [System.NonSerialized] AnimationState mState;
 

@@ -11,7 +11,7 @@ namespace Spine.Unity
         public SkeletonDataAsset skeletonDataAsset;
         public float timeScale = 1f;
 
-        // runtime state, built from the data asset: a copy (Instantiate) builds its own
+        // runtime state, not serialized (a copy builds its own when it wakes)
         [System.NonSerialized] Skeleton mSkeleton;
         [System.NonSerialized] AnimationState mState;
 
