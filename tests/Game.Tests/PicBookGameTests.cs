@@ -35,28 +35,14 @@ namespace Game.Tests
 		static readonly string Res = Path.Combine(Application.streamingAssetsPath, "AB_Res", "res");
 		static readonly string Datas = Path.Combine(Application.streamingAssetsPath, "AB_Res", "datas");
 
-		/// <summary>The lesson's world of the mini-game tests (tables, letters, the game's stage and bundle) on the picture
-		/// book's lesson (letter 1, book 7); the main camera that the game hangs under and taps are cast from; the start
-		/// scene's core controller with its sound command (a game's clip plays for its length, then calls back).</summary>
+		/// <summary>The lesson's world of the mini-game tests (tables, letters, the game's stage and bundle, the main camera,
+		/// the core controller with its sound command) on the picture book's lesson (letter 1, book 7).</summary>
 		public PicBookGameTests()
 		{
 			new MiniGameTests();
 			var mission = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 			mission.WordIDs = new[] { "1" };
 			mission.CurPicbookLessonID = BookId;
-			var camera = new GameObject("Camera") { tag = "MainCamera" };
-			camera.AddComponent<Camera>();
-			camera.transform.position = new Vector3(0, 0, -10);
-			var core = new GameObject("CoreController");
-			core.SetActive(false);
-			var controller = core.AddComponent<CoreController>();
-			controller.m_IsInitInRun = controller.m_IsActiveInRun = true;
-			var sound = core.AddComponent<SoundCommand>();
-			var player = TestWorld.Prefab<SoundPlayerComponent>();
-			TestWorld.Set(player, "m_Player", player.gameObject.AddComponent<AudioSource>());
-			TestWorld.Set(sound, "m_SoundPrefab", player);
-			TestWorld.Set(controller, "m_Commands", new List<Command> { sound });
-			core.SetActive(true);
 		}
 
 		// ---------------- layouts ----------------
