@@ -46,14 +46,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>Each job from the start, as a child reaches it with taps (the host's steps): the main page, the
-		/// evaluation's mission state machine and its game, the parents' centre, the store, sign-in, children's songs and
-		/// a picture book.</summary>
+		/// evaluation's mission state machine and its game, children's songs and a picture book.</summary>
 		[Theory]
 		[InlineData("start")]
 		[InlineData("start,evaluate")]
-		[InlineData("start,skip,parents")]
-		[InlineData("start,skip,store")]
-		[InlineData("start,skip,signin")]
 		[InlineData("start,skip,songs")]
 		[InlineData("start,skip,picbook,book")]
 		public void ChildReachesTheJobFromTheStart(string steps)

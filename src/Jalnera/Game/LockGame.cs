@@ -106,7 +106,7 @@ namespace  Jalnera.Game
         {
             SimpleLoader loader = new SimpleLoader() { IsAutoRelease = true };
             loader.OnLoaded += Loader_OnLoaded;
-            loader.AddABUpdate("lockscreen/lockscreen.ab", "lockscreen.ab");
+            loader.AddABUpdate("lockscreen/lockscreen.ab", "lockscreen.ab", true, true);
         }
 
 

@@ -110,6 +110,11 @@ namespace Jalnera.Game
             IsTransting = false;
         }
 
+        /// <summary>
+        /// 弹出式：由它打开的页面关闭后回到它
+        /// </summary>
+        public override UIShowMode PanelShowMode => UIShowMode.PopUp;
+
         private void ShowPanel(int index)
         {
             int count = m_Panels == null ? 0 : m_Panels.Length;
