@@ -768,13 +768,14 @@ namespace GameServer
 		/// <summary>NetIsVIPUserResultParser reads a bool; nobody has paid here.</summary>
 		public JToken IsPayer(Req r) { User(r); return false; }
 
-		/// <summary>ActivitiesDataOperater: an object keyed by activity, {status, start_time, end_time}; the ones the user joined.</summary>
+		/// <summary>ActivitiesDataOperater: an object keyed by activity, {activity_type (a number), status, start_time, end_time}; the
+		/// ones the user joined.</summary>
 		public JToken Activities(Req r)
 		{
 			Account a = User(r);
 			var o = new JObject();
 			foreach (var kv in a.Activities)
-				o[kv.Key] = new JObject { ["activity_type"] = kv.Key, ["status"] = 1, ["start_time"] = kv.Value.ToString(), ["end_time"] = "0" };
+				o[kv.Key] = new JObject { ["activity_type"] = CourseTables.I(kv.Key), ["status"] = 1, ["start_time"] = kv.Value.ToString(), ["end_time"] = "0" };
 			return o;
 		}
 
