@@ -57,10 +57,9 @@ public static class FinessECS //Finess Entitas Component Sytem
             AddSystem(willAddSystems[i]);
         }
 
-        // Reset, so systems queued before the next start of the containers (after a restart) are
-        // added again.
+        // The flag is never reset, so systems queued after this only get added if the callback
+        // fires again.
         willAddSystems.Clear();
-        isAddContainerReadyCallback = false;
     }
     /// <summary>
     /// 添加系统

@@ -7,9 +7,10 @@ using Jalnera.Framework.Tools;
 public static class NoticeManagerExtensions
 {
     /// <summary>
-    /// Read on every use, so after Core.CloseUp disposes the manager the new one is used.
+    /// Captured once when the class is first used, so it always points to that same singleton
+    /// instance.
     /// </summary>
-    static NoticeManager noticeManager => Singletons<NoticeManager>.Instance;
+    static NoticeManager noticeManager = Singletons<NoticeManager>.Instance;
     /// <summary>
     /// isAppoint sends through the IOC container path instead of the manager directly.
     /// </summary>

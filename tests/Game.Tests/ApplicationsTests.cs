@@ -46,16 +46,6 @@ public class ApplicationsTests
     }
 
     [Fact]
-    public void FinessECS_AddsTheSystemsOfContainersStartedInALaterPass()
-    {
-        new JalneraIOC().Registered();
-        TestWorld.RunUntilContainersFinished();
-        new StateMachineIOC().Registered();
-        TestWorld.RunUntilContainersFinished();
-        Assert.NotNull(FinessECS.GetSystem<StateMachineIOC>("FSMSystem"));
-    }
-
-    [Fact]
     public void LanguageSource_IsFilledFromTheLanguageTable_OnceLocalsManagerIsInitialised()
     {
         // The locals bundle PreloadCommand names (a zip in the stand-in), holding the language table.

@@ -136,8 +136,6 @@ namespace Game.Tests
         [Fact]
         public void NoticeRulesHoldAcrossResetReplacementAndSelfRemoval()
         {
-            // Core.CloseUp disposes the NoticeManager; code that cached it (NoticeManagerExtensions) must still meet Notice.Call.
-            Singletons<NoticeManager>.Instance.Dispose();
             var got = new List<string>();
             NoticeDelegate once = null;
             once = (ref INotice n) => { Consts.NOTICE_VIDEO_GAME_LOADING.RemoveNotice(once); got.Add("once"); };

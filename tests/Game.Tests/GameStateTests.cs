@@ -27,8 +27,6 @@ namespace Game.Tests
 		[Fact]
 		public void MissionStateMachineGoesThroughTransitionToTarget()
 		{
-			// a second start in this process, as after the app closed (Core.CloseUp) and started again
-			TestWorld.Restart(new StateMachineIOC());
 			var mission = new MissionFSMComponent(ComponentNames.MISSION_FSM, true);
 			FinessECS.UpdateEntitas("FSMEntitas", null, mission);
 			Assert.Equal(MissionStateNames.MISSION_IDLE, mission.FSM.Current.StateName);

@@ -36,6 +36,14 @@ namespace Game.Tests
 			Directory.CreateDirectory(ConfigBundle);
 			if (files == null)
 			{
+				// the host's config bundles (every table the proxies read), with the course tables below in place of its own
+				string datas = Path.Combine(StartTests.Data(), "AB_Res", "datas");
+				foreach (string file in Directory.GetFiles(datas, "*.json", SearchOption.AllDirectories))
+				{
+					string target = Path.Combine(Folder, "files", Path.GetRelativePath(datas, file));
+					Directory.CreateDirectory(Path.GetDirectoryName(target));
+					File.Copy(file, target);
+				}
 				File.WriteAllText(Path.Combine(ConfigBundle, "LessonLevelsSetting.json"), "{\"actived_max_level\":1}");
 				File.WriteAllText(Path.Combine(ConfigBundle, "en_word.json"), "{\"101\":{\"level\":1,\"word_sort\":1}}");
 				File.WriteAllText(Path.Combine(ConfigBundle, "en_game_relate_v1.json"),
@@ -85,9 +93,10 @@ namespace Game.Tests
 			controller.m_IsInitInRun = controller.m_IsActiveInRun = true;
 			TestWorld.Set(controller, "m_Commands", new List<Command> { net.AddComponent<NetTokenCommand>(), net.AddComponent<NetCommonCommand>(), net.AddComponent<NetChildCommand>(), net.AddComponent<NetGameCommand>() });
 			net.SetActive(true);
-			// the preload's end: the config bundle in, the mission data read from it, the login entity
+			// the preload's end: the config bundles in, the mission data read from them, the login entity
 			AssetBundlesManager.SetClientConfigsABName("main_confs/main_confs.ab");
-			Singletons<AssetBundlesManager>.Instance.AddABConfig("main_confs/main_confs.ab", AssetBundle.LoadFromFile(server.ConfigBundle));
+			foreach (string bundle in new[] { "main_confs/main_confs.ab", Consts.AB_VIDEOGAME_CONIG })
+				Singletons<AssetBundlesManager>.Instance.AddABConfig(bundle, AssetBundle.LoadFromFile(Path.Combine(server.Folder, "files", bundle)));
 			ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).InitProxy();
 			FinessECS.UpdateEntitas("NetEntitas", null, new NetLoginInfoComponent());
 			Singletons<NetDistributer>.Instance.SetServer("http://127.0.0.1", server.Port.ToString());

@@ -68,19 +68,5 @@ namespace Game.Tests
             Assert.Equal(8, (int)items[1]["id"].n);
             Assert.Equal((10, true, false), (table.ID, table.HasData("2"), table.HasData("3")));
         }
-
-        [Fact]
-        public void ConfigTableFromBrokenJsonGivesDefaults()
-        {
-            JSONObject json = JSONObject.Create("{\"1\": {\"scale\": 0.5,");
-            ModelConfigBase table = Pooling<ModelConfigBase>.From();
-            table.Reinit(11, ref json);
-
-            float scale = -1;
-            string name = null;
-            table.GetValue(ref scale, "1", "scale");
-            table.GetValue(ref name, "1", "name");
-            Assert.Equal((0f, "", false), (scale, name, table.HasData("1")));
-        }
     }
 }

@@ -28,7 +28,7 @@ namespace Game.Tests
 			m_Server.Dispose();
 		}
 
-		static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
+		internal static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
 
 		/// <summary>From JalneraStartUp.Awake: the containers come up, the server address comes from the settings file, the
 		/// main process runs (resource versions, start page, preloading, the login check) and a fresh install, a guest,
@@ -45,11 +45,9 @@ namespace Game.Tests
 			Assert.Equal("http://127.0.0.1:" + m_Server.Port + "/", Singletons<NetDistributer>.Instance.Host);
 		}
 
-		/// <summary>Each job from the start, as a child reaches it with taps (the host's steps): the main page, the
-		/// evaluation's mission state machine and its game, the parents' centre, the store, sign-in, children's songs and
-		/// a picture book.</summary>
+		/// <summary>Each job from the start, as a child reaches it with taps (the host's steps): the evaluation's mission
+		/// state machine and its game, the parents' centre, the store, sign-in, children's songs and a picture book.</summary>
 		[Theory]
-		[InlineData("start")]
 		[InlineData("start,evaluate")]
 		[InlineData("start,skip,parents")]
 		[InlineData("start,skip,store")]

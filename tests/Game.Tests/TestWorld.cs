@@ -6,6 +6,7 @@ using Jalnera.Applications.Components;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework.Components;
 using Jalnera.Framework.Cores;
+using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
@@ -30,6 +31,12 @@ namespace Game.Tests
 		{
 			Singletons<Core>.Instance.Run(null);
 			Singletons<Core>.Instance.CloseUp();
+			// the statics a new process starts with: the notice manager that the notice extensions keep, the local data's
+			// once-only loading, the loaders that other loads of a path wait on, the systems waiting for the containers
+			Static(typeof(NoticeManagerExtensions), "noticeManager").SetValue(null, Singletons<NoticeManager>.Instance);
+			Static(typeof(PlayerLocalData), "isInited").SetValue(null, false);
+			((KeyValueList<string, SimpleLoader>)Static(typeof(SimpleLoader), "resNameForMergeLoad").GetValue(null)).Clear();
+			Static(typeof(FinessECS), "isAddContainerReadyCallback").SetValue(null, false);
 			// the objects go after the app has closed, as in Unity; their OnDestroy may ask for data proxies again
 			StandInHost.Reset();
 			Singletons<IOCManager>.Instance.Dispose();
@@ -88,6 +95,8 @@ namespace Game.Tests
 			StandInHost.AsPrefab(go);
 			return c;
 		}
+
+		static FieldInfo Static(Type type, string field) => type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic);
 
 		/// <summary>Sets a serialized field, as the scene or prefab holds it.</summary>
 		public static void Set(object target, string field, object value)

@@ -141,8 +141,6 @@ namespace Jalnera.Game
             Tester.Instance.Log(33, $"{mChooseLevel}");
             Tester.Instance.Log(-1, mChooseLevel != p.GetValue(),
                 $"waring: Level has change for test, level is {mChooseLevel}");
-            var modulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207);
-            if (modulesData != null) modulesData.CurrentLevelId = mChooseLevel;
         }
 
         [CommandSender(101, 1029, 3, 4, "NetGameNotice", true)]

@@ -39,8 +39,8 @@ namespace Jalnera.Game
             {
                 DebugUtils.LogInColor("error: ", tabelName, " is null.");
             }
-            // A null source is logged and kept as no table (the lookups check for it).
-            Source = source != null ? source.Copy() : null;
+            // A null source is logged but still copied, so this throws after the log.
+            Source = source.Copy();
         }
 
         public override void Dispose()

@@ -16,7 +16,7 @@ namespace Jalnera.Game
     // 游戏本地数据记录
     public class PlayerLocalData : Singletons<PlayerLocalData>, IPrefabData
     {
-        private bool isInited;
+        private static bool isInited;
 
         /// <summary>
         /// 单例就绪的通知名：收到后读入本地数据

@@ -521,8 +521,7 @@ namespace Jalnera.Framework.Loaders
         /// </summary>
         private bool CheckLoadTaskExisted(string value)
         {
-            // An owner whose assets item is gone (disposed, or destroyed with the world it loaded in) never finishes: the path is free.
-            bool isKeyExisted = resNameForMergeLoad.IsContainsKey(value) && resNameForMergeLoad[value].Assets != null;
+            bool isKeyExisted = resNameForMergeLoad.IsContainsKey(value);
             if (!isKeyExisted)
             {
                 resNameForMergeLoad[value] = this;
