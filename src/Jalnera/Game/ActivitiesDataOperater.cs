@@ -160,7 +160,7 @@ namespace Jalnera.Game
 
             // Only activities that are not open and have a nonzero start and end time qualify for
             // participation.
-            if ((int)status.f == 1)
+            if ((int)status.f == (int)ActiveStatu.Open)
             {
                 return false;
             }
@@ -205,8 +205,8 @@ namespace Jalnera.Game
                 item = mActivityListJson[i];
                 ActivityData data = new ActivityData();
                 // A missing activity_type is stored as ActivityType.Null.
-                data.ActivityType = item["activity_type"] == null ? 0 : (int)item["activity_type"].f;
-                data.IsOpen = (int)item["status"].f == 1;
+                data.ActivityType = item["activity_type"] == null ? (int)ActivityType.Null : (int)item["activity_type"].f;
+                data.IsOpen = (int)item["status"].f == (int)ActiveStatu.Open;
                 var endJo = item["end_time"];
                 // The server may send end_time as a string or as a number; GetEndTime accepts
                 // both.

@@ -110,7 +110,7 @@ namespace Jalnera.Game
 
             mCustomShotData = CustomShotData.Instance;
             // The current value is passed as the default, so it is kept if no handler answers.
-            mCustomShotData.isShowRole = (bool)IOCManager.Emit("GetIsShowShotAnimation", mCustomShotData.isShowRole, "GetBoolNotice", "");
+            mCustomShotData.isShowRole = (bool)IOCManager.Emit(ICommand.GET_IS_SHOW_SHOT_ANIMATION, mCustomShotData.isShowRole, "GetBoolNotice", "");
             // A zero scale hides the whole panel without deactivating it, so notices are still
             // received.
             transform.localScale = mCustomShotData.isShowRole ? Vector3.one : Vector3.zero;
@@ -120,12 +120,12 @@ namespace Jalnera.Game
             mStateList = new List<int>();
             mShots = new List<SkeletonGraphicPlay>();
 
-            IsFromLesson = (bool)IOCManager.Emit("GetIsFromLesson", IsFromLesson, "GetBoolNotice", "");
-            IsExperience = (bool)IOCManager.Emit("GetIsExperience", IsExperience, "GetBoolNotice", "");
-            IsFromNavigation = (bool)IOCManager.Emit("GetIsFromNavigation", IsExperience, "GetBoolNotice", "");
+            IsFromLesson = (bool)IOCManager.Emit(ICommand.GET_IS_FROM_LESSON, IsFromLesson, "GetBoolNotice", "");
+            IsExperience = (bool)IOCManager.Emit(ICommand.GET_IS_EXPERIENCE, IsExperience, "GetBoolNotice", "");
+            IsFromNavigation = (bool)IOCManager.Emit(ICommand.GET_IS_FROM_NAVIGATION, IsExperience, "GetBoolNotice", "");
 
             var settingName = "";
-            settingName = (string)IOCManager.Emit("GetShotConfigName", settingName, "GetStringNotice", "");
+            settingName = (string)IOCManager.Emit(ICommand.GET_SHOT_CONFIG_NAME, settingName, "GetStringNotice", "");
             InitShotAnimationConfig(settingName);
             //解析肖像动画并初始化
             InitShotAnimation();
@@ -165,7 +165,7 @@ namespace Jalnera.Game
         /// <param name="settingName"></param>
         private void InitShotAnimationConfig(string settingName)
         {
-            JSONObject jSONObject = assetBundlesManager.GetConfig(Consts.AB_CHILDREN_SONG_CONIG, settingName + ".json");
+            JSONObject jSONObject = assetBundlesManager.GetConfig(ResConfig.EN_CHILDREN_SONG_CONFIG_AB, settingName + ResConfig.JSON);
 
             mModelConfig = Pooling<ChildSongModelConfig>.From();
             mModelConfig.Reinit(1, ref jSONObject);
@@ -209,7 +209,7 @@ namespace Jalnera.Game
             if (mReadyNum == mShots.Count)
             {
                 IOCManager.RemoveNotices(NoticeEnum.SHOT_LOAD_READY, ShotReady);
-                IOCManager.Emit("ShotReady", "1", "GetStringNotice", "");
+                IOCManager.Emit(ICommand.SHOT_READY, "1", "GetStringNotice", "");
             }
         }
         /// <summary>
@@ -255,7 +255,7 @@ namespace Jalnera.Game
         private void AdmireShotEnd(int num)
         {
             CloseSettingBtn();
-            IOCManager.Emit("AdmireShotAnimationEnd", num, "GetIntNotice", "");
+            IOCManager.Emit(ICommand.ADMIRE_SHOT_ANIMATION_END, num, "GetIntNotice", "");
         }
 
         /// <summary>
@@ -411,11 +411,11 @@ namespace Jalnera.Game
 
         private void JudgeState()
         {
-            switch (mCurrentState)
+            switch ((CurrentState)mCurrentState)
             {
                 // IsRestore marks that custom clips are on screen. The next background shot clears
                 // them after clear_time.
-                case 0:
+                case CurrentState.CUSTOMSHOT:
                     {
                         if (!IsRestore)
                         {
@@ -425,7 +425,7 @@ namespace Jalnera.Game
                         StartCustomShots(mCustomShotNum, mCustomShotData);
                     }
                     break;
-                case 1:
+                case CurrentState.BACKSHOT:
                     GetSkeletonMessage();
                     StartShot();
                     if (IsRestore)
@@ -571,14 +571,14 @@ namespace Jalnera.Game
         protected void GoToStudyReportState()
         {
             this.AddNotices(StudyWayNextStepToStudyReport);
-            StudyWayTransfer(3, 1, false);
+            StudyWayTransfer(StudyWayStepEnum.StudyReport_Step, MaskingTypeEnum.MIDDLE, false);
         }
         [RegisterNotification(NoticeEnum.STUDYWAY_NEXTSTEP, true)]
         void StudyWayNextStepToStudyReport(ref INotice param)
         {
             if (missionFSM == null)
             {
-                missionFSM = FinessECS.SearchComponent<MissionFSMComponent>("missionFSM");
+                missionFSM = FinessECS.SearchComponent<MissionFSMComponent>(NameEnum.MISSION_FSM);
             }
             ProxyEnMissions curSongProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             if (curSongProxy != null)
@@ -626,7 +626,7 @@ namespace Jalnera.Game
         {
             NoticeManager.Instance.Unregister(NoticeEnum.ENINTERFACE_NEWNEXTSTEP, OnGetNextStep);
             // 关卡成功完成，获取下一个关卡信息(下一个章节，如果三个章节方式都已经通过则为下一个关卡)
-            this.Appoints<INotice>("GetChildCard", NoticeEnum.NOTICE);
+            this.Appoints<INotice>(ICommand.GET_CHILD_CARD, NoticeEnum.NOTICE);
             3100.Dispatch();
         }
         #endregion
@@ -636,8 +636,8 @@ namespace Jalnera.Game
             IUIAgent enterAgent = FinessECS.GetUIAgent<PartsUIAgent>(Consts.UI_PAGE_MAINEST);
             enterAgent.IsViewVisible = true;
             enterAgent.Vaild = true;
-            IOCManager.Emit("ChildrenSongFinish", true, "GetBoolNotice", "");
-            AppFSMComponent appFSM = FinessECS.SearchComponent<AppFSMComponent>("appFSM");
+            IOCManager.Emit(ICommand.CHILDREN_SONG_FINISH, true, "GetBoolNotice", "");
+            AppFSMComponent appFSM = FinessECS.SearchComponent<AppFSMComponent>(NameEnum.APP_FSM);
             appFSM.TransferToNextState = ApplicationStateNames.MAINEST;
         }
     }

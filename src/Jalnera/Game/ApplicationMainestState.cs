@@ -274,7 +274,7 @@ namespace Jalnera.Game
         /// 评测完成
         /// </summary>
         /// <param name="notice">通知</param>
-        [RegisterNotification(Consts.NOTICE_EVALUATED, true, 4, false)]
+        [RegisterNotification(Consts.NOTICE_EVALUATED, true, AppointFrameType.Trinity, false)]
         void OnEvaluated(ref INotice notice)
         {
             mIsEvaluated = mProfile.IsEvaluated;
@@ -459,7 +459,7 @@ namespace Jalnera.Game
         /// 添加显示的页面名字
         /// </summary>
         /// <param name="notice">打开UI的消息</param>
-        [RegisterNotification(Consts.NOTICE_UI_OPENING, "GetStringNotice", true, 4)]
+        [RegisterNotification(Consts.NOTICE_UI_OPENING, "GetStringNotice", true, AppointFrameType.Trinity)]
         private void AddOpenPageName(ref INotice notice)
         {
             IValueHolder<string> msg = notice as IValueHolder<string>;
@@ -474,7 +474,7 @@ namespace Jalnera.Game
         /// 删除关闭的页面名字
         /// </summary>
         /// <param name="notice">关闭UI的消息</param>
-        [RegisterNotification(Consts.NOTICE_UI_CLOSED, "GetStringNotice", true, 4)]
+        [RegisterNotification(Consts.NOTICE_UI_CLOSED, "GetStringNotice", true, AppointFrameType.Trinity)]
         private void DeleteOpenPageName(ref INotice notice)
         {
             IValueHolder<string> msg = notice as IValueHolder<string>;
@@ -520,7 +520,7 @@ namespace Jalnera.Game
         /// 对外的呈现引导范围接口
         /// </summary>
         /// <param name="param">引导通知</param>
-        [RegisterNotification(Consts.NOTICE_PREPARE_OPEN_GUIDE, false, 4, false)]
+        [RegisterNotification(Consts.NOTICE_PREPARE_OPEN_GUIDE, false, AppointFrameType.Trinity, false)]
         private void OnPrepareOpenGuide(ref INotice param)
         {
             GuideNotice msg = param as GuideNotice;
@@ -543,7 +543,7 @@ namespace Jalnera.Game
         /// 对外的打开默认状态响应
         /// </summary>
         /// <param name="notice">参数</param>
-        [RegisterNotification(Consts.NOTICE_CHANGE_SUB_STATE_DEFAULT, false, 4, false)]
+        [RegisterNotification(Consts.NOTICE_CHANGE_SUB_STATE_DEFAULT, false, AppointFrameType.Trinity, false)]
         private void OnChangeSubStateDefault(ref INotice notice)
         {
             ChangeSubState((int)MainestSubState.None, null);
@@ -553,7 +553,7 @@ namespace Jalnera.Game
         /// 对外的弹出选择框响应
         /// </summary>
         /// <param name="param">参数</param>
-        [RegisterNotification(Consts.NOTICE_SHOW_EVALUT_RESULT, false, 4, false)]
+        [RegisterNotification(Consts.NOTICE_SHOW_EVALUT_RESULT, false, AppointFrameType.Trinity, false)]
         private void OnEvalutResultClose(ref INotice param)
         {
             CheckNeedEvalutingParam ps = new CheckNeedEvalutingParam();
@@ -583,7 +583,7 @@ namespace Jalnera.Game
                 Jalnera.AppointerIOC.IOC.IOCManager.AddNotices(OnEvalutResultClose);
                 Jalnera.AppointerIOC.IOC.IOCManager.AddNotices(AddOpenPageName);
                 Jalnera.AppointerIOC.IOC.IOCManager.AddNotices(DeleteOpenPageName);
-                mUIAgent = FinessECS.GetUIAgent<PartsUIAgent>(Consts.UI_PAGE_MAINEST, "UISystem");
+                mUIAgent = FinessECS.GetUIAgent<PartsUIAgent>(Consts.UI_PAGE_MAINEST, AppName.AppName_UI_UISystem);
                 mUIAgent.ABName = Consts.GetUIABName("ui_mainest_page");
             }
 
@@ -723,7 +723,7 @@ namespace Jalnera.Game
             switch (notifyID)
             {
                 case Consts.NOTICE_UPDATE_CHILD_INFO:
-                    mProfile.ChangeDataByBinderName("headerImage", mProfile.HeadUrl.IsNullOrEmpty() ? "headerDefault":"headerSet");
+                    mProfile.ChangeDataByBinderName(ProfileProxy.BINDER_NAME_HEAD_IMAGE, mProfile.HeadUrl.IsNullOrEmpty() ? ProfileProxy.BINDER_NAME_HEAD_DEFAULT:ProfileProxy.BINDER_NAME_HEAD_SET);
                     break;
             }
         }

@@ -121,7 +121,7 @@ namespace Jalnera.Game
             {
                 // The agent is made only on the first show and reused afterwards; the bundle name
                 // is set just then.
-                mUIAgent = FinessECS.GetUIAgent<PartsUIAgent>("ParentCenterPage", "UISystem");
+                mUIAgent = FinessECS.GetUIAgent<PartsUIAgent>("ParentCenterPage", AppName.AppName_UI_UISystem);
                 mUIAgent.ABName = Consts.GetUIABName("ui_parent_center");
             }
             mUIAgent.IsOpen = true;

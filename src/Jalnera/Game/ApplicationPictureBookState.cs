@@ -89,7 +89,7 @@ namespace Jalnera.Game
             // This second open call passes no callback; OpenUI is reached only through the call in
             // CheckView.
             ViewLoader.CheckUpdateAndOpenView("ui_picturebook_page", "PicbookSelectPage", null, true);
-            IUIAgent mainPage = FinessECS.GetUIAgent<PartsUIAgent>(Consts.UI_PAGE_MAINEST, "UISystem");
+            IUIAgent mainPage = FinessECS.GetUIAgent<PartsUIAgent>(Consts.UI_PAGE_MAINEST, AppName.AppName_UI_UISystem);
             // The main page is closed while picture books are shown, and the main background music
             // is stopped as well.
             mainPage.IsClose = true;

@@ -385,7 +385,7 @@ namespace Jalnera.Game
             }
             else
             {
-                ViewLoader.CheckUpdateAndOpenView("ui_login_page", "LoginPage", null, true, this);
+                ViewLoader.CheckUpdateAndOpenView("ui_login_page", UINames.LoginPage.ToString(), null, true, this);
             }
         }
 
@@ -394,7 +394,7 @@ namespace Jalnera.Game
             // The listener is added before the unlock page opens, so the 3106 notice raised by
             // that flow starts the store lookup.
             NoticeManagerExtensions.AddNotice(3106, GetActivityPrice);
-            ViewLoader.CheckUpdateAndOpenView(new ParentUnlockArg() { HasNext = true }, "ui_parent_unlock_page", "ParentUnlockPage", this);
+            ViewLoader.CheckUpdateAndOpenView(new ParentUnlockArg() { HasNext = true }, "ui_parent_unlock_page", UINames.ParentUnlockPage.ToString(), this);
         }
 
         private void OpenInviteWebPage()
@@ -454,7 +454,7 @@ namespace Jalnera.Game
         private void OnClikeBuy(StoreItem itemInfo)
         {
             // Once the pay page loads, ResetPage raises 412, and Notify then reloads this page.
-            ViewLoader.CheckUpdateAndOpenView(new StorePayUIArg() { SubmitItem = itemInfo, LoadedCallBack = ResetPage }, "ui_store_pay_page", "ConfirmPayPage", this);
+            ViewLoader.CheckUpdateAndOpenView(new StorePayUIArg() { SubmitItem = itemInfo, LoadedCallBack = ResetPage }, "ui_store_pay_page", UINames.ConfirmPayPage.ToString(), this);
         }
 
         private void ResetPage(INotice notice)
@@ -490,7 +490,7 @@ namespace Jalnera.Game
         private void ShowRulesPage()
         {
             ClosePositioningIndex();
-            ViewLoader.CheckUpdateAndOpenView(new CashBackRulesUIArg(), "ui_cash_back_rules_page", "CashBackRulesPage", this);
+            ViewLoader.CheckUpdateAndOpenView(new CashBackRulesUIArg(), "ui_cash_back_rules_page", UINames.CashBackRulesPage.ToString(), this);
         }
     }
 

@@ -24,7 +24,7 @@ namespace Jalnera.Game
         }
         private void BackMenu()
         {
-            IOCManager.Emit("BackSongMenu", true, "GetBoolNotice", "");
+            IOCManager.Emit(ICommand.BACK_SONG_MENU, true, "GetBoolNotice", "");
         }
     }
 

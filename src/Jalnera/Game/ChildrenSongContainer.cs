@@ -116,19 +116,19 @@ namespace Jalnera.Game
         }
         private void SetChildrenSongContainer()
         {
-            IOCManager.Emit("SetChildrenSongContainer", this, "GetChildrenSongContainerNotice", "");
+            IOCManager.Emit(ICommand.SET_CHILDREN_SONG_CONTAINER, this, "GetChildrenSongContainerNotice", "");
         }
 
         private void BackChildrenSongPage()
         {
-            this.Appoints<INotice>("OpenMainBGM", NoticeEnum.NOTICE);
+            this.Appoints<INotice>(ICommand.OPEN_MAIN_BGM, NoticeEnum.NOTICE);
 
             ClosePage();
         }
         private void ClosePage()
         {
-            IOCManager.Emit("CloseSongMenu", true, "GetBoolNotice", "");
-            FinessECS.SearchComponent<AppFSMComponent>("appFSM").
+            IOCManager.Emit(ICommand.CLOSE_SONG_MENU, true, "GetBoolNotice", "");
+            FinessECS.SearchComponent<AppFSMComponent>(NameEnum.APP_FSM).
           TransferToNextState = ApplicationStateNames.MAINEST;
         }
         [RegisterNotification(NoticeEnum.CLOSE_SONG_MENU, true)]
@@ -212,7 +212,7 @@ namespace Jalnera.Game
                 OnComplete(() =>
                 {
                     ChangeMessage(index);
-                    IOCManager.Emit("ChangeSongItemViewSelected", 1, "GetIntNotice", "");
+                    IOCManager.Emit(ICommand.CHANGE_SONGITEM_VIEW_SELECTED, 1, "GetIntNotice", "");
                 });
         }
 
@@ -255,7 +255,7 @@ namespace Jalnera.Game
         {
             int mid = songItems.Length - 1;
             songItems[mid].transform.localPosition = new Vector3(-mMovableMax, 0, 0);//统一为r的坐标
-            IOCManager.Emit("ChangeSongItemViewSelected", -1, "GetIntNotice", "");
+            IOCManager.Emit(ICommand.CHANGE_SONGITEM_VIEW_SELECTED, -1, "GetIntNotice", "");
         }
 
         private void LeftAndRightButtonDisabled()

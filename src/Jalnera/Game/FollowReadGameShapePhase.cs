@@ -350,7 +350,7 @@ namespace Jalnera.Game
         protected override void OnClickDown(InputData arg0)
         {
             // The turn-around sound plays on every click, even when nothing is hit.
-            Foundation.PlayGameAudio("game_0_cards_turnaround");
+            Foundation.PlayGameAudio(VoiceUtils.VoiceKey.game_0_cards_turnaround.ToString());
             Transform _picker = arg0.target;
             if (_picker == null)
                 return;
@@ -600,7 +600,7 @@ namespace Jalnera.Game
 
         public void CollectCard(CardFlip _card)
         {
-            GameObjectPoolManager.Instance.ToPool<CardFlip>(304, _card);
+            GameObjectPoolManager.Instance.ToPool<CardFlip>(ConstManager.GameConst.CardFlip, _card);
         }
         /// <summary>
         /// Returns a new list with the same items in the same order. The input list is not changed.

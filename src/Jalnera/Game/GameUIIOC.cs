@@ -44,9 +44,9 @@ namespace Jalnera.Game
         public override void Finish()
         {
             base.Finish();
-            this.SetAppoint<IValueHolder<bool>>(this, new ContainerIOCDelegate<IValueHolder<bool>>(SetUICameraOrthographic), "GetBoolNotice");
-            this.SetAppoint<INotice>(this, new ContainerIOCDelegate<INotice>(UpdateUIAgents), "Notice");
-            this.SetAppoint<INotice>(this, new ContainerIOCDelegate<INotice>(UIPromptGetTokentActive), "Notice");
+            this.SetAppoint<IValueHolder<bool>>(this, new ContainerIOCDelegate<IValueHolder<bool>>(SetUICameraOrthographic), Constants.CommandIOCNames.UICameraOrthographicChanged);
+            this.SetAppoint<INotice>(this, new ContainerIOCDelegate<INotice>(UpdateUIAgents), Constants.CommandIOCNames.UpdateUIAgents);
+            this.SetAppoint<INotice>(this, new ContainerIOCDelegate<INotice>(UIPromptGetTokentActive), Constants.NoticeKeys.UIPromptGetTokentActive);
             var mUIManager = UIService<UIManager>.Instance;
             mUIManager.UIOpenEvent.AddListener(OnUIOpen);
             mUIManager.UICloseEvent.AddListener(OnUIClose);

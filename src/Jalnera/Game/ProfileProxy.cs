@@ -20,6 +20,13 @@ namespace Jalnera.Game
 	public class ProfileProxy : Proxy, IBinderNames
 	{
 		/// <summary>
+		/// 头像的绑定名，及其两种值：默认头像、已设置的头像
+		/// </summary>
+		public const string BINDER_NAME_HEAD_IMAGE = "headerImage";
+		public const string BINDER_NAME_HEAD_DEFAULT = "headerDefault";
+		public const string BINDER_NAME_HEAD_SET = "headerSet";
+
+		/// <summary>
 		/// 本代理通知其观察者的状态：用户概况从本地库或服务器同步、客户端配置同步
 		/// </summary>
 		public enum Status
