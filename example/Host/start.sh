@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # The start: the game-server stand-in in the background (serving the host's data folder) on 127.0.0.1:${1:-8085}, then
 # the host (example/Host), which starts the game against it and prints the game's log; the server stops with it.
-# Arguments after the port go to the host, e.g. --steps start,evaluate,skip,parents,store,signin,picbook.
+# Arguments after the port go to the host, e.g. --steps start,skip,store,signin,parents,picbook,book (README: the steps).
 set -e
 cd "$(dirname "$0")/../.."
 port=${1:-8085}

@@ -51,6 +51,7 @@ namespace GameServer
 		public string Id, Items = "", Channel = "", Activity = "";
 		public int AccountId;
 		public string Device = "";
+		public bool Paid; // never set: there is no payment provider here
 	}
 
 	sealed class GameStore
@@ -290,11 +291,18 @@ namespace GameServer
 
 		// ---------------- versions and files ----------------
 
-		/// <summary>GetAppVersionUpdate: no newer app is known here, so the client's own version comes back.</summary>
-		public JToken AppVersion(Req r) => new JObject
+		/// <summary>The newest app version that the checks of each app type and channel have sent.</summary>
+		readonly Dictionary<string, int> m_AppVersions = new Dictionary<string, int>();
+
+		/// <summary>GetAppVersionUpdate: the newest app is the highest version that a check of the same app type and channel
+		/// has sent here; an older app is told of it (is_update), never forced to it (there is no installer to hand out).</summary>
+		public JToken AppVersion(Req r)
 		{
-			["is_update"] = false, ["force_upgrade"] = "0", ["version_code"] = r.S("version_code"), ["resource_url"] = "",
-		};
+			string app = r.S("app_type") + "/" + r.S("channel");
+			int sent = r.I("version_code"), newest = Math.Max(sent, m_AppVersions.GetValueOrDefault(app));
+			m_AppVersions[app] = newest;
+			return new JObject { ["is_update"] = newest > sent, ["force_upgrade"] = "0", ["version_code"] = newest.ToString(), ["resource_url"] = "" };
+		}
 
 		/// <summary>The folder's bundles: each file, and each folder named *.ab as one bundle (the AssetBundle stand-in's folder
 		/// form; its files are its assets, served zipped).</summary>
@@ -760,8 +768,8 @@ namespace GameServer
 		/// <summary>No gift for an unpaid order: an empty object (NetReceivedGiftResultParser then leaves the first-pay mark alone).</summary>
 		public JToken OrderGift(Req r) { OrderOf(r.S("user_order_id")); return new JObject(); }
 
-		/// <summary>NetIsVIPUserResultParser reads a bool; nobody has paid here.</summary>
-		public JToken IsPayer(Req r) { User(r); return false; }
+		/// <summary>NetIsVIPUserResultParser reads a bool: whether an order of the account is paid.</summary>
+		public JToken IsPayer(Req r) { Account a = User(r); return m_Orders.Values.Any(o => o.AccountId == a.Id && o.Paid); }
 
 		/// <summary>ActivitiesDataOperater: an object keyed by activity, {status, start_time, end_time}; the ones the user joined.</summary>
 		public JToken Activities(Req r)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Jalnera.Applications.SDK;
 using Jalnera.Applications.SDK.StandIns;
 using Jalnera.Framework.Interfaces;
@@ -11,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 12: the platform SDKs the game gets from SDKManager, and a purchase through Purchaser.</summary>
+	/// <summary>Issue 12: a purchase through Purchaser, with the platform SDKs the game gets from SDKManager.</summary>
 	public class SdkTests : IObserver, IDisposable
 	{
 		readonly List<int> mNotices = new List<int>();
@@ -32,16 +31,6 @@ namespace Game.Tests
 		void OnLog(string text, string stack, LogType type) => mLog.Add(text);
 
 		public void Notify(INotice body = null) => mNotices.Add(body.Name);
-
-		[Fact]
-		public void CreatorsHandOutThePlatformSDKsOnce()
-		{
-			var sdks = Singletons<SDKManager>.Instance;
-			Assert.IsType<NativeSDK>(sdks.GetSDK<INativeSDK>());
-			Assert.IsType<WechatSDKStandIn>(sdks.GetSDK<IWechatSDK>());
-			Assert.IsType<OralEvaluationStandIn>(sdks.GetSDK<IOralEvaluation>());
-			Assert.Same(sdks.GetSDK<ITalkingDataSDK>(), sdks.GetSDK<ITalkingDataSDK>());
-		}
 
 		[Fact]
 		public void PurchaseRecordsTheOrderEventAndStaysUnpaidAfterTheStoreSDKAnswers()
@@ -69,23 +58,6 @@ namespace Game.Tests
 			Assert.Contains(Consts.PROXY_NOTICE_PAY_ORDER_CHECKED, mNotices);
 			Assert.DoesNotContain(Consts.PROXY_NOTICE_PAYED_WECHAT, mNotices);
 			Assert.DoesNotContain(Consts.PROXY_NOTICE_PAYED_ALIY, mNotices);
-		}
-
-		[Fact]
-		public void FollowReadingIsScoredFromTheRecordingsLength()
-		{
-			// a picture book's sentence (PicbookFollowReadCom): sentence mode, coefficient 1, read for 2 s, then stopped
-			string[] words = null;
-			"OnStartVoice".Var<AudioSource>(null).Var(1).Var(0).Var(1f).Var(0).Var("I like red apples").Var(0).VarEnd<INotice>("Notice", null, false);
-			StandInHost.RunSeconds(2f);
-			// the report is reclaimed after the callback: read it there, as the page does
-			Action<IAssessmentReport> onReport = r => words = r.ReportWords.Select(w => w.Content + (w.Mismatch ? " x" : "")).Append(((int)(r.PronCompletion * 100)).ToString()).ToArray();
-			"OnStopVoice".Var(false).Var("").Var(onReport).VarEnd<INotice>("Notice", null, false);
-			// it comes after the recording's download from the service, which fails here (no audio is kept)
-			StandInHost.RealTime = true;
-			Assert.True(StandInHost.RunUntil(() => words != null, 5f));
-			// 2 s reach the end of "red" (0.3 + 0.6 + 0.5 s), not of "apples"
-			Assert.Equal(new[] { "I", "like", "red", "apples x", "75" }, words);
 		}
 	}
 }

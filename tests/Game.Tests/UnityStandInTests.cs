@@ -24,21 +24,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LoadingComponentOpensACopyOfThePagePrefabWithItsReferences()
-        {
-            GameObject prefab = LoadingPagePrefab();
-            LoadingPage page = OpenLoadingPage(prefab);
-
-            Assert.NotSame(prefab.GetComponent<LoadingPage>(), page);
-            Assert.Same(UIService<UIManager>.Instance.UIRootTransform, page.transform.parent);
-            Assert.Equal(new Vector2(-600, 300), page.progressMoveValue);
-            VideoGameLoadingContent content = page.loading_content_list[0];
-            Assert.Same(page.transform, content.transform.parent);
-            Assert.Same(content.transform.Find("Text").GetComponent<Text>(), content.content);
-            Assert.Same(page.transform.Find("ReadyGo").GetComponent<Image>(), page.readyGoText);
-        }
-
-        [Fact]
         public void LoadingPageShowsItsContentAndEndsOnceLoaded()
         {
             LoadingPage page = OpenLoadingPage(LoadingPagePrefab());

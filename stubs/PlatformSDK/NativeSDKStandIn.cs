@@ -1,15 +1,16 @@
+// Stand-in for the phone's native layer behind INativeSDK (the app's Android/iOS plug-in: runtime permissions, the
+// clipboard, the store's rating page, Alipay), which is not on this machine. As a desktop has it: there are no runtime
+// permissions to ask for, so every one is granted; the clipboard is the system's (Unity's copy buffer); there is no
+// rating page (a warning is logged); there is no Alipay, so a payment answers an empty result at once and nothing is
+// paid (the game asks its server for the order's state after any payment anyway).
 using System.Text;
 using Jalnera.Framework.Tools;
 using UnityEngine;
 using UnityEngine.Events;
 
-namespace Jalnera.Applications.SDK
+namespace Jalnera.Applications.SDK.StandIns
 {
-    /// <summary>
-    /// The operating system as a desktop has it: no runtime permissions to ask for (every one is
-    /// granted), the system clipboard, and no store rating page or Alipay.
-    /// </summary>
-    public sealed class NativeSDK : INativeSDK
+    public sealed class NativeSDKStandIn : INativeSDK
     {
         private const string PERMISSION_PREFIX = "android.permission.";
 
@@ -50,8 +51,6 @@ namespace Jalnera.Applications.SDK
 
         public void SendAlipayRequest(string payParams, UnityAction<string> onReturned)
         {
-            // No Alipay here: nothing is paid, and the caller asks the server for the order's
-            // state as after any payment.
             if (onReturned != null)
             {
                 onReturned(string.Empty);
