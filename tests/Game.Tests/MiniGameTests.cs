@@ -3,13 +3,30 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using Game.Components.TenonGameFacade.CatchToy;
 using Game.Components.TenonGameFacade.ClickBubble;
 using Game.Components.TenonGameFacade.DrinkMilk;
+using Game.Components.TenonGameFacade.ShootFish;
+using Game.Components.TenonGameFacade.VideoGame1;
+using Game.Components.TenonGameFacade.VideoGame2;
+using Game.Components.TenonGameFacade.WordTestTest;
+using Host;
 using Jalnera.Applications.Data;
+using Jalnera.Applications.UI;
+using Jalnera.Framework.Components.Cores;
+using Jalnera.Framework.Cores;
+using Jalnera.Framework.Cores.Commands;
+using Jalnera.Framework.Cores.Interacters;
+using Jalnera.Framework.Cores.Notices;
+using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Managers;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
+using Spine.Unity;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 namespace Game.Tests
@@ -30,17 +47,26 @@ namespace Game.Tests
 			setting.SetActive(true);
 
 			string res = Path.Combine(Application.streamingAssetsPath, "AB_Res", "res"), datas = Path.Combine(Application.streamingAssetsPath, "AB_Res", "datas");
-			foreach (string bundle in new[] { "res", "games/game_3.ab", "word_2/word_2.ab", "word_3/word_3.ab" })
+			foreach (string bundle in new[] { "res", "games/game_3.ab" })
 				Bundle(Path.Combine(res, bundle));
-			// letter 1's bundle holds the sound of its third word (other art is missing: blank)
-			Bundle(Path.Combine(res, "word_1/word_1.ab"), ("ws_chd_sq_13.wav", ""));
-			Bundle(Path.Combine(datas, "en_game_conf/en_game_conf.ab"), ("en_game_3_config.json", "{\"1\":{\"id\":1,\"levels\":\"1;2;3\"}}"));
+			// each letter's bundles hold the sounds the games play (its words', slow, quick, normal...; art is missing: blank)
+			for (int l = 1; l <= 3; l++)
+			{
+				Bundle(Path.Combine(res, $"word_{l}/word_{l}.ab"), new[] { $"ws_chd_sq_{l}1", $"ws_chd_sq_{l}2", $"ws_chd_sq_{l}3", $"word_ad_single3_sl_{l}",
+					$"word_chd_single3_qk_{l}", $"word_chd_{l}", $"word_sound_normal_{l}" }.Select(n => (n + ".wav", "")).ToArray());
+				Bundle(Path.Combine(res, $"word_test_{l}/word_test_{l}.ab"), ($"cut_null_ws_chd_sq_{l}.wav", ""));
+			}
+			// the games' configs: bubble levels, and the drag game's stages (from the lesson's stage 301 on to 302, the last)
+			Bundle(Path.Combine(datas, "en_game_conf/en_game_conf.ab"), ("en_game_3_config.json", "{\"1\":{\"id\":1,\"levels\":\"1;2\"}}"),
+				("en_game_2_config.json", "{\"301\":{\"id\":301,\"open_window\":0,\"capital_small\":0,\"next\":302},\"302\":{\"id\":302,\"open_window\":1,\"capital_small\":1,\"next\":-1}}"),
+				("en_game_7_config.json", "{\"1\":{\"id\":1,\"game_type\":0,\"word_count\":1,\"cur_correct_count\":2,\"cur_word_index\":1,\"is_case_sensitive\":false},"
+					+ "\"2\":{\"id\":2,\"game_type\":0,\"word_count\":1,\"cur_correct_count\":2,\"cur_word_index\":1,\"is_case_sensitive\":true}}"));
 			// the mission proxy's tables (empty but for the letters, their words and groups, and the game's stage)
 			var tables = new Dictionary<string, string>
 			{
 				["en_word_contrast.json"] = "{\"1\":{\"id\":1,\"w_name\":\"A\"},\"2\":{\"id\":2,\"w_name\":\"B\"},\"3\":{\"id\":3,\"w_name\":\"C\"}}",
-				["en_ws_list.json"] = "{\"1\":{\"id\":1,\"lis\":[\"11\",\"12\",\"13\"]}}",
-				["en_ws_relate.json"] = "{\"11\":{\"id\":11,\"en_name\":\"apple\"},\"12\":{\"id\":12,\"en_name\":\"ant\"},\"13\":{\"id\":13,\"en_name\":\"axe\"}}",
+				["en_ws_list.json"] = "{\"1\":{\"id\":1,\"lis\":[\"11\",\"12\",\"13\"]},\"2\":{\"id\":2,\"lis\":[\"21\",\"22\",\"23\"]},\"3\":{\"id\":3,\"lis\":[\"31\",\"32\",\"33\"]}}",
+				["en_ws_relate.json"] = "{\"11\":{\"id\":11,\"en_name\":\"apple\"},\"12\":{\"id\":12,\"en_name\":\"ant\"},\"13\":{\"id\":13,\"en_name\":\"axe\"},\"21\":{\"id\":21,\"en_name\":\"bag\"},\"22\":{\"id\":22,\"en_name\":\"bee\"},\"23\":{\"id\":23,\"en_name\":\"bus\"},\"31\":{\"id\":31,\"en_name\":\"cat\"},\"32\":{\"id\":32,\"en_name\":\"cup\"},\"33\":{\"id\":33,\"en_name\":\"cow\"}}",
 				["en_word_group.json"] = "{\"1\":{\"id\":1,\"level_count\":1,\"lis\":[1,2,3]}}",
 				["en_c_stage_res.json"] = "{\"301\":{\"id\":301,\"prefab_id\":" + ReadyId + ",\"ab_name\":\"games/game_3.ab\",\"stage_res_name\":\"game_3\"}}",
 			};
@@ -60,19 +86,37 @@ namespace Game.Tests
 			mMission.InitProxy();
 			Singletons<AllLettersData>.Instance.Dispose();
 			Singletons<AllLettersData>.Instance.Init();
+			// the start scene's main camera, with its water-wave effect, looks at the games from z -10
+			var camera = new GameObject("Camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>();
+			camera.AddComponent<WaterWaveEffect>();
+			camera.transform.position = new Vector3(0, 0, -10);
+			// and its core controller plays the games' sounds (the player prefab: an audio source)
+			var core = new GameObject("CoreController");
+			core.SetActive(false);
+			var controller = core.AddComponent<CoreController>();
+			controller.m_IsInitInRun = controller.m_IsActiveInRun = true;
+			var sound = core.AddComponent<SoundCommand>();
+			TestWorld.Set(sound, "m_Controller", controller);
+			var player = new GameObject("SoundPlayer");
+			player.SetActive(false);
+			TestWorld.Set(player.AddComponent<SoundPlayerComponent>(), "m_Player", player.AddComponent<AudioSource>());
+			TestWorld.Set(sound, "m_SoundPrefab", StandInHost.AsPrefab(player).GetComponent<SoundPlayerComponent>());
+			core.SetActive(true);
 		}
 
-		/// <summary>A bundle in the stand-in's form: a zip of its asset files.</summary>
-		static void Bundle(string path, params (string name, string text)[] files)
+		/// <summary>A bundle in the stand-in's form: a zip of its asset files (in place of the bundle that was there).</summary>
+		internal static void Bundle(string path, params (string name, string text)[] files)
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			File.Delete(path);
 			using var zip = ZipFile.Open(path, ZipArchiveMode.Create);
 			foreach (var f in files)
 				using (var w = new StreamWriter(zip.CreateEntry(f.name).Open())) w.Write(f.text);
 		}
 
 		/// <summary>Instances the game as the lesson does: the words' bundles, the game's bundle by stage, then the prefab, started at once.</summary>
-		static GameFoundation Play(GameObject prefab)
+		internal static GameFoundation Play(GameObject prefab)
 		{
 			StandInHost.AssetProvider = (name, type) => name == prefab.name && type == typeof(GameObject) ? prefab : null;
 			var games = Singletons<GameInstanceManager>.Instance;
@@ -82,30 +126,7 @@ namespace Game.Tests
 			return games.GetGameFoundation(ReadyId);
 		}
 
-		[Fact]
-		public void ClickBubbleResourcePhaseReadsLetterWordsAndLevels()
-		{
-			mMission.WordIDs = new[] { "1" };
-			var root = new GameObject("game_3");
-			root.SetActive(false);
-			var foundation = root.AddComponent<GameFoundation>();
-			TestWorld.Set(foundation, "m_ConfDefs", new[] { new ConfDef { ABPath = "en_game_conf/en_game_conf.ab", sourcePath = "en_game_3_config.json", name = "game3_config", proxyConfigName = 3001 } });
-			var phase = Child<Game_3_SetResPhase>(root, "SetRes");
-			phase.gameRes = phase.gameObject.AddComponent<Game_3_res>();
-			phase.gameRes.wordList.Add(new Game3ResItem());
-			phase.gameResTemp = phase.gameObject.AddComponent<GameSourceReader_Game_3>();
-			StandInHost.AsPrefab(root);
-
-			GameFoundation game = Play(root);
-			Game3ResItem letter = game.GetPhase<Game_3_SetResPhase>().gameRes.wordList[0];
-			Assert.True(StandInHost.RunUntil(() => letter.wordItemList != null && letter.wordItemList.Count == 5, 2));
-			Assert.Equal("A", letter.itemName);
-			Assert.Equal("ws_chd_sq_13", letter.wordItemList[4].wordSound.name);
-			Assert.Equal("1;2;3", game.GetConfValueByName("game3_config", "1", "levels").Value);
-			Assert.Equal("", game.GetConfValueByName("game3_config", "2", "levels").Value);
-		}
-
-		static T Child<T>(GameObject root, string name, float x = 0) where T : Component
+		internal static T Child<T>(GameObject root, string name, float x = 0) where T : Component
 		{
 			var go = new GameObject(name);
 			go.transform.SetParent(root.transform);
@@ -113,62 +134,786 @@ namespace Game.Tests
 			return go.AddComponent<T>();
 		}
 
-		[Fact]
-		public void PickPhaseCountsRightAndWrongAnswersThroughFoundation()
+		/// <summary>A game prefab's root, built inactive, with its foundation.</summary>
+		static GameObject GameRoot()
 		{
-			// the pick game's prefab: a ready phase with one level, whose answers are two tappable shapes, and the pick phase
 			var root = new GameObject("game_3");
 			root.SetActive(false);
 			root.AddComponent<GameFoundation>();
-			var ready = Child<ReadyGamePhase>(root, "Ready");
-			Child<PickShapeClickPhase>(root, "Pick").layerMask = 1 << 8;
-			var level = Child<LevelComponent>(root, "Level");
-			var answers = level.gameObject.AddComponent<PickAnswerList>();
-			level.answer = answers;
-			TestWorld.Set(ready, "m_Levels", new List<LevelComponent> { level });
-			foreach (var (name, x) in new[] { ("Right", -2f), ("Wrong", 2f) })
-			{
-				var shape = Child<ClickResult>(root, name, x);
-				shape.gameObject.layer = 8;
-				shape.gameObject.AddComponent<BoxCollider>();
-				answers.answers.Add(new Answer { name = name, isCorrect = name == "Right", answerResult = shape });
-			}
-			StandInHost.AsPrefab(root);
-			var camera = new GameObject("Camera") { tag = "MainCamera" };
-			camera.AddComponent<Camera>();
-			camera.transform.position = new Vector3(0, 0, -10);
+			return root;
+		}
 
-			GameFoundation game = Play(root);
-			var pick = game.GetPhase<PickShapeClickPhase>();
-			Assert.True(StandInHost.RunUntil(() => pick.IsRunning, 1));
-			// a wrong shape: mistakes (the phase checks the press and again the release), no right answer
-			StandInHost.Tap(game.transform.Find("Wrong").gameObject);
-			StandInHost.RunSeconds(0.2f);
-			int mistakes = game.DataMistake;
-			Assert.Equal(0, game.DataCorrect);
-			Assert.True(mistakes > 0);
-			// the last right shape counts once and passes the phase
-			StandInHost.Tap(game.transform.Find("Right").gameObject);
-			StandInHost.RunSeconds(0.2f);
-			Assert.Equal((1, mistakes), (game.DataCorrect, game.DataMistake));
-			Assert.False(pick.IsRunning);
+		/// <summary>Wires the component's empty serialized references as its prefab does: each GameObject, Transform or
+		/// component field (but a phase, which the test hands in) gets a blank child of that name carrying it, and a curve
+		/// field a curve (Unity's serializer never leaves one null).</summary>
+		static T Wire<T>(T c) where T : Component
+		{
+			for (System.Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					System.Type ft = f.FieldType;
+					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField)) || f.GetValue(c) != null && !(f.GetValue(c) is Object o && o == null)) continue;
+					if (ft == typeof(AnimationCurve)) f.SetValue(c, new AnimationCurve());
+					if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || typeof(GamePhase).IsAssignableFrom(ft))) continue;
+					var go = new GameObject(f.Name);
+					go.transform.SetParent(c.transform);
+					f.SetValue(c, ft == typeof(GameObject) ? go : ft == typeof(Transform) ? go.transform : go.AddComponent(ft));
+				}
+			return c;
+		}
+
+		/// <summary>A tappable object carrying T, with a collider on layer 8, at (x, y) before the camera.</summary>
+		static T Tappable<T>(GameObject root, string name, float x, float y = 0) where T : Component
+		{
+			var c = At(Child<T>(root, name), x, y);
+			c.gameObject.layer = 8;
+			c.gameObject.AddComponent<BoxCollider>();
+			return c;
+		}
+
+		static ClickResult Shape(GameObject root, string name, float x, float y = 0) => Tappable<ClickResult>(root, name, x, y);
+
+		/// <summary>A private field's value.</summary>
+		static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+		/// <summary>A pick level: its answers are tappable shapes in a row at height y, the right ones named "R..".</summary>
+		static LevelComponent PickLevel(GameObject root, float y, params string[] shapes)
+		{
+			var level = Child<LevelComponent>(root, "Level" + y);
+			var answers = level.gameObject.AddComponent<PickAnswerList>();
+			answers.answers = new List<Answer>();
+			level.answer = answers;
+			for (int i = 0; i < shapes.Length; i++)
+				answers.answers.Add(new Answer { name = shapes[i], isCorrect = shapes[i][0] == 'R', answerResult = Shape(root, shapes[i], 3 * i - 3, y) });
+			return level;
+		}
+
+		/// <summary>The ready phase's levels: count of them, all over the one answer list (a game that deals its answers each round).</summary>
+		static void Levels(ReadyGamePhase ready, int count, AnswerComponent answer) =>
+			TestWorld.Set(ready, "m_Levels", Enumerable.Range(0, count).Select(i =>
+			{
+				var level = Child<LevelComponent>(ready.transform.parent.gameObject, "Level" + i);
+				level.answer = answer;
+				return level;
+			}).ToList());
+
+		/// <summary>The pass phase, its passing event serialized (never null in a prefab) but wired to nothing.</summary>
+		static void PassPhase(GameObject root) => Child<PickShapePassPhase>(root, "Pass").passingEvent = new UnityEvent();
+
+		/// <summary>The game's config table (from the games' config bundle) under its name.</summary>
+		static void Config(GameObject root, string file, string name, int id) => TestWorld.Set(root.GetComponent<GameFoundation>(), "m_ConfDefs",
+			new[] { new ConfDef { ABPath = "en_game_conf/en_game_conf.ab", sourcePath = file, name = name, proxyConfigName = id } });
+
+		/// <summary>Taps the shape by its name and lets the game run a while.</summary>
+		static void Tap(GameFoundation game, string name, float seconds = 0.5f)
+		{
+			StandInHost.Tap(game.transform.Find(name).gameObject);
+			StandInHost.RunSeconds(seconds);
+		}
+
+		/// <summary>What the game last committed (its counts and stars; all 0 before its first commit).</summary>
+		static (int right, int wrong, int star) Committed(GameFoundation game)
+		{
+			GamePlayedDataParam data = game.PlayedDataParam;
+			return (data.dataCorrect, data.dataMistake, data.star);
 		}
 
 		[Fact]
-		public void DrinkMilkResourcePhasePutsTheRightLetterFirst()
+		public void PickShapePlaysItsLevelsAndCommitsItsCounts()
 		{
-			mMission.WordIDs = new[] { "2" };
-			mMission.GroupID = "1";
-			var root = new GameObject("game_3");
-			root.SetActive(false);
-			root.AddComponent<GameFoundation>();
-			var phase = Child<DrinkMilkResPhase>(root, "Res");
-			phase.MilkResReader = phase.gameObject.AddComponent<DrinkMilkResReader>();
+			// the pick game's prefab: the ready phase with two levels, the letter's config, the pick and the pass phases
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			Child<PickBubbleConfigPhase>(root, "Config").gameObject.AddComponent<GameSourceReader_1>();
+			Child<PickShapeClickPhase>(root, "Pick").layerMask = 1 << 8;
+			PassPhase(root);
+			TestWorld.Set(root.GetComponentInChildren<PickBubbleConfigPhase>(true), "m_Game1Res", root.GetComponentInChildren<GameSourceReader_1>(true));
+			TestWorld.Set(ready, "m_Levels", new List<LevelComponent> { PickLevel(root, 0, "R1", "W1", "R2"), PickLevel(root, 3, "R3", "W2") });
 			StandInHost.AsPrefab(root);
 
-			var res = Play(root).GetPhase<DrinkMilkResPhase>();
-			Assert.True(StandInHost.RunUntil(() => res.DrinkMilkResList.Count == 3, 2));
-			Assert.Equal(new[] { "2", "1", "3" }, res.DrinkMilkResList.Select(i => i.ID));
+			GameFoundation game = Play(root);
+			var pick = game.GetPhase<PickShapeClickPhase>();
+			Assert.True(StandInHost.RunUntil(() => pick.IsRunning, 2));
+			// level 1: a wrong shape (its press and its release count), two right ones; level 2 starts
+			Tap(game, "W1");
+			Tap(game, "R1");
+			Tap(game, "R2", 2);
+			Assert.Equal((2, 2), (game.DataCorrect, game.DataMistake));
+			Assert.True(StandInHost.RunUntil(() => pick.IsRunning, 2));
+			Tap(game, "W2");
+			Tap(game, "R3", 2);
+			Assert.Equal((3, 4, 1), Committed(game));
+		}
+
+		[Fact]
+		public void Game1CountsEachBubbleOnce()
+		{
+			// game 1's prefab: its pick phase counts the taps itself, so the foundation's click counting is off; the left
+			// bubble's right answer lets the right bubble be tapped
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			TestWorld.Set(root.GetComponent<GameFoundation>(), "m_IsCheckMistake", false);
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var config = Child<PickBubbleConfigPhase>(root, "Config");
+			TestWorld.Set(config, "m_Game1Res", config.gameObject.AddComponent<GameSourceReader_1>());
+			var init = Child<Game1InitAnimPhase>(root, "Init");
+			Wire(Child<Game1PickPhase>(root, "Pick")).layerMask = 1 << 8;
+			PassPhase(root);
+			LevelComponent level = PickLevel(root, 0, "R1", "W1", "R2");
+			TestWorld.Set(ready, "m_Levels", new List<LevelComponent> { level });
+			var answers = ((PickAnswerList)level.answer).answers;
+			TestWorld.Set(init, "init_1", answers[0].answerResult.transform);
+			TestWorld.Set(init, "init_2", answers[2].answerResult.transform);
+			answers[0].answerResult.right = new UnityEvent();
+			Wire(init);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			game.transform.Find("R1").GetComponent<ClickResult>().right.AddListener(() => game.transform.Find("R2").GetComponent<Collider>().enabled = true);
+			var pick = game.GetPhase<Game1PickPhase>();
+			Assert.True(StandInHost.RunUntil(() => pick.IsRunning, 20));
+			Tap(game, "W1");
+			Tap(game, "R1", 1);
+			Tap(game, "R2", 2);
+			Assert.Equal((2, 2, 2), Committed(game));
+		}
+
+		/// <summary>Runs until the phase waits for taps (it runs and the input is open).</summary>
+		static void WaitForTaps(GamePhase phase, float seconds = 10) =>
+			Assert.True(StandInHost.RunUntil(() => phase.IsRunning && Singletons<MouseInputer>.Instance.IsOpenInput, seconds));
+
+		[Fact]
+		public void SubmarinePlaysThreeRoundsOfTheLettersPictures()
+		{
+			// the submarine's prefab: three levels over one answer list (its three buttons), the letter's reader
+			mMission.WordIDs = new[] { "1" };
+			mMission.GroupID = "1";
+			var root = GameRoot();
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var init = Child<SubmarineInitPhase>(root, "Init");
+			var answers = init.gameObject.AddComponent<PickAnswerList>();
+			answers.answers = new List<Answer>();
+			TestWorld.Set(init, "m_PickAnswerList", answers);
+			TestWorld.Set(init, "gameSourceReader", init.gameObject.AddComponent<GameSourceReader_5_Submarine>());
+			init.submarineButtons = Enumerable.Range(0, 3).Select(i => Wire(Shape(root, "B" + i, 3 * i - 3).gameObject.AddComponent<SubmarineButton>())).ToList();
+			Wire(Wire(init).submarine);
+			Child<SubmarinePickPhase>(root, "Pick").layerMask = 1 << 8;
+			Wire(Child<SubmarineExitPhase>(root, "Exit"));
+			PassPhase(root);
+			Levels(ready, 3, answers);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var pick = game.GetPhase<SubmarinePickPhase>();
+			var buttons = game.GetPhase<SubmarineInitPhase>().submarineButtons;
+			for (int round = 0; round < 3; round++)
+			{
+				WaitForTaps(pick);
+				if (round == 0)
+					Tap(game, buttons.First(b => !b.isCorrect).name);
+				Tap(game, buttons.First(b => b.isCorrect).name);
+			}
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 10));
+			Assert.Equal((3, 2, 2), Committed(game));
+		}
+
+		/// <summary>Drags the piece onto the target (its place on screen) and lets the game run a while.</summary>
+		static void DragOnto(GameObject piece, GameObject target, float seconds = 1)
+		{
+			Camera cam = Camera.main;
+			StandInHost.Drag(piece, cam.WorldToScreenPoint(target.transform.position) - cam.WorldToScreenPoint(piece.transform.position));
+			StandInHost.RunSeconds(seconds);
+		}
+
+		static T At<T>(T c, float x, float y) where T : Component
+		{
+			c.transform.localPosition = new Vector3(x, y, 0);
+			return c;
+		}
+
+		[Fact]
+		public void FerrisWheelPairsTheLettersWithTheOpenShells()
+		{
+			// the wheel's prefab: three levels over one pair list; three shells (drop targets, layer 9) and the capital and
+			// lowercase bubbles (dragged, layer 8)
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var init = Child<FerrisWheelInitPhase>(root, "Init");
+			var pairs = init.gameObject.AddComponent<ShapePairAnswerList>();
+			TestWorld.Set(init, "answerList", pairs);
+			TestWorld.Set(init, "gameSourceReader", init.gameObject.AddComponent<GameSourceReader_2_FerrisWheel>());
+			init.shellPosList = Enumerable.Range(0, 3).Select(i => At(Child<Transform>(root, "Slot" + i), 3 * i - 3, 3)).ToList();
+			init.shellList = Enumerable.Range(0, 3).Select(i =>
+			{
+				ClickResult shell = Shape(root, "Shell" + i, 3 * i - 3, 3);
+				shell.gameObject.layer = 9;
+				return Wire(shell.gameObject.AddComponent<Shell>());
+			}).ToList();
+			init.paopao_l = Shape(root, "Capital", -2, -3).gameObject.AddComponent<SkeletonAnimation>();
+			init.paopao_r = Shape(root, "Lowercase", 2, -3).gameObject.AddComponent<SkeletonAnimation>();
+			TestWorld.Set(init, "word_C_stay_pos", At(Child<Transform>(root, "StayC"), -2, -3));
+			TestWorld.Set(init, "word_L_stay_pos", At(Child<Transform>(root, "StayL"), 2, -3));
+			Wire(init);
+			var drag = Child<FerrisWhellDragPhase>(root, "Drag");
+			drag.layerMask = 1 << 8;
+			drag.pairLayerMask = 1 << 9;
+			PassPhase(root);
+			Levels(ready, 3, pairs);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var phase = game.GetPhase<FerrisWhellDragPhase>();
+			var answers = game.GetPhase<FerrisWheelInitPhase>();
+			var list = answers.GetComponent<ShapePairAnswerList>();
+			// round 1: the capital dropped on a shut shell goes back (a mistake), then onto the open one
+			WaitForTaps(phase);
+			StandInHost.RunSeconds(3);
+			DragOnto(answers.paopao_l.gameObject, answers.shellList.First(sh => !sh.isOpenState).gameObject);
+			DragOnto(answers.paopao_l.gameObject, list.GetPairObjFromCode(1)[0], 2);
+			Assert.Equal((1, 1), (game.DataCorrect, game.DataMistake));
+			// round 2: the lowercase; round 3: both
+			WaitForTaps(phase);
+			StandInHost.RunSeconds(3);
+			DragOnto(answers.paopao_r.gameObject, list.GetPairObjFromCode(2)[0], 2);
+			WaitForTaps(phase);
+			StandInHost.RunSeconds(3);
+			DragOnto(answers.paopao_l.gameObject, list.GetPairObjFromCode(1)[0]);
+			DragOnto(answers.paopao_r.gameObject, list.GetPairObjFromCode(2)[0], 2);
+			Assert.Equal((4, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void DragShapeFollowsItsStagesConfig()
+		{
+			// the drag game's prefab: its stages config, two levels over one pair list; the submarine's two windows (drop
+			// targets, layer 9) and the capital and lowercase bubbles (dragged, layer 8)
+			mMission.WordIDs = new[] { "1" };
+			mMission.StageIDs = new[] { "301" };
+			var root = GameRoot();
+			Config(root, "en_game_2_config.json", "en_game_2", 2001);
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var anim = Child<DragShapeAnimPhase>(root, "Anim");
+			var pairs = anim.gameObject.AddComponent<ShapePairAnswerList>();
+			TestWorld.Set(anim, "answerList", pairs);
+			TestWorld.Set(anim, "gameSourceReader", anim.gameObject.AddComponent<GameSourceReader_2>());
+			foreach (var (side, x) in new[] { ("L", -3), ("R", 3) })
+			{
+				TestWorld.Set(anim, "window_" + side, Shape(root, "Window" + side, x, 3).gameObject.AddComponent<SpriteRenderer>());
+				root.transform.Find("Window" + side).gameObject.layer = 9;
+				TestWorld.Set(anim, "answer_" + side, Shape(root, "Bubble" + side, x, -3).gameObject.AddComponent<SkeletonAnimation>());
+				TestWorld.Set(anim, "anchor_" + side, At(Child<Transform>(root, "Anchor" + side), x, -3));
+			}
+			Wire(anim);
+			var drag = Child<DragPhase>(root, "Drag");
+			drag.layerMask = 1 << 8;
+			drag.pairLayerMask = 1 << 9;
+			Wire(Child<DragShapePassAnimPhase>(root, "PassAnim"));
+			PassPhase(root);
+			Levels(ready, 2, pairs);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var phase = game.GetPhase<DragPhase>();
+			var list = game.GetPhase<DragShapeAnimPhase>().GetComponent<ShapePairAnswerList>();
+			GameObject Bubble(int code) => new[] { "BubbleL", "BubbleR" }.Select(n => game.transform.Find(n).gameObject).First(b => list.GetPairCode(b) == code);
+			// stage 301 opens both windows: each bubble onto its window
+			WaitForTaps(phase, 15);
+			DragOnto(Bubble(1), list.GetPairObjFromCode(1)[0]);
+			DragOnto(Bubble(2), list.GetPairObjFromCode(2)[0]);
+			// stage 302 opens the capital's window only: the lowercase dropped there goes back, then the capital
+			WaitForTaps(phase, 15);
+			DragOnto(Bubble(2), list.GetPairObjFromCode(1)[0]);
+			DragOnto(Bubble(1), list.GetPairObjFromCode(1)[0]);
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 15));
+			Assert.Equal((3, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void KnockToothPlaysBothStagesOfItsConfig()
+		{
+			// the crab game's prefab (a word stage): its stages config, two levels over one pick list, one group of four cards
+			mMission.WordIDs = new[] { "1" };
+			mMission.GroupID = "1";
+			var root = GameRoot();
+			Config(root, "en_game_7_config.json", "stage_1_conf", 7001);
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var init = Child<KnockToothInitPhase>(root, "Init");
+			init.stageType = 0;
+			init.gameSourceReader_Review_Crab = init.gameObject.AddComponent<GameSourceReader_Review_Crab>();
+			var answers = init.gameObject.AddComponent<PickAnswerList>();
+			answers.answers = new List<Answer>();
+			TestWorld.Set(init, "pickAnswerList", answers);
+			var group = Child<Transform>(root, "Group").gameObject;
+			init.crabPuzzleGroups = new List<CrabPuzzleGroup> { new CrabPuzzleGroup { index = 0, crabCards = Enumerable.Range(0, 4).Select(i =>
+			{
+				ClickResult card = Shape(group, "Card" + i, 3 * i - 4.5f);
+				card.gameObject.AddComponent<Rigidbody>();
+				return Wire(card.gameObject.AddComponent<CrabCard>());
+			}).ToList() } };
+			Wire(init);
+			Child<CrabGamePhase>(root, "Pick").layerMask = 1 << 8;
+			PassPhase(root);
+			Levels(ready, 2, answers);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var pick = game.GetPhase<CrabGamePhase>();
+			var cards = game.GetPhase<KnockToothInitPhase>().crabPuzzleGroups[0].crabCards;
+			// stage 1: a card of another letter, then the letter's two cards; stage 2 (the cards dealt again): its two. Each
+			// stage's taps begin after the letter's hint.
+			for (int stage = 1; stage <= 2; stage++)
+			{
+				Assert.True(StandInHost.RunUntil(() => game.GetReadyGamePhase().CurPlayIndex == stage && pick.IsRunning, 10));
+				StandInHost.RunSeconds(1.5f);
+				if (stage == 1)
+					Tap(game, "Group/" + cards.First(c => c.wordName != "1").name);
+				foreach (CrabCard card in cards.Where(c => c.wordName == "1").ToList())
+					Tap(game, "Group/" + card.name);
+			}
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 4, 10));
+			Assert.Equal((4, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void ClickBubblePlaysItsConfiguredLevelsWithFreshBubbles()
+		{
+			// the bubble game's prefab: its levels config, the letter's resources, the bubble phase with its bubble prefab
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			Config(root, "en_game_3_config.json", "game3_config", 3001);
+			var res = Child<Game_3_SetResPhase>(root, "SetRes");
+			res.gameRes = res.gameObject.AddComponent<Game_3_res>();
+			res.gameRes.wordList.Add(new Game3ResItem());
+			res.gameResTemp = res.gameObject.AddComponent<GameSourceReader_Game_3>();
+			var bubble = new GameObject("Bubble") { layer = 8 };
+			bubble.SetActive(false);
+			bubble.AddComponent<Rigidbody>();
+			bubble.AddComponent<BoxCollider>();
+			Wire(bubble.AddComponent<BubbleBody>());
+			var phase = Child<ClickBubblePhase>(root, "Bubbles");
+			phase.bubblePrefab = StandInHost.AsPrefab(bubble);
+			phase.gameRes = res.gameRes;
+			phase.layerMask = 1 << 8;
+			Wire(phase);
+			At(phase.leftStartPoint, -3, 0);
+			At(phase.rightStartPoint, 3, 0);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var bubbles = game.GetPhase<ClickBubblePhase>().bubbleListParent;
+			List<BubbleBody> Flying(int count)
+			{
+				Assert.True(StandInHost.RunUntil(() => bubbles.GetComponentsInChildren<BubbleBody>().Count(b => !b.isClick) == count, 10));
+				StandInHost.RunSeconds(1);
+				return bubbles.GetComponentsInChildren<BubbleBody>().Where(b => !b.isClick).ToList();
+			}
+			// level 1: one bubble; once it has popped (and gone back to the pool) it takes no tap
+			BubbleBody first = Flying(1)[0];
+			StandInHost.Tap(first.gameObject);
+			StandInHost.RunSeconds(2.2f);
+			StandInHost.Tap(first.gameObject);
+			// level 2: two new bubbles, each popped by a tap; then the game ends, counting no answers
+			foreach (BubbleBody b in Flying(2))
+				StandInHost.Tap(b.gameObject);
+			Assert.True(StandInHost.RunUntil(() => Committed(game).star == 3, 5));
+			Assert.Equal((0, 0, 3), Committed(game));
+		}
+
+		[Fact]
+		public void CatchToyGrabsABallForEachRightButton()
+		{
+			// the claw game's prefab: the group's resources (its reader), the claw phase with three balls in the sliding row and
+			// three letter buttons
+			mMission.WordIDs = new[] { "1" };
+			mMission.GroupID = "1";
+			var root = GameRoot();
+			var res = Child<CatchToyResPhase>(root, "Res");
+			res.CatchToyResReader = res.gameObject.AddComponent<CatchToyResReader>();
+			res.CatchToyResReader.ResPhase = res;
+			var phase = Child<CatchToyPhase>(root, "Catch");
+			phase.ResPhase = res;
+			phase.layerMask = 1 << 8;
+			phase.TransferList = Child<Transform>(root, "Row").gameObject;
+			for (int i = 1; i <= 3; i++)
+			{
+				var ball = Wire(Child<CatchInfo>(phase.TransferList, "Ball" + i));
+				ball.gameObject.AddComponent<SpriteRenderer>();
+				ball.gameObject.AddComponent<SphereCollider>();
+				ball.gameObject.AddComponent<Rigidbody>();
+				TestWorld.Set(phase, "Ball_" + i, ball.gameObject);
+				var button = Wire(Tappable<CatchInfo>(root, "Button" + i, 3 * i - 6, -3));
+				button.ID = i;
+				button.gameObject.AddComponent<SkeletonAnimation>();
+				TestWorld.Set(phase, "Btn_" + i, button.gameObject);
+			}
+			phase.Zhuazi = Child<SkeletonAnimation>(root, "Claw").gameObject;
+			Wire(phase);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var claw = game.GetPhase<CatchToyPhase>();
+			void Press(bool right)
+			{
+				Assert.True(StandInHost.RunUntil(() => Field<bool>(claw, "_isInitRes"), 15));
+				int id = Field<int>(claw, "_gameRightID");
+				Tap(game, "Button" + (right ? id : id % 3 + 1));
+			}
+			// round 1: a wrong letter, then the right one; rounds 2 and 3: the right one
+			Press(false);
+			for (int round = 0; round < 3; round++)
+				Press(true);
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 15));
+			Assert.Equal((3, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void ShootFishSendsEachFishWithItsOtherCase()
+		{
+			// the fish game's prefab: the group's resources, three fish and three answer buttons
+			mMission.WordIDs = new[] { "1" };
+			mMission.GroupID = "1";
+			var root = GameRoot();
+			var res = Child<ShootFishResPhase>(root, "Res");
+			res.FishResReader = res.gameObject.AddComponent<ShootFishResReader>();
+			var phase = Child<ShootFishPhase>(root, "Fish");
+			phase.ResPhase = res;
+			phase.layerMask = 1 << 8;
+			phase.FishBtnList = Enumerable.Range(0, 6).Select(i =>
+			{
+				var info = Wire(Tappable<FishOrBtnInfo>(root, (i < 3 ? "Fish" : "Button") + i, 3 * (i % 3) - 3, i < 3 ? 3 : -3));
+				info.IsFish = i < 3;
+				info.gameObject.AddComponent<SkeletonAnimation>();
+				info.Gu.AddComponent<SkeletonAnimation>();
+				return info;
+			}).ToList();
+			phase.PaoPao = Child<SkeletonAnimation>(root, "Bubbles").gameObject;
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var fish = game.GetPhase<ShootFishPhase>();
+			// two times three fish: the first time a wrong button first (it greys out)
+			for (int shot = 0; shot < 6; shot++)
+			{
+				Assert.True(StandInHost.RunUntil(() => Field<bool>(fish, "_canClick"), 15));
+				int right = Field<int>(fish, "_curreBtnID");
+				if (shot == 0)
+					Tap(game, "Button" + (right == 3 ? 4 : 3));
+				Tap(game, "Button" + right);
+			}
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 6, 15));
+			Assert.Equal((6, 1, 2), Committed(game));
+		}
+
+		/// <summary>The lesson's flow as a video game sees it: it counts what the game reports (notice 2135: right or wrong)
+		/// and moves the game on (notice 2134, NextStep).</summary>
+		static void FollowReports(GameFoundation game) => Singletons<NoticeManager>.Instance.Register(2135, (ref INotice n) =>
+		{
+			if (((CommonValueNotice<bool>)n).Value) game.DataCorrect++;
+			else game.DataMistake++;
+		});
+
+		static void NextStep(float seconds = 1.5f)
+		{
+			NoticeManagerExtensions.Dispatch(2134);
+			StandInHost.RunSeconds(seconds);
+		}
+
+		/// <summary>A letter to write: its outline with the line, then the points of its one stroke (start, middle, end).</summary>
+		static GameObject WritingLetter(GameObject parent, string name)
+		{
+			var letter = Child<SpriteRenderer>(parent, name);
+			Child<SpriteRenderer>(letter.gameObject, "Line");
+			foreach (var (point, x) in new[] { ("S", -2), ("SE", 0), ("EE", 2) })
+			{
+				var dot = Tappable<SphereCollider>(letter.gameObject, point, x, -2);
+				dot.gameObject.AddComponent<SpriteRenderer>();
+				dot.gameObject.AddComponent<LineRenderer>();
+			}
+			letter.gameObject.SetActive(false);
+			return letter.gameObject;
+		}
+
+		[Fact]
+		public void VideoGame1FindsAndWritesTheLetter()
+		{
+			// video game 1's prefab (letter 1: scene 3): the letter's resources and writing letters, the scene's seven
+			// letters to find, the game phase; the lesson's flow moves it on
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			var res = Child<VideoGame1ResPhase>(root, "Res");
+			res.ResReader = res.gameObject.AddComponent<VideoGame1ResReader>();
+			res.ResReader.resPhase = res;
+			res.resItem = new VideoGame2ResItem { otherItems = new List<VideoGame1OtherItem>() };
+			res.writeUpGoList = new List<GameObject> { WritingLetter(res.gameObject, "Up") };
+			res.writeDownGoList = new List<GameObject> { WritingLetter(res.gameObject, "Down") };
+			var phase = Child<VideoGame1Phase>(root, "Game");
+			phase.layerMask = 1 << 8;
+			var scene = phase.scene3 = Child<VideoGame1Scene3>(root, "Scene3");
+			scene.gamePhase = phase;
+			scene.resPhase = res;
+			for (int i = 1; i <= 7; i++)
+			{
+				var letter = Tappable<SkeletonAnimation>(scene.gameObject, "L" + i, 2 * i - 8, 2);
+				letter.gameObject.AddComponent<VideoGameClickInfo1>();
+				Child<SpriteRenderer>(letter.gameObject, "Pic");
+				typeof(VideoGame1Scene3).GetField("letterPic" + i).SetValue(scene, letter);
+			}
+			Wire(scene);
+			Wire(phase);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			FollowReports(game);
+			phase = game.GetPhase<VideoGame1Phase>();
+			Assert.True(StandInHost.RunUntil(() => phase.IsRunning, 5));
+			List<GameObject> Letters(int id) => Enumerable.Range(1, 7).Select(i => game.transform.Find("Scene3/L" + i).gameObject)
+				.Where(l => l.GetComponent<VideoGameClickInfo1>().clickID == id).ToList();
+			// find the capital (a wrong letter first), then the lowercase: four each
+			NextStep();
+			StandInHost.Tap(Letters(0)[0]);
+			Letters(1).ForEach(l => StandInHost.Tap(l));
+			StandInHost.RunSeconds(1);
+			NextStep();
+			Letters(1).ForEach(l => StandInHost.Tap(l));
+			StandInHost.RunSeconds(1);
+			// each letter: the teacher writes it, then the child (a tap on its start, a drag along its stroke)
+			for (int i = 0; i < 2; i++)
+			{
+				NextStep();
+				NextStep();
+				NextStep();
+				StandInHost.Tap(phase.maskGoList[0]);
+				StandInHost.RunSeconds(0.5f);
+				DragOnto(phase.maskGoList[0], phase.maskGoList[2]);
+			}
+			NextStep();
+			Singletons<GameInstanceManager>.Instance.PassGame(ReadyId);
+			Assert.Equal((6, 1, 2), Committed(game));
+		}
+
+		/// <summary>Video game 2's resources phase, with its reader.</summary>
+		static VideoGame2ResPhase VideoGame2Res(GameObject root)
+		{
+			var res = Child<VideoGame2ResPhase>(root, "Res");
+			res.resReader = res.gameObject.AddComponent<VideoGame2ResReader>();
+			return res;
+		}
+
+		[Fact]
+		public void VideoGame2PicksTheWordBehindTheDoors()
+		{
+			// video game 2's prefab (letter 1: scene 3): the letter's resources, three doors each showing a word picture
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			var res = VideoGame2Res(root);
+			var phase = Child<VideoGame2Phase>(root, "Game");
+			phase.layerMask = 1 << 8;
+			var scene = phase.scene3 = Child<VideoGame2Scene3>(root, "Scene3");
+			scene.resPhase = res;
+			for (int i = 1; i <= 3; i++)
+			{
+				var door = Tappable<VideoGame2ClickInfo>(scene.gameObject, "Door" + i, 3 * i - 6, 0).gameObject;
+				typeof(VideoGame2Scene3).GetField("doorAni" + i).SetValue(scene, door.AddComponent<SkeletonAnimation>());
+				typeof(VideoGame2Scene3).GetField($"wordPic{i}_3").SetValue(scene, Child<SpriteRenderer>(door, "Word"));
+			}
+			Wire(scene);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			FollowReports(game);
+			phase = game.GetPhase<VideoGame2Phase>();
+			Assert.True(StandInHost.RunUntil(() => phase.IsRunning, 5));
+			GameObject Door(int id) => Enumerable.Range(1, 3).Select(i => game.transform.Find("Scene3/Door" + i).gameObject).First(d => d.GetComponent<VideoGame2ClickInfo>().clickId == id);
+			// the letter's three words, then three rounds: a wrong door, then the right ones
+			for (int step = 2; step <= 6; step++)
+				NextStep();
+			Tap(game, "Scene3/" + Door(0).name, 1);
+			for (int round = 2; round <= 3; round++)
+			{
+				NextStep();
+				Tap(game, "Scene3/" + Door(1).name, 1);
+			}
+			NextStep();
+			Singletons<GameInstanceManager>.Instance.PassGame(ReadyId);
+			Assert.Equal((2, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void VideoGame2NewPicksEachRoundsMagicBall()
+		{
+			// the new video game 2's prefab: the letter's resources, the magic scene with its three balls (ids 1 to 3)
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			var res = VideoGame2Res(root);
+			var phase = Child<VideoGame2Phase_New>(root, "Game");
+			phase.layerMask = 1 << 8;
+			phase.resPhase = res;
+			var magic = Child<VideoGame2Type_1>(root, "Magic");
+			for (int i = 1; i <= 3; i++)
+			{
+				var ball = Tappable<VideoGame2ClickInfo>(magic.gameObject, "Ball" + i, 3 * i - 6, 0);
+				ball.clickId = i;
+				typeof(VideoGame2Type_1).GetField($"duiCuoAni{i}_1").SetValue(magic, ball.gameObject.AddComponent<SkeletonAnimation>());
+			}
+			var list = new VideoGame2ResList { mainBody = magic.gameObject };
+			foreach (FieldInfo f in typeof(VideoGame2ResList).GetFields().Where(f => f.GetValue(list) == null))
+				f.SetValue(list, f.FieldType == typeof(GameObject) ? Child<Transform>(magic.gameObject, f.Name).gameObject : Child<SpriteRenderer>(magic.gameObject, f.Name));
+			magic.videoGame2ResList = list;
+			phase.videoGameTypeComponentList = new List<VideoGame2Type> { new VideoGame2Type { sceneType = VideoGame2SceneType.Magic, videoGameTypeComponent = Wire(magic) } };
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			FollowReports(game);
+			var newPhase = game.GetPhase<VideoGame2Phase_New>();
+			Assert.True(StandInHost.RunUntil(() => newPhase.IsRunning, 5));
+			// the letter's three words, then three rounds; in the first a wrong ball, and the flow lets the child try again
+			for (int step = 2; step <= 6; step++)
+				NextStep();
+			Tap(game, "Magic/Ball2", 1);
+			NextStep();
+			for (int round = 1; round <= 3; round++)
+			{
+				Tap(game, "Magic/Ball" + round, 1);
+				NextStep();
+			}
+			Singletons<GameInstanceManager>.Instance.PassGame(ReadyId);
+			Assert.Equal((3, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void DrinkMilkPlaysThreeRoundsOfTheLetter()
+		{
+			// the milk game's prefab (letter 2 of group 1): the group's resources, the crocodile and three bottles
+			mMission.WordIDs = new[] { "2" };
+			mMission.GroupID = "1";
+			var root = GameRoot();
+			var res = Child<DrinkMilkResPhase>(root, "Res");
+			res.MilkResReader = res.gameObject.AddComponent<DrinkMilkResReader>();
+			var phase = Child<DrinkMilkPhase>(root, "Milk");
+			phase.ResPhase = res;
+			phase.layerMask = 1 << 8;
+			phase.MilkList = Child<Transform>(root, "Bottles").gameObject;
+			phase.MilkInfoList = Enumerable.Range(1, 3).Select(i =>
+			{
+				var milk = Wire(Tappable<MilkInfo>(phase.MilkList, "Milk" + i, 3 * i - 6));
+				milk.ID = i;
+				milk.gameObject.AddComponent<SkeletonAnimation>();
+				TestWorld.Set(phase, "Milk_" + i, milk.gameObject);
+				return milk;
+			}).ToList();
+			// the crocodile's skeleton has a skin for each bottle
+			var crocodile = At(Child<SkeletonAnimation>(root, "Crocodile"), 0, 3);
+			crocodile.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+			crocodile.skeletonDataAsset.skeletonJSON = new TextAsset("{\"skins\":{\"bai\":{},\"hong\":{},\"huang\":{}}}");
+			phase.Fish = crocodile.gameObject;
+			Wire(phase);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var milk = game.GetPhase<DrinkMilkPhase>();
+			void Press(bool right)
+			{
+				Assert.True(StandInHost.RunUntil(() => Field<bool>(milk, "_isInitRes"), 20));
+				int id = Field<int>(milk, "_gameRightID");
+				// the letter played is the mission's: its sound is the right bottle's
+				Assert.Equal("word_sound_normal_2", milk.MilkInfoList[id - 1].WordSoundName);
+				Tap(game, "Bottles/Milk" + (right ? id : id % 3 + 1), 2);
+			}
+			Press(false);
+			for (int round = 0; round < 3; round++)
+				Press(true);
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 20));
+			Assert.Equal((3, 1, 2), Committed(game));
+		}
+
+		/// <summary>The word-card test, a game out of the lessons: its card resources come by the start's resource versions, so it
+		/// is played after the start (the host's start scene, against the game-server stand-in serving the host's data).</summary>
+		public class WordCardTestFromTheStart
+		{
+			static string HostData([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
+
+			[Fact]
+			public void WordCardTestAsksEachCardTwiceThenCloses()
+			{
+				TestWorld.Reset();
+				using var server = new GameServerProcess(HostData());
+				StandInHost.RealTime = true;
+				StartScene.Load(StandInHost.DataFolder, HostData(), "http://127.0.0.1", server.Port.ToString());
+				Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
+				StandInHost.RealTime = false;
+				// the word-card test's prefab: the cards' resources (the child's six cards of category 3, from the word-card
+				// table), the two answer rows (pictures, then words), the speaker, the back button and the score panel
+				var cards = new List<string> { "11", "12", "13", "21", "22", "23" };
+				ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).SetWordCardGameInfo(3, ref cards);
+				var root = GameRoot();
+				root.name = "WordCardTest";
+				var res = Child<WordCardTestResPhase>(root, "Res");
+				res.ResReader = res.gameObject.AddComponent<WordCardTestResReader>();
+				res.ResReader.ResPhase = res;
+				var phase = Child<WordCardTestGamePhase>(root, "Test");
+				phase.layerMask = 1 << 8;
+				phase.GameRes = res;
+				AnswerPicInfo_WordCard1 Button(GameObject parent, string name, int id, float x, float y)
+				{
+					var button = Wire(Tappable<AnswerPicInfo_WordCard1>(parent, name, x, y));
+					button.AnswerID = id;
+					button.gameObject.AddComponent<SkeletonAnimation>();
+					return button;
+				}
+				foreach (string row in new[] { "answerGO", "answerGO2" })
+				{
+					var answers = Child<FourAnsList_WordCard1>(root, row);
+					answers.AnsList = Enumerable.Range(1, 4).Select(i => Button(answers.gameObject, "A" + i, i, 3 * i - 7.5f, 0)).ToList();
+					answers.gameObject.SetActive(row == "answerGO");
+					typeof(WordCardTestGamePhase).GetField(row).SetValue(phase, answers);
+				}
+				phase.LabaGO = Button(root, "Speaker", 0, 0, 3).gameObject;
+				phase.LabaPic = phase.LabaGO;
+				phase.backBtn = Button(root, "Back", 99, -6, 3).gameObject;
+				phase.infoPanel = Child<Transform>(root, "Panel").gameObject;
+				phase.ReGameBtn = Button(phase.infoPanel, "Again", -1, -3, -3).gameObject;
+				phase.NextGameBtn = Button(phase.infoPanel, "Next", -2, 3, -3).gameObject;
+				phase.NewGameOverBtnPic = Button(phase.infoPanel, "Finish", -2, 0, -3).gameObject;
+				Wire(phase).infoPanel.SetActive(false);
+				StandInHost.AsPrefab(root);
+
+				// as the word-card table enters it: its prefab (stage 400002), the game made, then (notice 3083) the main page hidden
+				// and the game entered
+				var host = StandInHost.AssetProvider;
+				StandInHost.AssetProvider = (name, type) => name == root.name ? root : host(name, type);
+				var games = Singletons<GameInstanceManager>.Instance;
+				games.InstanceGamePrefab(new KeyValueList<int, bool> { [400002] = true }, Vector3.zero, () => games.InstanceGame(40002, false, 0, null, false), true);
+				Assert.True(StandInHost.RunUntil(() => games.GetGameFoundation(40002) != null, 5));
+				GameFoundation game = games.GetGameFoundation(40002);
+				FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", "UISystem").IsViewVisible = false;
+				games.EnterGame();
+				var test = game.GetPhase<WordCardTestGamePhase>();
+				void Answer(FourAnsList_WordCard1 row, bool right)
+				{
+					Assert.True(StandInHost.RunUntil(() => Field<bool>(test, "canClick"), 10));
+					int id = Field<int>(test, "rightAnsID");
+					StandInHost.Tap(row.AnsList[right ? id - 1 : id % 4].gameObject);
+					StandInHost.RunSeconds(1);
+				}
+				void Panel(string button, string score, string rating)
+				{
+					Assert.True(StandInHost.RunUntil(() => test.infoPanel.activeSelf, 10));
+					Assert.Equal((score, rating), (test.rightRateTextMesh.text, test.pingJiaTextMesh.text));
+					Tap(game, "Panel/" + button, 2);
+				}
+				// level 1, a picture for each card heard (the first one wrong); level 2, a word for each card seen
+				for (int i = 0; i < 6; i++)
+					Answer(test.answerGO, i > 0);
+				Panel("Next", "83", "great");
+				for (int i = 0; i < 6; i++)
+					Answer(test.answerGO2, true);
+				Panel("Finish", "100", "excellent");
+				// the game closes itself: it is gone and the main page (hidden when the game was entered) shows again
+				Assert.True(StandInHost.RunUntil(() => games.GetGameFoundation(40002) == null, 5));
+				Assert.True(FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", "UISystem").IsViewVisible);
+			}
 		}
 	}
 }
