@@ -164,7 +164,7 @@ namespace Host
 		}
 
 		/// <summary>Answers the parental gate's question ("a × b = ?") with the button showing the product, or with another
-		/// one, then runs until the gate has closed, or has asked again.</summary>
+		/// one, then runs until the gate has closed, or tells the answer was wrong.</summary>
 		static bool Answer(bool right, float seconds)
 		{
 			ParentUnlockPage gate = null;
@@ -176,7 +176,8 @@ namespace Host
 			var answers = (Button[])gate.GetType().GetField("m_Answers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gate);
 			Button answer = Array.Find(answers, b => (b.GetComponentInChildren<Text>().text == product) == right);
 			Console.WriteLine("host: answer " + asked + " with " + answer.GetComponentInChildren<Text>().text + (StandInHost.Tap(answer.gameObject) ? "" : " (nothing took it)"));
-			return StandInHost.RunUntil(() => right ? View<ParentUnlockPage>("ParentUnlockPage") == null : View<ParentUnlockPage>("ParentUnlockPage") != null && question.text != asked, seconds);
+			return StandInHost.RunUntil(() => right ? View<ParentUnlockPage>("ParentUnlockPage") == null : View<ParentUnlockPage>("ParentUnlockPage") != null
+				&& Array.Exists(UnityEngine.Object.FindObjectsOfType<TipBox>(), t => t.GetComponentInChildren<Text>().text == ParentUnlockPage.WRONG_ANSWER_TIP), seconds);
 		}
 
 		/// <summary>An item of the parents' centre's setting panel by its key, once the panel is shown (past the gate).</summary>

@@ -72,8 +72,8 @@ namespace Jalnera.Game
 
         private void GamingTimer(ref GameTimeNotice notice, bool isStart)
         {
-            // A logged-in child's play time (fetched at login, LockGame) runs while a game is timed: its start and its end
-            // toggle the lock game's count (2093), which sends the time left to the server when it pauses.
+            // A logged-in child's play time (LockGame's, fetched when the child enters the game) runs while a game is timed:
+            // its start and its end toggle the lock game's count (2093), which sends the time left to the server on a pause.
             if (isStart != m_isResidueTimeStarted && Singletons<PlayerLocalData>.Instance.IsLogined)
             {
                 mNoticeManager.SendNotice(Consts.NOTICE_CAL_GAME_TIME);

@@ -106,6 +106,7 @@ namespace Jalnera.Game
         protected override void OnClose(object sender = null, IUIEventArg arg = null)
         {
             base.OnClose(sender, arg);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_CLOSE_PARENT_UNLOCK_PAGER, OnUnlockRefused);
             IsOpen = false;
             IsTransting = false;
         }

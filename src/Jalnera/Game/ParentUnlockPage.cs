@@ -12,6 +12,8 @@ namespace Jalnera.Game
     /// </summary>
     public sealed class ParentUnlockPage : UIPage
     {
+        public const string WRONG_ANSWER_TIP = "回答错误，请再试一次";
+
         [SerializeField]
         private Text m_Question;
         /// <summary>
@@ -71,7 +73,7 @@ namespace Jalnera.Game
         {
             if (index != mRightIndex)
             {
-                UIUtils.ShowTip("回答错误，请再试一次");
+                UIUtils.ShowTip(WRONG_ANSWER_TIP);
                 Ask();
                 return;
             }
