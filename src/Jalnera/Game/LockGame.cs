@@ -100,13 +100,13 @@ namespace  Jalnera.Game
             ClientLockDownTimeNotice clientLockDownTimeNotice = Pooling<ClientLockDownTimeNotice>.From();
             clientLockDownTimeNotice.SetTimeForClientLock(0);
             Pooling<ClientLockDownTimeNotice>.To(clientLockDownTimeNotice);
-
+            Singletons<NoticeManager>.Instance.SendNotice((int)NoticeID.ShowLockGameScreen);
         }
         private void ShowLock(ref INotice param)
         {
             SimpleLoader loader = new SimpleLoader() { IsAutoRelease = true };
             loader.OnLoaded += Loader_OnLoaded;
-            loader.AddABUpdate("lockscreen/lockscreen.ab", "lockscreen.ab");
+            loader.AddABUpdate("lockscreen/lockscreen.ab", "lockscreen.ab", true, true);
         }
 
 
