@@ -1,9 +1,13 @@
 // The child's taps past the first page (Program's --steps): each named step taps what an open page holds, as a child
 // would, and runs frames until the page or state that the tap opens is there. Nothing else is done for the game.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Game.Components.TenonGameFacade.ChildrenTest_New;
+using Jalnera.Applications;
 using Jalnera.Framework;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
@@ -18,8 +22,17 @@ namespace Host
 {
 	static class Steps
 	{
-		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin", "account", "wrongcode", "login",
-			"evacard", "answer", "result", "lessons", "item", "lesson" };
+		/// <summary>The parents' centre's items (their keys in the centre's config) and the pages that they open.</summary>
+		static readonly Dictionary<string, string> s_CentreItems = new Dictionary<string, string>
+		{
+			["child_info"] = "ChildPage", ["growth_record"] = "GrowthRecordPage", ["study_report"] = "StudyReportPage", ["sign_in"] = "SignInPage",
+			["shop"] = "ShopPage", ["redeem_code"] = "RedeemCodeWidget", ["game_time"] = "ExtendGameTime",
+			["language"] = "EnglishChineseSettingPage", ["about_us"] = "AboutUsPage", ["feedback"] = "FeedbackPage", ["customer_service"] = "CustomerServicePage",
+		};
+
+		public static readonly string[] Names = new[] { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin", "account", "wrongcode", "login", "guide",
+			"gate", "wrong", "buy", "pay", "redeem", "settime",
+			"evacard", "answer", "result", "lessons", "item", "lesson" }.Concat(s_CentreItems.Keys).ToArray();
 
 		/// <summary>The phone that the login steps type.</summary>
 		public const string Phone = "13800138000";
@@ -67,7 +80,7 @@ namespace Host
 				case "evacard": // the main page's evaluation card -> the mission state machine's evaluating state and its game
 					return TapThen(() => Part<MainestEvaCardComponent>(View<MainestPage>("MainestPage"))?.GetComponentInChildren<Button>(), null, Evaluating, seconds);
 				case "answer": // the evaluation's questions, each answered once, the second one wrong -> the evaluating state left
-					return Answer(seconds);
+					return AnswerEvaluation(seconds);
 				case "result": // the evaluation result's start button -> the result closed, the trial course received (an hour on the account)
 					return TapThen(() => Part<EvaluatingResult>(View<EvaluatingPage>("EvaluatingPage")), "m_StartGame",
 						() => View<EvaluatingPage>("EvaluatingPage") == null && ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview?.course_total > 0, seconds);
@@ -87,7 +100,39 @@ namespace Host
 					return Login("0000", () => Array.Exists(UnityEngine.Object.FindObjectsOfType<TipBox>(), t => t.GetComponentInChildren<Text>().text == "msg_code_valid".ToLocalsLanguage()), seconds);
 				case "login": // the login page: the phone, "get code", the code that the server sent -> logged in (the child list in), the page closed
 					return Login(null, () => Singletons<PlayerLocalData>.Instance.IsLogined && View<LoginPage>("LoginPage") == null, seconds);
-				default: throw new ArgumentException("no step " + step + "; steps: " + string.Join(",", Names));
+				case "guide": // the guide layer, once it shows a guide: its next button on each step, its send button on the last -> the layer closed
+					return StandInHost.RunUntil(() => GuideLayer() != null, seconds) && StandInHost.RunUntil(() => GuideLayer() == null || TapGuide(GuideLayer()), seconds);
+				case "gate": // the parental gate's question, answered rightly -> the gate closed, the page behind it let through
+					return Answer(true, seconds);
+				case "wrong": // the parental gate's question, answered wrongly -> the gate still open, asking again
+					return Answer(false, seconds);
+				case "buy": // the store's first product's buy button -> the pay page, or for a guest the login page
+					return TapThen(() => { var page = View<ShopPage>("ShopPage"); return page == null ? null : Array.Find(page.GetComponentsInChildren<ShopItemBase>(), i => i.gameObject.activeInHierarchy); },
+						"m_BuyBtn", () => View<IView>("ConfirmPayPage") != null || View<IView>(Consts.UI_PAGE_LOGIN) != null, seconds);
+				case "pay": // the pay page's confirm button -> the order made, WeChat pay not done (cancelled): the page closed
+					return TapThen(() => View<ConfirmPayPage>("ConfirmPayPage"), "m_ConfirmButton", () => View<ConfirmPayPage>("ConfirmPayPage") == null, seconds);
+				case "redeem": // the redeem code widget: a code typed in, its confirm button -> the widget's answer (a message box)
+					return TapThen(() => { var widget = View<RedeemCodeWidget>("RedeemCodeWidget"); if (widget != null) widget.GetComponentInChildren<InputField>().text = "TESTCODE"; return widget; },
+						"m_Confirm", () => View<IView>("MessageBox") != null, seconds);
+				case "settime": // the game-time page: its time list opened, "1" (minute) picked, its confirm button -> the page closed
+					return TapThen(() =>
+					{
+						var page = View<ExtendGameTime>("ExtendGameTime");
+						Dropdown times = page == null ? null : page.GetComponentInChildren<Dropdown>();
+						if (times == null || times.options.Count == 0) return null;
+						StandInHost.Tap(times.gameObject);
+						times.value = times.options.FindIndex(o => o.text == "1");
+						return page;
+					}, "m_SetGameTIme", () => View<ExtendGameTime>("ExtendGameTime") == null, seconds);
+				default:
+					if (s_CentreItems.TryGetValue(step, out string page)) // a parents' centre item -> its page
+					{
+						IItemEntry item = null;
+						if (!StandInHost.RunUntil(() => (item = CentreItem(step)) != null, seconds)) return false;
+						Console.WriteLine("host: tap the parents' centre's " + step + (StandInHost.Tap(item.GetComponentInChildren<Button>().gameObject) ? "" : " (nothing took it)"));
+						return StandInHost.RunUntil(() => View<IView>(page) != null, seconds);
+					}
+					throw new ArgumentException("no step " + step + "; steps: " + string.Join(",", Names));
 			}
 		}
 
@@ -141,7 +186,7 @@ namespace Host
 
 		/// <summary>Taps an answer of each question of the evaluation as it comes (the one the game takes as right, but a wrong
 		/// one for the second question), then runs until the mission state machine has left the evaluating state.</summary>
-		static bool Answer(float seconds)
+		static bool AnswerEvaluation(float seconds)
 		{
 			var game = Singletons<GameInstanceManager>.Instance.GetGameFoundation(40001)?.GetPhase<ChildrenTestGamePhaseNew>();
 			for (int question = 1; game != null && MissionState() == MissionStateNames.GAME_EVALUATING; question++)
@@ -159,6 +204,43 @@ namespace Host
 
 		/// <summary>A lesson taken: the mission state machine in the lesson's video state, or the window that stops a lesson.</summary>
 		static bool LessonTaken() => MissionState() == MissionStateNames.GAME_VIDEO_LESSON || View<IView>("NoClassTimeWindow") != null;
+
+		/// <summary>Answers the parental gate's question ("a × b = ?") with the button showing the product, or with another
+		/// one, then runs until the gate has closed, or tells the answer was wrong.</summary>
+		static bool Answer(bool right, float seconds)
+		{
+			ParentUnlockPage gate = null;
+			if (!StandInHost.RunUntil(() => (gate = View<ParentUnlockPage>("ParentUnlockPage")) != null, seconds)) return false;
+			var question = (Text)gate.GetType().GetField("m_Question", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gate);
+			string asked = question.text;
+			MatchCollection numbers = Regex.Matches(asked, @"\d+");
+			string product = (int.Parse(numbers[0].Value) * int.Parse(numbers[1].Value)).ToString();
+			var answers = (Button[])gate.GetType().GetField("m_Answers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gate);
+			Button answer = Array.Find(answers, b => (b.GetComponentInChildren<Text>().text == product) == right);
+			Console.WriteLine("host: answer " + asked + " with " + answer.GetComponentInChildren<Text>().text + (StandInHost.Tap(answer.gameObject) ? "" : " (nothing took it)"));
+			return StandInHost.RunUntil(() => right ? View<ParentUnlockPage>("ParentUnlockPage") == null : View<ParentUnlockPage>("ParentUnlockPage") != null
+				&& Array.Exists(UnityEngine.Object.FindObjectsOfType<TipBox>(), t => t.GetComponentInChildren<Text>().text == ParentUnlockPage.WRONG_ANSWER_TIP), seconds);
+		}
+
+		/// <summary>An item of the parents' centre's setting panel by its key, once the panel is shown (past the gate).</summary>
+		static IItemEntry CentreItem(string key)
+		{
+			var setting = Part<ParentSetting>(View<ParentCenterPage>("ParentCenterPage"));
+			return setting == null ? null : Array.Find(setting.GetComponentsInChildren<IItemEntry>(), i => i.ItemKeyName == key && i.gameObject.activeInHierarchy);
+		}
+
+		/// <summary>The guide layer (the guide overlay of ui_guides.ab), while it shows.</summary>
+		static GuideComponent GuideLayer() => Array.Find(UnityEngine.Object.FindObjectsOfType<GuideComponent>(), g => g.gameObject.activeInHierarchy);
+
+		/// <summary>Taps the button that the guide's step shows (next, or the window's), else the send button; false: the guide goes on.</summary>
+		static bool TapGuide(GuideComponent guide)
+		{
+			string button = guide.NextGuideVisible ? "m_NextStepBtn" : guide.WindowBtnVisible ? "m_WindowBtn" : "m_SendBtn";
+			var text = (Text)typeof(GuideComponent).GetField("m_DialogContent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(guide);
+			var go = ((Button)typeof(GuideComponent).GetField(button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(guide)).gameObject;
+			Console.WriteLine("host: guide shows \"" + text.text + "\", tap GuideComponent." + button + (StandInHost.Tap(go) ? "" : " (nothing took it)"));
+			return false;
+		}
 
 		/// <summary>The state of the application's state machine (the "appFSM" component), -1 before it runs.</summary>
 		static int AppState() => FinessECS.FindComponent<AppFSMComponent>("appFSM")?.FSM?.Current?.StateName ?? -1;

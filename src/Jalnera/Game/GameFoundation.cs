@@ -43,6 +43,9 @@ namespace Jalnera.Game
         [SerializeField]
         private List<GamePhase> m_Phases = new List<GamePhase>();
 
+        [SerializeField]
+        private bool m_IsCheckMistake = true;
+
         /// <summary>
         /// 游戏用到的配置表
         /// </summary>
@@ -91,6 +94,8 @@ namespace Jalnera.Game
             // 重复实例化同一个游戏时只保留一个监听
             NoticeManagerExtensions.RemoveNotice(m_ReadyNoticeName, OnReadyNotice);
             NoticeManagerExtensions.AddNotice(m_ReadyNoticeName, OnReadyNotice);
+            NoticeManagerExtensions.RemoveNotice(EventID.GameClose, OnGameClose);
+            NoticeManagerExtensions.AddNotice(EventID.GameClose, OnGameClose);
 
             if (m_ConfDefs.Length == 0 && m_AssetDefs.Length == 0)
             {
@@ -160,6 +165,14 @@ namespace Jalnera.Game
             {
                 first.PhaseBegin(notice);
             }
+        }
+
+        /// <summary>
+        /// 游戏自己关闭（单词卡游戏的返回、卡片不足或全部答完）
+        /// </summary>
+        private void OnGameClose(ref INotice notice)
+        {
+            Singletons<GameInstanceManager>.Instance.CloseGame(m_ReadyNoticeName);
         }
 
         private void LinkPhases()
@@ -246,13 +259,13 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// 除 except 外的阶段清理数据，准备重新开始一关
+        /// 各阶段做游戏结束的清理（游戏销毁时）
         /// </summary>
-        public void ResetPhases(GamePhase except = null)
+        public void ResetPhases()
         {
             for (int i = 0; i < m_Phases.Count; i++)
             {
-                if (m_Phases[i] != except && m_Phases[i] != null)
+                if (m_Phases[i] != null)
                 {
                     m_Phases[i].ResetPhase();
                 }
@@ -421,9 +434,14 @@ namespace Jalnera.Game
         public int DataMistake { get; set; }
 
         /// <summary>
-        /// 是否统计对错
+        /// 点击阶段(PickShapeClickPhase)是否统计对错：自己统计对错的游戏（如 Game1PickPhase）在预制体上关掉；
+        /// 通关后设为 false，之后的点击不再计入
         /// </summary>
-        public bool IsCheckMistake { get; set; } = true;
+        public bool IsCheckMistake
+        {
+            get { return m_IsCheckMistake; }
+            set { m_IsCheckMistake = value; }
+        }
 
         /// <summary>
         /// 星星：没有错 3 颗，错 1 到 2 次 2 颗，更多 1 颗
@@ -559,6 +577,7 @@ namespace Jalnera.Game
         private void OnDestroy()
         {
             NoticeManagerExtensions.RemoveNotice(m_ReadyNoticeName, OnReadyNotice);
+            NoticeManagerExtensions.RemoveNotice(EventID.GameClose, OnGameClose);
             ResetPhases();
             if (mAudioClips.Count > 0)
             {
