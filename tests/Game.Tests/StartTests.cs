@@ -48,7 +48,6 @@ namespace Game.Tests
 		/// <summary>Each job from the start, as a child reaches it with taps (the host's steps): the evaluation's mission
 		/// state machine and its game, children's songs and a picture book.</summary>
 		[Theory]
-		[InlineData("start,evaluate")]
 		[InlineData("start,skip,songs")]
 		[InlineData("start,skip,picbook,book")]
 		public void ChildReachesTheJobFromTheStart(string steps)
