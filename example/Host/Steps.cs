@@ -32,7 +32,7 @@ namespace Host
 
 		public static readonly string[] Names = new[] { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin", "account", "wrongcode", "login", "guide",
 			"gate", "wrong", "buy", "pay", "redeem", "settime",
-			"evacard", "answer", "result", "lessons", "item", "lesson" }.Concat(s_CentreItems.Keys).ToArray();
+			"evacard", "answer", "result", "lessons", "item", "lesson", "play" }.Concat(s_CentreItems.Keys).ToArray();
 
 		/// <summary>The phone that the login steps type.</summary>
 		public const string Phone = "13800138000";
@@ -94,6 +94,8 @@ namespace Host
 					return TapThen(() => { var card = Part<MainestLessonCardComponent>(View<MainestPage>("MainestPage")); return card == null ? null
 						: Shown((Button)typeof(MainestLessonCardComponent).GetField("m_StartLessonBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(card)); },
 						null, LessonTaken, seconds);
+				case "play": // the lesson taken, answered through to its study report (LessonSteps)
+					return LessonSteps.Play(seconds);
 				case "account": // the evaluating pop-up's "I have an account" button -> the login page
 					return TapThen(() => View<EvaluatingPage>("EvaluatingPage"), "m_HasAccount", () => View<LoginPage>("LoginPage") != null, seconds);
 				case "wrongcode": // the login page: the phone and a code that was never sent -> the wrong code's tip
