@@ -58,7 +58,7 @@ public class LyricsSubtitle : MonoBehaviour
     {
         // An empty config name marks this song as having no lyrics, and StartPlay then does
         // nothing.
-        mLyricsConfName = IOCManager.Emit<string>("GetLyricsConfigName", mLyricsConfName);
+        mLyricsConfName = IOCManager.Emit<string>("GetLyricsConfigName", mLyricsConfName, "GetStringNotice");
         if (string.IsNullOrEmpty(mLyricsConfName))
         {
             mJsonIsNul = true;

@@ -2,6 +2,7 @@
 // would, and runs frames until the page or state that the tap opens is there. Nothing else is done for the game.
 using System;
 using System.Reflection;
+using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
@@ -16,7 +17,7 @@ namespace Host
 {
 	static class Steps
 	{
-		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin" };
+		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "menu", "song", "next", "buy", "picbook", "book", "parents", "store", "signin" };
 
 		/// <summary>Prints each page that the game opens or closes (its notices 3094 and 2040).</summary>
 		public static void Watch()
@@ -39,6 +40,20 @@ namespace Host
 					return TapThen(() => View<EvaluatingPage>("EvaluatingPage"), "m_btnGoBack", () => View<EvaluatingPage>("EvaluatingPage") == null, seconds);
 				case "songs": // the main page's bottom buttons -> the state and its page
 					return Entrance(0, ApplicationStateNames.CHILDREN_SONG, () => View<IView>(Consts.UI_PAGE_CHILDREN_SONG) != null, seconds);
+				case "menu": // the children's-song page's first mode button (admire) -> the song menu
+					return Tap(() => { var page = View<ChildrenSongPage>(Consts.UI_PAGE_CHILDREN_SONG); return page == null ? null : ((Button[])typeof(ChildrenSongPage)
+						.GetField("m_SelectModeButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page))[0]; }, "ChildrenSongPage.m_SelectModeButtons[0]",
+						() => View<ChildrenSongMenuPage>("ChildrenSongMenuPage") != null, seconds);
+				case "song": // the menu's middle song's start button -> the song played to its end: replay and next song shown
+					return TapThen(() => View<ChildrenSongMenuPage>("ChildrenSongMenuPage") == null ? null : (Component)typeof(ChildrenSongMenuPage)
+						.GetField("mCurrentItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(View<ChildrenSongMenuPage>("ChildrenSongMenuPage")), "m_StartSongButton",
+						() => View<AdmireModeShotPage>("AdmireModeShotPage")?.shotAnimation.replayBtn.gameObject.activeInHierarchy == true, seconds);
+				case "next": // the ended song's next-song button -> the next song's scene
+					return TapThen(() => View<AdmireModeShotPage>("AdmireModeShotPage")?.shotAnimation, "nextSongBtn", () => View<ChildrenSongPlayScenePage>("ChildrenSongPlayScenePage") != null
+						&& IOCManager.Emit<ChildrenSongPlaySceneData>("GetChildrenSongPlaySceneData", null, "GetChildrenSongPlaySceneDataNotice").SongStartID == 2, seconds);
+				case "buy": // a locked song's buy button on the menu -> the page suggesting to buy
+					return Tap(() => Array.Find(View<ChildrenSongMenuPage>("ChildrenSongMenuPage")?.GetComponentsInChildren<Button>() ?? new Button[0],
+						b => b.name == "m_SuggestBuyBtn" && b.gameObject.activeInHierarchy), "ChildSongItem.m_SuggestBuyBtn", () => View<SuggestBuyPage>("SuggestBuyPage") != null, seconds);
 				case "picbook":
 					return Entrance(1, ApplicationStateNames.PICTURE_BOOK, () => View<PicbookSelectPage>("PicbookSelectPage") != null, seconds);
 				case "book": // the picture-book select page's centre book -> the book's page
@@ -90,6 +105,19 @@ namespace Host
 		{
 			T view = UIService<UIManager>.Instance.GetView<T>(name, false);
 			return view != null && view.IsVisable && view.gameObject.activeInHierarchy ? view : null;
+		}
+
+		/// <summary>Waits for the object to tap, taps it, then runs until the tap has led where it should.</summary>
+		static bool Tap(Func<Component> target, string what, Func<bool> reached, float seconds)
+		{
+			Component c = null;
+			if (!StandInHost.RunUntil(() => (c = target()) != null, seconds))
+			{
+				Console.WriteLine("host: nothing shown to tap for " + what);
+				return false;
+			}
+			Console.WriteLine("host: tap " + what + (StandInHost.Tap(c.gameObject) ? "" : " (nothing took it)"));
+			return StandInHost.RunUntil(reached, seconds);
 		}
 
 		/// <summary>Waits for what holds the object to tap, taps the object that its field holds (a button, an image, a child

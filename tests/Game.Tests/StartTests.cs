@@ -54,7 +54,6 @@ namespace Game.Tests
 		[InlineData("start,skip,parents")]
 		[InlineData("start,skip,store")]
 		[InlineData("start,skip,signin")]
-		[InlineData("start,skip,songs")]
 		[InlineData("start,skip,picbook,book")]
 		public void ChildReachesTheJobFromTheStart(string steps)
 		{

@@ -1,9 +1,12 @@
+using Jalnera.Framework.Interfaces;
+
 namespace Jalnera.Applications.Interfaces
 {
     /// <summary>
-    /// A UI part held as an entity component; the UI system handles it while Vaild.
+    /// A UI part held as an entity component; the UI system handles it while Vaild, and disposes
+    /// it when it is removed from its entity (FinessECS.RemoveComponent).
     /// </summary>
-    public interface IUI : IEntitasComponent
+    public interface IUI : IEntitasComponent, IDispose
     {
         bool Vaild { get; set; }
     }

@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Host;
+using Jalnera.AppointerIOC.IOC;
+using Jalnera.Game;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Children's songs, picture books and a lesson's recording, reached from the start as the host starts the game
+	/// (example/Host's start scene and a child's taps) against the game-server stand-in serving the host's data folder.</summary>
+	public class SongBookTests : IDisposable
+	{
+		readonly GameServerProcess m_Server;
+
+		public SongBookTests()
+		{
+			TestWorld.Reset();
+			m_Server = new GameServerProcess(Data());
+		}
+
+		public void Dispose()
+		{
+			TestWorld.Restore();
+			m_Server.Dispose();
+		}
+
+		static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
+
+		static object Field(object target, string name) =>
+			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+
+		void Start(params string[] steps)
+		{
+			StandInHost.RealTime = true;
+			StartScene.Load(StandInHost.DataFolder, Data(), "http://127.0.0.1", m_Server.Port.ToString());
+			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
+			foreach (string step in steps)
+				Assert.True(Steps.Run(step, 40), step);
+		}
+
+		/// <summary>A guest's song menu has the first four songs and the alphabet song open: a locked song's buy button asks
+		/// to buy; the first song's prelusion, roles (each reporting its controller) and shots play it to its end with its
+		/// lyrics, replay and next shown; the next song then opens with its own title.</summary>
+		[Fact]
+		public void SongPlaysWithLyricsToItsEndAndTheNextOpens()
+		{
+			Start("start", "skip", "songs", "menu", "buy");
+			var menu = UnityEngine.Object.FindObjectsOfType<ChildrenSongMenuPage>()[0];
+			var locks = ((SongMenuData[])Field(menu, "mDatas")).Select(d => d.UnLook).ToArray();
+			Assert.Equal(27, locks.Length);
+			Assert.Equal(22, locks.Count(l => l)); // rotated by two: the 26th and the alphabet song come first
+			Assert.False(locks[1] || locks[2] || locks[5]);
+
+			Assert.True(Steps.Run("song", 40));
+			var shot = UnityEngine.Object.FindObjectsOfType<AdmireModeShotPage>()[0];
+			Assert.Equal("How I wonder what you are", ((Text)Field(shot.songLyrics, "m_CurWordText")).text);
+			var roles = IOCManager.Emit<List<RoleInstrumentController>>("GetSkeletons", null, "GetRoleInstrumentControllerNotice");
+			Assert.Equal(new[] { "sing_1", "sing_2" }, roles.Select(r => r.singerAudioSource.clip.name).OrderBy(n => n));
+			Assert.True(shot.shotAnimation.nextSongBtn.gameObject.activeSelf);
+
+			Assert.True(Steps.Run("next", 40));
+			var scene = IOCManager.Emit<ChildrenSongPlaySceneData>("GetChildrenSongPlaySceneData", null, "GetChildrenSongPlaySceneDataNotice");
+			Assert.Equal("Row Your Boat", scene.SongTitleInfo.song_title);
+		}
+	}
+}
