@@ -2,6 +2,7 @@
 // would, and runs frames until the page or state that the tap opens is there. Nothing else is done for the game.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Jalnera.Applications;
 using Jalnera.AppointerIOC.IOC;
@@ -19,7 +20,7 @@ namespace Host
 {
 	static class Steps
 	{
-		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "menu", "song", "next", "buy", "picbook", "book", "parents", "store", "signin", "account", "wrongcode", "login", "guide" };
+		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "menu", "song", "next", "buy", "picbook", "book", "autoplay", "followread", "book2", "parents", "store", "signin", "account", "wrongcode", "login", "guide" };
 
 		/// <summary>The phone that the login steps type.</summary>
 		public const string Phone = "13800138000";
@@ -73,6 +74,18 @@ namespace Host
 				case "book": // the picture-book select page's centre book -> the book's page
 					return TapThen(() => { var page = View<PicbookSelectPage>("PicbookSelectPage"); return page == null ? null : (PicbookItem)typeof(PicbookSelectPage)
 						.GetField("tempCenterItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page); }, "m_selfBtn", () => View<PicbookMainPage>("PicbookMainPage") != null, seconds);
+				case "autoplay": // the book's auto-play button, once the book's pages are read -> its pages played to the end, back at the book's menu
+					return Module("AutoPlayButton", () => View<PicbookMainPage>("PicbookMainPage")?.GetComponentInChildren<PicbookAutoPlayCom>(true).misAutoPlay, null, seconds);
+				case "followread": // the follow-read button -> each page read after the narration and scored; the first recording stopped at once
+					return Module("FollowReadButton", () => View<PicbookMainPage>("PicbookMainPage")?.GetComponentInChildren<PicbookFollowReadCom>(true).misFollowRead,
+						() => { var read = View<PicbookMainPage>("PicbookMainPage")?.GetComponentInChildren<PicbookFollowReadCom>(true);
+							return read != null && (bool)Field(read, "isInRecording") ? (Button)Field(read, "m_cancelVoiceSpriteBtn") : null; }, seconds);
+				case "book2": // the book page's back button -> the select page; the book left of the middle one -> that book's page
+					return TapThen(() => { var page = View<PicbookMainPage>("PicbookMainPage"); return page != null && ((Button)Field(page, "m_btnGoBack")).interactable ? page : null; },
+						"m_btnGoBack", () => View<PicbookMainPage>("PicbookMainPage") == null && ((Button)Field(View<PicbookSelectPage>("PicbookSelectPage"), "m_btnGoBack"))?.interactable == true, seconds)
+						&& TapThen(() => { var page = View<PicbookSelectPage>("PicbookSelectPage"); return page == null ? null : ((ISlideUnit[])Field(page, "m_Items"))
+							.Cast<PicbookViewUnit>().OrderBy(u => u.Position2D.x).ElementAt(1).childItem; }, "m_selfBtn", () => View<PicbookMainPage>("PicbookMainPage") != null
+							&& Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>(207).PicbookData.bookType != 1, seconds);
 				case "parents":
 					return Entrance(2, ApplicationStateNames.PARENTS_CENTER, () => View<IView>("ParentCenterPage") != null, seconds);
 				case "store": // the user overview's entrances -> their pages
@@ -168,6 +181,22 @@ namespace Host
 			T view = UIService<UIManager>.Instance.GetView<T>(name, false);
 			return view != null && view.IsVisable && view.gameObject.activeInHierarchy ? view : null;
 		}
+
+		/// <summary>Taps a button of the picture book's menu once the book's pages are read, then runs until its module (auto
+		/// play, follow read) has started and ended, back at the menu; a stop button given is tapped as soon as it can be, once.</summary>
+		static bool Module(string button, Func<bool?> running, Func<Button> stop, float seconds)
+		{
+			bool started = false, stopped = stop == null;
+			return Tap(() => { var page = View<PicbookMainPage>("PicbookMainPage"); return page == null || Field(Field(page.GetComponentInChildren<PicbookMenuCom>(true),
+				"m_ToModuleShowerCallbacker"), "mModuleDataList") == null ? null : Array.Find(page.GetComponentsInChildren<Button>(), b => b.name == button); }, button, () =>
+				{
+					if (!stopped && stop()?.interactable == true) Console.WriteLine("host: tap stop" + ((stopped = StandInHost.Tap(stop().gameObject)) ? "" : " (nothing took it)"));
+					started |= running() == true;
+					return started && running() == false;
+				}, seconds * 3);
+		}
+
+		static object Field(object target, string name) => target?.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
 
 		/// <summary>Waits for the object to tap, taps it, then runs until the tap has led where it should.</summary>
 		static bool Tap(Func<Component> target, string what, Func<bool> reached, float seconds)

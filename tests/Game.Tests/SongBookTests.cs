@@ -45,13 +45,23 @@ namespace Game.Tests
 				Assert.True(Steps.Run(step, 40), step);
 		}
 
+		/// <summary>Runs a second of frames on the wall clock, for the server's answers to what the pages asked, then on
+		/// game time.</summary>
+		static void GameTimeAfterAnswers()
+		{
+			StandInHost.RunSeconds(1);
+			StandInHost.RealTime = false;
+		}
+
 		/// <summary>A guest's song menu has the first four songs and the alphabet song open: a locked song's buy button asks
 		/// to buy; the first song's prelusion, roles (each reporting its controller) and shots play it to its end with its
 		/// lyrics, replay and next shown; the next song then opens with its own title.</summary>
 		[Fact]
 		public void SongPlaysWithLyricsToItsEndAndTheNextOpens()
 		{
-			Start("start", "skip", "songs", "menu", "buy");
+			Start("start", "skip", "songs", "menu");
+			GameTimeAfterAnswers(); // the songs play on game time
+			Assert.True(Steps.Run("buy", 40));
 			var menu = UnityEngine.Object.FindObjectsOfType<ChildrenSongMenuPage>()[0];
 			var locks = ((SongMenuData[])Field(menu, "mDatas")).Select(d => d.UnLook).ToArray();
 			Assert.Equal(27, locks.Length);
@@ -68,6 +78,41 @@ namespace Game.Tests
 			Assert.True(Steps.Run("next", 40));
 			var scene = IOCManager.Emit<ChildrenSongPlaySceneData>("GetChildrenSongPlaySceneData", null, "GetChildrenSongPlaySceneDataNotice");
 			Assert.Equal("Row Your Boat", scene.SongTitleInfo.song_title);
+		}
+
+		/// <summary>The book menu shows the books' covers; book 1 is auto-played through its pages, then followed: each page's
+		/// narration, then the child's recording scored (the first one stopped at once, its words red, one star; the others
+		/// three), the book's total saved for its stars; back to the menu, the book left of it opens with its own cover and
+		/// pages, followed and scored the same way.</summary>
+		[Fact]
+		public void TwoBooksAreReadAutoPlayedAndFollowedWithScores()
+		{
+			Start("start", "skip", "picbook");
+			var items = (List<PicbookItem>)Field(UnityEngine.Object.FindObjectsOfType<PicbookSelectPage>()[0], "bookItems");
+			Assert.Equal(new[] { "pb_1_0_huan", "pb_2_0_huan", "pb_3_0_huan", "pb_4_0_huan", "pb_5_0_huan" },
+				items.Select(i => ((PicbookItemDataShower)Field(i, "m_PicbookItemDataShower")).GetTopImage().name).OrderBy(n => n));
+
+			GameTimeAfterAnswers(); // the books are read on game time
+			Assert.True(Steps.Run("book", 40));
+			var page = UnityEngine.Object.FindObjectsOfType<PicbookMainPage>()[0];
+			Assert.True(Steps.Run("autoplay", 60));
+			var autoPanel = (PicbookPanelCom)Field(Field(page, "m_AutoPlayCom"), "m_PicPanelCom");
+			Assert.Equal(("3/3", "The ball goes up"), (autoPanel.m_CardIndex.text, autoPanel.m_CardContent.text));
+
+			Assert.True(Steps.Run("followread", 60));
+			var missions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+			Assert.Equal(7, missions.TotalOnePicbookReadingScore[1]); // 1 + 3 + 3
+			Assert.Equal(7, PlayerPrefs.GetInt(ApplicationExtensions.GetDataProxy<ProfileProxy>(200).ChildID + "1"));
+
+			StandInHost.RealTime = true; // the select page asks the server again
+			Assert.True(Steps.Run("book2", 40));
+			GameTimeAfterAnswers();
+			var second = UnityEngine.Object.FindObjectsOfType<PicbookMainPage>()[0];
+			Assert.NotSame(page, second);
+			Assert.Equal("pb_5_0_huan", ((Image)Field(Field(second, "m_PicbookMenuCom"), "m_Fengmian_Logo")).sprite.name);
+			Assert.True(Steps.Run("followread", 60));
+			Assert.Equal("The cat eats the fish", ((PicbookPanelCom)Field(Field(second, "m_FollowReadCom"), "m_PicPanelCom")).m_CardContent.text);
+			Assert.Equal(7, missions.TotalOnePicbookReadingScore[5]);
 		}
 	}
 }

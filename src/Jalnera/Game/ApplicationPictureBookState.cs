@@ -4,6 +4,7 @@ using Jalnera.Applications.Interfaces;
 using Jalnera.Applications.SDK;
 using Jalnera.Applications.UI;
 using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.StateMachines.States;
 using Jalnera.Framework.Tools;
@@ -61,6 +62,19 @@ namespace Jalnera.Game
             // The state counts as loading until OpenUI runs from the view loader callback.
             IsWaitingLoading = true;
             "ExitViewProcess".Var("userOverviews").Var("common").VarEnd<INotice>("Notice", null, false);
+            // The book list reads its covers from the card bundle, so that is loaded first, as
+            // PicturebookData.LoadABRes loads it on the lesson path.
+            SimpleLoader loader = new SimpleLoader();
+            loader.IsAutoRelease = true;
+            loader.OnLoaded = OnCardsLoaded;
+            loader.AddABUpdate(Consts.GetUIABName("ui_picture_book_card", true), Consts.TailWithDotAB("ui_picture_book_card"), true, true);
+        }
+
+        /// <summary>
+        /// 封面加载结束：读取绘本列表并打开选择页
+        /// </summary>
+        private void OnCardsLoaded(SimpleLoader loader)
+        {
             // The book list is loaded before the select page is made: the page reads it in Init (Awake).
             Singletons<PicturebookData>.Instance.LoadPicbookModuleConfigAndLoadAB();
             ViewLoader.CheckUpdateAndOpenView("ui_picturebook_page", "PicbookSelectPage", OpenUI);

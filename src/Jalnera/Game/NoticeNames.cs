@@ -26,8 +26,8 @@ namespace Jalnera.Game
         /// </summary>
         public const int PURCHASE_FROM_HOUR_STORE = Consts.NOTICE_CHANGE_SUBSCRIPT;
         /// <summary>
-        /// 绘本遮罩动画复位
+        /// 绘本主页的打开动画结束：绘本主页（PicbookMainPage）由此启用返回键，与课程中创建绘本的通知相同
         /// </summary>
-        public const int BOOK_MASK_PLAY_RESET = 2159;
+        public const int BOOK_MASK_PLAY_RESET = Consts.NOTICE_GAME_CREATE_PICBOOK;
     }
 }

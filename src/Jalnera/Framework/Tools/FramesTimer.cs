@@ -109,11 +109,6 @@ namespace Jalnera.Framework.Tools
             }
         }
 
-        public void Reclaim()
-        {
-            Dispose();
-        }
-
         public void Dispose()
         {
             Stop();
