@@ -1,9 +1,11 @@
 // The child's taps past the first page (Program's --steps): each named step taps what an open page holds, as a child
 // would, and runs frames until the page or state that the tap opens is there. Nothing else is done for the game.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Jalnera.Applications;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework;
@@ -20,7 +22,16 @@ namespace Host
 {
 	static class Steps
 	{
-		public static readonly string[] Names = { "start", "evaluate", "skip", "songs", "menu", "song", "next", "buy", "picbook", "book", "autoplay", "followread", "book2", "parents", "store", "signin", "account", "wrongcode", "login", "guide" };
+		/// <summary>The parents' centre's items (their keys in the centre's config) and the pages that they open.</summary>
+		static readonly Dictionary<string, string> s_CentreItems = new Dictionary<string, string>
+		{
+			["child_info"] = "ChildPage", ["growth_record"] = "GrowthRecordPage", ["study_report"] = "StudyReportPage", ["sign_in"] = "SignInPage",
+			["shop"] = "ShopPage", ["redeem_code"] = "RedeemCodeWidget", ["game_time"] = "ExtendGameTime",
+			["language"] = "EnglishChineseSettingPage", ["about_us"] = "AboutUsPage", ["feedback"] = "FeedbackPage", ["customer_service"] = "CustomerServicePage",
+		};
+
+		public static readonly string[] Names = new[] { "start", "evaluate", "skip", "songs", "songmenu", "song", "nextsong", "locked", "picbook", "book", "autoplay", "followread", "book2", "parents", "store", "signin", "account", "wrongcode", "login", "guide",
+			"gate", "wrong", "buy", "pay", "redeem", "settime" }.Concat(s_CentreItems.Keys).ToArray();
 
 		/// <summary>The phone that the login steps type.</summary>
 		public const string Phone = "13800138000";
@@ -55,7 +66,7 @@ namespace Host
 					return TapThen(() => View<EvaluatingPage>("EvaluatingPage"), "m_btnGoBack", () => View<EvaluatingPage>("EvaluatingPage") == null, seconds);
 				case "songs": // the main page's bottom buttons -> the state and its page
 					return Entrance(0, ApplicationStateNames.CHILDREN_SONG, () => View<IView>(Consts.UI_PAGE_CHILDREN_SONG) != null, seconds);
-				case "menu": // the children's-song page's first mode button (admire) -> the song menu
+				case "songmenu": // the children's-song page's first mode button (admire) -> the song menu
 					return Tap(() => { var page = View<ChildrenSongPage>(Consts.UI_PAGE_CHILDREN_SONG); return page == null ? null : ((Button[])typeof(ChildrenSongPage)
 						.GetField("m_SelectModeButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page))[0]; }, "ChildrenSongPage.m_SelectModeButtons[0]",
 						() => View<ChildrenSongMenuPage>("ChildrenSongMenuPage") != null, seconds);
@@ -63,10 +74,10 @@ namespace Host
 					return TapThen(() => View<ChildrenSongMenuPage>("ChildrenSongMenuPage") == null ? null : (Component)typeof(ChildrenSongMenuPage)
 						.GetField("mCurrentItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(View<ChildrenSongMenuPage>("ChildrenSongMenuPage")), "m_StartSongButton",
 						() => View<AdmireModeShotPage>("AdmireModeShotPage")?.shotAnimation.replayBtn.gameObject.activeInHierarchy == true, seconds);
-				case "next": // the ended song's next-song button -> the next song's scene
+				case "nextsong": // the ended song's next-song button -> the next song's scene
 					return TapThen(() => View<AdmireModeShotPage>("AdmireModeShotPage")?.shotAnimation, "nextSongBtn", () => View<ChildrenSongPlayScenePage>("ChildrenSongPlayScenePage") != null
 						&& IOCManager.Emit<ChildrenSongPlaySceneData>("GetChildrenSongPlaySceneData", null, "GetChildrenSongPlaySceneDataNotice").SongStartID == 2, seconds);
-				case "buy": // a locked song's buy button on the menu -> the page suggesting to buy
+				case "locked": // a locked song's buy button on the menu -> the page suggesting to buy
 					return Tap(() => Array.Find(View<ChildrenSongMenuPage>("ChildrenSongMenuPage")?.GetComponentsInChildren<Button>() ?? new Button[0],
 						b => b.name == "m_SuggestBuyBtn" && b.gameObject.activeInHierarchy), "ChildSongItem.m_SuggestBuyBtn", () => View<SuggestBuyPage>("SuggestBuyPage") != null, seconds);
 				case "picbook":
@@ -100,7 +111,37 @@ namespace Host
 					return Login(null, () => Singletons<PlayerLocalData>.Instance.IsLogined && View<LoginPage>("LoginPage") == null, seconds);
 				case "guide": // the guide layer, once it shows a guide: its next button on each step, its send button on the last -> the layer closed
 					return StandInHost.RunUntil(() => GuideLayer() != null, seconds) && StandInHost.RunUntil(() => GuideLayer() == null || TapGuide(GuideLayer()), seconds);
-				default: throw new ArgumentException("no step " + step + "; steps: " + string.Join(",", Names));
+				case "gate": // the parental gate's question, answered rightly -> the gate closed, the page behind it let through
+					return Answer(true, seconds);
+				case "wrong": // the parental gate's question, answered wrongly -> the gate still open, asking again
+					return Answer(false, seconds);
+				case "buy": // the store's first product's buy button -> the pay page, or for a guest the login page
+					return TapThen(() => { var page = View<ShopPage>("ShopPage"); return page == null ? null : Array.Find(page.GetComponentsInChildren<ShopItemBase>(), i => i.gameObject.activeInHierarchy); },
+						"m_BuyBtn", () => View<IView>("ConfirmPayPage") != null || View<IView>(Consts.UI_PAGE_LOGIN) != null, seconds);
+				case "pay": // the pay page's confirm button -> the order made, WeChat pay not done (cancelled): the page closed
+					return TapThen(() => View<ConfirmPayPage>("ConfirmPayPage"), "m_ConfirmButton", () => View<ConfirmPayPage>("ConfirmPayPage") == null, seconds);
+				case "redeem": // the redeem code widget: a code typed in, its confirm button -> the widget's answer (a message box)
+					return TapThen(() => { var widget = View<RedeemCodeWidget>("RedeemCodeWidget"); if (widget != null) widget.GetComponentInChildren<InputField>().text = "TESTCODE"; return widget; },
+						"m_Confirm", () => View<IView>("MessageBox") != null, seconds);
+				case "settime": // the game-time page: its time list opened, "1" (minute) picked, its confirm button -> the page closed
+					return TapThen(() =>
+					{
+						var page = View<ExtendGameTime>("ExtendGameTime");
+						Dropdown times = page == null ? null : page.GetComponentInChildren<Dropdown>();
+						if (times == null || times.options.Count == 0) return null;
+						StandInHost.Tap(times.gameObject);
+						times.value = times.options.FindIndex(o => o.text == "1");
+						return page;
+					}, "m_SetGameTIme", () => View<ExtendGameTime>("ExtendGameTime") == null, seconds);
+				default:
+					if (s_CentreItems.TryGetValue(step, out string page)) // a parents' centre item -> its page
+					{
+						IItemEntry item = null;
+						if (!StandInHost.RunUntil(() => (item = CentreItem(step)) != null, seconds)) return false;
+						Console.WriteLine("host: tap the parents' centre's " + step + (StandInHost.Tap(item.GetComponentInChildren<Button>().gameObject) ? "" : " (nothing took it)"));
+						return StandInHost.RunUntil(() => View<IView>(page) != null, seconds);
+					}
+					throw new ArgumentException("no step " + step + "; steps: " + string.Join(",", Names));
 			}
 		}
 
@@ -147,6 +188,30 @@ namespace Host
 		{
 			IView overview = View<TopicUserOverviewWidget>("TopicUserOverviewWidget"); // views are named after their script
 			return overview == null ? null : Array.Find(overview.GetComponentsInChildren<UIEntrancerInfo>(), e => e.name == name && e.gameObject.activeInHierarchy);
+		}
+
+		/// <summary>Answers the parental gate's question ("a × b = ?") with the button showing the product, or with another
+		/// one, then runs until the gate has closed, or tells the answer was wrong.</summary>
+		static bool Answer(bool right, float seconds)
+		{
+			ParentUnlockPage gate = null;
+			if (!StandInHost.RunUntil(() => (gate = View<ParentUnlockPage>("ParentUnlockPage")) != null, seconds)) return false;
+			var question = (Text)gate.GetType().GetField("m_Question", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gate);
+			string asked = question.text;
+			MatchCollection numbers = Regex.Matches(asked, @"\d+");
+			string product = (int.Parse(numbers[0].Value) * int.Parse(numbers[1].Value)).ToString();
+			var answers = (Button[])gate.GetType().GetField("m_Answers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gate);
+			Button answer = Array.Find(answers, b => (b.GetComponentInChildren<Text>().text == product) == right);
+			Console.WriteLine("host: answer " + asked + " with " + answer.GetComponentInChildren<Text>().text + (StandInHost.Tap(answer.gameObject) ? "" : " (nothing took it)"));
+			return StandInHost.RunUntil(() => right ? View<ParentUnlockPage>("ParentUnlockPage") == null : View<ParentUnlockPage>("ParentUnlockPage") != null
+				&& Array.Exists(UnityEngine.Object.FindObjectsOfType<TipBox>(), t => t.GetComponentInChildren<Text>().text == ParentUnlockPage.WRONG_ANSWER_TIP), seconds);
+		}
+
+		/// <summary>An item of the parents' centre's setting panel by its key, once the panel is shown (past the gate).</summary>
+		static IItemEntry CentreItem(string key)
+		{
+			var setting = Part<ParentSetting>(View<ParentCenterPage>("ParentCenterPage"));
+			return setting == null ? null : Array.Find(setting.GetComponentsInChildren<IItemEntry>(), i => i.ItemKeyName == key && i.gameObject.activeInHierarchy);
 		}
 
 		/// <summary>The guide layer (the guide overlay of ui_guides.ab), while it shows.</summary>

@@ -51,6 +51,7 @@ namespace GameServer
 		public string Id, Items = "", Channel = "", Activity = "";
 		public int AccountId;
 		public string Device = "";
+		public bool Paid; // never set: there is no payment provider here
 	}
 
 	sealed class GameStore
@@ -297,11 +298,18 @@ namespace GameServer
 
 		// ---------------- versions and files ----------------
 
-		/// <summary>GetAppVersionUpdate: no newer app is known here, so the client's own version comes back.</summary>
-		public JToken AppVersion(Req r) => new JObject
+		/// <summary>The newest app version that the checks of each app type and channel have sent.</summary>
+		readonly Dictionary<string, int> m_AppVersions = new Dictionary<string, int>();
+
+		/// <summary>GetAppVersionUpdate: the newest app is the highest version that a check of the same app type and channel
+		/// has sent here; an older app is told of it (is_update), never forced to it (there is no installer to hand out).</summary>
+		public JToken AppVersion(Req r)
 		{
-			["is_update"] = false, ["force_upgrade"] = "0", ["version_code"] = r.S("version_code"), ["resource_url"] = "",
-		};
+			string app = r.S("app_type") + "/" + r.S("channel");
+			int sent = r.I("version_code"), newest = Math.Max(sent, m_AppVersions.GetValueOrDefault(app));
+			m_AppVersions[app] = newest;
+			return new JObject { ["is_update"] = newest > sent, ["force_upgrade"] = "0", ["version_code"] = newest.ToString(), ["resource_url"] = "" };
+		}
 
 		/// <summary>The folder's bundles: each file, and each folder named *.ab as one bundle (the AssetBundle stand-in's folder
 		/// form; its files are its assets, served zipped).</summary>
@@ -581,28 +589,26 @@ namespace GameServer
 
 		// ---------------- sign-in ----------------
 
-		/// <summary>SignInResult with its sign_detail (NetSignInCommand); one sign-in a day, the count of days in a row in per_count.</summary>
+		/// <summary>SignInResult with its sign_detail (NetSignInCommand); one sign-in a day (a second one is refused, 5003), the
+		/// count of days in a row in per_count.</summary>
 		public JToken SignIn(Req r)
 		{
 			Child c = Kid(r);
 			Account a = m_Accounts[c.AccountId];
 			JObject last = c.SignIns.LastOrDefault();
 			DateTime lastDay = last != null ? DateTimeOffset.FromUnixTimeSeconds((long)last["add_time"]).LocalDateTime.Date : DateTime.MinValue;
-			JObject sign = last;
-			if (lastDay != DateTime.Today)
+			if (lastDay == DateTime.Today) throw new ApiError(5003, "already signed in today"); // SignInPage then loads the record
+			foreach (JObject s in c.SignIns) s["is_current"] = 0;
+			int reward = r.I("reward");
+			var sign = new JObject
 			{
-				foreach (JObject s in c.SignIns) s["is_current"] = 0;
-				int reward = r.I("reward");
-				sign = new JObject
-				{
-					["child_sign_id"] = m_NextSign++, ["user_id"] = c.AccountId, ["child_id"] = c.Id, ["word_id"] = r.I("word_id"),
-					["sign_count"] = c.SignIns.Count + 1, ["per_count"] = lastDay == DateTime.Today.AddDays(-1) ? (int)last["per_count"] + 1 : 1,
-					["time_length"] = r.I("time_length"), ["is_current"] = 1, ["add_time"] = Now, ["motto_id"] = r.I("motto_id"),
-					["is_reward"] = reward > 0 ? 1 : 0, ["img_id"] = 0,
-					["reward"] = new JObject { ["exchange_code"] = "", ["is_exchange"] = 0, ["star"] = reward > 0 ? reward.ToString() : "0", ["course"] = "0" },
-				};
-				c.SignIns.Add(sign);
-			}
+				["child_sign_id"] = m_NextSign++, ["user_id"] = c.AccountId, ["child_id"] = c.Id, ["word_id"] = r.I("word_id"),
+				["sign_count"] = c.SignIns.Count + 1, ["per_count"] = lastDay == DateTime.Today.AddDays(-1) ? (int)last["per_count"] + 1 : 1,
+				["time_length"] = r.I("time_length"), ["is_current"] = 1, ["add_time"] = Now, ["motto_id"] = r.I("motto_id"),
+				["is_reward"] = reward > 0 ? 1 : 0, ["img_id"] = 0,
+				["reward"] = new JObject { ["exchange_code"] = "", ["is_exchange"] = 0, ["star"] = reward > 0 ? reward.ToString() : "0", ["course"] = "0" },
+			};
+			c.SignIns.Add(sign);
 			var detail = (JObject)sign.DeepClone();
 			detail.Remove("reward");
 			detail["next_count"] = "0";
@@ -767,16 +773,17 @@ namespace GameServer
 		/// <summary>No gift for an unpaid order: an empty object (NetReceivedGiftResultParser then leaves the first-pay mark alone).</summary>
 		public JToken OrderGift(Req r) { OrderOf(r.S("user_order_id")); return new JObject(); }
 
-		/// <summary>NetIsVIPUserResultParser reads a bool; nobody has paid here.</summary>
-		public JToken IsPayer(Req r) { User(r); return false; }
+		/// <summary>NetIsVIPUserResultParser reads a bool: whether an order of the account is paid.</summary>
+		public JToken IsPayer(Req r) { Account a = User(r); return m_Orders.Values.Any(o => o.AccountId == a.Id && o.Paid); }
 
-		/// <summary>ActivitiesDataOperater: an object keyed by activity, {status, start_time, end_time}; the ones the user joined.</summary>
+		/// <summary>ActivitiesDataOperater: an object keyed by activity, {activity_type (a number), status, start_time, end_time}; the
+		/// ones the user joined.</summary>
 		public JToken Activities(Req r)
 		{
 			Account a = User(r);
 			var o = new JObject();
 			foreach (var kv in a.Activities)
-				o[kv.Key] = new JObject { ["activity_type"] = kv.Key, ["status"] = 1, ["start_time"] = kv.Value.ToString(), ["end_time"] = "0" };
+				o[kv.Key] = new JObject { ["activity_type"] = CourseTables.I(kv.Key), ["status"] = 1, ["start_time"] = kv.Value.ToString(), ["end_time"] = "0" };
 			return o;
 		}
 

@@ -59,9 +59,9 @@ namespace Game.Tests
 		[Fact]
 		public void SongPlaysWithLyricsToItsEndAndTheNextOpens()
 		{
-			Start("start", "skip", "songs", "menu");
+			Start("start", "skip", "songs", "songmenu");
 			GameTimeAfterAnswers(); // the songs play on game time
-			Assert.True(Steps.Run("buy", 40));
+			Assert.True(Steps.Run("locked", 40));
 			var menu = UnityEngine.Object.FindObjectsOfType<ChildrenSongMenuPage>()[0];
 			var locks = ((SongMenuData[])Field(menu, "mDatas")).Select(d => d.UnLook).ToArray();
 			Assert.Equal(27, locks.Length);
@@ -75,7 +75,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "sing_1", "sing_2" }, roles.Select(r => r.singerAudioSource.clip.name).OrderBy(n => n));
 			Assert.True(shot.shotAnimation.nextSongBtn.gameObject.activeSelf);
 
-			Assert.True(Steps.Run("next", 40));
+			Assert.True(Steps.Run("nextsong", 40));
 			var scene = IOCManager.Emit<ChildrenSongPlaySceneData>("GetChildrenSongPlaySceneData", null, "GetChildrenSongPlaySceneDataNotice");
 			Assert.Equal("Row Your Boat", scene.SongTitleInfo.song_title);
 		}
