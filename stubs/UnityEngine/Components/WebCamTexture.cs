@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.WebCamTexture (Unity is not on this machine): there is no camera device here, so Play, like Unity's without a camera, logs an error and does not start.
+// Stand-in for Unity's UnityEngine.WebCamTexture (Unity is not on this machine): a device camera with nothing in front of
+// it. Play starts it, as a phone's camera starts; each frame it hands out is a blank picture of its size.
 namespace UnityEngine
 {
 	public sealed class WebCamTexture : Texture
@@ -7,14 +8,11 @@ namespace UnityEngine
 
 		public bool isPlaying { get; private set; }
 
-		public void Play()
-		{
-			Debug.LogError("Cannot start the camera: no camera device.");
-		}
+		public void Play() { isPlaying = true; }
 
 		public void Stop() { isPlaying = false; }
 
-		/// <summary>The current frame: blank, as no frame has come from a device.</summary>
+		/// <summary>The current frame: blank (no light reaches this camera).</summary>
 		public Color[] GetPixels() => new Color[m_Width * m_Height];
 	}
 }
