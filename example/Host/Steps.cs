@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using Game.Components.TenonGameFacade.ChildrenTest_New;
 using Jalnera.Applications;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework;
@@ -31,7 +32,8 @@ namespace Host
 		};
 
 		public static readonly string[] Names = new[] { "start", "evaluate", "skip", "songs", "songmenu", "song", "nextsong", "locked", "picbook", "book", "autoplay", "followread", "book2", "parents", "store", "signin", "account", "wrongcode", "login", "guide",
-			"gate", "wrong", "buy", "pay", "redeem", "settime" }.Concat(s_CentreItems.Keys).ToArray();
+			"gate", "wrong", "buy", "pay", "redeem", "settime",
+			"evacard", "answer", "result", "lessons", "item", "lesson" }.Concat(s_CentreItems.Keys).ToArray();
 
 		/// <summary>The phone that the login steps type.</summary>
 		public const string Phone = "13800138000";
@@ -60,8 +62,7 @@ namespace Host
 					return TapThen(() => View<GameStartPage>("GameStartPage"), "m_StartButton",
 						() => AppState() == ApplicationStateNames.MAINEST && View<MainestPage>("MainestPage") != null, seconds);
 				case "evaluate": // the evaluating pop-up's start button -> the mission state machine's evaluating state and its game
-					return TapThen(() => Part<PublicityEvaluating>(View<EvaluatingPage>("EvaluatingPage")), "m_StartEvaluating",
-						() => MissionState() == MissionStateNames.GAME_EVALUATING && Singletons<GameInstanceManager>.Instance.GetGameFoundation(40001) != null, seconds);
+					return TapThen(() => Part<PublicityEvaluating>(View<EvaluatingPage>("EvaluatingPage")), "m_StartEvaluating", Evaluating, seconds);
 				case "skip": // the evaluating pop-up's back button -> the pop-up closed, the main page under it
 					return TapThen(() => View<EvaluatingPage>("EvaluatingPage"), "m_btnGoBack", () => View<EvaluatingPage>("EvaluatingPage") == null, seconds);
 				case "songs": // the main page's bottom buttons -> the state and its page
@@ -75,8 +76,11 @@ namespace Host
 						.GetField("mCurrentItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(View<ChildrenSongMenuPage>("ChildrenSongMenuPage")), "m_StartSongButton",
 						() => View<AdmireModeShotPage>("AdmireModeShotPage")?.shotAnimation.replayBtn.gameObject.activeInHierarchy == true, seconds);
 				case "nextsong": // the ended song's next-song button -> the next song's scene
-					return TapThen(() => View<AdmireModeShotPage>("AdmireModeShotPage")?.shotAnimation, "nextSongBtn", () => View<ChildrenSongPlayScenePage>("ChildrenSongPlayScenePage") != null
-						&& IOCManager.Emit<ChildrenSongPlaySceneData>("GetChildrenSongPlaySceneData", null, "GetChildrenSongPlaySceneDataNotice").SongStartID == 2, seconds);
+				{
+					int ended = SongScene().SongStartID;
+					return TapThen(() => View<AdmireModeShotPage>("AdmireModeShotPage")?.shotAnimation, "nextSongBtn",
+						() => View<ChildrenSongPlayScenePage>("ChildrenSongPlayScenePage") != null && SongScene().SongStartID != ended, seconds);
+				}
 				case "locked": // a locked song's buy button on the menu -> the page suggesting to buy
 					return Tap(() => Array.Find(View<ChildrenSongMenuPage>("ChildrenSongMenuPage")?.GetComponentsInChildren<Button>() ?? new Button[0],
 						b => b.name == "m_SuggestBuyBtn" && b.gameObject.activeInHierarchy), "ChildSongItem.m_SuggestBuyBtn", () => View<SuggestBuyPage>("SuggestBuyPage") != null, seconds);
@@ -103,6 +107,23 @@ namespace Host
 					return TapThen(() => Entrance("StoreEntrance"), "m_Button", () => View<ShopPage>("ShopPage") != null, seconds);
 				case "signin":
 					return TapThen(() => Entrance("SignInEntrance"), "m_Button", () => View<IView>(Consts.UI_PAGE_SIGN_IN) != null, seconds);
+				case "evacard": // the main page's evaluation card -> the mission state machine's evaluating state and its game
+					return TapThen(() => Part<MainestEvaCardComponent>(View<MainestPage>("MainestPage"))?.GetComponentInChildren<Button>(), null, Evaluating, seconds);
+				case "answer": // the evaluation's questions, each answered once, the second one wrong -> the evaluating state left
+					return AnswerEvaluation(seconds);
+				case "result": // the evaluation result's start button -> the result closed, the trial course received (an hour on the account)
+					return TapThen(() => Part<EvaluatingResult>(View<EvaluatingPage>("EvaluatingPage")), "m_StartGame",
+						() => View<EvaluatingPage>("EvaluatingPage") == null && ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview?.course_total > 0, seconds);
+				case "lessons": // the user overview's lessons entrance -> the lesson page, its levels and the shown level's lessons
+					return TapThen(() => Entrance("LessonsEntrance"), "m_Button", () => View<LessonsPage>("LessonsPage")?.ShownLevel > 0, seconds);
+				case "item": // the lesson page's item of the server's current lesson -> the lesson's mission state (or the window that stops it)
+					return TapThen(() => Array.Find(View<LessonsPage>("LessonsPage")?.GetComponentsInChildren<LessonsItemRender>() ?? new LessonsItemRender[0], item =>
+						((LessonViewItemData)typeof(LessonsItemRender).GetField("mData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(item))?.lessonID.ToString()
+						== ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).Words[0]), "lessonBtn", LessonTaken, seconds);
+				case "lesson": // the main page's recommended lesson card -> the lesson's mission state (or the window that stops it)
+					return TapThen(() => { var card = Part<MainestLessonCardComponent>(View<MainestPage>("MainestPage")); return card == null ? null
+						: Shown((Button)typeof(MainestLessonCardComponent).GetField("m_StartLessonBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(card)); },
+						null, LessonTaken, seconds);
 				case "account": // the evaluating pop-up's "I have an account" button -> the login page
 					return TapThen(() => View<EvaluatingPage>("EvaluatingPage"), "m_HasAccount", () => View<LoginPage>("LoginPage") != null, seconds);
 				case "wrongcode": // the login page: the phone and a code that was never sent -> the wrong code's tip
@@ -190,6 +211,30 @@ namespace Host
 			return overview == null ? null : Array.Find(overview.GetComponentsInChildren<UIEntrancerInfo>(), e => e.name == name && e.gameObject.activeInHierarchy);
 		}
 
+		/// <summary>The evaluating state with its game (40001) in it.</summary>
+		static bool Evaluating() => MissionState() == MissionStateNames.GAME_EVALUATING && Singletons<GameInstanceManager>.Instance.GetGameFoundation(40001) != null;
+
+		/// <summary>Taps an answer of each question of the evaluation as it comes (the one the game takes as right, but a wrong
+		/// one for the second question), then runs until the mission state machine has left the evaluating state.</summary>
+		static bool AnswerEvaluation(float seconds)
+		{
+			var game = Singletons<GameInstanceManager>.Instance.GetGameFoundation(40001)?.GetPhase<ChildrenTestGamePhaseNew>();
+			for (int question = 1; game != null && MissionState() == MissionStateNames.GAME_EVALUATING; question++)
+			{
+				if (!StandInHost.RunUntil(() => game == null || game.curreGame == question && game.canClick || MissionState() != MissionStateNames.GAME_EVALUATING, seconds)) return false;
+				if (game == null || MissionState() != MissionStateNames.GAME_EVALUATING) break;
+				int right = (int)typeof(ChildrenTestGamePhaseNew).GetField("rightIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
+				int tap = question == 2 ? (right + 1) % 3 : right;
+				Component answer = game.answerType == ChildrenTestNewAnswerType.Pictures ? game.answerPics[tap] : game.answerTexts[tap];
+				StandInHost.Tap(answer.gameObject); // the game's input casts the press onto its colliders
+				Console.WriteLine("host: tap " + answer.name + " (question " + question + ")");
+			}
+			return StandInHost.RunUntil(() => MissionState() != MissionStateNames.GAME_EVALUATING, seconds);
+		}
+
+		/// <summary>A lesson taken: the mission state machine in the lesson's video state, or the window that stops a lesson.</summary>
+		static bool LessonTaken() => MissionState() == MissionStateNames.GAME_VIDEO_LESSON || View<IView>("NoClassTimeWindow") != null;
+
 		/// <summary>Answers the parental gate's question ("a × b = ?") with the button showing the product, or with another
 		/// one, then runs until the gate has closed, or tells the answer was wrong.</summary>
 		static bool Answer(bool right, float seconds)
@@ -240,12 +285,18 @@ namespace Host
 			return part != null && part.gameObject.activeInHierarchy ? part : null;
 		}
 
+		/// <summary>A part, once it is shown (null: none).</summary>
+		static T Shown<T>(T part) where T : Component => part != null && part.gameObject.activeInHierarchy ? part : null;
+
 		/// <summary>An open page, once it is shown.</summary>
 		static T View<T>(string name) where T : IView
 		{
 			T view = UIService<UIManager>.Instance.GetView<T>(name, false);
 			return view != null && view.IsVisable && view.gameObject.activeInHierarchy ? view : null;
 		}
+
+		/// <summary>What the children's-song scene plays (the song, its roles and title).</summary>
+		static ChildrenSongPlaySceneData SongScene() => IOCManager.Emit<ChildrenSongPlaySceneData>("GetChildrenSongPlaySceneData", null, "GetChildrenSongPlaySceneDataNotice");
 
 		/// <summary>Taps a button of the picture book's menu once the book's pages are read, then runs until its module (auto
 		/// play, follow read) has started and ended, back at the menu; a stop button given is tapped as soon as it can be, once.</summary>
@@ -277,7 +328,7 @@ namespace Host
 		}
 
 		/// <summary>Waits for what holds the object to tap, taps the object that its field holds (a button, an image, a child
-		/// object...), then runs until the tap has led where it should.</summary>
+		/// object...; no field: the holder), then runs until the tap has led where it should.</summary>
 		static bool TapThen(Func<Component> holder, string field, Func<bool> reached, float seconds)
 		{
 			Component c = null;
@@ -286,9 +337,9 @@ namespace Host
 				Console.WriteLine("host: nothing shown to tap for " + field);
 				return false;
 			}
-			object value = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
+			object value = field == null ? c : c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
 			GameObject go = value as GameObject ?? ((Component)value).gameObject;
-			Console.WriteLine("host: tap " + c.GetType().Name + "." + field + (StandInHost.Tap(go) ? "" : " (nothing took it)"));
+			Console.WriteLine("host: tap " + c.GetType().Name + "." + (field ?? c.name) + (StandInHost.Tap(go) ? "" : " (nothing took it)"));
 			return StandInHost.RunUntil(reached, seconds);
 		}
 	}

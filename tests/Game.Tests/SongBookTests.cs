@@ -98,6 +98,8 @@ namespace Game.Tests
 			Assert.False(locks[1] || locks[2] || locks[5]);
 
 			Assert.True(Steps.Run("song", 40));
+			var scene = IOCManager.Emit<ChildrenSongPlaySceneData>("GetChildrenSongPlaySceneData", null, "GetChildrenSongPlaySceneDataNotice");
+			Assert.Equal((5, "Twinkle Twinkle"), (scene.SongStartID, scene.SongTitleInfo.song_title)); // the first level-2 lesson's song
 			var shot = UnityEngine.Object.FindObjectsOfType<AdmireModeShotPage>()[0];
 			Assert.Equal("How I wonder what you are", ((Text)Field(shot.songLyrics, "m_CurWordText")).text);
 			var roles = IOCManager.Emit<List<RoleInstrumentController>>("GetSkeletons", null, "GetRoleInstrumentControllerNotice");
@@ -105,8 +107,7 @@ namespace Game.Tests
 			Assert.True(shot.shotAnimation.nextSongBtn.gameObject.activeSelf);
 
 			Assert.True(Steps.Run("nextsong", 40));
-			var scene = IOCManager.Emit<ChildrenSongPlaySceneData>("GetChildrenSongPlaySceneData", null, "GetChildrenSongPlaySceneDataNotice");
-			Assert.Equal("Row Your Boat", scene.SongTitleInfo.song_title);
+			Assert.Equal((6, "Row Your Boat"), (scene.SongStartID, scene.SongTitleInfo.song_title));
 		}
 
 		/// <summary>The book menu shows the books' covers; book 1 is auto-played through its pages, then followed: each page's

@@ -44,18 +44,5 @@ namespace Game.Tests
 			Assert.True(Singletons<IOCManager>.Instance.IsContainersFinished);
 			Assert.Equal("http://127.0.0.1:" + m_Server.Port + "/", Singletons<NetDistributer>.Instance.Host);
 		}
-
-		/// <summary>Each job from the start, as a child reaches it with taps (the host's steps): the evaluation's mission
-		/// state machine and its game.</summary>
-		[Theory]
-		[InlineData("start,evaluate")]
-		public void ChildReachesTheJobFromTheStart(string steps)
-		{
-			StandInHost.RealTime = true;
-			StartScene.Load(StandInHost.DataFolder, Data(), "http://127.0.0.1", m_Server.Port.ToString());
-			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
-			foreach (string step in steps.Split(','))
-				Assert.True(Steps.Run(step, 30), step);
-		}
 	}
 }

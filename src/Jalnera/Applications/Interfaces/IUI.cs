@@ -3,8 +3,7 @@ using Jalnera.Framework.Interfaces;
 namespace Jalnera.Applications.Interfaces
 {
     /// <summary>
-    /// A UI part held as an entity component; the UI system handles it while Vaild, and disposes
-    /// it when it is removed from its entity (FinessECS.RemoveComponent).
+    /// A UI part held as an entity component; the UI system handles it while Vaild, and disposes it when it is removed.
     /// </summary>
     public interface IUI : IEntitasComponent, IDispose
     {
