@@ -68,12 +68,10 @@ namespace Host
 				case "songs": // the main page's bottom buttons -> the state and its page
 					return Entrance(0, ApplicationStateNames.CHILDREN_SONG, () => View<IView>(Consts.UI_PAGE_CHILDREN_SONG) != null, seconds);
 				case "songmenu": // the children's-song page's first mode button (admire) -> the song menu
-					return Tap(() => { var page = View<ChildrenSongPage>(Consts.UI_PAGE_CHILDREN_SONG); return page == null ? null : ((Button[])typeof(ChildrenSongPage)
-						.GetField("m_SelectModeButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page))[0]; }, "ChildrenSongPage.m_SelectModeButtons[0]",
+					return TapThen(() => ((Button[])Field(View<ChildrenSongPage>(Consts.UI_PAGE_CHILDREN_SONG), "m_SelectModeButtons"))?[0], null,
 						() => View<ChildrenSongMenuPage>("ChildrenSongMenuPage") != null, seconds);
 				case "song": // the menu's middle song's start button -> the song played to its end: replay and next song shown
-					return TapThen(() => View<ChildrenSongMenuPage>("ChildrenSongMenuPage") == null ? null : (Component)typeof(ChildrenSongMenuPage)
-						.GetField("mCurrentItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(View<ChildrenSongMenuPage>("ChildrenSongMenuPage")), "m_StartSongButton",
+					return TapThen(() => (Component)Field(View<ChildrenSongMenuPage>("ChildrenSongMenuPage"), "mCurrentItem"), "m_StartSongButton",
 						() => View<AdmireModeShotPage>("AdmireModeShotPage")?.shotAnimation.replayBtn.gameObject.activeInHierarchy == true, seconds);
 				case "nextsong": // the ended song's next-song button -> the next song's scene
 				{
@@ -82,8 +80,8 @@ namespace Host
 						() => View<ChildrenSongPlayScenePage>("ChildrenSongPlayScenePage") != null && SongScene().SongStartID != ended, seconds);
 				}
 				case "locked": // a locked song's buy button on the menu -> the page suggesting to buy
-					return Tap(() => Array.Find(View<ChildrenSongMenuPage>("ChildrenSongMenuPage")?.GetComponentsInChildren<Button>() ?? new Button[0],
-						b => b.name == "m_SuggestBuyBtn" && b.gameObject.activeInHierarchy), "ChildSongItem.m_SuggestBuyBtn", () => View<SuggestBuyPage>("SuggestBuyPage") != null, seconds);
+					return TapThen(() => Array.Find(View<ChildrenSongMenuPage>("ChildrenSongMenuPage")?.GetComponentsInChildren<Button>() ?? new Button[0],
+						b => b.name == "m_SuggestBuyBtn" && b.gameObject.activeInHierarchy), null, () => View<SuggestBuyPage>("SuggestBuyPage") != null, seconds);
 				case "picbook":
 					return Entrance(1, ApplicationStateNames.PICTURE_BOOK, () => View<PicbookSelectPage>("PicbookSelectPage") != null, seconds);
 				case "book": // the picture-book select page's centre book -> the book's page
@@ -303,8 +301,8 @@ namespace Host
 		static bool Module(string button, Func<bool?> running, Func<Button> stop, float seconds)
 		{
 			bool started = false, stopped = stop == null;
-			return Tap(() => { var page = View<PicbookMainPage>("PicbookMainPage"); return page == null || Field(Field(page.GetComponentInChildren<PicbookMenuCom>(true),
-				"m_ToModuleShowerCallbacker"), "mModuleDataList") == null ? null : Array.Find(page.GetComponentsInChildren<Button>(), b => b.name == button); }, button, () =>
+			return TapThen(() => { var page = View<PicbookMainPage>("PicbookMainPage"); return page == null || Field(Field(page.GetComponentInChildren<PicbookMenuCom>(true),
+				"m_ToModuleShowerCallbacker"), "mModuleDataList") == null ? null : Array.Find(page.GetComponentsInChildren<Button>(), b => b.name == button); }, null, () =>
 				{
 					if (!stopped && stop()?.interactable == true) Console.WriteLine("host: tap stop" + ((stopped = StandInHost.Tap(stop().gameObject)) ? "" : " (nothing took it)"));
 					started |= running() == true;
@@ -313,19 +311,6 @@ namespace Host
 		}
 
 		static object Field(object target, string name) => target?.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-
-		/// <summary>Waits for the object to tap, taps it, then runs until the tap has led where it should.</summary>
-		static bool Tap(Func<Component> target, string what, Func<bool> reached, float seconds)
-		{
-			Component c = null;
-			if (!StandInHost.RunUntil(() => (c = target()) != null, seconds))
-			{
-				Console.WriteLine("host: nothing shown to tap for " + what);
-				return false;
-			}
-			Console.WriteLine("host: tap " + what + (StandInHost.Tap(c.gameObject) ? "" : " (nothing took it)"));
-			return StandInHost.RunUntil(reached, seconds);
-		}
 
 		/// <summary>Waits for what holds the object to tap, taps the object that its field holds (a button, an image, a child
 		/// object...; no field: the holder), then runs until the tap has led where it should.</summary>
