@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using Game.Components.TenonGameFacade.ChildrenTest_New;
 using Jalnera.Applications;
+using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
@@ -30,7 +31,7 @@ namespace Host
 			["language"] = "EnglishChineseSettingPage", ["about_us"] = "AboutUsPage", ["feedback"] = "FeedbackPage", ["customer_service"] = "CustomerServicePage",
 		};
 
-		public static readonly string[] Names = new[] { "start", "evaluate", "skip", "songs", "picbook", "book", "parents", "store", "signin", "account", "wrongcode", "login", "guide",
+		public static readonly string[] Names = new[] { "start", "evaluate", "skip", "songs", "songmenu", "song", "nextsong", "locked", "picbook", "book", "autoplay", "followread", "book2", "parents", "store", "signin", "account", "wrongcode", "login", "guide",
 			"gate", "wrong", "buy", "pay", "redeem", "settime",
 			"evacard", "answer", "result", "lessons", "item", "lesson", "play" }.Concat(s_CentreItems.Keys).ToArray();
 
@@ -66,11 +67,38 @@ namespace Host
 					return TapThen(() => View<EvaluatingPage>("EvaluatingPage"), "m_btnGoBack", () => View<EvaluatingPage>("EvaluatingPage") == null, seconds);
 				case "songs": // the main page's bottom buttons -> the state and its page
 					return Entrance(0, ApplicationStateNames.CHILDREN_SONG, () => View<IView>(Consts.UI_PAGE_CHILDREN_SONG) != null, seconds);
+				case "songmenu": // the children's-song page's first mode button (admire) -> the song menu
+					return TapThen(() => ((Button[])Field(View<ChildrenSongPage>(Consts.UI_PAGE_CHILDREN_SONG), "m_SelectModeButtons"))?[0], null,
+						() => View<ChildrenSongMenuPage>("ChildrenSongMenuPage") != null, seconds);
+				case "song": // the menu's middle song's start button -> the song played to its end: replay and next song shown
+					return TapThen(() => (Component)Field(View<ChildrenSongMenuPage>("ChildrenSongMenuPage"), "mCurrentItem"), "m_StartSongButton",
+						() => View<AdmireModeShotPage>("AdmireModeShotPage")?.shotAnimation.replayBtn.gameObject.activeInHierarchy == true, seconds);
+				case "nextsong": // the ended song's next-song button -> the next song's scene
+				{
+					int ended = SongScene().SongStartID;
+					return TapThen(() => View<AdmireModeShotPage>("AdmireModeShotPage")?.shotAnimation, "nextSongBtn",
+						() => View<ChildrenSongPlayScenePage>("ChildrenSongPlayScenePage") != null && SongScene().SongStartID != ended, seconds);
+				}
+				case "locked": // a locked song's buy button on the menu -> the page suggesting to buy
+					return TapThen(() => Array.Find(View<ChildrenSongMenuPage>("ChildrenSongMenuPage")?.GetComponentsInChildren<Button>() ?? new Button[0],
+						b => b.name == "m_SuggestBuyBtn" && b.gameObject.activeInHierarchy), null, () => View<SuggestBuyPage>("SuggestBuyPage") != null, seconds);
 				case "picbook":
 					return Entrance(1, ApplicationStateNames.PICTURE_BOOK, () => View<PicbookSelectPage>("PicbookSelectPage") != null, seconds);
 				case "book": // the picture-book select page's centre book -> the book's page
 					return TapThen(() => { var page = View<PicbookSelectPage>("PicbookSelectPage"); return page == null ? null : (PicbookItem)typeof(PicbookSelectPage)
 						.GetField("tempCenterItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page); }, "m_selfBtn", () => View<PicbookMainPage>("PicbookMainPage") != null, seconds);
+				case "autoplay": // the book's auto-play button, once the book's pages are read -> its pages played to the end, back at the book's menu
+					return Module("AutoPlayButton", () => View<PicbookMainPage>("PicbookMainPage")?.GetComponentInChildren<PicbookAutoPlayCom>(true).misAutoPlay, null, seconds);
+				case "followread": // the follow-read button -> each page read after the narration and scored; the first recording stopped at once
+					return Module("FollowReadButton", () => View<PicbookMainPage>("PicbookMainPage")?.GetComponentInChildren<PicbookFollowReadCom>(true).misFollowRead,
+						() => { var read = View<PicbookMainPage>("PicbookMainPage")?.GetComponentInChildren<PicbookFollowReadCom>(true);
+							return read != null && (bool)Field(read, "isInRecording") ? (Button)Field(read, "m_cancelVoiceSpriteBtn") : null; }, seconds);
+				case "book2": // the book page's back button -> the select page; the book left of the middle one -> that book's page
+					return TapThen(() => { var page = View<PicbookMainPage>("PicbookMainPage"); return page != null && ((Button)Field(page, "m_btnGoBack")).interactable ? page : null; },
+						"m_btnGoBack", () => View<PicbookMainPage>("PicbookMainPage") == null && ((Button)Field(View<PicbookSelectPage>("PicbookSelectPage"), "m_btnGoBack"))?.interactable == true, seconds)
+						&& TapThen(() => { var page = View<PicbookSelectPage>("PicbookSelectPage"); return page == null ? null : ((ISlideUnit[])Field(page, "m_Items"))
+							.Cast<PicbookViewUnit>().OrderBy(u => u.Position2D.x).ElementAt(1).childItem; }, "m_selfBtn", () => View<PicbookMainPage>("PicbookMainPage") != null
+							&& Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>(207).PicbookData.bookType != 1, seconds);
 				case "parents":
 					return Entrance(2, ApplicationStateNames.PARENTS_CENTER, () => View<IView>("ParentCenterPage") != null, seconds);
 				case "store": // the user overview's entrances -> their pages
@@ -266,6 +294,25 @@ namespace Host
 			T view = UIService<UIManager>.Instance.GetView<T>(name, false);
 			return view != null && view.IsVisable && view.gameObject.activeInHierarchy ? view : null;
 		}
+
+		/// <summary>What the children's-song scene plays (the song, its roles and title).</summary>
+		static ChildrenSongPlaySceneData SongScene() => IOCManager.Emit<ChildrenSongPlaySceneData>("GetChildrenSongPlaySceneData", null, "GetChildrenSongPlaySceneDataNotice");
+
+		/// <summary>Taps a button of the picture book's menu once the book's pages are read, then runs until its module (auto
+		/// play, follow read) has started and ended, back at the menu; a stop button given is tapped as soon as it can be, once.</summary>
+		static bool Module(string button, Func<bool?> running, Func<Button> stop, float seconds)
+		{
+			bool started = false, stopped = stop == null;
+			return TapThen(() => { var page = View<PicbookMainPage>("PicbookMainPage"); return page == null || Field(Field(page.GetComponentInChildren<PicbookMenuCom>(true),
+				"m_ToModuleShowerCallbacker"), "mModuleDataList") == null ? null : Array.Find(page.GetComponentsInChildren<Button>(), b => b.name == button); }, null, () =>
+				{
+					if (!stopped && stop()?.interactable == true) Console.WriteLine("host: tap stop" + ((stopped = StandInHost.Tap(stop().gameObject)) ? "" : " (nothing took it)"));
+					started |= running() == true;
+					return started && running() == false;
+				}, seconds * 3);
+		}
+
+		static object Field(object target, string name) => target?.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
 
 		/// <summary>Waits for what holds the object to tap, taps the object that its field holds (a button, an image, a child
 		/// object...; no field: the holder), then runs until the tap has led where it should.</summary>

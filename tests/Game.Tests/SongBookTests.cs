@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Host;
+using Jalnera.AppointerIOC.IOC;
+using Jalnera.Framework.Managers;
+using Jalnera.Framework.Tools;
+using Jalnera.Game;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Children's songs, picture books and a lesson's recording, reached from the start as the host starts the game
+	/// (example/Host's start scene and a child's taps) against the game-server stand-in serving the host's data folder.</summary>
+	public class SongBookTests : IDisposable
+	{
+		readonly GameServerProcess m_Server;
+
+		public SongBookTests()
+		{
+			TestWorld.Reset();
+			m_Server = new GameServerProcess(Data());
+		}
+
+		public void Dispose()
+		{
+			TestWorld.Restore();
+			m_Server.Dispose();
+		}
+
+		static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
+
+		static object Field(object target, string name) =>
+			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+
+		void Start(params string[] steps)
+		{
+			StandInHost.RealTime = true;
+			StartScene.Load(StandInHost.DataFolder, Data(), "http://127.0.0.1", m_Server.Port.ToString());
+			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
+			foreach (string step in steps)
+				Assert.True(Steps.Run(step, 40), step);
+		}
+
+		/// <summary>A lesson's word recording (notices 2115, 2116 as the lesson's video game sends them) is scored as it
+		/// ends: read for longer than the word takes, the word is matched, its sounds laid against the word's symbol
+		/// (WsSymbol), the score its accuracy; stopped at once, nothing was read: no word, no score.</summary>
+		[Fact]
+		public void LessonRecordingGetsItsScore()
+		{
+			Start();
+			string Record(float seconds)
+			{
+				string scored = null;
+				var start = new VoiceAttributeNotice { m_WordContent = "apple", m_EvalMode = 0, m_ModeType = 1, m_ScoreCoeff = 1, m_StorageMode = 1, m_WordID = 1 };
+				start.SetNoticeName(2115);
+				Singletons<NoticeManager>.Instance.SendNotice(start);
+				StandInHost.RunSeconds(seconds);
+				var stop = new VoiceRecordingOverNotice { isSaveInDisk = true, path = "Record_apple.bin", getTAIResult = r => scored = r.PronAccuracy.ToString("0.0")
+					+ " " + string.Join(" ", r.ReportWords.Select(w => w.Content + "[" + string.Concat(w.PhoneInfos.Select(p => p.Phone)) + "]")) };
+				stop.SetNoticeName(2116);
+				Singletons<NoticeManager>.Instance.SendNotice(stop);
+				Assert.True(StandInHost.RunUntil(() => scored != null, 10));
+				return scored;
+			}
+			string read = Record(1.4f);
+			Assert.EndsWith(" apple[apple]", read);
+			Assert.InRange(float.Parse(read.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture), 60f, 100f);
+			Assert.Equal("0.0 ", Record(0f));
+		}
+
+		/// <summary>Runs a second of frames on the wall clock, for the server's answers to what the pages asked, then on
+		/// game time.</summary>
+		static void GameTimeAfterAnswers()
+		{
+			StandInHost.RunSeconds(1);
+			StandInHost.RealTime = false;
+		}
+
+		/// <summary>A guest's song menu has the first four songs and the alphabet song open: a locked song's buy button asks
+		/// to buy; the first song's prelusion, roles (each reporting its controller) and shots play it to its end with its
+		/// lyrics, replay and next shown; the next song then opens with its own title.</summary>
+		[Fact]
+		public void SongPlaysWithLyricsToItsEndAndTheNextOpens()
+		{
+			Start("start", "skip", "songs", "songmenu");
+			GameTimeAfterAnswers(); // the songs play on game time
+			Assert.True(Steps.Run("locked", 40));
+			var menu = UnityEngine.Object.FindObjectsOfType<ChildrenSongMenuPage>()[0];
+			var locks = ((SongMenuData[])Field(menu, "mDatas")).Select(d => d.UnLook).ToArray();
+			Assert.Equal(27, locks.Length);
+			Assert.Equal(22, locks.Count(l => l)); // rotated by two: the 26th and the alphabet song come first
+			Assert.False(locks[1] || locks[2] || locks[5]);
+
+			Assert.True(Steps.Run("song", 40));
+			var scene = IOCManager.Emit<ChildrenSongPlaySceneData>("GetChildrenSongPlaySceneData", null, "GetChildrenSongPlaySceneDataNotice");
+			Assert.Equal((5, "Twinkle Twinkle"), (scene.SongStartID, scene.SongTitleInfo.song_title)); // the first level-2 lesson's song
+			var shot = UnityEngine.Object.FindObjectsOfType<AdmireModeShotPage>()[0];
+			Assert.Equal("How I wonder what you are", ((Text)Field(shot.songLyrics, "m_CurWordText")).text);
+			var roles = IOCManager.Emit<List<RoleInstrumentController>>("GetSkeletons", null, "GetRoleInstrumentControllerNotice");
+			Assert.Equal(new[] { "sing_1", "sing_2" }, roles.Select(r => r.singerAudioSource.clip.name).OrderBy(n => n));
+			Assert.True(shot.shotAnimation.nextSongBtn.gameObject.activeSelf);
+
+			Assert.True(Steps.Run("nextsong", 40));
+			Assert.Equal((6, "Row Your Boat"), (scene.SongStartID, scene.SongTitleInfo.song_title));
+		}
+
+		/// <summary>The book menu shows the books' covers; book 1 is auto-played through its pages, then followed: each page's
+		/// narration, then the child's recording scored (the first one stopped at once, its words red, one star; the others
+		/// three), the book's total saved for its stars; back to the menu, the book left of it opens with its own cover and
+		/// pages, followed and scored the same way.</summary>
+		[Fact]
+		public void TwoBooksAreReadAutoPlayedAndFollowedWithScores()
+		{
+			Start("start", "skip", "picbook");
+			var items = (List<PicbookItem>)Field(UnityEngine.Object.FindObjectsOfType<PicbookSelectPage>()[0], "bookItems");
+			Assert.Equal(new[] { "pb_1_0_huan", "pb_2_0_huan", "pb_3_0_huan", "pb_4_0_huan", "pb_5_0_huan" },
+				items.Select(i => ((PicbookItemDataShower)Field(i, "m_PicbookItemDataShower")).GetTopImage().name).OrderBy(n => n));
+
+			GameTimeAfterAnswers(); // the books are read on game time
+			Assert.True(Steps.Run("book", 40));
+			var page = UnityEngine.Object.FindObjectsOfType<PicbookMainPage>()[0];
+			Assert.True(Steps.Run("autoplay", 60));
+			var autoPanel = (PicbookPanelCom)Field(Field(page, "m_AutoPlayCom"), "m_PicPanelCom");
+			Assert.Equal(("3/3", "The ball goes up"), (autoPanel.m_CardIndex.text, autoPanel.m_CardContent.text));
+
+			Assert.True(Steps.Run("followread", 60));
+			var missions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+			Assert.Equal(7, missions.TotalOnePicbookReadingScore[1]); // 1 + 3 + 3
+			Assert.Equal(7, PlayerPrefs.GetInt(ApplicationExtensions.GetDataProxy<ProfileProxy>(200).ChildID + "1"));
+
+			StandInHost.RealTime = true; // the select page asks the server again
+			Assert.True(Steps.Run("book2", 40));
+			GameTimeAfterAnswers();
+			var second = UnityEngine.Object.FindObjectsOfType<PicbookMainPage>()[0];
+			Assert.NotSame(page, second);
+			Assert.Equal("pb_5_0_huan", ((Image)Field(Field(second, "m_PicbookMenuCom"), "m_Fengmian_Logo")).sprite.name);
+			Assert.True(Steps.Run("followread", 60));
+			Assert.Equal("The cat eats the fish", ((PicbookPanelCom)Field(Field(second, "m_FollowReadCom"), "m_PicPanelCom")).m_CardContent.text);
+			Assert.Equal(7, missions.TotalOnePicbookReadingScore[5]);
+		}
+	}
+}
