@@ -289,7 +289,7 @@ namespace Host
 		static T Shown<T>(T part) where T : Component => part != null && part.gameObject.activeInHierarchy ? part : null;
 
 		/// <summary>An open page, once it is shown.</summary>
-		static T View<T>(string name) where T : IView
+		internal static T View<T>(string name) where T : IView
 		{
 			T view = UIService<UIManager>.Instance.GetView<T>(name, false);
 			return view != null && view.IsVisable && view.gameObject.activeInHierarchy ? view : null;

@@ -16,7 +16,7 @@ namespace Game.Tests
 {
 	/// <summary>Lessons from the start, as a child's taps reach them (the host's steps), against the game-server stand-in
 	/// serving the host's data folder: the course status and the lesson page, the evaluation's end for a phone-logged-in
-	/// child with its trial hour, and the hour check before a lesson.</summary>
+	/// child with its trial hour, the hour check before a lesson and a lesson played to its report.</summary>
 	public class LessonTests : IDisposable
 	{
 		readonly GameServerProcess m_Server;
@@ -51,14 +51,17 @@ namespace Game.Tests
 				Assert.True(Steps.Run(step, 30), step);
 		}
 
-		/// <summary>The hours left on the account, as the server tells them (its user overview, asked with the game's token).</summary>
-		int ServerHours()
+		/// <summary>The account's overview, as the server tells it (asked with the game's token).</summary>
+		JToken ServerUser()
 		{
 			using var http = new HttpClient();
 			string answer = http.GetStringAsync($"http://127.0.0.1:{m_Server.Port}/v1/common/getUserInfo?user_id={Profile.UserId}&child_id={Profile.ChildID}"
 				+ $"&access_token={Profile.AccessToken}").Result;
-			return (int)JObject.Parse(answer)["result"]["course_total"];
+			return JObject.Parse(answer)["result"];
 		}
+
+		/// <summary>The hours left on the account, as the server tells them.</summary>
+		int ServerHours() => (int)ServerUser()["course_total"];
 
 		/// <summary>A guest: the main page's card shows the server's current lesson (its course status); the lesson page lists
 		/// the levels and the learned level's lessons with their progress from the server; the current lesson, tapped, is
@@ -96,20 +99,26 @@ namespace Game.Tests
 		}
 
 		/// <summary>With the trial hour, the main page's recommended lesson (the server's current one, level 2's first) passes
-		/// the course check: the hour is consumed on the server, the lesson's next step is fetched and its video state loads
-		/// the lesson's videos, its game (instanced) and pages, then opens the lesson page on that lesson, whose flow starts.</summary>
+		/// the course check (the hour consumed on the server), then runs through its states as the child plays it: its video
+		/// (the recordings and the video game's three rounds, its game instanced), its games (each instanced, played and
+		/// rewarded with its stars), its song and its study report: the lesson's stars and rank as the server counts them, the
+		/// child's recorded words as the recordings were scored, and the stars on the child's account.</summary>
 		[Fact]
-		public void LessonConsumesAnHourAndStartsItsFlow()
+		public void LessonConsumesAnHourAndReachesItsReport()
 		{
 			Start("start", "account", "login", "evacard", "answer", "result");
 			Assert.True(StandInHost.RunUntil(() => Missions.MainItemData?.lessonID == 5, 10));
 			Assert.True(Steps.Run("lesson", 30));
 			Assert.Equal(0, ServerHours());
-			VideoGameManager lesson = null;
-			Assert.True(StandInHost.RunUntil(() => (lesson = UIService<UIManager>.Instance.GetView<VideoGameManager>("VideoGameManager", false)) != null, 30));
-			Assert.Equal((2, "5"), (lesson.curLevel, lesson.curWordId));
-			Assert.NotNull(Singletons<GameInstanceManager>.Instance.GetGameFoundation(50002));
-			Assert.True(StandInHost.RunUntil(() => Missions.CurSongId == 5, 10));
+			StandInHost.RealTime = false; // the lesson's videos and games pass in game time
+			Assert.True(Steps.Run("play", 300)); // game time: the server's answers come in real time
+			StandInHost.RealTime = true;
+			Assert.Equal(MissionStateNames.STUDY_REPORT, FinessECS.FindComponent<MissionFSMComponent>("missionFSM").FSM.Current.StateName);
+			var report = UIService<UIManager>.Instance.GetView<StudyReportPage>("StudyReportPage", false);
+			Assert.True(StandInHost.RunUntil(() => report.studyLevel.text != "", 10));
+			Assert.Equal(("共获得9", "A+"), (report.starNum.text, report.studyLevel.text));
+			Assert.Equal(new[] { "eɡ", "elf", "elk" }, report.m_StudyReportWs.Select(w => w.m_Symbol.text));
+			Assert.Equal(9, (int)ServerUser()["reward_total"]);
 		}
 	}
 }

@@ -143,24 +143,7 @@ namespace Game.Tests
 			return root;
 		}
 
-		/// <summary>Wires the component's empty serialized references as its prefab does: each GameObject, Transform or
-		/// component field (but a phase, which the test hands in) gets a blank child of that name carrying it, and a curve
-		/// field a curve (Unity's serializer never leaves one null).</summary>
-		static T Wire<T>(T c) where T : Component
-		{
-			for (System.Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					System.Type ft = f.FieldType;
-					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField)) || f.GetValue(c) != null && !(f.GetValue(c) is Object o && o == null)) continue;
-					if (ft == typeof(AnimationCurve)) f.SetValue(c, new AnimationCurve());
-					if (ft != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || typeof(GamePhase).IsAssignableFrom(ft))) continue;
-					var go = new GameObject(f.Name);
-					go.transform.SetParent(c.transform);
-					f.SetValue(c, ft == typeof(GameObject) ? go : ft == typeof(Transform) ? go.transform : go.AddComponent(ft));
-				}
-			return c;
-		}
+		static T Wire<T>(T c) where T : Component => StartScene.Wire(c);
 
 		/// <summary>A tappable object carrying T, with a collider on layer 8, at (x, y) before the camera.</summary>
 		static T Tappable<T>(GameObject root, string name, float x, float y = 0) where T : Component
@@ -479,26 +462,10 @@ namespace Game.Tests
 		[Fact]
 		public void ClickBubblePlaysItsConfiguredLevelsWithFreshBubbles()
 		{
-			// the bubble game's prefab: its levels config, the letter's resources, the bubble phase with its bubble prefab
+			// the bubble game's prefab, as the host lays it out: its levels config, the letter's resources, the bubble phase with its bubble prefab
 			mMission.WordIDs = new[] { "1" };
-			var root = GameRoot();
-			Config(root, "en_game_3_config.json", "game3_config", 3001);
-			var res = Child<Game_3_SetResPhase>(root, "SetRes");
-			res.gameRes = res.gameObject.AddComponent<Game_3_res>();
-			res.gameRes.wordList.Add(new Game3ResItem());
-			res.gameResTemp = res.gameObject.AddComponent<GameSourceReader_Game_3>();
-			var bubble = new GameObject("Bubble") { layer = 8 };
-			bubble.SetActive(false);
-			bubble.AddComponent<Rigidbody>();
-			bubble.AddComponent<BoxCollider>();
-			Wire(bubble.AddComponent<BubbleBody>());
-			var phase = Child<ClickBubblePhase>(root, "Bubbles");
-			phase.bubblePrefab = StandInHost.AsPrefab(bubble);
-			phase.gameRes = res.gameRes;
-			phase.layerMask = 1 << 8;
-			Wire(phase);
-			At(phase.leftStartPoint, -3, 0);
-			At(phase.rightStartPoint, 3, 0);
+			var root = StartScene.ClickBubble();
+			root.name = "game_3";
 			StandInHost.AsPrefab(root);
 
 			GameFoundation game = Play(root);
@@ -571,24 +538,11 @@ namespace Game.Tests
 		[Fact]
 		public void ShootFishSendsEachFishWithItsOtherCase()
 		{
-			// the fish game's prefab: the group's resources, three fish and three answer buttons
+			// the fish game's prefab, as the host lays it out: the group's resources, three fish and three answer buttons
 			mMission.WordIDs = new[] { "1" };
 			mMission.GroupID = "1";
-			var root = GameRoot();
-			var res = Child<ShootFishResPhase>(root, "Res");
-			res.FishResReader = res.gameObject.AddComponent<ShootFishResReader>();
-			var phase = Child<ShootFishPhase>(root, "Fish");
-			phase.ResPhase = res;
-			phase.layerMask = 1 << 8;
-			phase.FishBtnList = Enumerable.Range(0, 6).Select(i =>
-			{
-				var info = Wire(Tappable<FishOrBtnInfo>(root, (i < 3 ? "Fish" : "Button") + i, 3 * (i % 3) - 3, i < 3 ? 3 : -3));
-				info.IsFish = i < 3;
-				info.gameObject.AddComponent<SkeletonAnimation>();
-				info.Gu.AddComponent<SkeletonAnimation>();
-				return info;
-			}).ToList();
-			phase.PaoPao = Child<SkeletonAnimation>(root, "Bubbles").gameObject;
+			var root = StartScene.ShootFish();
+			root.name = "game_3";
 			StandInHost.AsPrefab(root);
 
 			GameFoundation game = Play(root);
@@ -743,25 +697,10 @@ namespace Game.Tests
 		[Fact]
 		public void VideoGame2NewPicksEachRoundsMagicBall()
 		{
-			// the new video game 2's prefab: the letter's resources, the magic scene with its three balls (ids 1 to 3)
+			// the new video game 2's prefab, as the host lays it out: the letter's resources, the magic scene with its three balls (ids 1 to 3)
 			mMission.WordIDs = new[] { "1" };
-			var root = GameRoot();
-			var res = VideoGame2Res(root);
-			var phase = Child<VideoGame2Phase_New>(root, "Game");
-			phase.layerMask = 1 << 8;
-			phase.resPhase = res;
-			var magic = Child<VideoGame2Type_1>(root, "Magic");
-			for (int i = 1; i <= 3; i++)
-			{
-				var ball = Tappable<VideoGame2ClickInfo>(magic.gameObject, "Ball" + i, 3 * i - 6, 0);
-				ball.clickId = i;
-				typeof(VideoGame2Type_1).GetField($"duiCuoAni{i}_1").SetValue(magic, ball.gameObject.AddComponent<SkeletonAnimation>());
-			}
-			var list = new VideoGame2ResList { mainBody = magic.gameObject };
-			foreach (FieldInfo f in typeof(VideoGame2ResList).GetFields().Where(f => f.GetValue(list) == null))
-				f.SetValue(list, f.FieldType == typeof(GameObject) ? Child<Transform>(magic.gameObject, f.Name).gameObject : Child<SpriteRenderer>(magic.gameObject, f.Name));
-			magic.videoGame2ResList = list;
-			phase.videoGameTypeComponentList = new List<VideoGame2Type> { new VideoGame2Type { sceneType = VideoGame2SceneType.Magic, videoGameTypeComponent = Wire(magic) } };
+			var root = StartScene.VideoGame2();
+			root.name = "game_3";
 			StandInHost.AsPrefab(root);
 
 			GameFoundation game = Play(root);

@@ -74,6 +74,8 @@ namespace Jalnera.Game
         {
             base.Init();
             nextImage = nextButton.GetComponent<CanvasGroup>();
+            // The button payload of 0 is unused; the click handler ignores its argument. Added once: the widget is reused.
+            new UIButtonEvents<int>(nextButton, 0).DataResponder = OnNextGameClick;
         }
 
         protected override void OnOpen(System.Object sender = null, IUIEventArg arg = null)
@@ -115,9 +117,6 @@ namespace Jalnera.Game
             // once per opening.
             mNoticeMgr.Register(2088, GetGameNextStep);
             isStarEnd = false;
-
-            // The button payload of 0 is unused; the click handler ignores its argument.
-            new UIButtonEvents<int>(nextButton, 0).DataResponder = OnNextGameClick;
 
             // The argument is read without a null check, so opening without a GameSettlementUIArg
             // throws here, before the later arg != null test.

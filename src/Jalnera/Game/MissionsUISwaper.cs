@@ -46,9 +46,13 @@ namespace Jalnera.Game
             2090.RemoveNotice(OnTransferExitHandler);
         }
 
+        /// <summary>
+        /// Sent by appoint, as the exit is: the transition's one-time handlers take it once, and the
+        /// state that the transition switches to hears it in the same send.
+        /// </summary>
         public void NotifyTransferOnTop()
         {
-            2089.Dispatch(false);
+            2089.Dispatch(true);
         }
           
         public void NotifyTransferExit()

@@ -230,7 +230,7 @@ namespace Jalnera.Game
             HideAllTopicsUI();
             if (isCurrectEffectComplete)
             {
-                mNoticeMgr.SendNotice(2021);
+                2021.SendByAppoint(); // the step's handlers take it once (the flow's are one-time IOC listeners)
                 transferBg.SetActive(true);
 
                 //等待垫片播放完成

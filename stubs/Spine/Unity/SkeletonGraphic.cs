@@ -1,6 +1,6 @@
 // Stand-in for Spine's Spine.Unity.SkeletonGraphic (the Spine runtime is not on this machine): the UI
-// (canvas) version of SkeletonAnimation. Its AnimationState moves on every frame by Time.deltaTime x
-// timeScale, so the tracks' events fire over frames. It draws nothing.
+// (canvas) version of SkeletonAnimation. Its AnimationState moves on every frame by Time.deltaTime (its
+// unscaledTime set: Time.unscaledDeltaTime) x timeScale, so the tracks' events fire over frames. It draws nothing.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -10,6 +10,7 @@ namespace Spine.Unity
     {
         public SkeletonDataAsset skeletonDataAsset;
         public float timeScale = 1f;
+        public bool unscaledTime;
 
         // runtime state, not serialized (a copy builds its own when it wakes)
         [System.NonSerialized] Skeleton mSkeleton;
@@ -36,7 +37,7 @@ namespace Spine.Unity
 
         protected virtual void Update()
         {
-            if (mState != null) mState.Update(Time.deltaTime * timeScale);
+            if (mState != null) mState.Update((unscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * timeScale);
         }
     }
 }
