@@ -44,6 +44,7 @@ namespace Game.Tests
 			if (Singletons<PlayerLocalData>.HasInstance) Singletons<PlayerLocalData>.Instance.Dispose();
 			if (Singletons<NetDistributer>.HasInstance) Singletons<NetDistributer>.Instance.Dispose();
 			if (Singletons<LocalsManager>.HasInstance) Singletons<LocalsManager>.Instance.Dispose();
+			if (Singletons<AllLettersData>.HasInstance) Singletons<AllLettersData>.Instance.Dispose(); // the letters, read once from the tables
 			StandInHost.AssetProvider = null;
 			if (Directory.Exists(Data)) Directory.Delete(Data, true);
 			Restore();
