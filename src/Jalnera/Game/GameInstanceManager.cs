@@ -221,7 +221,15 @@ namespace Jalnera.Game
         public void CloseGame(int readyId)
         {
             DestroyGamePrefab(readyId, true);
-            IUIAgent mainest = FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", "UISystem");
+            ShowMainestPage();
+        }
+
+        /// <summary>
+        /// 重新显示游戏盖住时隐藏的首页
+        /// </summary>
+        public static void ShowMainestPage()
+        {
+            IUIAgent mainest = FinessECS.GetUIAgent<PartsUIAgent>(Consts.UI_PAGE_MAINEST, AppName.AppName_UI_UISystem);
             mainest.IsViewVisible = true;
             ((IVaildabel)mainest).Vaild = true;
         }

@@ -47,10 +47,7 @@ namespace Jalnera.Game
             // loaded, so this also covers leaving before loading finished.
             ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UnRegister(this);
             PurgeGameAndStateAssets();
-            // The main page, hidden while the game covered it, is shown again.
-            IUIAgent agent = FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", "UISystem");
-            agent.IsViewVisible = true;
-            ((IVaildabel)agent).Vaild = true;
+            GameInstanceManager.ShowMainestPage();
         }
 
         private void PurgeGameAndStateAssets()
