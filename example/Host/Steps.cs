@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Game.Components.TenonGameFacade.ChildrenTest_New;
 using Jalnera.Applications;
@@ -85,8 +84,7 @@ namespace Host
 				case "picbook":
 					return Entrance(1, ApplicationStateNames.PICTURE_BOOK, () => View<PicbookSelectPage>("PicbookSelectPage") != null, seconds);
 				case "book": // the picture-book select page's centre book -> the book's page
-					return TapThen(() => { var page = View<PicbookSelectPage>("PicbookSelectPage"); return page == null ? null : (PicbookItem)typeof(PicbookSelectPage)
-						.GetField("tempCenterItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page); }, "m_selfBtn", () => View<PicbookMainPage>("PicbookMainPage") != null, seconds);
+					return TapThen(() => { var page = View<PicbookSelectPage>("PicbookSelectPage"); return page == null ? null : (PicbookItem)Field(page, "tempCenterItem"); }, "m_selfBtn", () => View<PicbookMainPage>("PicbookMainPage") != null, seconds);
 				case "autoplay": // the book's auto-play button, once the book's pages are read -> its pages played to the end, back at the book's menu
 					return Module("AutoPlayButton", () => View<PicbookMainPage>("PicbookMainPage")?.GetComponentInChildren<PicbookAutoPlayCom>(true).misAutoPlay, null, seconds);
 				case "followread": // the follow-read button -> each page read after the narration and scored; the first recording stopped at once
@@ -116,11 +114,11 @@ namespace Host
 					return TapThen(() => Entrance("LessonsEntrance"), "m_Button", () => View<LessonsPage>("LessonsPage")?.ShownLevel > 0, seconds);
 				case "item": // the lesson page's item of the server's current lesson -> the lesson's mission state (or the window that stops it)
 					return TapThen(() => Array.Find(View<LessonsPage>("LessonsPage")?.GetComponentsInChildren<LessonsItemRender>() ?? new LessonsItemRender[0], item =>
-						((LessonViewItemData)typeof(LessonsItemRender).GetField("mData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(item))?.lessonID.ToString()
+						((LessonViewItemData)Field(item, "mData"))?.lessonID.ToString()
 						== ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).Words[0]), "lessonBtn", LessonTaken, seconds);
 				case "lesson": // the main page's recommended lesson card -> the lesson's mission state (or the window that stops it)
 					return TapThen(() => { var card = Part<MainestLessonCardComponent>(View<MainestPage>("MainestPage")); return card == null ? null
-						: Shown((Button)typeof(MainestLessonCardComponent).GetField("m_StartLessonBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(card)); },
+						: Shown((Button)Field(card, "m_StartLessonBtn")); },
 						null, LessonTaken, seconds);
 				case "play": // the lesson taken, answered through to its study report (LessonSteps)
 					return LessonSteps.Play(seconds);
@@ -189,7 +187,7 @@ namespace Host
 		/// <summary>Types into an input field of a page.</summary>
 		static void Input(Component page, string field, string text)
 		{
-			((InputField)page.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page)).text = text;
+			((InputField)Field(page, field)).text = text;
 			Console.WriteLine("host: type " + page.GetType().Name + "." + field + " " + text);
 		}
 
@@ -199,7 +197,7 @@ namespace Host
 		{
 			Component page = null;
 			if (!StandInHost.RunUntil(() => (page = View<MainestPage>("MainestPage")) != null, seconds)) return false;
-			var buttons = (Button[])page.GetType().GetField("m_MainestBottomButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+			var buttons = (Button[])Field(page, "m_MainestBottomButtons");
 			Console.WriteLine("host: tap MainestPage.m_MainestBottomButtons[" + button + "]" + (StandInHost.Tap(buttons[button].gameObject) ? "" : " (nothing took it)"));
 			return StandInHost.RunUntil(() => AppState() == state && shown(), seconds);
 		}
@@ -223,7 +221,7 @@ namespace Host
 			{
 				if (!StandInHost.RunUntil(() => game == null || game.curreGame == question && game.canClick || MissionState() != MissionStateNames.GAME_EVALUATING, seconds)) return false;
 				if (game == null || MissionState() != MissionStateNames.GAME_EVALUATING) break;
-				int right = (int)typeof(ChildrenTestGamePhaseNew).GetField("rightIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
+				int right = (int)Field(game, "rightIndex");
 				int tap = question == 2 ? (right + 1) % 3 : right;
 				Component answer = game.answerType == ChildrenTestNewAnswerType.Pictures ? game.answerPics[tap] : game.answerTexts[tap];
 				StandInHost.Tap(answer.gameObject); // the game's input casts the press onto its colliders
@@ -241,11 +239,11 @@ namespace Host
 		{
 			ParentUnlockPage gate = null;
 			if (!StandInHost.RunUntil(() => (gate = View<ParentUnlockPage>("ParentUnlockPage")) != null, seconds)) return false;
-			var question = (Text)gate.GetType().GetField("m_Question", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gate);
+			var question = (Text)Field(gate, "m_Question");
 			string asked = question.text;
 			MatchCollection numbers = Regex.Matches(asked, @"\d+");
 			string product = (int.Parse(numbers[0].Value) * int.Parse(numbers[1].Value)).ToString();
-			var answers = (Button[])gate.GetType().GetField("m_Answers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gate);
+			var answers = (Button[])Field(gate, "m_Answers");
 			Button answer = Array.Find(answers, b => (b.GetComponentInChildren<Text>().text == product) == right);
 			Console.WriteLine("host: answer " + asked + " with " + answer.GetComponentInChildren<Text>().text + (StandInHost.Tap(answer.gameObject) ? "" : " (nothing took it)"));
 			return StandInHost.RunUntil(() => right ? View<ParentUnlockPage>("ParentUnlockPage") == null : View<ParentUnlockPage>("ParentUnlockPage") != null
@@ -266,8 +264,8 @@ namespace Host
 		static bool TapGuide(GuideComponent guide)
 		{
 			string button = guide.NextGuideVisible ? "m_NextStepBtn" : guide.WindowBtnVisible ? "m_WindowBtn" : "m_SendBtn";
-			var text = (Text)typeof(GuideComponent).GetField("m_DialogContent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(guide);
-			var go = ((Button)typeof(GuideComponent).GetField(button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(guide)).gameObject;
+			var text = (Text)Field(guide, "m_DialogContent");
+			var go = ((Button)Field(guide, button)).gameObject;
 			Console.WriteLine("host: guide shows \"" + text.text + "\", tap GuideComponent." + button + (StandInHost.Tap(go) ? "" : " (nothing took it)"));
 			return false;
 		}
@@ -312,7 +310,8 @@ namespace Host
 				}, seconds * 3);
 		}
 
-		static object Field(object target, string name) => target?.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+		/// <summary>A field of a part (private ones too, its base types' too); null: no part.</summary>
+		static object Field(object target, string name) => target == null ? null : StartScene.Get(target, name);
 
 		/// <summary>Waits for what holds the object to tap, taps the object that its field holds (a button, an image, a child
 		/// object...; no field: the holder), then runs until the tap has led where it should.</summary>
@@ -324,7 +323,7 @@ namespace Host
 				Console.WriteLine("host: nothing shown to tap for " + field);
 				return false;
 			}
-			object value = field == null ? c : c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
+			object value = field == null ? c : Field(c, field);
 			GameObject go = value as GameObject ?? ((Component)value).gameObject;
 			Console.WriteLine("host: tap " + c.GetType().Name + "." + (field ?? c.name) + (StandInHost.Tap(go) ? "" : " (nothing took it)"));
 			return StandInHost.RunUntil(reached, seconds);

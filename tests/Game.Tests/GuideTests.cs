@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.CompilerServices;
 using Host;
 using Jalnera.Applications;
 using Jalnera.Framework.Interfaces;
@@ -16,24 +14,8 @@ namespace Game.Tests
 {
 	/// <summary>The guides: the guide layer (GuideIOC's overlay), the guide state machine and its step tables
 	/// (en_guide_conf.ab), started as the host starts the game.</summary>
-	public class GuideTests : IDisposable
+	public class GuideTests : HostTests
 	{
-		readonly GameServerProcess m_Server;
-
-		public GuideTests()
-		{
-			TestWorld.Reset();
-			m_Server = new GameServerProcess(Data());
-		}
-
-		public void Dispose()
-		{
-			TestWorld.Restore();
-			m_Server.Dispose();
-		}
-
-		static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
-
 		/// <summary>The free-course guide, asked of the main page as the evaluation's end asks it (GuideNotice 1 on 2002):
 		/// the main state's guide sub-state opens the guide layer on its first step (its dialog, its target: the main page's
 		/// step marker); the next button steps it, the last step's send button ends it: the layer closes and the main state
@@ -41,11 +23,7 @@ namespace Game.Tests
 		[Fact]
 		public void FreeCourseGuideStepsToItsEnd()
 		{
-			StandInHost.RealTime = true;
-			StartScene.Load(StandInHost.DataFolder, Data(), "http://127.0.0.1", m_Server.Port.ToString());
-			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
-			Assert.True(Steps.Run("start", 30));
-			Assert.True(Steps.Run("skip", 30));
+			Start("start", "skip");
 
 			var notice = new GuideNotice { GuideType = GuideNotice.GUIDE_FREE_COURSE };
 			notice.SetNoticeName(Consts.NOTICE_PREPARE_OPEN_GUIDE);
@@ -73,8 +51,5 @@ namespace Game.Tests
 		}
 
 		static string Dialog(GuideComponent guide) => ((Text)Get(guide, "m_DialogContent")).text;
-
-		static object Get(object target, string field) => target.GetType().GetField(field,
-			System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
 	}
 }

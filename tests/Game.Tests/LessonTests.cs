@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Runtime.CompilerServices;
 using Host;
 using Jalnera.Applications.UI;
 using Jalnera.Framework.Tools;
@@ -17,39 +15,16 @@ namespace Game.Tests
 	/// <summary>Lessons from the start, as a child's taps reach them (the host's steps), against the game-server stand-in
 	/// serving the host's data folder: the course status and the lesson page, the evaluation's end for a phone-logged-in
 	/// child with its trial hour, the hour check before a lesson and a lesson played to its report.</summary>
-	public class LessonTests : IDisposable
+	public class LessonTests : HostTests
 	{
-		readonly GameServerProcess m_Server;
-		readonly Func<string, string> m_SmsCode = Steps.SmsCode;
-
 		public LessonTests()
 		{
-			TestWorld.Reset();
-			m_Server = new GameServerProcess(Data());
 			Steps.SmsCode = phone => GameServerProcess.TestCode; // the code that this server takes besides the one it sends
 		}
-
-		public void Dispose()
-		{
-			Steps.SmsCode = m_SmsCode;
-			TestWorld.Restore();
-			m_Server.Dispose();
-		}
-
-		static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
 
 		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
 
 		static ProxyEnMissions Missions => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
-
-		void Start(params string[] steps)
-		{
-			StandInHost.RealTime = true;
-			StartScene.Load(StandInHost.DataFolder, Data(), "http://127.0.0.1", m_Server.Port.ToString());
-			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
-			foreach (string step in steps)
-				Assert.True(Steps.Run(step, 30), step);
-		}
 
 		/// <summary>The account's overview, as the server tells it (asked with the game's token).</summary>
 		JToken ServerUser()

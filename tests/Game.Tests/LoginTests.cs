@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using Host;
 using Jalnera.Applications.SDK;
 using Jalnera.Applications.SDK.StandIns;
@@ -15,49 +14,41 @@ namespace Game.Tests
 	/// <summary>The phone login from the start, as a child's taps reach it (the host's steps: the evaluating pop-up's "I have an
 	/// account", the login page), against the game-server stand-in serving a copy of the host's data folder; what the next
 	/// start with the same player folder keeps (the account) and updates (a bundle changed in the data folder).</summary>
-	public class LoginTests : IObserver, IDisposable
+	public class LoginTests : HostTests, IObserver
 	{
-		readonly GameServerProcess m_Server;
-		readonly string m_Player = Path.Combine(Path.GetTempPath(), "login-tests-" + Guid.NewGuid().ToString("N"));
-		readonly string m_Data;
-		readonly Func<string, string> m_SmsCode = Steps.SmsCode;
+		readonly string m_Player;
 		int m_CourseStatus;
 
-		public LoginTests()
+		public LoginTests() : this(Path.Combine(Path.GetTempPath(), "login-tests-" + Guid.NewGuid().ToString("N"))) { }
+
+		LoginTests(string player) : base(Copy(Data(), Path.Combine(player, "data")))
 		{
-			TestWorld.Reset();
-			m_Data = Path.Combine(m_Player, "data");
-			foreach (string file in Directory.GetFiles(Data(), "*", SearchOption.AllDirectories))
-			{
-				string copy = Path.Combine(m_Data, Path.GetRelativePath(Data(), file));
-				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.Copy(file, copy);
-			}
-			m_Server = new GameServerProcess(m_Data);
+			m_Player = player;
 			Steps.SmsCode = phone => GameServerProcess.TestCode; // the code that this server takes besides the one it sends
 		}
 
-		public void Dispose()
+		/// <summary>A copy of the data folder; returns where it is.</summary>
+		static string Copy(string from, string to)
 		{
-			Steps.SmsCode = m_SmsCode;
+			foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(to, Path.GetRelativePath(from, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+			return to;
+		}
+
+		public override void Dispose()
+		{
 			TestWorld.Reset();
-			m_Server.Dispose();
+			base.Dispose();
 			if (Directory.Exists(m_Player)) Directory.Delete(m_Player, true);
 		}
 
-		static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
+		protected override string Player => m_Player;
 
 		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
-
-		/// <summary>The host's start in the player folder, then the steps.</summary>
-		void Start(params string[] steps)
-		{
-			StandInHost.RealTime = true;
-			StartScene.Load(m_Player, m_Data, "http://127.0.0.1", m_Server.Port.ToString());
-			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
-			foreach (string step in steps)
-				Assert.True(Steps.Run(step, 30), step);
-		}
 
 		/// <summary>What the missions proxy tells: 409, the main page's course status (v1/Engame/getCourseStatus, asked from
 		/// within the answer of v1/common/getUserInfo).</summary>

@@ -3,7 +3,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using Game.Components.TenonGameFacade.CatchToy;
 using Game.Components.TenonGameFacade.ClickBubble;
 using Game.Components.TenonGameFacade.DrinkMilk;
@@ -86,22 +85,15 @@ namespace Game.Tests
 			mMission.InitProxy();
 			Singletons<AllLettersData>.Instance.Dispose();
 			Singletons<AllLettersData>.Instance.Init();
-			// the start scene's main camera, with its water-wave effect, looks at the games from z -10
-			var camera = new GameObject("Camera") { tag = "MainCamera" };
-			camera.AddComponent<Camera>();
-			camera.AddComponent<WaterWaveEffect>();
-			camera.transform.position = new Vector3(0, 0, -10);
-			// and its core controller plays the games' sounds (the player prefab: an audio source)
+			// the start scene's main camera, and its core controller that plays the games' sounds
+			StartScene.MainCamera();
 			var core = new GameObject("CoreController");
 			core.SetActive(false);
 			var controller = core.AddComponent<CoreController>();
 			controller.m_IsInitInRun = controller.m_IsActiveInRun = true;
 			var sound = core.AddComponent<SoundCommand>();
 			TestWorld.Set(sound, "m_Controller", controller);
-			var player = new GameObject("SoundPlayer");
-			player.SetActive(false);
-			TestWorld.Set(player.AddComponent<SoundPlayerComponent>(), "m_Player", player.AddComponent<AudioSource>());
-			TestWorld.Set(sound, "m_SoundPrefab", StandInHost.AsPrefab(player).GetComponent<SoundPlayerComponent>());
+			StartScene.SoundPlayer(sound);
 			core.SetActive(true);
 		}
 
@@ -157,7 +149,7 @@ namespace Game.Tests
 		static ClickResult Shape(GameObject root, string name, float x, float y = 0) => Tappable<ClickResult>(root, name, x, y);
 
 		/// <summary>A private field's value.</summary>
-		static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+		static T Field<T>(object o, string name) => (T)StartScene.Get(o, name);
 
 		/// <summary>A pick level: its answers are tappable shapes in a row at height y, the right ones named "R..".</summary>
 		static LevelComponent PickLevel(GameObject root, float y, params string[] shapes)
@@ -769,18 +761,12 @@ namespace Game.Tests
 
 		/// <summary>The word-card test, a game out of the lessons: its card resources come by the start's resource versions, so it
 		/// is played after the start (the host's start scene, against the game-server stand-in serving the host's data).</summary>
-		public class WordCardTestFromTheStart
+		public class WordCardTestFromTheStart : HostTests
 		{
-			static string HostData([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
-
 			[Fact]
 			public void WordCardTestAsksEachCardTwiceThenCloses()
 			{
-				TestWorld.Reset();
-				using var server = new GameServerProcess(HostData());
-				StandInHost.RealTime = true;
-				StartScene.Load(StandInHost.DataFolder, HostData(), "http://127.0.0.1", server.Port.ToString());
-				Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
+				Start();
 				StandInHost.RealTime = false;
 				// the word-card test's prefab: the cards' resources (the child's six cards of category 3, from the word-card
 				// table), the two answer rows (pictures, then words), the speaker, the back button and the score panel

@@ -37,7 +37,7 @@ namespace Game.Tests
 			if (files == null)
 			{
 				// the host's config bundles (every table the proxies read), with the course tables below in place of its own
-				string datas = Path.Combine(StartTests.Data(), "AB_Res", "datas");
+				string datas = Path.Combine(HostTests.Data(), "AB_Res", "datas");
 				foreach (string file in Directory.GetFiles(datas, "*.json", SearchOption.AllDirectories))
 				{
 					string target = Path.Combine(Folder, "files", Path.GetRelativePath(datas, file));

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using Host;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
@@ -17,45 +15,9 @@ namespace Game.Tests
 {
 	/// <summary>The parents' jobs, started as the host starts the game, reached by the host's steps: the parental gate in
 	/// front of the store, the parents' centre's items, sign-in, the play time running out.</summary>
-	public class ParentsTests : IDisposable
+	public class ParentsTests : HostTests
 	{
-		readonly GameServerProcess m_Server;
-
-		public ParentsTests()
-		{
-			TestWorld.Reset();
-			m_Server = new GameServerProcess(Data());
-		}
-
-		public void Dispose()
-		{
-			TestWorld.Restore();
-			m_Server.Dispose();
-		}
-
-		static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
-
-		/// <summary>The host's start in the player folder, then the steps.</summary>
-		void Start(string player, params string[] steps)
-		{
-			StandInHost.RealTime = true;
-			StartScene.Load(player, Data(), "http://127.0.0.1", m_Server.Port.ToString());
-			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
-			foreach (string step in steps)
-				Assert.True(Steps.Run(step, 30), step);
-		}
-
 		static T View<T>(string name) where T : IView => UIService<UIManager>.Instance.GetView<T>(name, false);
-
-		static object Get(object target, string field)
-		{
-			for (Type t = target.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f != null) return f.GetValue(target);
-			}
-			throw new MissingFieldException(target.GetType().Name, field);
-		}
 
 		/// <summary>The store asks the parental gate first: its products stay hidden behind it; a wrong answer keeps the gate
 		/// asking, the right one lets the store show the two products of its table; leaving the gate without the answer
@@ -63,7 +25,7 @@ namespace Game.Tests
 		[Fact]
 		public void GateRefusesWrongAnswerAndLetsTheRightOneThroughToTheStore()
 		{
-			Start(StandInHost.DataFolder, "start", "skip", "store");
+			Start("start", "skip", "store");
 			var shop = View<ShopPage>("ShopPage");
 			var gate = View<ParentUnlockPage>("ParentUnlockPage");
 			Assert.True(StandInHost.RunUntil(() => gate.IsVisable, 10));
@@ -93,7 +55,7 @@ namespace Game.Tests
 		[Fact]
 		public void CentreShowsItsConfigAndItsItemsOpenTheirPages()
 		{
-			Start(StandInHost.DataFolder, "start", "skip", "parents", "gate");
+			Start("start", "skip", "parents", "gate");
 			var setting = View<ParentCenterPage>("ParentCenterPage").GetComponentInChildren<ParentSetting>();
 			Assert.Equal(new[] { "宝贝", "设置", "关于" }, new[] { "child", "setting", "about" }.Select(k => setting.GetBlock(k).BlockName));
 			Assert.Equal("游戏时间", setting.GetItem("setting", "game_time").ItemName);
@@ -122,7 +84,7 @@ namespace Game.Tests
 		[Fact]
 		public void SignInWorksOnceADayAndRefusesTheSecond()
 		{
-			Start(StandInHost.DataFolder, "start", "skip", "signin");
+			Start("start", "skip", "signin");
 			var growth = View<GrowthRecordPage>(Consts.UI_PAGE_SIGN_IN);
 			Assert.Equal("1", ((Text)Get(growth, "m_LearningDays")).text);
 			growth.Close();
@@ -162,15 +124,14 @@ namespace Game.Tests
 		public void PlayTimeRunsOutToTheLockScreen()
 		{
 			string player = Path.Combine(Path.GetTempPath(), "parents-tests-" + Guid.NewGuid().ToString("N")); // kept across the reset
-			Func<string, string> smsCode = Steps.SmsCode;
 			Steps.SmsCode = phone => GameServerProcess.TestCode;
 			try
 			{
-				Start(player, "start", "account", "login", "parents", "gate", "game_time", "settime");
+				StartIn(player, "start", "account", "login", "parents", "gate", "game_time", "settime");
 				Application.Quit();
 				TestWorld.Reset();
 
-				Start(player, "start");
+				StartIn(player, "start");
 				LockGame lockGame = UnityEngine.Object.FindObjectsOfType<LockGame>()[0];
 				Assert.True(StandInHost.RunUntil(() => lockGame.time == 60, 10));
 
@@ -184,7 +145,6 @@ namespace Game.Tests
 			}
 			finally
 			{
-				Steps.SmsCode = smsCode;
 				TestWorld.Reset();
 				Directory.Delete(player, true);
 			}

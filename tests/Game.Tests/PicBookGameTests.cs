@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Game.Components.TenonGameFacade.ChildrenTest;
 using Game.Components.TenonGameFacade.ChildrenTest_New;
@@ -513,7 +512,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The host's data folder (the game's bundles as the server stand-in serves them).</summary>
-		static string HostData([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data/AB_Res"));
+		static string HostData() => Path.Combine(HostTests.Data(), "AB_Res");
 
 		/// <summary>A bundle of the host's data, as the server serves a folder bundle (zipped).</summary>
 		static void Shipped(string kind, string bundle) => Bundle(Path.Combine(Application.streamingAssetsPath, "AB_Res", kind, bundle),

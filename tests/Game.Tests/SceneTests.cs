@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Runtime.CompilerServices;
 using Host;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Managers;
@@ -14,33 +12,15 @@ namespace Game.Tests
 {
 	/// <summary>The start scene's own parts, in the game started as the host starts it (example/Host's start scene) against
 	/// the game-server stand-in: the sound command, the lock game's play time, the recording step.</summary>
-	public class SceneTests : IDisposable
+	public class SceneTests : HostTests
 	{
-		readonly GameServerProcess m_Server;
-
-		public SceneTests()
-		{
-			TestWorld.Reset();
-			m_Server = new GameServerProcess(Data());
-		}
-
-		public void Dispose()
-		{
-			TestWorld.Restore();
-			m_Server.Dispose();
-		}
-
-		static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
-
 		/// <summary>A sound's end callback comes once the clip has played (SoundCommand with its player prefab); entering the
 		/// game (2105) has the lock game fetch the play time left from the server; a recording started and
 		/// stopped by notices 2115/2116 reaches its report listener, the report saved on disk.</summary>
 		[Fact]
 		public void SceneHearsSoundsPlayTimeAndRecordings()
 		{
-			StandInHost.RealTime = true;
-			StartScene.Load(StandInHost.DataFolder, Data(), "http://127.0.0.1", m_Server.Port.ToString());
-			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
+			Start();
 
 			"ActiveAudioList".Var(new List<AudioClip> { AudioClip.Create("test_bell", 22050, 1, 44100, false) }).VarEnd<ISoundNotice>("SoundNotice");
 			bool ended = false;

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using Host;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework.Managers;
@@ -17,35 +14,9 @@ namespace Game.Tests
 {
 	/// <summary>Children's songs, picture books and a lesson's recording, reached from the start as the host starts the game
 	/// (example/Host's start scene and a child's taps) against the game-server stand-in serving the host's data folder.</summary>
-	public class SongBookTests : IDisposable
+	public class SongBookTests : HostTests
 	{
-		readonly GameServerProcess m_Server;
-
-		public SongBookTests()
-		{
-			TestWorld.Reset();
-			m_Server = new GameServerProcess(Data());
-		}
-
-		public void Dispose()
-		{
-			TestWorld.Restore();
-			m_Server.Dispose();
-		}
-
-		static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
-
-		static object Field(object target, string name) =>
-			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-
-		void Start(params string[] steps)
-		{
-			StandInHost.RealTime = true;
-			StartScene.Load(StandInHost.DataFolder, Data(), "http://127.0.0.1", m_Server.Port.ToString());
-			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
-			foreach (string step in steps)
-				Assert.True(Steps.Run(step, 40), step);
-		}
+		protected override float StepSeconds => 40;
 
 		/// <summary>A lesson's word recording (notices 2115, 2116 as the lesson's video game sends them) is scored as it
 		/// ends: read for longer than the word takes, the word is matched, its sounds laid against the word's symbol
@@ -92,7 +63,7 @@ namespace Game.Tests
 			GameTimeAfterAnswers(); // the songs play on game time
 			Assert.True(Steps.Run("locked", 40));
 			var menu = UnityEngine.Object.FindObjectsOfType<ChildrenSongMenuPage>()[0];
-			var locks = ((SongMenuData[])Field(menu, "mDatas")).Select(d => d.UnLook).ToArray();
+			var locks = ((SongMenuData[])Get(menu, "mDatas")).Select(d => d.UnLook).ToArray();
 			Assert.Equal(27, locks.Length);
 			Assert.Equal(22, locks.Count(l => l)); // rotated by two: the 26th and the alphabet song come first
 			Assert.False(locks[1] || locks[2] || locks[5]);
@@ -101,7 +72,7 @@ namespace Game.Tests
 			var scene = IOCManager.Emit<ChildrenSongPlaySceneData>("GetChildrenSongPlaySceneData", null, "GetChildrenSongPlaySceneDataNotice");
 			Assert.Equal((5, "Twinkle Twinkle"), (scene.SongStartID, scene.SongTitleInfo.song_title)); // the first level-2 lesson's song
 			var shot = UnityEngine.Object.FindObjectsOfType<AdmireModeShotPage>()[0];
-			Assert.Equal("How I wonder what you are", ((Text)Field(shot.songLyrics, "m_CurWordText")).text);
+			Assert.Equal("How I wonder what you are", ((Text)Get(shot.songLyrics, "m_CurWordText")).text);
 			var roles = IOCManager.Emit<List<RoleInstrumentController>>("GetSkeletons", null, "GetRoleInstrumentControllerNotice");
 			Assert.Equal(new[] { "sing_1", "sing_2" }, roles.Select(r => r.singerAudioSource.clip.name).OrderBy(n => n));
 			Assert.True(shot.shotAnimation.nextSongBtn.gameObject.activeSelf);
@@ -118,15 +89,15 @@ namespace Game.Tests
 		public void TwoBooksAreReadAutoPlayedAndFollowedWithScores()
 		{
 			Start("start", "skip", "picbook");
-			var items = (List<PicbookItem>)Field(UnityEngine.Object.FindObjectsOfType<PicbookSelectPage>()[0], "bookItems");
+			var items = (List<PicbookItem>)Get(UnityEngine.Object.FindObjectsOfType<PicbookSelectPage>()[0], "bookItems");
 			Assert.Equal(new[] { "pb_1_0_huan", "pb_2_0_huan", "pb_3_0_huan", "pb_4_0_huan", "pb_5_0_huan" },
-				items.Select(i => ((PicbookItemDataShower)Field(i, "m_PicbookItemDataShower")).GetTopImage().name).OrderBy(n => n));
+				items.Select(i => ((PicbookItemDataShower)Get(i, "m_PicbookItemDataShower")).GetTopImage().name).OrderBy(n => n));
 
 			GameTimeAfterAnswers(); // the books are read on game time
 			Assert.True(Steps.Run("book", 40));
 			var page = UnityEngine.Object.FindObjectsOfType<PicbookMainPage>()[0];
 			Assert.True(Steps.Run("autoplay", 60));
-			var autoPanel = (PicbookPanelCom)Field(Field(page, "m_AutoPlayCom"), "m_PicPanelCom");
+			var autoPanel = (PicbookPanelCom)Get(Get(page, "m_AutoPlayCom"), "m_PicPanelCom");
 			Assert.Equal(("3/3", "The ball goes up"), (autoPanel.m_CardIndex.text, autoPanel.m_CardContent.text));
 
 			Assert.True(Steps.Run("followread", 60));
@@ -139,9 +110,9 @@ namespace Game.Tests
 			GameTimeAfterAnswers();
 			var second = UnityEngine.Object.FindObjectsOfType<PicbookMainPage>()[0];
 			Assert.NotSame(page, second);
-			Assert.Equal("pb_5_0_huan", ((Image)Field(Field(second, "m_PicbookMenuCom"), "m_Fengmian_Logo")).sprite.name);
+			Assert.Equal("pb_5_0_huan", ((Image)Get(Get(second, "m_PicbookMenuCom"), "m_Fengmian_Logo")).sprite.name);
 			Assert.True(Steps.Run("followread", 60));
-			Assert.Equal("The cat eats the fish", ((PicbookPanelCom)Field(Field(second, "m_FollowReadCom"), "m_PicPanelCom")).m_CardContent.text);
+			Assert.Equal("The cat eats the fish", ((PicbookPanelCom)Get(Get(second, "m_FollowReadCom"), "m_PicPanelCom")).m_CardContent.text);
 			Assert.Equal(7, missions.TotalOnePicbookReadingScore[5]);
 		}
 	}

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.CompilerServices;
 using Host;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework.Tools;
@@ -12,34 +10,15 @@ namespace Game.Tests
 {
 	/// <summary>The start: the application started as the host starts it (example/Host's start scene, compiled in), against
 	/// the game-server stand-in serving the host's data folder.</summary>
-	public class StartTests : IDisposable
+	public class StartTests : HostTests
 	{
-		readonly GameServerProcess m_Server;
-
-		public StartTests()
-		{
-			TestWorld.Reset();
-			m_Server = new GameServerProcess(Data());
-		}
-
-		public void Dispose()
-		{
-			TestWorld.Restore();
-			m_Server.Dispose();
-		}
-
-		internal static string Data([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "../../example/Host/data"));
-
 		/// <summary>From JalneraStartUp.Awake: the containers come up, the server address comes from the settings file, the
 		/// main process runs (resource versions, start page, preloading, the login check) and a fresh install, a guest,
 		/// gets the start page switched to the main page.</summary>
 		[Fact]
 		public void StartReachesFirstPage()
 		{
-			StandInHost.RealTime = true;
-			StartScene.Load(StandInHost.DataFolder, Data(), "http://127.0.0.1", m_Server.Port.ToString());
-
-			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
+			Start();
 			Assert.Equal(GameStartPage.SHOW_MAINEST, StartScene.FirstPage);
 			Assert.True(Singletons<IOCManager>.Instance.IsContainersFinished);
 			Assert.Equal("http://127.0.0.1:" + m_Server.Port + "/", Singletons<NetDistributer>.Instance.Host);
