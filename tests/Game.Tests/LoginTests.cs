@@ -4,6 +4,7 @@ using Host;
 using Jalnera.Applications.SDK;
 using Jalnera.Applications.SDK.StandIns;
 using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
 using UnityEngine;
@@ -117,6 +118,30 @@ namespace Game.Tests
 				Start();
 			}
 			Assert.Equal(texts[^1], "retry_success".ToLocalsLanguage());
+		}
+
+		/// <summary>A res bundle that the start loads (the version widget's) changed in the data folder, and with it the res
+		/// bundles' manifest (a bundle's dependencies in it): at the next start the manifest is downloaded before the others,
+		/// written over the installed one and loaded (its dependencies known), the bundle downloaded when the start opens its
+		/// widget, both versions recorded; the preloading goes on to the first page.</summary>
+		[Fact]
+		public void ChangedResBundleAndManifestAreDownloadedAtTheNextStart()
+		{
+			string[] dirs = { "AB_Res/res/res", "AB_Res/res/en_game_ui/ui_version_widget.ab" };
+			const string manifest = "{\"en_game_ui/ui_about_us_page.ab\":[\"en_game_ui/ui_game_ui_component_widget.ab\"]}";
+			Start();
+			Application.Quit(); // the host's exit
+			TestWorld.Reset();
+			File.WriteAllText(Path.Combine(m_Data, dirs[0]), manifest);
+			var version = DateTimeOffset.UtcNow.AddMinutes(1);
+			foreach (string dir in dirs)
+				File.SetLastWriteTimeUtc(Path.Combine(m_Data, dir), version.UtcDateTime); // a newer version than the installed one
+			Start();
+			Assert.Equal(manifest, File.ReadAllText(Path.Combine(Application.streamingAssetsPath, dirs[0])));
+			Assert.Equal(new[] { "en_game_ui/ui_game_ui_component_widget.ab" },
+				Singletons<AssetBundlesManager>.Instance.ABManifest.GetDirectDependencies("en_game_ui/ui_about_us_page.ab"));
+			foreach (string dir in dirs)
+				Assert.Equal(version.ToUnixTimeSeconds().ToString(), Singletons<PlayerLocalData>.Instance.GetResVersionFromLocal(dir, out _));
 		}
 	}
 }
