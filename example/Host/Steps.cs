@@ -30,7 +30,7 @@ namespace Host
 			["language"] = "EnglishChineseSettingPage", ["about_us"] = "AboutUsPage", ["feedback"] = "FeedbackPage", ["customer_service"] = "CustomerServicePage",
 		};
 
-		public static readonly string[] Names = new[] { "start", "evaluate", "skip", "songs", "songmenu", "song", "nextsong", "locked", "picbook", "book", "autoplay", "followread", "book2", "parents", "store", "signin", "account", "wrongcode", "login", "guide",
+		public static readonly string[] Names = new[] { "start", "evaluate", "skip", "songs", "songmenu", "song", "nextsong", "locked", "picbook", "book", "autoplay", "followread", "book2", "parents", "store", "signin", "dailysignin", "account", "wrongcode", "login", "guide",
 			"gate", "wrong", "buy", "pay", "redeem", "settime",
 			"evacard", "answer", "result", "lessons", "item", "lesson", "play" }.Concat(s_CentreItems.Keys).ToArray();
 
@@ -103,6 +103,9 @@ namespace Host
 					return TapThen(() => Entrance("StoreEntrance"), "m_Button", () => View<ShopPage>("ShopPage") != null, seconds);
 				case "signin":
 					return TapThen(() => Entrance("SignInEntrance"), "m_Button", () => View<IView>(Consts.UI_PAGE_SIGN_IN) != null, seconds);
+				case "dailysignin": // the day's sign-in entrance (the page closed) -> the sign-in page, signing in for today, answered by the server (waited for no more)
+					return TapThen(() => View<SignInPage>("SignInPage") == null ? Entrance("DailySignInEntrance") : null, "m_Button", () => View<SignInPage>("SignInPage") != null
+						&& !Singletons<NoticeManager>.Instance.HasNotice((int)SceneNoticeBase.PreSignInResult), seconds);
 				case "evacard": // the main page's evaluation card -> the mission state machine's evaluating state and its game
 					return TapThen(() => Part<MainestEvaCardComponent>(View<MainestPage>("MainestPage"))?.GetComponentInChildren<Button>(), null, Evaluating, seconds);
 				case "answer": // the evaluation's questions, each answered once, the second one wrong -> the evaluating state left

@@ -78,9 +78,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>Sign-in, once a day: the user overview's sign-in entrance shows the growth card (day 1, nothing learned
-		/// yet); the sign-in page opened on the main page (not from the parents' setting) signs the child in, with the day's
-		/// configured stars as its reward, and shows day 1's share card; opened again the same day, the server refuses (5003)
-		/// and the page loads the record instead: one day signed, with its reward.</summary>
+		/// yet); its day's sign-in entrance opens the sign-in page, which signs the child in, with the day's configured stars
+		/// as its reward, and shows day 1's share card; tapped again the same day, the server refuses (5003) and the page
+		/// loads the record instead: one day signed, with its reward.</summary>
 		[Fact]
 		public void SignInWorksOnceADayAndRefusesTheSecond()
 		{
@@ -90,27 +90,24 @@ namespace Game.Tests
 			growth.Close();
 			for (int i = 0; i < 2; i++)
 			{
-				ViewLoader.CheckUpdateAndOpenView(UIArg.CreateArg("SignInPage", Consts.GetUIABName(Consts.KEY_AB_PAGE_SIGN_IN)), Consts.KEY_AB_PAGE_SIGN_IN, "SignInPage");
-				SignInPage page = null;
-				Assert.True(StandInHost.RunUntil(() => (page = View<SignInPage>("SignInPage")) != null && page.IsVisable, 10));
+				Assert.True(Steps.Run("dailysignin", 10));
+				SignInPage page = View<SignInPage>("SignInPage");
 				var share = (ShareLearning)Get(page, "m_Share");
 				if (i == 0)
 				{
-					var signCount = (Text)Get(share, "m_SignCount");
-					Assert.True(StandInHost.RunUntil(() => signCount.text != "", 10));
-					Assert.Equal("已坚持\n1天", signCount.text);
+					Assert.Equal("已坚持\n1天", ((Text)Get(share, "m_SignCount")).text);
 					Assert.True(share.IsVisable);
+					Assert.Null(Get(page, "mRecords"));
 				}
 				else
 				{
-					Assert.True(StandInHost.RunUntil(() => Get(page, "mRecords") != null, 10));
 					var records = (SignItem[])Get(page, "mRecords");
 					Assert.Single(records);
 					Assert.Equal("1", records[0].Reward.Star); // day 1's stars in signin_details
 					Assert.Equal(1, ((SignLine)Get(page, "m_Signline")).SignInTotalDays);
 				}
-				page.Close();
-				StandInHost.Frame();
+				StandInHost.Tap(((Button)Get(page, "m_btnGoBack")).gameObject); // its back button
+				Assert.True(StandInHost.RunUntil(() => !page.IsVisable, 10));
 			}
 		}
 
