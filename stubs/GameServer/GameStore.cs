@@ -406,14 +406,8 @@ namespace GameServer
 			? m_Tables.WordsAtLevel(level).Select(w => CourseTables.I(w["id"])).ToList()
 			: c.Records.Where(x => x.Level == level && x.Word != 0).Select(x => x.Word).Distinct().ToList();
 
-		/// <summary>The level last played, else the evaluated one; with lesson tables, no higher than the highest level that has
-		/// lessons (the evaluation's levels run past the course's).</summary>
-		int CurrentLevel(Child c)
-		{
-			int level = c.Records.Count > 0 ? Math.Max(1, c.Records[c.Records.Count - 1].Level) : Math.Max(1, c.EvalLevel);
-			while (level > 1 && m_Tables.HasWords && m_Tables.WordsAtLevel(level).Count == 0) level--;
-			return level;
-		}
+		/// <summary>The level last played, else the evaluated one.</summary>
+		int CurrentLevel(Child c) => c.Records.Count > 0 ? Math.Max(1, c.Records[c.Records.Count - 1].Level) : Math.Max(1, c.EvalLevel);
 
 		/// <summary>NewGameDataInfo: level, game_type, en_game_relate_id, group_id, game_list, word_list, stage_list.</summary>
 		JObject Step(int level, int word, JObject relate)

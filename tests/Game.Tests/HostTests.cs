@@ -8,8 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>Tests of the game started as the host starts it (example/Host's start scene, compiled in, and a child's taps: the
-	/// host's steps) against the game-server stand-in serving the host's data folder, or the folder given; after each, the
-	/// world and the host's SMS code as they were.</summary>
+	/// host's steps) against the game-server stand-in serving the host's data folder, or the folder given (its output where the
+	/// host's login step reads the code that it sends); after each, the world and the host's SMS code as they were.</summary>
 	public abstract class HostTests : IDisposable
 	{
 		protected readonly GameServerProcess m_Server;
@@ -21,6 +21,7 @@ namespace Game.Tests
 			TestWorld.Reset();
 			m_Data = data ?? Data();
 			m_Server = new GameServerProcess(m_Data);
+			Environment.SetEnvironmentVariable("GAME_SERVER_LOG", m_Server.Log); // the host's login step reads the code that it printed
 		}
 
 		public virtual void Dispose()

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using Host;
@@ -17,11 +18,6 @@ namespace Game.Tests
 	/// child with its trial hour, the hour check before a lesson and a lesson played to its report.</summary>
 	public class LessonTests : HostTests
 	{
-		public LessonTests()
-		{
-			Steps.SmsCode = phone => GameServerProcess.TestCode; // the code that this server takes besides the one it sends
-		}
-
 		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
 
 		static ProxyEnMissions Missions => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
@@ -60,17 +56,44 @@ namespace Game.Tests
 		}
 
 		/// <summary>A child logged in with the phone takes the evaluation from the main page's card and answers its questions,
-		/// the second wrong: the server saves the level that the answers give, the evaluating state ends, the result shows;
-		/// its start button receives the trial course, an hour on the account.</summary>
+		/// the second wrong: the server saves the level that the answers give (4) no higher than the levels that hold lessons (2),
+		/// the evaluating state ends, the result shows; its start button receives the trial course, an hour on the account.</summary>
 		[Fact]
 		public void EvaluationResultIsSavedFromTheAnswers()
 		{
 			Start("start", "account", "login", "evacard", "answer");
-			Assert.Equal(4, Profile.EvaluationLevel);
+			Assert.Equal(2, Profile.EvaluationLevel);
 			Assert.True(Profile.IsEvaluated);
 			Assert.Equal(0, ServerHours());
 			Assert.True(Steps.Run("result", 30));
 			Assert.Equal(1, ServerHours());
+		}
+
+		/// <summary>A child evaluated at level 4 (the second answer wrong; its course at level 2, the last that holds lessons), the
+		/// app closed before its result (no trial hour), comes back at the next start with the same player folder: the main page's
+		/// course status and its next lesson, level 2's first, which the course check stops: the no-class-time window, no hour
+		/// taken, no lesson started.</summary>
+		[Fact]
+		public void ReturningChildsNextLessonIsBlockedWithoutHours()
+		{
+			string player = Path.Combine(Path.GetTempPath(), "lesson-tests-" + Guid.NewGuid().ToString("N")); // kept across the reset
+			try
+			{
+				StartIn(player, "start", "account", "login", "evacard", "answer");
+				Application.Quit();
+				TestWorld.Reset();
+
+				StartIn(player, "start", "lesson");
+				Assert.NotNull(UIService<UIManager>.Instance.GetView<IView>("NoClassTimeWindow", false));
+				Assert.Equal((2, 5), (Missions.MainItemData.level, Missions.MainItemData.lessonID));
+				Assert.Equal(0, ServerHours());
+				Assert.NotEqual(MissionStateNames.GAME_VIDEO_LESSON, FinessECS.FindComponent<MissionFSMComponent>("missionFSM").FSM.Current.StateName);
+			}
+			finally
+			{
+				TestWorld.Reset();
+				Directory.Delete(player, true);
+			}
 		}
 
 		/// <summary>With the trial hour, the main page's recommended lesson (the server's current one, level 2's first) passes

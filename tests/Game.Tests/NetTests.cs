@@ -27,6 +27,10 @@ namespace Game.Tests
 		/// <summary>The game's config bundle (a folder bundle) with the course tables, served to the game and read by the server.</summary>
 		public string ConfigBundle => Path.Combine(Folder, "files", "main_confs", "main_confs.ab");
 		readonly Process m_Process;
+		readonly FileStream m_Log;
+
+		/// <summary>The server's output (the SMS codes that it prints), as start.sh keeps it for the host's login step (GAME_SERVER_LOG).</summary>
+		public string Log => Path.Combine(Folder, "server.log");
 
 		public GameServerProcess() : this(null) { }
 
@@ -60,7 +64,8 @@ namespace Game.Tests
 			string line;
 			while ((line = m_Process.StandardOutput.ReadLine()) != null && !line.StartsWith("game server stand-in on")) { }
 			Assert.NotNull(line);
-			m_Process.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
+			m_Log = new FileStream(Log, FileMode.Create, FileAccess.Write, FileShare.ReadWrite, 1);
+			m_Process.StandardOutput.BaseStream.CopyToAsync(m_Log);
 		}
 
 		public void Dispose()
@@ -68,6 +73,7 @@ namespace Game.Tests
 			m_Process.Kill();
 			m_Process.WaitForExit();
 			m_Process.Dispose();
+			m_Log.Dispose();
 			Directory.Delete(Folder, true);
 		}
 	}

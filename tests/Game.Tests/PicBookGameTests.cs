@@ -550,7 +550,8 @@ namespace Game.Tests
 
 		/// <summary>The evaluation (40001) from its shipped config and bundle: after the start page, each question's page shows
 		/// and plays its prompt, then one answer is tapped (the second one wrong; the random picture's answer is the picture
-		/// shown); at the end its result is saved as the older evaluation saves it, the level from the share of right answers.</summary>
+		/// shown); at the end its result is saved as the older evaluation saves it, the level from the share of right answers
+		/// (true_level), eval_level no higher than the levels that hold lessons (none here: no lesson setting is loaded).</summary>
 		[Fact]
 		public void EvaluationSavesTheLevelOfItsAnswers()
 		{
@@ -566,7 +567,7 @@ namespace Game.Tests
 			}
 			Assert.True(StandInHost.RunUntil(() => saves.Results.Count > 0, 5));
 			Assert.Equal((3, 1), (game.DataCorrect, game.DataMistake));
-			Assert.Equal("{\"eval_level\":4,\"true_level\":4}", saves.Results.Single());
+			Assert.Equal("{\"eval_level\":0,\"true_level\":4}", saves.Results.Single());
 		}
 	}
 }

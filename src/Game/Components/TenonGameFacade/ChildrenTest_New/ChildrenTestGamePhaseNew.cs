@@ -214,7 +214,8 @@ namespace Game.Components.TenonGameFacade.ChildrenTest_New
         }
 
         /// <summary>
-        /// 结束测评：像旧版测评一样上传测评结果(SaveEvluationResult)，级别由答对、答错的比例得出
+        /// 结束测评：像旧版测评一样上传测评结果(SaveEvluationResult)，级别由答对、答错的比例得出；
+        /// 像旧版一样 eval_level 是开课的级别（不超过有课的级别数 AllLevelCount），true_level 是测得的级别
         /// </summary>
         private void GameOver()
         {
@@ -232,7 +233,7 @@ namespace Game.Components.TenonGameFacade.ChildrenTest_New
             int highest = (int)EvaluatingResult.EvaluateLevel.Recognize_4;
             int level = answered > 0 ? lowest + (highest - lowest) * Foundation.DataCorrect / answered : lowest;
             JSONObject json = JSONObject.Create(JSONObject.Type.OBJECT);
-            json.AddField("eval_level", level);
+            json.AddField("eval_level", Mathf.Min(level, ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).AllLevelCount));
             json.AddField("true_level", level);
             string result = json.ToString();
             Singletons<Tester>.Instance.Log(-1, result);
