@@ -346,7 +346,7 @@ namespace GameServer
 
 		// ---------------- play time ----------------
 
-		/// <summary>NetGameTimeCommand reads residue_time (seconds left); none set means --play-seconds.</summary>
+		/// <summary>NetGameTimeCommand reads residue_time (seconds left); none set means a day (PlaySeconds), until the game sets it.</summary>
 		public JToken GetGameTime(Req r)
 		{
 			Child c = Kid(r);

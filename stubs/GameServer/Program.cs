@@ -65,7 +65,6 @@ namespace GameServer
 			{
 				TestCode = opt.TryGetValue("test-code", out string tc) ? tc : null,
 				TrialCourses = opt.TryGetValue("trial-courses", out string tr) && int.TryParse(tr, out int trn) ? trn : 1,
-				PlaySeconds = opt.TryGetValue("play-seconds", out string ps) && int.TryParse(ps, out int psn) ? psn : 86400,
 			};
 			s_Side = new SideServices
 			{
@@ -94,17 +93,17 @@ namespace GameServer
 			return 0;
 		}
 
-		/// <summary>--name value pairs; the names are port, files, test-code, trial-courses, play-seconds, voice-key, face-key, face-secret.</summary>
+		/// <summary>--name value pairs; the names are port, files, test-code, trial-courses, voice-key, face-key, face-secret.</summary>
 		static Dictionary<string, string> ParseArgs(string[] args)
 		{
-			var known = new HashSet<string> { "port", "files", "test-code", "trial-courses", "play-seconds", "voice-key", "face-key", "face-secret" };
+			var known = new HashSet<string> { "port", "files", "test-code", "trial-courses", "voice-key", "face-key", "face-secret" };
 			var opt = new Dictionary<string, string>();
 			for (int i = 0; i < args.Length; i++)
 			{
 				string name = args[i].StartsWith("--") ? args[i].Substring(2) : null;
 				if (name == null || !known.Contains(name) || i + 1 >= args.Length)
 				{
-					Console.Error.WriteLine("usage: GameServer [--port N] [--files DIR] [--test-code CODE] [--trial-courses N] [--play-seconds N] [--voice-key K] [--face-key K] [--face-secret S]");
+					Console.Error.WriteLine("usage: GameServer [--port N] [--files DIR] [--test-code CODE] [--trial-courses N] [--voice-key K] [--face-key K] [--face-secret S]");
 					return null;
 				}
 				opt[name] = args[++i];

@@ -117,37 +117,28 @@ namespace Game.Tests
 		/// <summary>The lock page (the lock screen bundle's prefab, in front of the camera), once it is shown.</summary>
 		static Transform LockPage() => Camera.main.transform.Find("lockscreen(Clone)");
 
-		/// <summary>Play time running out: a logged-in child's parent sets the game time to one minute in the centre; at the
-		/// next start the game fetches it, a game counts it down, and once it is used up the lock page is shown, the time
-		/// left (0) sent to the server and the six-hour lock kept.</summary>
+		/// <summary>Play time, the server's: a child logging in from the evaluating pop-up gets its time from the server once
+		/// logged in (a day, not the lock game's own 5 s); its parent sets it to one minute on the centre's game-time page (the
+		/// server's time read back); a game played (the evaluation from the main page's card) counts it down, and only once it is
+		/// used up the lock page is shown, the time left (0) sent to the server and the six-hour lock kept.</summary>
 		[Fact]
-		public void PlayTimeRunsOutToTheLockScreen()
+		public void LoggedInChildsPlayTimeIsTheServersAndRunsOutToTheLockScreen()
 		{
-			string player = Path.Combine(Path.GetTempPath(), "parents-tests-" + Guid.NewGuid().ToString("N")); // kept across the reset
-			Steps.SmsCode = phone => GameServerProcess.TestCode;
-			try
-			{
-				StartIn(player, "start", "account", "login", "parents", "gate", "game_time", "settime");
-				Application.Quit();
-				TestWorld.Reset();
+			Start("start", "account", "login");
+			LockGame lockGame = UnityEngine.Object.FindObjectsOfType<LockGame>()[0];
+			Assert.True(StandInHost.RunUntil(() => lockGame.time == 86400, 10));
+			foreach (string step in new[] { "parents", "gate", "game_time", "settime" })
+				Assert.True(Steps.Run(step, 30), step);
+			Assert.True(StandInHost.RunUntil(() => lockGame.time == 60, 10));
+			StandInHost.Tap(((Button)Get(View<ParentCenterPage>("ParentCenterPage"), "m_btnGoBack")).gameObject); // back to the main page
+			Assert.True(Steps.Run("evacard", 30));
 
-				StartIn(player, "start");
-				LockGame lockGame = UnityEngine.Object.FindObjectsOfType<LockGame>()[0];
-				Assert.True(StandInHost.RunUntil(() => lockGame.time == 60, 10));
-
-				Pooling<GameTimeNotice>.From().StartTimer(); // a game's start (its foundation, on its ready notice): its play is timed
-				StandInHost.RealTime = false; // the minute passes in game time
-				Assert.False(StandInHost.RunUntil(() => LockPage() != null, 55));
-				Assert.True(StandInHost.RunUntil(() => LockPage() != null, 10));
-				StandInHost.RealTime = true;
-				Assert.True(StandInHost.RunUntil(() => lockGame.time == 0, 10)); // the server's time left, after the lock sent it
-				Assert.Equal(6 * 3600, ApplicationExtensions.GetDataProxy<ProfileProxy>(200).LockResidueTime);
-			}
-			finally
-			{
-				TestWorld.Reset();
-				Directory.Delete(player, true);
-			}
+			StandInHost.RealTime = false; // the minute passes in game time
+			Assert.False(StandInHost.RunUntil(() => LockPage() != null, 55));
+			Assert.True(StandInHost.RunUntil(() => LockPage() != null, 10));
+			StandInHost.RealTime = true;
+			Assert.True(StandInHost.RunUntil(() => lockGame.time == 0, 10)); // the server's time left, after the lock sent it
+			Assert.Equal(6 * 3600, ApplicationExtensions.GetDataProxy<ProfileProxy>(200).LockResidueTime);
 		}
 	}
 }

@@ -720,6 +720,7 @@ namespace Jalnera.Game
 
             //登录成功时存储手机号
             this.ProfileProxy.CellPhone = m_CellphoneNumber.text;
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_ENTER_GAME); // back in the game logged in: its play time is fetched (PreloadCommand.OnEnterGame, armed by the login)
 
             CheckWillCloseLessonsPage();
             Close();
