@@ -90,11 +90,11 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// 开始课程与复习课直接学习，不检查课时是否已消费
+        /// 开始课程直接学习，不检查课时是否已消费
         /// </summary>
         public bool ShouldDirectLearn()
         {
-            return IsBeginnerLesson || isReview == 1;
+            return IsBeginnerLesson;
         }
 
         /// <summary>
