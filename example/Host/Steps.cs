@@ -31,8 +31,8 @@ namespace Host
 		};
 
 		public static readonly string[] Names = new[] { "start", "evaluate", "skip", "songs", "songmenu", "song", "nextsong", "locked", "picbook", "book", "autoplay", "followread", "book2", "parents", "store", "signin", "account", "wrongcode", "login", "guide",
-			"gate", "wrong", "buy", "pay", "redeem", "settime",
-			"evacard", "answer", "result", "lessons", "item", "lesson", "play" }.Concat(s_CentreItems.Keys).ToArray();
+			"gate", "wrong", "buy", "pay", "banner", "rulesbuy", "redeem", "settime",
+			"evacard", "answer", "result", "lessons", "item", "lesson", "play", "report", "offer" }.Concat(s_CentreItems.Keys).ToArray();
 
 		/// <summary>The phone that the login steps type.</summary>
 		public const string Phone = "13800138000";
@@ -122,6 +122,12 @@ namespace Host
 						null, LessonTaken, seconds);
 				case "play": // the lesson taken, answered through to its study report (LessonSteps)
 					return LessonSteps.Play(seconds);
+				case "report": // the study report's continue button -> the report closed, the lesson left for the main page
+					return TapThen(() => View<StudyReportPage>("StudyReportPage"), "continueStudyBtn",
+						() => View<StudyReportPage>("StudyReportPage") == null && View<MainestPage>("MainestPage") != null, seconds);
+				case "offer": // the new-user offer's store button -> the offer closed, the store (behind its parental gate)
+					return TapThen(() => View<NewUserDiscountsPage>("NewUserDiscountsPage"), "m_ShopBtn",
+						() => View<NewUserDiscountsPage>("NewUserDiscountsPage") == null && View<ShopPage>("ShopPage") != null, seconds);
 				case "account": // the evaluating pop-up's "I have an account" button -> the login page
 					return TapThen(() => View<EvaluatingPage>("EvaluatingPage"), "m_HasAccount", () => View<LoginPage>("LoginPage") != null, seconds);
 				case "wrongcode": // the login page: the phone and a code that was never sent -> the wrong code's tip
@@ -139,6 +145,13 @@ namespace Host
 						"m_BuyBtn", () => View<IView>("ConfirmPayPage") != null || View<IView>(Consts.UI_PAGE_LOGIN) != null, seconds);
 				case "pay": // the pay page's confirm button -> the order made, WeChat pay not done (cancelled): the page closed
 					return TapThen(() => View<ConfirmPayPage>("ConfirmPayPage"), "m_ConfirmButton", () => View<ConfirmPayPage>("ConfirmPayPage") == null, seconds);
+				case "banner": // the store's banner shown first (the cash-back one), once the list is in -> the cash-back rules page
+					return TapThen(() => { var banners = (Component)Field(View<ShopPage>("ShopPage"), "m_AdvertisePlay");
+						return (Field(banners, "m_CarouselItemCollections") as List<CarouselItem>)?.Count > 0 ? banners : null; }, "m_OpenOneItemBtn",
+						() => View<IView>("CashBackRulesPage") != null, seconds);
+				case "rulesbuy": // the cash-back rules page's buy button -> the parental gate, or for a guest the login page
+					return TapThen(() => View<CashBackRulesPage>("CashBackRulesPage"), "m_BuyBtn",
+						() => View<IView>("ParentUnlockPage") != null || View<IView>(Consts.UI_PAGE_LOGIN) != null, seconds);
 				case "redeem": // the redeem code widget: a code typed in, its confirm button -> the widget's answer (a message box)
 					return TapThen(() => { var widget = View<RedeemCodeWidget>("RedeemCodeWidget"); if (widget != null) widget.GetComponentInChildren<InputField>().text = "TESTCODE"; return widget; },
 						"m_Confirm", () => View<IView>("MessageBox") != null, seconds);

@@ -1,6 +1,7 @@
 // Stand-in for the game's own server: the course data it answers from. A real server has its own course database; this
 // stand-in reads the same config tables that the game downloads (ProxyEnMissions.TabelSourceList: en_word.json,
-// en_game_relate_v1.json, en_game_relate.json, en_game.json, en_word_group.json, en_store.json) from the served folder,
+// en_game_relate_v1.json, en_game_relate.json, en_game.json, en_word_group.json, en_store.json; ActivityList.json, the
+// activities that the game takes part in) from the served folder,
 // as loose files or as entries of a bundle (a zip archive or a folder, as the AssetBundle stand-in reads them). A table is
 // a JSON object of rows keyed by id, or an array of rows. Without the folder or a table, the answers that need it are
 // computed from what the game has posted only.
@@ -16,7 +17,7 @@ namespace GameServer
 	sealed class CourseTables
 	{
 		readonly Dictionary<string, List<JObject>> m_Tables = new Dictionary<string, List<JObject>>(StringComparer.OrdinalIgnoreCase);
-		static readonly string[] s_Names = { "en_word.json", "en_game_relate_v1.json", "en_game_relate.json", "en_game.json", "en_word_group.json", "en_store.json" };
+		static readonly string[] s_Names = { "en_word.json", "en_game_relate_v1.json", "en_game_relate.json", "en_game.json", "en_word_group.json", "en_store.json", "ActivityList.json" };
 
 		public CourseTables(string root)
 		{

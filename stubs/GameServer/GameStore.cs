@@ -738,8 +738,13 @@ namespace GameServer
 			return item;
 		}
 
-		/// <summary>ShopItemInfo items: the rows of en_store, as the game's own store table lists them; empty without it.</summary>
-		public JToken Goods(Req r) => new JArray(m_Tables.Table("en_store.json").Select(Goods));
+		/// <summary>The kinds of product (activity_type) that a store list holds: the ones that the store page lays out (3, 30
+		/// and 40 on the big card, 50, 60 and 70 on the small one, ShopPage.GetShopItemsInfo). Another kind, such as the
+		/// cash-back product (7), is asked for by its kind alone (GoodsInfo).</summary>
+		static readonly int[] s_ListedKinds = { 3, 30, 40, 50, 60, 70 };
+
+		/// <summary>ShopItemInfo items: the rows of en_store of the kinds that a store list holds; empty without the table.</summary>
+		public JToken Goods(Req r) => new JArray(m_Tables.Table("en_store.json").Where(g => s_ListedKinds.Contains(CourseTables.I(g["activity_type"]))).Select(Goods));
 
 		public JToken GoodsInfo(Req r) => new JArray(m_Tables.Table("en_store.json").Where(g => (string)g["activity_type"] == r.S("activity_type")).Select(Goods));
 
@@ -783,14 +788,23 @@ namespace GameServer
 		/// <summary>NetIsVIPUserResultParser reads a bool: whether an order of the account is paid.</summary>
 		public JToken IsPayer(Req r) { Account a = User(r); return m_Orders.Values.Any(o => o.AccountId == a.Id && o.Paid); }
 
-		/// <summary>ActivitiesDataOperater: an object keyed by activity, {activity_type (a number), status, start_time, end_time}; the
-		/// ones the user joined.</summary>
+		/// <summary>How long the activities run for an account, from its creation.</summary>
+		static readonly TimeSpan s_ActivityTime = TimeSpan.FromDays(7);
+
+		/// <summary>ActivitiesDataOperater: an object keyed by activity_name, an item for each activity that the game's ActivityList
+		/// names: activity_type (a number), status (1: the user takes part in it and it runs, else 0), start_time and end_time
+		/// (seconds, as text). An activity runs a week from the account's creation; the user's part from the time they joined.</summary>
 		public JToken Activities(Req r)
 		{
 			Account a = User(r);
+			long created = new DateTimeOffset(a.Created).ToUnixTimeSeconds(), end = new DateTimeOffset(a.Created + s_ActivityTime).ToUnixTimeSeconds();
 			var o = new JObject();
-			foreach (var kv in a.Activities)
-				o[kv.Key] = new JObject { ["activity_type"] = CourseTables.I(kv.Key), ["status"] = 1, ["start_time"] = kv.Value.ToString(), ["end_time"] = "0" };
+			foreach (JObject row in m_Tables.Table("ActivityList.json"))
+			{
+				bool joined = a.Activities.TryGetValue((string)row["activity_id"] ?? "", out long start);
+				o[(string)row["activity_name"] ?? ""] = new JObject { ["activity_type"] = CourseTables.I(row["activity_id"]), ["status"] = joined && Now < end ? 1 : 0,
+					["start_time"] = (joined ? start : created).ToString(), ["end_time"] = end.ToString() };
+			}
 			return o;
 		}
 

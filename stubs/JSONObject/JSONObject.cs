@@ -38,7 +38,8 @@ public class JSONObject
     public bool IsArray { get { return type == Type.ARRAY; } }
     public bool IsObject { get { return type == Type.OBJECT; } }
 
-    public int Count { get { return list.Count; } }
+    /// <summary>The children of an array or object; a string's length (ActivitiesDataOperater tells an empty time by it).</summary>
+    public int Count { get { return type == Type.STRING ? str.Length : list.Count; } }
 
     /// <summary>True for an object that exists (so "json && json.HasField(...)" reads as a null check).</summary>
     public static implicit operator bool(JSONObject o) { return !ReferenceEquals(o, null); }

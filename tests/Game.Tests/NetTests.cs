@@ -18,7 +18,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The game-server stand-in (stubs/GameServer) as its own process on a free 127.0.0.1 port, with one lesson
-	/// (word 101 of level 1, one game) in its course tables; stopped when the tests of the class are done.</summary>
+	/// (word 101 of level 1, one game) in its course tables; stopped when the tests of the class are done. Its output (the SMS
+	/// codes it "sends") goes to a file that GAME_SERVER_LOG names, as start.sh keeps it for the host's login step.</summary>
 	public sealed class GameServerProcess : IDisposable
 	{
 		public const string TestCode = "246810";
@@ -60,7 +61,9 @@ namespace Game.Tests
 			string line;
 			while ((line = m_Process.StandardOutput.ReadLine()) != null && !line.StartsWith("game server stand-in on")) { }
 			Assert.NotNull(line);
-			m_Process.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
+			string log = Path.Combine(Folder, "server.log");
+			Environment.SetEnvironmentVariable("GAME_SERVER_LOG", log);
+			System.Threading.Tasks.Task.Run(() => { for (string l; (l = m_Process.StandardOutput.ReadLine()) != null; ) File.AppendAllText(log, l + "\n"); });
 		}
 
 		public void Dispose()

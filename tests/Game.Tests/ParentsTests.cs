@@ -20,7 +20,8 @@ namespace Game.Tests
 		static T View<T>(string name) where T : IView => UIService<UIManager>.Instance.GetView<T>(name, false);
 
 		/// <summary>The store asks the parental gate first: its products stay hidden behind it; a wrong answer keeps the gate
-		/// asking, the right one lets the store show the two products of its table; leaving the gate without the answer
+		/// asking, the right one lets the store show the products of its table that a store list holds, on their cards: two big
+		/// ones with their prices, a small one with its lessons and the lessons given; leaving the gate without the answer
 		/// closes the store.</summary>
 		[Fact]
 		public void GateRefusesWrongAnswerAndLetsTheRightOneThroughToTheStore()
@@ -37,8 +38,10 @@ namespace Game.Tests
 
 			Assert.True(Steps.Run("gate", 10));
 			Assert.True(content.activeSelf);
-			Assert.True(StandInHost.RunUntil(() => content.GetComponentsInChildren<ShopItemBase>().Length == 2, 10));
-			Assert.Equal(new[] { "149", "399" }, content.GetComponentsInChildren<ShopItemBase>().Select(i => i.Price));
+			Assert.True(StandInHost.RunUntil(() => content.GetComponentsInChildren<ShopItemBase>().Length == 3, 10));
+			Assert.Equal(new[] { "149", "399" }, content.GetComponentsInChildren<ShopItem_1>().Select(i => i.Price));
+			Assert.Equal(new[] { "<size=45>20</size>\n课时", "<size=45>5</size>\n课时" },
+				((Text[])Get(content.GetComponentInChildren<ShopItem_3>(), "m_LessonContents")).Select(t => t.text));
 
 			shop.Close();
 			StandInHost.Frame();
