@@ -56,8 +56,7 @@ namespace GameServer
 
 	sealed class GameStore
 	{
-		public string TestCode;
-		public int TrialCourses = 1, PlaySeconds = 86400;
+		public int PlaySeconds = 86400;
 		public readonly string FilesRoot;
 		readonly CourseTables m_Tables;
 		readonly Dictionary<string, int> m_Tokens = new Dictionary<string, int>();        // access token -> account id (0: device only)
@@ -119,11 +118,11 @@ namespace GameServer
 
 		Account ByPhone(string phone) => m_Accounts.Values.FirstOrDefault(a => !a.Guest && a.Phone == phone);
 
-		/// <summary>The code sent to the phone (or the --test-code, if one was given); a wrong one is 4011 (NetErrorParser.RETCODE_MSG_CODE_NOT_MATCH).</summary>
+		/// <summary>The code sent to the phone; a wrong one is 4011 (NetErrorParser.RETCODE_MSG_CODE_NOT_MATCH).</summary>
 		void CheckCode(string phone, string code)
 		{
 			bool sent = m_Codes.TryGetValue(phone, out var c) && c.until > DateTime.Now && c.code == code;
-			if (!sent && !(TestCode != null && code == TestCode)) throw new ApiError(4011, "verification code does not match");
+			if (!sent) throw new ApiError(4011, "verification code does not match");
 		}
 
 		static string Phone(Req r)
@@ -675,15 +674,15 @@ namespace GameServer
 		/// <summary>NetEvaluatingCommand SUB_IS_GET_PRE_COURSE: a bool, whether the trial course was received.</summary>
 		public JToken HasTrial(Req r) => User(r).TrialReceived;
 
-		/// <summary>Course/receive (type 7): the trial course, --trial-courses hours, once an account.</summary>
+		/// <summary>Course/receive (type 7): the trial course, one hour, once an account.</summary>
 		public JToken ReceiveTrial(Req r)
 		{
 			Account a = User(r);
 			if (a.TrialReceived) throw new ApiError(400, "the trial course was already received");
 			a.TrialReceived = true;
-			a.TrialCount += TrialCourses;
-			a.Hours += TrialCourses;
-			Ledger(a, 3, TrialCourses, "0");
+			a.TrialCount++;
+			a.Hours++;
+			Ledger(a, 3, 1, "0");
 			return new JObject { ["course_total"] = a.Hours, ["type"] = r.I("type") };
 		}
 

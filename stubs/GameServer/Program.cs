@@ -63,8 +63,6 @@ namespace GameServer
 
 			s_Store = new GameStore(new CourseTables(files), files)
 			{
-				TestCode = opt.TryGetValue("test-code", out string tc) ? tc : null,
-				TrialCourses = opt.TryGetValue("trial-courses", out string tr) && int.TryParse(tr, out int trn) ? trn : 1,
 				PlaySeconds = opt.TryGetValue("play-seconds", out string ps) && int.TryParse(ps, out int psn) ? psn : 86400,
 			};
 			s_Side = new SideServices
@@ -80,8 +78,7 @@ namespace GameServer
 			listener.Prefixes.Add("http://localhost:" + port + "/");
 			try { listener.Start(); }
 			catch (Exception e) { Console.Error.WriteLine("cannot listen on 127.0.0.1:" + port + ": " + e.Message); return 1; }
-			Console.WriteLine("game server stand-in on http://127.0.0.1:" + port + "/  files: " + (files ?? "(none)") +
-				(s_Store.TestCode != null ? "  test code: on" : ""));
+			Console.WriteLine("game server stand-in on http://127.0.0.1:" + port + "/  files: " + (files ?? "(none)"));
 			Console.CancelKeyPress += (s, e) => { e.Cancel = true; listener.Stop(); };
 			while (listener.IsListening)
 			{
@@ -94,17 +91,17 @@ namespace GameServer
 			return 0;
 		}
 
-		/// <summary>--name value pairs; the names are port, files, test-code, trial-courses, play-seconds, voice-key, face-key, face-secret.</summary>
+		/// <summary>--name value pairs; the names are port, files, play-seconds, voice-key, face-key, face-secret.</summary>
 		static Dictionary<string, string> ParseArgs(string[] args)
 		{
-			var known = new HashSet<string> { "port", "files", "test-code", "trial-courses", "play-seconds", "voice-key", "face-key", "face-secret" };
+			var known = new HashSet<string> { "port", "files", "play-seconds", "voice-key", "face-key", "face-secret" };
 			var opt = new Dictionary<string, string>();
 			for (int i = 0; i < args.Length; i++)
 			{
 				string name = args[i].StartsWith("--") ? args[i].Substring(2) : null;
 				if (name == null || !known.Contains(name) || i + 1 >= args.Length)
 				{
-					Console.Error.WriteLine("usage: GameServer [--port N] [--files DIR] [--test-code CODE] [--trial-courses N] [--play-seconds N] [--voice-key K] [--face-key K] [--face-secret S]");
+					Console.Error.WriteLine("usage: GameServer [--port N] [--files DIR] [--play-seconds N] [--voice-key K] [--face-key K] [--face-secret S]");
 					return null;
 				}
 				opt[name] = args[++i];

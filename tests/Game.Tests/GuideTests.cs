@@ -13,28 +13,23 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The guides: the guide layer (GuideIOC's overlay), the guide state machine and its step tables
-	/// (en_guide_conf.ab), started as the host starts the game.</summary>
+	/// (en_guide_conf.ab), reached as the host's steps reach them.</summary>
 	public class GuideTests : HostTests
 	{
-		/// <summary>The free-course guide, asked of the main page as the evaluation's end asks it (GuideNotice 1 on 2002):
-		/// the main state's guide sub-state opens the guide layer on its first step (its dialog, its target: the main page's
-		/// step marker); the next button steps it, the last step's send button ends it: the layer closes and the main state
-		/// leaves its guide sub-state.</summary>
+		/// <summary>The free-course guide, shown once the evaluation's result closes for a logged-in child (its trial hour
+		/// received): the main state's guide sub-state opens the guide layer on its first step (its dialog, its target: the
+		/// main page's step marker); the next button steps it, the last step's send button ends it: the layer closes and the
+		/// main state leaves its guide sub-state.</summary>
 		[Fact]
 		public void FreeCourseGuideStepsToItsEnd()
 		{
-			Start("start", "skip");
+			Start("start", "account", "login", "evacard", "answer", "result");
 
-			var notice = new GuideNotice { GuideType = GuideNotice.GUIDE_FREE_COURSE };
-			notice.SetNoticeName(Consts.NOTICE_PREPARE_OPEN_GUIDE);
-			Singletons<NoticeManager>.Instance.SendNotice(notice);
-			StandInHost.Frame();
-
-			GuideComponent guide = UnityEngine.Object.FindObjectsOfType<GuideComponent>(true)[0];
+			GuideComponent guide = null;
+			Assert.True(StandInHost.RunUntil(() => (guide = Array.Find(UnityEngine.Object.FindObjectsOfType<GuideComponent>(), g => g.gameObject.activeInHierarchy)) != null, 10));
 			IStateMachine guides = Singletons<StateMachineManager>.Instance.GetStateMachine<IStateMachine>(GuidesStateMachine.FSM_NAME);
 			var main = (FState)FinessECS.FindComponent<AppFSMComponent>("appFSM").FSM.Current;
 			Assert.Equal((int)MainestSubState.ShowEvaluationResult, main.SubState.StateName);
-			Assert.True(guide.gameObject.activeInHierarchy);
 			Assert.Equal(1, guides.Current.StateName);
 			Assert.Equal("You have a free lesson!", Dialog(guide));
 			Assert.Equal("GuideFreeCourseLesson", ((RectTransform)Get(guide.GuideMasker, "m_Target")).parent.name);

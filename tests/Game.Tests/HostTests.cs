@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.Net.Http;
 using System.Runtime.CompilerServices;
 using Host;
+using Jalnera.Game;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,12 +12,11 @@ namespace Game.Tests
 {
 	/// <summary>Tests of the game started as the host starts it (example/Host's start scene, compiled in, and a child's taps: the
 	/// host's steps) against the game-server stand-in serving the host's data folder, or the folder given; after each, the
-	/// world and the host's SMS code as they were.</summary>
+	/// world as it was.</summary>
 	public abstract class HostTests : IDisposable
 	{
 		protected readonly GameServerProcess m_Server;
 		protected readonly string m_Data;
-		readonly Func<string, string> m_SmsCode = Steps.SmsCode;
 
 		protected HostTests(string data = null)
 		{
@@ -25,7 +27,6 @@ namespace Game.Tests
 
 		public virtual void Dispose()
 		{
-			Steps.SmsCode = m_SmsCode;
 			TestWorld.Restore();
 			m_Server.Dispose();
 		}
@@ -51,6 +52,14 @@ namespace Game.Tests
 
 		/// <summary>The host's start in the player folder (Player), then the steps.</summary>
 		protected void Start(params string[] steps) => StartIn(Player, steps);
+
+		/// <summary>The result of a server action (its path and query), asked with the game's token.</summary>
+		protected JToken ServerResult(string action)
+		{
+			using var http = new HttpClient();
+			string answer = http.GetStringAsync($"http://127.0.0.1:{m_Server.Port}/{action}&access_token={ApplicationExtensions.GetDataProxy<ProfileProxy>(200).AccessToken}").Result;
+			return JObject.Parse(answer)["result"];
+		}
 
 		/// <summary>A field of a part (private ones too, its base types' too).</summary>
 		protected static object Get(object target, string field) => StartScene.Get(target, field);

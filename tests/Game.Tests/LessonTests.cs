@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Net.Http;
 using Host;
 using Jalnera.Applications.UI;
 using Jalnera.Framework.Tools;
@@ -17,23 +16,12 @@ namespace Game.Tests
 	/// child with its trial hour, the hour check before a lesson and a lesson played to its report.</summary>
 	public class LessonTests : HostTests
 	{
-		public LessonTests()
-		{
-			Steps.SmsCode = phone => GameServerProcess.TestCode; // the code that this server takes besides the one it sends
-		}
-
 		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
 
 		static ProxyEnMissions Missions => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
 
 		/// <summary>The account's overview, as the server tells it (asked with the game's token).</summary>
-		JToken ServerUser()
-		{
-			using var http = new HttpClient();
-			string answer = http.GetStringAsync($"http://127.0.0.1:{m_Server.Port}/v1/common/getUserInfo?user_id={Profile.UserId}&child_id={Profile.ChildID}"
-				+ $"&access_token={Profile.AccessToken}").Result;
-			return JObject.Parse(answer)["result"];
-		}
+		JToken ServerUser() => ServerResult($"v1/common/getUserInfo?user_id={Profile.UserId}&child_id={Profile.ChildID}");
 
 		/// <summary>The hours left on the account, as the server tells them.</summary>
 		int ServerHours() => (int)ServerUser()["course_total"];
@@ -77,7 +65,8 @@ namespace Game.Tests
 		/// the course check (the hour consumed on the server), then runs through its states as the child plays it: its video
 		/// (the recordings and the video game's three rounds, its game instanced), its games (each instanced, played and
 		/// rewarded with its stars), its song and its study report: the lesson's stars and rank as the server counts them, the
-		/// child's recorded words as the recordings were scored, and the stars on the child's account.</summary>
+		/// child's recorded words as the recordings were scored (each sound matched, the word's accuracy its score), and the
+		/// stars on the child's account.</summary>
 		[Fact]
 		public void LessonConsumesAnHourAndReachesItsReport()
 		{
@@ -93,6 +82,7 @@ namespace Game.Tests
 			Assert.True(StandInHost.RunUntil(() => report.studyLevel.text != "", 10));
 			Assert.Equal(("共获得9", "A+"), (report.starNum.text, report.studyLevel.text));
 			Assert.Equal(new[] { "eɡ", "elf", "elk" }, report.m_StudyReportWs.Select(w => w.m_Symbol.text));
+			Assert.All(report.m_StudyReportWs, w => Assert.InRange(((AssessmentReport)Get(w, "assessmentReport")).PronAccuracy, 70f, 100f));
 			Assert.Equal(9, (int)ServerUser()["reward_total"]);
 		}
 	}

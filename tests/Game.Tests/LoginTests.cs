@@ -24,7 +24,6 @@ namespace Game.Tests
 		LoginTests(string player) : base(Copy(Data(), Path.Combine(player, "data")))
 		{
 			m_Player = player;
-			Steps.SmsCode = phone => GameServerProcess.TestCode; // the code that this server takes besides the one it sends
 		}
 
 		/// <summary>A copy of the data folder; returns where it is.</summary>

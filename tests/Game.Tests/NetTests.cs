@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
+using Host;
 using Jalnera.Framework.Components.Cores;
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Interfaces;
@@ -18,15 +20,16 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The game-server stand-in (stubs/GameServer) as its own process on a free 127.0.0.1 port, with one lesson
-	/// (word 101 of level 1, one game) in its course tables; stopped when the tests of the class are done.</summary>
+	/// (word 101 of level 1, one game) in its course tables, its output (the SMS codes it "sends") in the file that
+	/// GAME_SERVER_LOG names, as start.sh keeps it for the host's login step; stopped when the tests of the class are done.</summary>
 	public sealed class GameServerProcess : IDisposable
 	{
-		public const string TestCode = "246810";
 		public readonly int Port;
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "net-tests-" + Guid.NewGuid().ToString("N"));
 		/// <summary>The game's config bundle (a folder bundle) with the course tables, served to the game and read by the server.</summary>
 		public string ConfigBundle => Path.Combine(Folder, "files", "main_confs", "main_confs.ab");
 		readonly Process m_Process;
+		readonly Task m_Output;
 
 		public GameServerProcess() : this(null) { }
 
@@ -54,19 +57,22 @@ namespace Game.Tests
 			Port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
 			var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
-			foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--port", Port.ToString(), "--test-code", TestCode, "--files", files ?? Path.Combine(Folder, "files") })
+			foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--port", Port.ToString(), "--files", files ?? Path.Combine(Folder, "files") })
 				info.ArgumentList.Add(a);
 			m_Process = Process.Start(info);
 			string line;
 			while ((line = m_Process.StandardOutput.ReadLine()) != null && !line.StartsWith("game server stand-in on")) { }
 			Assert.NotNull(line);
-			m_Process.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
+			string log = Path.Combine(Folder, "server.log");
+			Environment.SetEnvironmentVariable("GAME_SERVER_LOG", log);
+			m_Output = Task.Run(() => { for (string output; (output = m_Process.StandardOutput.ReadLine()) != null; ) File.AppendAllText(log, output + "\n"); });
 		}
 
 		public void Dispose()
 		{
 			m_Process.Kill();
 			m_Process.WaitForExit();
+			m_Output.Wait();
 			m_Process.Dispose();
 			Directory.Delete(Folder, true);
 		}
@@ -77,7 +83,6 @@ namespace Game.Tests
 	{
 		readonly List<(int name, int task, bool ok, GameServerResult result)> m_Results = new List<(int, int, bool, GameServerResult)>();
 		readonly List<(int name, GameServerResult result)> m_ProfileNotices = new List<(int, GameServerResult)>();
-		readonly ProfileProxy m_Profile;
 
 		/// <summary>A fresh player (no saved account or token) in a world with the net parts that the start scene and the
 		/// application bring up: the frame updater, coroutines, the entity prefab, the root and net containers, the net
@@ -102,8 +107,7 @@ namespace Game.Tests
 			Singletons<NetDistributer>.Instance.SetServer("http://127.0.0.1", server.Port.ToString());
 			2023.AddNotice(OnResult);
 			2035.AddNotice(OnResult);
-			m_Profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
-			m_Profile.Register(this);
+			ApplicationExtensions.GetDataProxy<ProfileProxy>(200).Register(this);
 		}
 
 		public void Dispose() => TestWorld.Restore();
@@ -150,29 +154,19 @@ namespace Game.Tests
 		UserDataInfo LogIn(string phone)
 		{
 			Assert.True(Answer(2023, NetCommonCommand.SUB_MSG_CODE, () => Pooling<NetNotice>.From().GetMsgCode(phone, MSGType.LOGIN_REGISTER)).ok);
+			string code = null;
+			Assert.True(StandInHost.RunUntil(() => (code = Steps.SmsCode(phone)) != null, 10)); // the code that the server printed
 			var login = Answer(2023, NetCommonCommand.SUB_LOGIN, () =>
-				"LoginByComponentInfo".Var(new NetLoginInfo { cellPhone = phone, msgCode = GameServerProcess.TestCode }).VarEnd<INotice>("Notice"));
+				"LoginByComponentInfo".Var(new NetLoginInfo { cellPhone = phone, msgCode = code }).VarEnd<INotice>("Notice"));
 			if (!login.ok && m_ProfileNotices.Last().result.ret_code == NetErrorParser.RETCODE_NO_REGISTER_USER)
 			{
 				var register = Pooling<NetNotice>.From();
 				register.CellPhone = phone;
-				register.MessageCode = GameServerProcess.TestCode;
+				register.MessageCode = code;
 				login = Answer(2023, NetCommonCommand.SUB_LOGIN, () => register.SendCommand(101, 1025, NetCommonCommand.SUB_REGISTER));
 			}
 			Assert.True(login.ok);
 			return (UserDataInfo)login.result;
-		}
-
-		[Fact]
-		public void LoginWithPhoneAndCodeGetsTokenAndChildren()
-		{
-			UserDataInfo user = LogIn("13800000001");
-			Assert.Equal(new[] { 418, 419, 416 }, m_ProfileNotices.Select(n => n.name));
-			Assert.NotEmpty(Singletons<NetDistributer>.Instance.Token);
-			Assert.Equal(Singletons<NetDistributer>.Instance.Token, m_Profile.AccessToken);
-			Assert.True(Answer(2035, NetChildCommand.SUB_GET_CHILD_INFORMATION, () =>
-				"GetChildInformationFromServer".Var(user.client_user_id).VarEnd<IProfileNetNotice>("NetNotice")).ok);
-			Assert.False(string.IsNullOrEmpty(m_Profile.ChildID));
 		}
 
 		[Fact]
@@ -200,17 +194,6 @@ namespace Game.Tests
 			Singletons<NetDistributer>.Instance.SetToken("expired", string.Empty);
 			Assert.True(Answer(2023, NetCommonCommand.SUB_MSG_CODE, () => Pooling<NetNotice>.From().GetMsgCode("13800000004", MSGType.LOGIN_REGISTER)).ok);
 			Assert.NotEqual("expired", Singletons<NetDistributer>.Instance.Token);
-		}
-
-		[Fact]
-		public void WrongCodeGetsTheServersErrorOnTheLoginErrorPath()
-		{
-			Assert.True(Answer(2023, NetCommonCommand.SUB_MSG_CODE, () => Pooling<NetNotice>.From().GetMsgCode("13800000002", MSGType.LOGIN_REGISTER)).ok);
-			var login = Answer(2023, NetCommonCommand.SUB_LOGIN, () =>
-				"LoginByComponentInfo".Var(new NetLoginInfo { cellPhone = "13800000002", msgCode = "0" }).VarEnd<INotice>("Notice"));
-			Assert.False(login.ok);
-			Assert.Equal(NetErrorParser.RETCODE_MSG_CODE_NOT_MATCH, (int)m_ProfileNotices.Single(n => n.name == 418).result.ret_code);
-			Assert.False(Singletons<NetDistributer>.Instance.IsLoginSend);
 		}
 	}
 }

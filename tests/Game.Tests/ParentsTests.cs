@@ -14,7 +14,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The parents' jobs, started as the host starts the game, reached by the host's steps: the parental gate in
-	/// front of the store, the parents' centre's items, sign-in, the play time running out.</summary>
+	/// front of the store, a store order, the parents' centre's items, sign-in, the play time running out.</summary>
 	public class ParentsTests : HostTests
 	{
 		static T View<T>(string name) where T : IView => UIService<UIManager>.Instance.GetView<T>(name, false);
@@ -47,6 +47,19 @@ namespace Game.Tests
 			StandInHost.Tap(((Button)Get(gate, "m_btnGoBack")).gameObject);
 			Assert.True(StandInHost.RunUntil(() => !shop.IsOpen, 10));
 			Assert.False(gate.IsVisable);
+		}
+
+		/// <summary>A logged-in child's parent buys the store's first product past the gate: the pay page's confirm makes the
+		/// order on the server and has it paid by WeChat, which pays nothing; the server's lookup of the order tells it unpaid,
+		/// the pay page closes, and no hour is added, in the game or on the server.</summary>
+		[Fact]
+		public void StoreOrderIsMadeAndLeftUnpaid()
+		{
+			Start("start", "account", "login", "store", "gate", "buy", "pay");
+			string order = ApplicationExtensions.GetDataProxy<ProxyApplicatoin>(ApplicationProxys.ApplicatoinData).Purchaser.OrderId;
+			Assert.Equal("NOTPAY", (string)ServerResult($"v1/Subscribe/getOrderQuery?serial_no={order}")["trade_state"]);
+			Assert.Equal(0, ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview.course_total);
+			Assert.Equal(0, (int)ServerResult("v1/common/getUserInfo?")["course_total"]);
 		}
 
 		/// <summary>Past the gate, the centre's setting panel shows the blocks and items of its config (en_setting), and each item
@@ -124,7 +137,6 @@ namespace Game.Tests
 		public void PlayTimeRunsOutToTheLockScreen()
 		{
 			string player = Path.Combine(Path.GetTempPath(), "parents-tests-" + Guid.NewGuid().ToString("N")); // kept across the reset
-			Steps.SmsCode = phone => GameServerProcess.TestCode;
 			try
 			{
 				StartIn(player, "start", "account", "login", "parents", "gate", "game_time", "settime");

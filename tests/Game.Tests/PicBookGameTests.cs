@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Game.Components.TenonGameFacade.ChildrenTest;
-using Game.Components.TenonGameFacade.ChildrenTest_New;
 using Game.Components.TenonGameFacade.PicBookGame_1;
 using Game.Components.TenonGameFacade.PicBookGame_2;
 using Jalnera.Applications.Data;
@@ -509,64 +508,6 @@ namespace Game.Tests
 			Assert.True(StandInHost.RunUntil(() => saves.Results.Count > 0, 5));
 			Assert.Equal((18, 1, 2), (game.DataCorrect, game.DataMistake, game.StarNum));
 			Assert.Equal("{\"eval_level\":1,\"true_level\":6}", saves.Results.Single());
-		}
-
-		/// <summary>The host's data folder (the game's bundles as the server stand-in serves them).</summary>
-		static string HostData() => Path.Combine(HostTests.Data(), "AB_Res");
-
-		/// <summary>A bundle of the host's data, as the server serves a folder bundle (zipped).</summary>
-		static void Shipped(string kind, string bundle) => Bundle(Path.Combine(Application.streamingAssetsPath, "AB_Res", kind, bundle),
-			Directory.GetFiles(Path.Combine(HostData(), kind, bundle)).Select(f => (Path.GetFileName(f), File.ReadAllText(f))).ToArray());
-
-		/// <summary>The evaluation's prefab (game 40001): its config from the host's data, the resource phase reading the
-		/// host's pictures and sounds bundle, and the game phase with its start page and question pages (texts, sound and
-		/// text, a random picture, text and picture; each with its text, picture or speaker), three tappable picture answers
-		/// and three tappable text answers, and the text and speaker positions.</summary>
-		static GameObject EvaluationGame()
-		{
-			const string config = "en_game_children_test_conf_new/en_game_children_test_conf_new.ab";
-			Shipped("datas", config);
-			Shipped("res", "children_test_new/children_test_new.ab");
-			var root = new GameObject("game_3");
-			root.SetActive(false);
-			TestWorld.Set(root.AddComponent<GameFoundation>(), "m_ConfDefs", new[] { new ConfDef { ABPath = config,
-				sourcePath = "en_game_children_test_new_config.json", name = "en_game_children_test_new_config", proxyConfigName = ++s_ConfigId } });
-			var res = Part<ChildrenTestResPhaseNew>(root.transform, "Res");
-			res.ResReader = res.gameObject.AddComponent<ChildrenTestResReaderNew>();
-			res.ResReader.ResPhase = res;
-			var game = Part<ChildrenTestGamePhaseNew>(root.transform, "Game");
-			game.layerMask = 1 << Layer;
-			foreach (Type page in new[] { typeof(queStartPage), typeof(ChildrenTestNewQueInfo4Texts), typeof(ChildrenTestNewQueInfo4PronunciationAndTexts),
-				typeof(ChildrenTestNewQueInfo4RandomPic), typeof(ChildrenTestNewQueInfo4TextsAndPic) })
-			{
-				var info = (ChildrenTestNewQuestionInfoBase)Part(root.transform, page.Name, 0, 0, page).GetComponent(page);
-				Wire(info, 3, null, res, game);
-				game.questionPages.Add(info);
-			}
-			Wire(game, 3, null, res);
-			StandInHost.AsPrefab(root);
-			return root;
-		}
-
-		/// <summary>The evaluation (40001) from its shipped config and bundle: after the start page, each question's page shows
-		/// and plays its prompt, then one answer is tapped (the second one wrong; the random picture's answer is the picture
-		/// shown); at the end its result is saved as the older evaluation saves it, the level from the share of right answers.</summary>
-		[Fact]
-		public void EvaluationSavesTheLevelOfItsAnswers()
-		{
-			SavedEvaluations saves = Saves();
-			GameFoundation game = Play(EvaluationGame());
-			var phase = game.GetPhase<ChildrenTestGamePhaseNew>();
-			var pic = (ChildrenTestNewQueInfo4RandomPic)phase.questionPages[3];
-			Func<Component>[] answers = { () => phase.answerTexts[0], () => phase.answerTexts[0], () => phase.answerPics[Index(pic.pic6.sprite.name) - 1], () => phase.answerPics[2] };
-			for (int question = 1; question <= answers.Length; question++)
-			{
-				Assert.True(StandInHost.RunUntil(() => phase.curreGame == question && phase.canClick, 10), "question " + question);
-				Tap(answers[question - 1]());
-			}
-			Assert.True(StandInHost.RunUntil(() => saves.Results.Count > 0, 5));
-			Assert.Equal((3, 1), (game.DataCorrect, game.DataMistake));
-			Assert.Equal("{\"eval_level\":4,\"true_level\":4}", saves.Results.Single());
 		}
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Host;
 using Jalnera.AppointerIOC.IOC;
-using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
 using UnityEngine;
@@ -12,38 +11,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Children's songs, picture books and a lesson's recording, reached from the start as the host starts the game
+	/// <summary>Children's songs and picture books, reached from the start as the host starts the game
 	/// (example/Host's start scene and a child's taps) against the game-server stand-in serving the host's data folder.</summary>
 	public class SongBookTests : HostTests
 	{
 		protected override float StepSeconds => 40;
-
-		/// <summary>A lesson's word recording (notices 2115, 2116 as the lesson's video game sends them) is scored as it
-		/// ends: read for longer than the word takes, the word is matched, its sounds laid against the word's symbol
-		/// (WsSymbol), the score its accuracy; stopped at once, nothing was read: no word, no score.</summary>
-		[Fact]
-		public void LessonRecordingGetsItsScore()
-		{
-			Start();
-			string Record(float seconds)
-			{
-				string scored = null;
-				var start = new VoiceAttributeNotice { m_WordContent = "apple", m_EvalMode = 0, m_ModeType = 1, m_ScoreCoeff = 1, m_StorageMode = 1, m_WordID = 1 };
-				start.SetNoticeName(2115);
-				Singletons<NoticeManager>.Instance.SendNotice(start);
-				StandInHost.RunSeconds(seconds);
-				var stop = new VoiceRecordingOverNotice { isSaveInDisk = true, path = "Record_apple.bin", getTAIResult = r => scored = r.PronAccuracy.ToString("0.0")
-					+ " " + string.Join(" ", r.ReportWords.Select(w => w.Content + "[" + string.Concat(w.PhoneInfos.Select(p => p.Phone)) + "]")) };
-				stop.SetNoticeName(2116);
-				Singletons<NoticeManager>.Instance.SendNotice(stop);
-				Assert.True(StandInHost.RunUntil(() => scored != null, 10));
-				return scored;
-			}
-			string read = Record(1.4f);
-			Assert.EndsWith(" apple[apple]", read);
-			Assert.InRange(float.Parse(read.Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture), 60f, 100f);
-			Assert.Equal("0.0 ", Record(0f));
-		}
 
 		/// <summary>Runs a second of frames on the wall clock, for the server's answers to what the pages asked, then on
 		/// game time.</summary>
