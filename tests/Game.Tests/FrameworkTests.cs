@@ -86,11 +86,11 @@ namespace Game.Tests
 
             fsm.ChangeState(StepState.NAME, new StepParam { step = 3 });
             var step = (StepState)fsm.Current;
-            Assert.Equal((3, StepState.NAME, MissionStateNames.MISSION_IDLE, false), (step.Step, changedTo, fsm.PreviousStateName, idle.IsActive));
+            Assert.Equal((3, StepState.NAME, MissionStateNames.MISSION_IDLE, false), (step.Step, changedTo, fsm.PreviousStateName, idle.IsUpdate));
 
             step.Finish();
             Assert.Same(idle, fsm.Current);
-            Assert.Equal((false, null, MissionStateNames.MISSION_IDLE), (step.IsActive, step.StateParam, changedTo));
+            Assert.Equal((false, null, MissionStateNames.MISSION_IDLE), (step.IsUpdate, step.StateParam, changedTo));
         }
 
         [Fact]

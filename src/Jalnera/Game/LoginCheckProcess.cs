@@ -86,7 +86,7 @@ namespace Jalnera.Game
         {
             IOCManager.AddNotices(this.OnLoginSuccessed);
             IOCManager.AddNotices(this.OnQuitLogin);
-            IOCManager.AddNotices(LoginCallBack);
+            2023.AddNotice(LoginCallBack); // a plain listener, kept past the SMS code's answer until the login's
         }
 
         private void CheckLoginMode()

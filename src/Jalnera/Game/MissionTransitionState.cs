@@ -247,7 +247,7 @@ namespace Jalnera.Game
 
         {
 
-            if (IsActive)
+            if (mIsStateActived)
 
             {
 
@@ -257,7 +257,7 @@ namespace Jalnera.Game
 
             }
 
-            return IsActive;
+            return mIsStateActived;
 
         }
 

@@ -46,13 +46,9 @@ namespace Jalnera.Game
             2090.RemoveNotice(OnTransferExitHandler);
         }
 
-        /// <summary>
-        /// Sent by appoint, as the exit is: the transition's one-time handlers take it once, and the
-        /// state that the transition switches to hears it in the same send.
-        /// </summary>
         public void NotifyTransferOnTop()
         {
-            2089.Dispatch(true);
+            2089.Dispatch(false);
         }
           
         public void NotifyTransferExit()

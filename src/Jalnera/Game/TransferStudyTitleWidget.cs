@@ -230,7 +230,7 @@ namespace Jalnera.Game
             HideAllTopicsUI();
             if (isCurrectEffectComplete)
             {
-                2021.SendByAppoint(); // the step's handlers take it once (the flow's are one-time IOC listeners)
+                mNoticeMgr.SendNotice(2021);
                 transferBg.SetActive(true);
 
                 //等待垫片播放完成

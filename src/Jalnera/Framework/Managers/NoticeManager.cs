@@ -101,7 +101,7 @@ namespace Jalnera.Framework.Managers
 		}
 
 		/// <summary>
-		/// 由IOC发送通知：调用前后交给通知容器检查处理方法的RegisterNotification属性（只调用一次等）
+		/// 由IOC发送通知：调用后再交给通知容器检查处理方法的RegisterNotification属性（还回通知等）
 		/// </summary>
 		public void SendNoticeIOC<T>(ref T target)
 		{
@@ -110,23 +110,11 @@ namespace Jalnera.Framework.Managers
 			{
 				return;
 			}
+			NoticeDelegate handlers = Dispatch(ref notice);
 			var container = Singletons<IOCManager>.Instance.NotificationContainer as NotificationIOC;
-			NoticeDelegate handlers;
-			if (container == null || !mHandlers.TryGetValue(notice.Name, out handlers))
+			if (container != null && handlers != null)
 			{
-				Dispatch(ref notice);
-			}
-			else
-			{
-				// One-time handlers run and unregister inside the before-check, so the handlers are
-				// looked up again for the normal call.
-				container.CheckAttributesBeforeInvoke<T>(ref notice, handlers);
-				if (mHandlers.TryGetValue(notice.Name, out handlers))
-				{
-					notice.IsRecivedNotice = true;
-					handlers(ref notice);
-					container.CheckAttributesAfterInvoke<T>(ref notice, handlers);
-				}
+				container.CheckAttributesAfterInvoke<T>(ref notice, handlers);
 			}
 			if (notice is T)
 			{
@@ -135,7 +123,7 @@ namespace Jalnera.Framework.Managers
 		}
 
 		/// <summary>
-		/// 由IOC发送普通通知，不检查处理方法的属性
+		/// 由IOC发送普通通知，调用后不再检查处理方法的属性
 		/// </summary>
 		public void SendCommonNoticeIOC<T>(ref T target)
 		{
@@ -151,15 +139,29 @@ namespace Jalnera.Framework.Managers
 			}
 		}
 
-		private void Dispatch(ref INotice notice)
+		/// <summary>
+		/// 把通知交给登记的处理方法，返回调用了的方法。IOC登记的只调用一次的方法先由通知容器调用并注销，
+		/// 其余的方法随后重新查找再调用，这样它们在这次发送中新登记的方法（如切换到的状态的）也能收到
+		/// </summary>
+		private NoticeDelegate Dispatch(ref INotice notice)
 		{
 			NoticeDelegate handlers;
 			if (!mHandlers.TryGetValue(notice.Name, out handlers))
 			{
-				return;
+				return null;
 			}
 			notice.IsRecivedNotice = true;
+			var container = Singletons<IOCManager>.Instance.NotificationContainer as NotificationIOC;
+			if (container != null)
+			{
+				container.CheckAttributesBeforeInvoke<INotice>(ref notice, handlers);
+				if (!mHandlers.TryGetValue(notice.Name, out handlers))
+				{
+					return null;
+				}
+			}
 			handlers(ref notice);
+			return handlers;
 		}
 
 		public override void Dispose()

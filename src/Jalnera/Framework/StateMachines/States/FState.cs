@@ -26,7 +26,7 @@ namespace Jalnera.Framework.StateMachines.States
                 mNoticeManager = Singletons<NoticeManager>.Instance;
             }
             StateParam = param;
-            IsActive = true;
+            mIsStateActived = true;
         }
 
         public virtual void DeinitState()
@@ -37,7 +37,7 @@ namespace Jalnera.Framework.StateMachines.States
                 SubState = null;
                 sub.DeinitState();
             }
-            IsActive = false;
+            mIsStateActived = false;
             StateParam = null;
         }
 
@@ -172,7 +172,7 @@ namespace Jalnera.Framework.StateMachines.States
 
         public virtual bool IsUpdate
         {
-            get { return IsActive; }
+            get { return mIsStateActived; }
         }
 
         public virtual bool IsFixedUpdate
@@ -214,7 +214,7 @@ namespace Jalnera.Framework.StateMachines.States
         /// <summary>
         /// 是否是当前状态
         /// </summary>
-        public bool IsActive { get; private set; }
+        protected bool mIsStateActived;
 
         public IState SubState { get; private set; }
 
