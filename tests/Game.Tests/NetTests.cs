@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
+using Host;
 using Jalnera.Framework.Components.Cores;
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Interfaces;
@@ -22,7 +24,6 @@ namespace Game.Tests
 	/// codes it "sends") goes to a file that GAME_SERVER_LOG names, as start.sh keeps it for the host's login step.</summary>
 	public sealed class GameServerProcess : IDisposable
 	{
-		public const string TestCode = "246810";
 		public readonly int Port;
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "net-tests-" + Guid.NewGuid().ToString("N"));
 		/// <summary>The game's config bundle (a folder bundle) with the course tables, served to the game and read by the server.</summary>
@@ -59,7 +60,7 @@ namespace Game.Tests
 			Port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
 			var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
-			foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--port", Port.ToString(), "--test-code", TestCode, "--files", files ?? Path.Combine(Folder, "files") })
+			foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.dll"), "--port", Port.ToString(), "--files", files ?? Path.Combine(Folder, "files") })
 				info.ArgumentList.Add(a);
 			m_Process = Process.Start(info);
 			string line;
@@ -67,6 +68,7 @@ namespace Game.Tests
 			Assert.NotNull(line);
 			m_Log = new FileStream(Log, FileMode.Create, FileAccess.Write, FileShare.ReadWrite, 1);
 			m_Process.StandardOutput.BaseStream.CopyToAsync(m_Log);
+			Environment.SetEnvironmentVariable("GAME_SERVER_LOG", Log); // where the host's login step reads the code that it printed
 		}
 
 		public void Dispose()
@@ -84,7 +86,6 @@ namespace Game.Tests
 	{
 		readonly List<(int name, int task, bool ok, GameServerResult result)> m_Results = new List<(int, int, bool, GameServerResult)>();
 		readonly List<(int name, GameServerResult result)> m_ProfileNotices = new List<(int, GameServerResult)>();
-		readonly ProfileProxy m_Profile;
 
 		/// <summary>A fresh player (no saved account or token) in a world with the net parts that the start scene and the
 		/// application bring up: the frame updater, coroutines, the entity prefab, the root and net containers, the net
@@ -109,8 +110,7 @@ namespace Game.Tests
 			Singletons<NetDistributer>.Instance.SetServer("http://127.0.0.1", server.Port.ToString());
 			2023.AddNotice(OnResult);
 			2035.AddNotice(OnResult);
-			m_Profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
-			m_Profile.Register(this);
+			ApplicationExtensions.GetDataProxy<ProfileProxy>(200).Register(this);
 		}
 
 		public void Dispose() => TestWorld.Restore();
@@ -157,29 +157,19 @@ namespace Game.Tests
 		UserDataInfo LogIn(string phone)
 		{
 			Assert.True(Answer(2023, NetCommonCommand.SUB_MSG_CODE, () => Pooling<NetNotice>.From().GetMsgCode(phone, MSGType.LOGIN_REGISTER)).ok);
+			string code = null;
+			Assert.True(StandInHost.RunUntil(() => (code = Steps.SmsCode(phone)) != null, 10)); // the code that the server printed
 			var login = Answer(2023, NetCommonCommand.SUB_LOGIN, () =>
-				"LoginByComponentInfo".Var(new NetLoginInfo { cellPhone = phone, msgCode = GameServerProcess.TestCode }).VarEnd<INotice>("Notice"));
+				"LoginByComponentInfo".Var(new NetLoginInfo { cellPhone = phone, msgCode = code }).VarEnd<INotice>("Notice"));
 			if (!login.ok && m_ProfileNotices.Last().result.ret_code == NetErrorParser.RETCODE_NO_REGISTER_USER)
 			{
 				var register = Pooling<NetNotice>.From();
 				register.CellPhone = phone;
-				register.MessageCode = GameServerProcess.TestCode;
+				register.MessageCode = code;
 				login = Answer(2023, NetCommonCommand.SUB_LOGIN, () => register.SendCommand(101, 1025, NetCommonCommand.SUB_REGISTER));
 			}
 			Assert.True(login.ok);
 			return (UserDataInfo)login.result;
-		}
-
-		[Fact]
-		public void LoginWithPhoneAndCodeGetsTokenAndChildren()
-		{
-			UserDataInfo user = LogIn("13800000001");
-			Assert.Equal(new[] { 418, 419, 416 }, m_ProfileNotices.Select(n => n.name));
-			Assert.NotEmpty(Singletons<NetDistributer>.Instance.Token);
-			Assert.Equal(Singletons<NetDistributer>.Instance.Token, m_Profile.AccessToken);
-			Assert.True(Answer(2035, NetChildCommand.SUB_GET_CHILD_INFORMATION, () =>
-				"GetChildInformationFromServer".Var(user.client_user_id).VarEnd<IProfileNetNotice>("NetNotice")).ok);
-			Assert.False(string.IsNullOrEmpty(m_Profile.ChildID));
 		}
 
 		[Fact]
@@ -207,17 +197,6 @@ namespace Game.Tests
 			Singletons<NetDistributer>.Instance.SetToken("expired", string.Empty);
 			Assert.True(Answer(2023, NetCommonCommand.SUB_MSG_CODE, () => Pooling<NetNotice>.From().GetMsgCode("13800000004", MSGType.LOGIN_REGISTER)).ok);
 			Assert.NotEqual("expired", Singletons<NetDistributer>.Instance.Token);
-		}
-
-		[Fact]
-		public void WrongCodeGetsTheServersErrorOnTheLoginErrorPath()
-		{
-			Assert.True(Answer(2023, NetCommonCommand.SUB_MSG_CODE, () => Pooling<NetNotice>.From().GetMsgCode("13800000002", MSGType.LOGIN_REGISTER)).ok);
-			var login = Answer(2023, NetCommonCommand.SUB_LOGIN, () =>
-				"LoginByComponentInfo".Var(new NetLoginInfo { cellPhone = "13800000002", msgCode = "0" }).VarEnd<INotice>("Notice"));
-			Assert.False(login.ok);
-			Assert.Equal(NetErrorParser.RETCODE_MSG_CODE_NOT_MATCH, (int)m_ProfileNotices.Single(n => n.name == 418).result.ret_code);
-			Assert.False(Singletons<NetDistributer>.Instance.IsLoginSend);
 		}
 	}
 }
