@@ -25,7 +25,9 @@ using Jalnera.Framework.Tools;
 using Jalnera.Game;
 using Spine.Unity;
 using UnityEngine;
+using UnityEditor.Events;
 using UnityEngine.Events;
+using UnityEngine.Rendering;
 using Xunit;
 
 namespace Game.Tests
@@ -52,21 +54,26 @@ namespace Game.Tests
 			for (int l = 1; l <= 3; l++)
 			{
 				Bundle(Path.Combine(res, $"word_{l}/word_{l}.ab"), new[] { $"ws_chd_sq_{l}1", $"ws_chd_sq_{l}2", $"ws_chd_sq_{l}3", $"word_ad_single3_sl_{l}",
-					$"word_chd_single3_qk_{l}", $"word_chd_{l}", $"word_sound_normal_{l}" }.Select(n => (n + ".wav", "")).ToArray());
+					$"word_chd_single3_qk_{l}", $"word_chd_{l}", $"word_sound_normal_{l}",
+					$"ws_ad_spell_{l}1", $"ws_ad_spell_{l}2", $"ws_ad_spell_{l}3" }.Select(n => (n + ".wav", "")).ToArray());
 				Bundle(Path.Combine(res, $"word_test_{l}/word_test_{l}.ab"), ($"cut_null_ws_chd_sq_{l}.wav", ""));
 			}
 			// the games' configs: bubble levels, and the drag game's stages (from the lesson's stage 301 on to 302, the last)
 			Bundle(Path.Combine(datas, "en_game_conf/en_game_conf.ab"), ("en_game_3_config.json", "{\"1\":{\"id\":1,\"levels\":\"1;2\"}}"),
 				("en_game_2_config.json", "{\"301\":{\"id\":301,\"open_window\":0,\"capital_small\":0,\"next\":302},\"302\":{\"id\":302,\"open_window\":1,\"capital_small\":1,\"next\":-1}}"),
 				("en_game_7_config.json", "{\"1\":{\"id\":1,\"game_type\":0,\"word_count\":1,\"cur_correct_count\":2,\"cur_word_index\":1,\"is_case_sensitive\":false},"
-					+ "\"2\":{\"id\":2,\"game_type\":0,\"word_count\":1,\"cur_correct_count\":2,\"cur_word_index\":1,\"is_case_sensitive\":true}}"));
+					+ "\"2\":{\"id\":2,\"game_type\":0,\"word_count\":1,\"cur_correct_count\":2,\"cur_word_index\":1,\"is_case_sensitive\":true},"
+					+ "\"3\":{\"id\":3,\"game_type\":1,\"word_count\":1,\"cur_correct_count\":2,\"cur_word_index\":1,\"is_case_sensitive\":false},"
+					+ "\"4\":{\"id\":4,\"game_type\":1,\"word_count\":1,\"cur_correct_count\":2,\"cur_word_index\":2,\"is_case_sensitive\":false}}"));
 			// the mission proxy's tables (empty but for the letters, their words and groups, and the game's stage)
 			var tables = new Dictionary<string, string>
 			{
 				["en_word_contrast.json"] = "{\"1\":{\"id\":1,\"w_name\":\"A\"},\"2\":{\"id\":2,\"w_name\":\"B\"},\"3\":{\"id\":3,\"w_name\":\"C\"}}",
 				["en_ws_list.json"] = "{\"1\":{\"id\":1,\"lis\":[\"11\",\"12\",\"13\"]},\"2\":{\"id\":2,\"lis\":[\"21\",\"22\",\"23\"]},\"3\":{\"id\":3,\"lis\":[\"31\",\"32\",\"33\"]}}",
 				["en_ws_relate.json"] = "{\"11\":{\"id\":11,\"en_name\":\"apple\"},\"12\":{\"id\":12,\"en_name\":\"ant\"},\"13\":{\"id\":13,\"en_name\":\"axe\"},\"21\":{\"id\":21,\"en_name\":\"bag\"},\"22\":{\"id\":22,\"en_name\":\"bee\"},\"23\":{\"id\":23,\"en_name\":\"bus\"},\"31\":{\"id\":31,\"en_name\":\"cat\"},\"32\":{\"id\":32,\"en_name\":\"cup\"},\"33\":{\"id\":33,\"en_name\":\"cow\"}}",
-				["en_word_group.json"] = "{\"1\":{\"id\":1,\"level_count\":1,\"lis\":[1,2,3]}}",
+				// group 1 (level 1) holds the letters; group 5 (level 2, letter 1's review) holds level 2's words of letters 1 and 2
+				["en_word_group.json"] = "{\"1\":{\"id\":1,\"level_count\":1,\"lis\":[1,2,3]},\"5\":{\"id\":5,\"level_count\":2,\"lis\":[101,102,0]}}",
+				["en_word.json"] = "{\"101\":{\"id\":101,\"point_id\":1},\"102\":{\"id\":102,\"point_id\":2}}",
 				["en_c_stage_res.json"] = "{\"301\":{\"id\":301,\"prefab_id\":" + ReadyId + ",\"ab_name\":\"games/game_3.ab\",\"stage_res_name\":\"game_3\"}}",
 			};
 			mMission = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
@@ -449,6 +456,211 @@ namespace Game.Tests
 			}
 			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 4, 10));
 			Assert.Equal((4, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void WhaleFindsTheReviewLettersCardsInTurn()
+		{
+			// the whale's prefab (a letter stage: the review's letters): its stages config, two levels over one pick list, one group of
+			// four cards (the fourth pickable from the third level on), the whale
+			mMission.WordIDs = new[] { "1" };
+			mMission.GroupID = "1";
+			var root = GameRoot();
+			Config(root, "en_game_7_config.json", "stage_1_conf", 7001);
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var init = Child<WhaleInitPhase>(root, "Init");
+			init.gameSourceReader_Review_Crab = init.gameObject.AddComponent<GameSourceReader_Whale>();
+			var answers = init.gameObject.AddComponent<PickAnswerList>();
+			answers.answers = new List<Answer>();
+			TestWorld.Set(init, "pickAnswerList", answers);
+			var group = Child<Transform>(root, "Group").gameObject;
+			var cards = Enumerable.Range(0, 4).Select(i =>
+			{
+				ClickResult card = Shape(group, "Card" + i, 3 * i - 4.5f);
+				card.gameObject.AddComponent<Rigidbody>();
+				return Wire(card.gameObject.AddComponent<CrabCard>());
+			}).ToList();
+			init.crabPuzzleGroups = new List<CrabPuzzleGroup> { new CrabPuzzleGroup { index = 0, crabCards = cards } };
+			init.fourCard = cards[3];
+			init.fourCard.isPick = false;
+			Wire(init);
+			Child<WhaleGamePhase>(root, "Pick").layerMask = 1 << 8;
+			PassPhase(root);
+			Levels(ready, 2, answers);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var pick = game.GetPhase<WhaleGamePhase>();
+			var whale = game.GetPhase<WhaleInitPhase>();
+			cards = whale.crabPuzzleGroups[0].crabCards;
+			// stage 1: a card of another letter, then the first review letter's two cards; stage 2: the second letter's two
+			for (int stage = 1; stage <= 2; stage++)
+			{
+				Assert.True(StandInHost.RunUntil(() => game.GetReadyGamePhase().CurPlayIndex == stage && pick.IsRunning, 10));
+				StandInHost.RunSeconds(1.5f);
+				string letter = whale.curCorrectWord;
+				if (stage == 1)
+					Tap(game, "Group/" + cards.First(c => c.isPick && c.wordName != letter).name);
+				foreach (CrabCard card in cards.Where(c => c.wordName == letter).ToList())
+					Tap(game, "Group/" + card.name);
+			}
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 4, 10));
+			Assert.Equal((4, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void CardFlipMatchesThePicturePairsOfEachRound()
+		{
+			// the card game's prefab: two levels over one pick list, the card phase (it counts the pairs itself, so the
+			// foundation's click counting is off) with its card reader, the card prefab (its sides, a tap flips it) and the
+			// card places of two and of four cards
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			TestWorld.Set(root.GetComponent<GameFoundation>(), "m_IsCheckMistake", false);
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var phase = Child<CardFlipPhase>(root, "Cards");
+			phase.layerMask = 1 << 8;
+			phase.gameSourceReader_5_Card = phase.gameObject.AddComponent<GameSourceReader_5_Card>();
+			TestWorld.Set(phase, "m_CardMaterial", new Material(Shader.Find("Sprites/Default")));
+			var card = new GameObject("Card") { layer = 8 };
+			card.SetActive(false);
+			card.AddComponent<BoxCollider>();
+			card.AddComponent<SortingGroup>();
+			phase.card = Wire(card.AddComponent<CardFlip>());
+			UnityEventTools.AddPersistentListener(card.AddComponent<ClickResult>().right = new UnityEvent(), phase.card.Flip);
+			StandInHost.AsPrefab(card);
+			phase.cardPosLists = new[] { 2, 4 }.Select(n => new CardPosList { cardCount = n,
+				cardPosList = Enumerable.Range(0, n).Select(i => At(Child<Transform>(root, $"Places{n}_{i}"), 3 * i - 4.5f, 0)).ToList() }).ToList();
+			Wire(phase);
+			PassPhase(root);
+			var answers = ready.gameObject.AddComponent<PickAnswerList>();
+			answers.answers = new List<Answer>();
+			Levels(ready, 2, answers);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var cards = game.GetComponentInChildren<PickAnswerList>();
+			void Turn(int count, bool mismatch)
+			{
+				Assert.True(StandInHost.RunUntil(() => cards.answers.Count == count && Singletons<MouseInputer>.Instance.IsOpenInput, 10));
+				var pairs = cards.answers.GroupBy(a => a.name).Select(p => p.Select(a => a.answerResult.gameObject).ToList()).ToList();
+				if (mismatch)
+				{
+					StandInHost.Tap(pairs[0][0]);
+					Tap(game, pairs[1][0].transform.parent.name + "/" + pairs[1][0].name, 1);
+				}
+				foreach (var pair in pairs)
+				{
+					StandInHost.Tap(pair[0]);
+					Tap(game, pair[1].transform.parent.name + "/" + pair[1].name, 1);
+				}
+			}
+			// two cards (one pair), then four: two cards that differ first (turned back), then the two pairs
+			Turn(2, false);
+			Turn(4, true);
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 10));
+			Assert.Equal((3, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void FollowReadGameShapeScoresEachWordsReading()
+		{
+			// the scene's recording: its component and the container that has the oral evaluation score what was recorded
+			new VoiceInputContainer().Registered();
+			TestWorld.RunUntilContainersFinished();
+			new GameObject("Recording").AddComponent<CallVoiceStepComponent>();
+			// the follow-read game's prefab: three levels (the letter's words) over one pick list, the reading phase with its reader,
+			// the reading card prefab and its place, the blackboard with the sentence, the microphone, the cancel button (shown
+			// while recording) and the replay button, tappable, the mask, the words' rows of three stars and the star animations
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var phase = Child<FollowReadGameShapePhase>(root, "Read");
+			phase.layerMask = 1 << 8;
+			phase.gameSourceReader_6_Card = phase.gameObject.AddComponent<GameSourceReader_6>();
+			foreach (string material in new[] { "m_CardMaterial", "m_lastTimeMaterial" })
+				TestWorld.Set(phase, material, new Material(Shader.Find("Sprites/Default")));
+			var card = new GameObject("Card");
+			card.SetActive(false);
+			card.AddComponent<SortingGroup>();
+			phase.card = Wire(card.AddComponent<CardReadVoice>());
+			StandInHost.AsPrefab(card);
+			var cancel = Tappable<SpriteRenderer>(root, "CancelVoice", 3, -3).gameObject;
+			cancel.SetActive(false);
+			TestWorld.Set(phase, "m_cancelVoiceSprite", cancel);
+			Tappable<SpriteRenderer>(root, "PlayVoice", -3, -3);
+			TestWorld.Set(phase, "m_maskCard", Child<SpriteRenderer>(root, "Mask").gameObject);
+			TestWorld.Set(phase, "m_Stars", Enumerable.Range(0, 3).Select(w => new FollowReadGameShapePhase.StarList { starList =
+				Enumerable.Range(0, 3).Select(i => Child<SpriteRenderer>(root, $"Star{w}_{i}")).ToList() }).ToList());
+			TestWorld.Set(phase, "m_StarsAnimation", Enumerable.Range(0, 3).Select(i => Child<SkeletonAnimation>(root, "StarsAnim" + i)).ToList());
+			Wire(phase);
+			PassPhase(root);
+			var answers = ready.gameObject.AddComponent<PickAnswerList>();
+			answers.answers = new List<Answer>();
+			Levels(ready, 3, answers);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			cancel = game.transform.Find("CancelVoice").gameObject;
+			// the child reads the sentence for that long once the recording shows, then taps the cancel button (the recording ends)
+			void Read(string sentence, float seconds)
+			{
+				Assert.True(StandInHost.RunUntil(() => cancel.activeSelf, 30));
+				Assert.Equal(sentence, Field<string>(game.GetPhase<FollowReadGameShapePhase>(), "_sourceContent"));
+				StandInHost.RunSeconds(seconds);
+				Tap(game, "CancelVoice");
+				Assert.False(cancel.activeSelf);
+			}
+			// the first word's recording stopped at once (nothing read: it is asked again), then read; the others read
+			Read("A is for apple", 0);
+			Read("A is for apple", 2.5f);
+			Read("A is for ant", 2.5f);
+			Read("A is for axe", 2.5f);
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 30));
+			Assert.Equal((3, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void PictureBookGameShapeAutoPlaysItsPagesThenGoesOn()
+		{
+			// the picture-book game's prefab: three levels (its pages) over one pick list, the page phase with its reader, the cover
+			// with its play button, the page (its number, sentence and picture), the page pictures, the three stars and the buttons
+			// of the two modes; the right arrow that goes on
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			var phase = Child<PictureBookGameShapePhase>(root, "Book");
+			phase.layerMask = 1 << 8;
+			phase.gameSourceReader_6_Card = phase.gameObject.AddComponent<GameSourceReader_6>();
+			TestWorld.Set(phase, "m_lastTimeMaterial", new Material(Shader.Find("Sprites/Default")));
+			var cover = Child<Transform>(root, "Cover");
+			TestWorld.Set(phase, "m_FirstPage", cover);
+			Tappable<SpriteRenderer>(cover.gameObject, "Play", 0, -3);
+			TestWorld.Set(phase, "m_ContentPage", At(Child<Transform>(root, "Page"), 15, 0));
+			Tappable<SpriteRenderer>(root, "Right", 6, -3);
+			TestWorld.Set(phase, "m_Star", Enumerable.Range(0, 3).Select(i => Child<Transform>(root, "Star" + i).gameObject).ToArray());
+			TestWorld.Set(phase, "m_CardBackground", Enumerable.Range(0, 3).Select(i => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToArray());
+			Wire(phase);
+			PassPhase(root);
+			var answers = ready.gameObject.AddComponent<PickAnswerList>();
+			answers.answers = new List<Answer>();
+			Levels(ready, 3, answers);
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root);
+			var book = game.GetPhase<PictureBookGameShapePhase>();
+			(string, string) Page() => (Field<TextMesh>(book, "m_PageIndex").text, Field<TextMesh>(book, "m_PageContent").text);
+			Assert.True(StandInHost.RunUntil(() => Page().Item2 == "The grapes", 5));
+			// auto play: the cover turns away and each page shows in turn, then the cover comes back
+			Tap(game, "Cover/Play");
+			foreach (var page in new[] { ("1/3", "The grapes"), ("2/3", "The apple"), ("3/3", "The banana") })
+				Assert.True(StandInHost.RunUntil(() => Page() == page, 10), page.ToString());
+			Assert.True(StandInHost.RunUntil(() => game.transform.Find("Cover").localPosition.x == -2, 15));
+			Assert.True(game.IsCheckMistake);
+			// the right arrow goes on: the book is passed (its last commit, the game over)
+			Tap(game, "Right", 3);
+			Assert.False(game.IsCheckMistake);
+			Assert.Equal((0, 0, 3), Committed(game));
 		}
 
 		[Fact]

@@ -341,9 +341,9 @@ namespace Jalnera.Game
                 // CutWsScore on lower scores.
                 int.TryParse(curWord[i].cardWordName, out curWsId);
             }
-            // GameObject.Find returns only active objects, so "PlayVoice" must be active in the
-            // scene at this point.
-            replayBtn = GameObject.Find("PlayVoice");
+            // GameObject.Find returns only active objects, so "PlayVoice" is found while it is active
+            // (before the first card hides it), then kept.
+            if (replayBtn == null) replayBtn = GameObject.Find("PlayVoice");
             replayBtn.SetActive(false);
         }
 

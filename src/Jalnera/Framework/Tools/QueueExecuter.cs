@@ -6,7 +6,8 @@ namespace Jalnera.Framework.Tools
 
     /// <summary>
     /// 队列：Commit后按加入顺序逐个执行单元，单元调用QueueNext后执行下一个；
-    /// 运行中加入的单元排在后面。全部执行完后调用OnUnitCompleted并以自身调用OnNextUnit，
+    /// 运行中加入的单元排在后面；Commit时还没有单元的队列等着，之后加入的单元立即执行。
+    /// 全部执行完后调用OnUnitCompleted并以自身调用OnNextUnit，
     /// 所以队列可以作为另一个队列的单元。isAutoDispose为真时，执行完的单元被释放。
     /// </summary>
     public class QueueExecuter : IQueueExecuter
@@ -28,6 +29,10 @@ namespace Jalnera.Framework.Tools
                 return;
             }
             mUnits.Add(unit);
+            if (isRunning && mCurrent == null)
+            {
+                RunNext();
+            }
         }
 
         /// <summary>
@@ -42,7 +47,7 @@ namespace Jalnera.Framework.Tools
         }
 
         /// <summary>
-        /// 开始执行；运行中再次调用无效
+        /// 开始执行（还没有单元时等第一个加入的单元）；运行中再次调用无效
         /// </summary>
         public void Commit()
         {
@@ -63,7 +68,10 @@ namespace Jalnera.Framework.Tools
             {
                 MethodUnit.Invoke();
             }
-            RunNext();
+            if (mUnits.Count > 0)
+            {
+                RunNext();
+            }
         }
 
         private void RunNext()
