@@ -32,7 +32,7 @@ namespace Host
 
 		public static readonly string[] Names = new[] { "start", "evaluate", "skip", "songs", "songmenu", "song", "nextsong", "locked", "picbook", "book", "autoplay", "followread", "book2", "parents", "store", "signin", "account", "wrongcode", "login", "guide",
 			"gate", "wrong", "buy", "pay", "redeem", "settime",
-			"evacard", "answer", "result", "lessons", "item", "lesson", "play" }.Concat(s_CentreItems.Keys).ToArray();
+			"evacard", "answer", "wronganswers", "result", "lessons", "item", "lesson", "play" }.Concat(s_CentreItems.Keys).ToArray();
 
 		/// <summary>The phone that the login steps type.</summary>
 		public const string Phone = "13800138000";
@@ -106,7 +106,9 @@ namespace Host
 				case "evacard": // the main page's evaluation card -> the mission state machine's evaluating state and its game
 					return TapThen(() => Part<MainestEvaCardComponent>(View<MainestPage>("MainestPage"))?.GetComponentInChildren<Button>(), null, Evaluating, seconds);
 				case "answer": // the evaluation's questions, each answered once, the second one wrong -> the evaluating state left
-					return AnswerEvaluation(seconds);
+					return AnswerEvaluation(seconds, 2);
+				case "wronganswers": // the evaluation's questions, each answered wrongly -> the evaluating state left (the lowest level)
+					return AnswerEvaluation(seconds, 0);
 				case "result": // the evaluation result's start button -> the result closed, the trial course received (an hour on the account)
 					return TapThen(() => Part<EvaluatingResult>(View<EvaluatingPage>("EvaluatingPage")), "m_StartGame",
 						() => View<EvaluatingPage>("EvaluatingPage") == null && ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview?.course_total > 0, seconds);
@@ -213,8 +215,9 @@ namespace Host
 		static bool Evaluating() => MissionState() == MissionStateNames.GAME_EVALUATING && Singletons<GameInstanceManager>.Instance.GetGameFoundation(40001) != null;
 
 		/// <summary>Taps an answer of each question of the evaluation as it comes (the one the game takes as right, but a wrong
-		/// one for the second question), then runs until the mission state machine has left the evaluating state.</summary>
-		static bool AnswerEvaluation(float seconds)
+		/// one for the question given, or for each when it is 0), then runs until the mission state machine has left the
+		/// evaluating state.</summary>
+		static bool AnswerEvaluation(float seconds, int wrong)
 		{
 			var game = Singletons<GameInstanceManager>.Instance.GetGameFoundation(40001)?.GetPhase<ChildrenTestGamePhaseNew>();
 			for (int question = 1; game != null && MissionState() == MissionStateNames.GAME_EVALUATING; question++)
@@ -222,7 +225,7 @@ namespace Host
 				if (!StandInHost.RunUntil(() => game == null || game.curreGame == question && game.canClick || MissionState() != MissionStateNames.GAME_EVALUATING, seconds)) return false;
 				if (game == null || MissionState() != MissionStateNames.GAME_EVALUATING) break;
 				int right = (int)Field(game, "rightIndex");
-				int tap = question == 2 ? (right + 1) % 3 : right;
+				int tap = question == wrong || wrong == 0 ? (right + 1) % 3 : right;
 				Component answer = game.answerType == ChildrenTestNewAnswerType.Pictures ? game.answerPics[tap] : game.answerTexts[tap];
 				StandInHost.Tap(answer.gameObject); // the game's input casts the press onto its colliders
 				Console.WriteLine("host: tap " + answer.name + " (question " + question + ")");

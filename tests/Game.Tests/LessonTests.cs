@@ -1,12 +1,14 @@
 using System;
 using System.Linq;
 using System.Net.Http;
+using Game.Components.TenonGameFacade.VideoGame2;
 using Host;
 using Jalnera.Applications.UI;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using Jalnera.Game;
 using Newtonsoft.Json.Linq;
+using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -14,7 +16,8 @@ namespace Game.Tests
 {
 	/// <summary>Lessons from the start, as a child's taps reach them (the host's steps), against the game-server stand-in
 	/// serving the host's data folder: the course status and the lesson page, the evaluation's end for a phone-logged-in
-	/// child with its trial hour, the hour check before a lesson and a lesson played to its report.</summary>
+	/// child with its trial hour, the hour check before a lesson and a lesson played to its report; the video games as the lessons'
+	/// flows count them.</summary>
 	public class LessonTests : HostTests
 	{
 		public LessonTests()
@@ -75,7 +78,8 @@ namespace Game.Tests
 
 		/// <summary>With the trial hour, the main page's recommended lesson (the server's current one, level 2's first) passes
 		/// the course check (the hour consumed on the server), then runs through its states as the child plays it: its video
-		/// (the recordings and the video game's three rounds, its game instanced), its games (each instanced, played and
+		/// (the recordings and the video game's three rounds, its game instanced, the first round missed: the video game's counts
+		/// are those that the lesson's flow made), its games (each instanced, played and
 		/// rewarded with its stars), its song and its study report: the lesson's stars and rank as the server counts them, the
 		/// child's recorded words as the recordings were scored, and the stars on the child's account.</summary>
 		[Fact]
@@ -85,15 +89,80 @@ namespace Game.Tests
 			Assert.True(StandInHost.RunUntil(() => Missions.MainItemData?.lessonID == 5, 10));
 			Assert.True(Steps.Run("lesson", 30));
 			Assert.Equal(0, ServerHours());
-			StandInHost.RealTime = false; // the lesson's videos and games pass in game time
+			// the video game (50002) as the lesson's flow counted it: the letter's and the three words' recordings and the click
+			// rounds (the first one missed, and tried again)
+			Assert.Equal((6, 1, 2), VideoGameCounts(50002));
 			Assert.True(Steps.Run("play", 300)); // game time: the server's answers come in real time
 			StandInHost.RealTime = true;
 			Assert.Equal(MissionStateNames.STUDY_REPORT, FinessECS.FindComponent<MissionFSMComponent>("missionFSM").FSM.Current.StateName);
 			var report = UIService<UIManager>.Instance.GetView<StudyReportPage>("StudyReportPage", false);
 			Assert.True(StandInHost.RunUntil(() => report.studyLevel.text != "", 10));
-			Assert.Equal(("共获得9", "A+"), (report.starNum.text, report.studyLevel.text));
+			Assert.Equal(("共获得8", "A+"), (report.starNum.text, report.studyLevel.text));
 			Assert.Equal(new[] { "eɡ", "elf", "elk" }, report.m_StudyReportWs.Select(w => w.m_Symbol.text));
-			Assert.Equal(9, (int)ServerUser()["reward_total"]);
+			Assert.Equal(8, (int)ServerUser()["reward_total"]);
+		}
+
+		/// <summary>Plays the lesson on game time until its video game has been passed (committed, with a star at least): what
+		/// the lesson's flow counted in it (right, wrong, stars).</summary>
+		static (int, int, int) VideoGameCounts(int readyId)
+		{
+			StandInHost.RealTime = false; // the lesson's videos and games pass in game time
+			GameFoundation video = null;
+			Assert.True(LessonSteps.Play(300, () => (video ??= Singletons<GameInstanceManager>.Instance.GetGameFoundation(readyId))?.PlayedDataParam.star > 0));
+			GamePlayedDataParam counted = video.PlayedDataParam;
+			return (counted.dataCorrect, counted.dataMistake, counted.star);
+		}
+
+		/// <summary>A child evaluated at the lowest level (each answer wrong) takes level 1's first lesson: its video game (50001)
+		/// as the lesson's flow (VideoGameFlowLevel_1) counted it: the letter's and the word's recordings, the capitals' and the
+		/// lowercase letters' rounds (a letter of another kind tapped first), the child's two writings (not the teacher's).</summary>
+		[Fact]
+		public void LevelOneVideoGameCountsWhatTheChildDid()
+		{
+			Start("start", "account", "login", "evacard", "wronganswers", "result");
+			Assert.True(StandInHost.RunUntil(() => Missions.MainItemData?.lessonID == 1, 10));
+			Assert.True(Steps.Run("lesson", 30));
+			Assert.Equal((6, 1, 2), VideoGameCounts(50001));
+		}
+
+		/// <summary>The earlier video game 2 (its phase over four scenes, letter 5's the cars, each carrying a word), laid out as its
+		/// prefab holds it and loaded in place of the lesson's: the level-2 lesson's flow (VideoGameFlowLevel_2) counts it as the
+		/// lesson's own, the first round's answer wrong (the next round goes on).</summary>
+		[Fact]
+		public void EarlierVideoGameTwoCountsWhatTheChildDid()
+		{
+			Start("start", "account", "login", "evacard", "answer", "result");
+			Assert.True(StandInHost.RunUntil(() => Missions.MainItemData?.lessonID == 5, 10));
+			var host = StandInHost.AssetProvider;
+			StandInHost.AssetProvider = (name, type) => name == "VideoGame2" && type == typeof(GameObject) ? StandInHost.AsPrefab(CarsVideoGame()) : host(name, type);
+			Assert.True(Steps.Run("lesson", 30));
+			Assert.Equal((6, 1, 2), VideoGameCounts(50002));
+		}
+
+		/// <summary>The earlier video game 2's prefab: its resources phase with its reader, the game phase with scene 4 (the cars
+		/// that a tap hits, each with its Spine, its click info and its word picture, their right/wrong Spine, the scene's parts).</summary>
+		static GameObject CarsVideoGame()
+		{
+			var root = new GameObject("VideoGame2");
+			root.SetActive(false);
+			root.AddComponent<GameFoundation>();
+			var res = MiniGameTests.Child<VideoGame2ResPhase>(root, "Res");
+			res.resReader = res.gameObject.AddComponent<VideoGame2ResReader>();
+			var phase = MiniGameTests.Child<VideoGame2Phase>(root, "Game");
+			phase.layerMask = 1 << StartScene.GameLayer;
+			var scene = phase.scene4 = MiniGameTests.Child<VideoGame2Scene4>(root, "Scene4");
+			scene.resPhase = res;
+			scene.carParent = MiniGameTests.Child<Transform>(root, "Cars").gameObject;
+			for (int i = 1; i <= 3; i++)
+			{
+				var car = MiniGameTests.Child<VideoGame2ClickInfo>(scene.carParent, "Car" + i, 3 * i - 6);
+				car.gameObject.layer = StartScene.GameLayer;
+				car.gameObject.AddComponent<BoxCollider>();
+				car.gameObject.AddComponent<SkeletonAnimation>();
+				typeof(VideoGame2Scene4).GetField($"wordPic{i}_4").SetValue(scene, MiniGameTests.Child<SpriteRenderer>(car.gameObject, "Word"));
+			}
+			StartScene.Wire(scene);
+			return root;
 		}
 	}
 }

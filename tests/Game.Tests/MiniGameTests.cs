@@ -7,8 +7,6 @@ using Game.Components.TenonGameFacade.CatchToy;
 using Game.Components.TenonGameFacade.ClickBubble;
 using Game.Components.TenonGameFacade.DrinkMilk;
 using Game.Components.TenonGameFacade.ShootFish;
-using Game.Components.TenonGameFacade.VideoGame1;
-using Game.Components.TenonGameFacade.VideoGame2;
 using Game.Components.TenonGameFacade.WordTestTest;
 using Host;
 using Jalnera.Applications.Data;
@@ -17,9 +15,6 @@ using Jalnera.Framework.Components.Cores;
 using Jalnera.Framework.Cores;
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Cores.Interacters;
-using Jalnera.Framework.Cores.Notices;
-using Jalnera.Framework.Interfaces;
-using Jalnera.Framework.Managers;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
@@ -41,7 +36,7 @@ namespace Game.Tests
 		/// and its config, and the mission proxy's tables; the preload of the manifest and the tables; the proxy and the letters.</summary>
 		public MiniGameTests()
 		{
-			TestWorld.Restart();
+			TestWorld.Restart(new VoiceInputContainer()); // with the recording's container, as the game registers it
 			var setting = new GameObject("Setting");
 			setting.SetActive(false);
 			setting.AddComponent<GameSettingComponent>().clientConfig = new ClientConfig();
@@ -565,9 +560,7 @@ namespace Game.Tests
 		[Fact]
 		public void FollowReadGameShapeScoresEachWordsReading()
 		{
-			// the scene's recording: its component and the container that has the oral evaluation score what was recorded
-			new VoiceInputContainer().Registered();
-			TestWorld.RunUntilContainersFinished();
+			// the scene's recording component (the world's recording container has the oral evaluation score what was recorded)
 			new GameObject("Recording").AddComponent<CallVoiceStepComponent>();
 			// the follow-read game's prefab: three levels (the letter's words) over one pick list, the reading phase with its reader,
 			// the reading card prefab and its place, the blackboard with the sentence, the microphone, the cancel button (shown
@@ -611,8 +604,8 @@ namespace Game.Tests
 				Tap(game, "CancelVoice");
 				Assert.False(cancel.activeSelf);
 			}
-			// the first word's recording stopped at once (nothing read: it is asked again), then read; the others read
-			Read("A is for apple", 0);
+			// the first word's recording stopped half way (two words read: it is asked again), then read; the others read
+			Read("A is for apple", 1);
 			Read("A is for apple", 2.5f);
 			Read("A is for ant", 2.5f);
 			Read("A is for axe", 2.5f);
@@ -762,167 +755,6 @@ namespace Game.Tests
 			}
 			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 6, 15));
 			Assert.Equal((6, 1, 2), Committed(game));
-		}
-
-		/// <summary>The lesson's flow as a video game sees it: it counts what the game reports (notice 2135: right or wrong)
-		/// and moves the game on (notice 2134, NextStep).</summary>
-		static void FollowReports(GameFoundation game) => Singletons<NoticeManager>.Instance.Register(2135, (ref INotice n) =>
-		{
-			if (((CommonValueNotice<bool>)n).Value) game.DataCorrect++;
-			else game.DataMistake++;
-		});
-
-		static void NextStep(float seconds = 1.5f)
-		{
-			NoticeManagerExtensions.Dispatch(2134);
-			StandInHost.RunSeconds(seconds);
-		}
-
-		/// <summary>A letter to write: its outline with the line, then the points of its one stroke (start, middle, end).</summary>
-		static GameObject WritingLetter(GameObject parent, string name)
-		{
-			var letter = Child<SpriteRenderer>(parent, name);
-			Child<SpriteRenderer>(letter.gameObject, "Line");
-			foreach (var (point, x) in new[] { ("S", -2), ("SE", 0), ("EE", 2) })
-			{
-				var dot = Tappable<SphereCollider>(letter.gameObject, point, x, -2);
-				dot.gameObject.AddComponent<SpriteRenderer>();
-				dot.gameObject.AddComponent<LineRenderer>();
-			}
-			letter.gameObject.SetActive(false);
-			return letter.gameObject;
-		}
-
-		[Fact]
-		public void VideoGame1FindsAndWritesTheLetter()
-		{
-			// video game 1's prefab (letter 1: scene 3): the letter's resources and writing letters, the scene's seven
-			// letters to find, the game phase; the lesson's flow moves it on
-			mMission.WordIDs = new[] { "1" };
-			var root = GameRoot();
-			var res = Child<VideoGame1ResPhase>(root, "Res");
-			res.ResReader = res.gameObject.AddComponent<VideoGame1ResReader>();
-			res.ResReader.resPhase = res;
-			res.resItem = new VideoGame2ResItem { otherItems = new List<VideoGame1OtherItem>() };
-			res.writeUpGoList = new List<GameObject> { WritingLetter(res.gameObject, "Up") };
-			res.writeDownGoList = new List<GameObject> { WritingLetter(res.gameObject, "Down") };
-			var phase = Child<VideoGame1Phase>(root, "Game");
-			phase.layerMask = 1 << 8;
-			var scene = phase.scene3 = Child<VideoGame1Scene3>(root, "Scene3");
-			scene.gamePhase = phase;
-			scene.resPhase = res;
-			for (int i = 1; i <= 7; i++)
-			{
-				var letter = Tappable<SkeletonAnimation>(scene.gameObject, "L" + i, 2 * i - 8, 2);
-				letter.gameObject.AddComponent<VideoGameClickInfo1>();
-				Child<SpriteRenderer>(letter.gameObject, "Pic");
-				typeof(VideoGame1Scene3).GetField("letterPic" + i).SetValue(scene, letter);
-			}
-			Wire(scene);
-			Wire(phase);
-			StandInHost.AsPrefab(root);
-
-			GameFoundation game = Play(root);
-			FollowReports(game);
-			phase = game.GetPhase<VideoGame1Phase>();
-			Assert.True(StandInHost.RunUntil(() => phase.IsRunning, 5));
-			List<GameObject> Letters(int id) => Enumerable.Range(1, 7).Select(i => game.transform.Find("Scene3/L" + i).gameObject)
-				.Where(l => l.GetComponent<VideoGameClickInfo1>().clickID == id).ToList();
-			// find the capital (a wrong letter first), then the lowercase: four each
-			NextStep();
-			StandInHost.Tap(Letters(0)[0]);
-			Letters(1).ForEach(l => StandInHost.Tap(l));
-			StandInHost.RunSeconds(1);
-			NextStep();
-			Letters(1).ForEach(l => StandInHost.Tap(l));
-			StandInHost.RunSeconds(1);
-			// each letter: the teacher writes it, then the child (a tap on its start, a drag along its stroke)
-			for (int i = 0; i < 2; i++)
-			{
-				NextStep();
-				NextStep();
-				NextStep();
-				StandInHost.Tap(phase.maskGoList[0]);
-				StandInHost.RunSeconds(0.5f);
-				DragOnto(phase.maskGoList[0], phase.maskGoList[2]);
-			}
-			NextStep();
-			Singletons<GameInstanceManager>.Instance.PassGame(ReadyId);
-			Assert.Equal((6, 1, 2), Committed(game));
-		}
-
-		/// <summary>Video game 2's resources phase, with its reader.</summary>
-		static VideoGame2ResPhase VideoGame2Res(GameObject root)
-		{
-			var res = Child<VideoGame2ResPhase>(root, "Res");
-			res.resReader = res.gameObject.AddComponent<VideoGame2ResReader>();
-			return res;
-		}
-
-		[Fact]
-		public void VideoGame2PicksTheWordBehindTheDoors()
-		{
-			// video game 2's prefab (letter 1: scene 3): the letter's resources, three doors each showing a word picture
-			mMission.WordIDs = new[] { "1" };
-			var root = GameRoot();
-			var res = VideoGame2Res(root);
-			var phase = Child<VideoGame2Phase>(root, "Game");
-			phase.layerMask = 1 << 8;
-			var scene = phase.scene3 = Child<VideoGame2Scene3>(root, "Scene3");
-			scene.resPhase = res;
-			for (int i = 1; i <= 3; i++)
-			{
-				var door = Tappable<VideoGame2ClickInfo>(scene.gameObject, "Door" + i, 3 * i - 6, 0).gameObject;
-				typeof(VideoGame2Scene3).GetField("doorAni" + i).SetValue(scene, door.AddComponent<SkeletonAnimation>());
-				typeof(VideoGame2Scene3).GetField($"wordPic{i}_3").SetValue(scene, Child<SpriteRenderer>(door, "Word"));
-			}
-			Wire(scene);
-			StandInHost.AsPrefab(root);
-
-			GameFoundation game = Play(root);
-			FollowReports(game);
-			phase = game.GetPhase<VideoGame2Phase>();
-			Assert.True(StandInHost.RunUntil(() => phase.IsRunning, 5));
-			GameObject Door(int id) => Enumerable.Range(1, 3).Select(i => game.transform.Find("Scene3/Door" + i).gameObject).First(d => d.GetComponent<VideoGame2ClickInfo>().clickId == id);
-			// the letter's three words, then three rounds: a wrong door, then the right ones
-			for (int step = 2; step <= 6; step++)
-				NextStep();
-			Tap(game, "Scene3/" + Door(0).name, 1);
-			for (int round = 2; round <= 3; round++)
-			{
-				NextStep();
-				Tap(game, "Scene3/" + Door(1).name, 1);
-			}
-			NextStep();
-			Singletons<GameInstanceManager>.Instance.PassGame(ReadyId);
-			Assert.Equal((2, 1, 2), Committed(game));
-		}
-
-		[Fact]
-		public void VideoGame2NewPicksEachRoundsMagicBall()
-		{
-			// the new video game 2's prefab, as the host lays it out: the letter's resources, the magic scene with its three balls (ids 1 to 3)
-			mMission.WordIDs = new[] { "1" };
-			var root = StartScene.VideoGame2();
-			root.name = "game_3";
-			StandInHost.AsPrefab(root);
-
-			GameFoundation game = Play(root);
-			FollowReports(game);
-			var newPhase = game.GetPhase<VideoGame2Phase_New>();
-			Assert.True(StandInHost.RunUntil(() => newPhase.IsRunning, 5));
-			// the letter's three words, then three rounds; in the first a wrong ball, and the flow lets the child try again
-			for (int step = 2; step <= 6; step++)
-				NextStep();
-			Tap(game, "Magic/Ball2", 1);
-			NextStep();
-			for (int round = 1; round <= 3; round++)
-			{
-				Tap(game, "Magic/Ball" + round, 1);
-				NextStep();
-			}
-			Singletons<GameInstanceManager>.Instance.PassGame(ReadyId);
-			Assert.Equal((3, 1, 2), Committed(game));
 		}
 
 		[Fact]
