@@ -32,7 +32,7 @@ namespace Host
 
 		public static readonly string[] Names = new[] { "start", "evaluate", "skip", "songs", "songmenu", "song", "nextsong", "locked", "picbook", "book", "autoplay", "followread", "book2", "parents", "store", "signin", "dailysignin", "account", "wrongcode", "login", "guide",
 			"gate", "wrong", "buy", "pay", "banner", "rulesbuy", "redeem", "settime",
-			"evacard", "answer", "allright", "result", "lessons", "item", "lesson", "play", "report", "offer" }.Concat(s_CentreItems.Keys).ToArray();
+			"evacard", "answer", "allright", "wronganswers", "result", "lessons", "item", "lesson", "play", "report", "offer" }.Concat(s_CentreItems.Keys).ToArray();
 
 		/// <summary>The phone that the login steps type.</summary>
 		public const string Phone = "13800138000";
@@ -112,6 +112,8 @@ namespace Host
 					return AnswerEvaluation(2, seconds);
 				case "allright": // the evaluation's questions, each answered rightly -> the evaluating state left
 					return AnswerEvaluation(0, seconds);
+				case "wronganswers": // the evaluation's questions, each answered wrongly -> the evaluating state left (the lowest level)
+					return AnswerEvaluation(-1, seconds);
 				case "result": // the evaluation result's start button -> the result closed, the trial course received (an hour on the account)
 					return TapThen(() => Part<EvaluatingResult>(View<EvaluatingPage>("EvaluatingPage")), "m_StartGame",
 						() => View<EvaluatingPage>("EvaluatingPage") == null && ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview?.course_total > 0, seconds);
@@ -233,7 +235,8 @@ namespace Host
 		static bool Evaluating() => MissionState() == MissionStateNames.GAME_EVALUATING && Singletons<GameInstanceManager>.Instance.GetGameFoundation(40001) != null;
 
 		/// <summary>Taps an answer of each question of the evaluation as it comes (the one the game takes as right, but a wrong
-		/// one for the question given, none for 0), then runs until the mission state machine has left the evaluating state.</summary>
+		/// one for the question given, none for 0, each for -1), then runs until the mission state machine has left the
+		/// evaluating state.</summary>
 		static bool AnswerEvaluation(int wrong, float seconds)
 		{
 			var game = Singletons<GameInstanceManager>.Instance.GetGameFoundation(40001)?.GetPhase<ChildrenTestGamePhaseNew>();
@@ -242,7 +245,7 @@ namespace Host
 				if (!StandInHost.RunUntil(() => game == null || game.curreGame == question && game.canClick || MissionState() != MissionStateNames.GAME_EVALUATING, seconds)) return false;
 				if (game == null || MissionState() != MissionStateNames.GAME_EVALUATING) break;
 				int right = (int)Field(game, "rightIndex");
-				int tap = question == wrong ? (right + 1) % 3 : right;
+				int tap = question == wrong || wrong < 0 ? (right + 1) % 3 : right;
 				Component answer = game.answerType == ChildrenTestNewAnswerType.Pictures ? game.answerPics[tap] : game.answerTexts[tap];
 				StandInHost.Tap(answer.gameObject); // the game's input casts the press onto its colliders
 				Console.WriteLine("host: tap " + answer.name + " (question " + question + ")");
