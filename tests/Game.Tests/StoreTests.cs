@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Net.Http;
 using Host;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.UI;
@@ -24,12 +23,7 @@ namespace Game.Tests
 		public void Notify(INotice body) => m_Notices.Add(body?.Name ?? 0);
 
 		/// <summary>An answer of the server to the game's account (asked with the game's token).</summary>
-		JToken Server(string action)
-		{
-			using var http = new HttpClient();
-			return JObject.Parse(http.GetStringAsync($"http://127.0.0.1:{m_Server.Port}/{action}?user_id={Profile.UserId}&child_id={Profile.ChildID}"
-				+ $"&access_token={Profile.AccessToken}").Result)["result"];
-		}
+		JToken Server(string action) => ServerResult($"{action}?user_id={Profile.UserId}&child_id={Profile.ChildID}");
 
 		/// <summary>The store's banner opens the cash-back rules page; its buy button asks the parental gate, and past it the pay
 		/// page offers the store's cash-back product (activity 7, which the store list leaves out); confirmed, the order is made
