@@ -9,8 +9,10 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int s_NextId;
-		[NonSerialized] internal int m_InstanceID = Interlocked.Increment(ref s_NextId);
+		// Unity numbers the objects made at run time below zero, down from past its own; every object here is made at run time,
+		// so the ids count down from below the negative names that the game gives its notices and cached components (to -10000).
+		static int s_NextId = -20000;
+		[NonSerialized] internal int m_InstanceID = Interlocked.Decrement(ref s_NextId);
 		[NonSerialized] internal bool m_Destroyed;
 		[NonSerialized] internal string m_Name = "";
 

@@ -141,7 +141,10 @@ namespace Game.Tests
 			LockGame lockGame = UnityEngine.Object.FindObjectsOfType<LockGame>()[0];
 			Assert.True(StandInHost.RunUntil(() => lockGame.time == 86400, 10));
 			foreach (string step in new[] { "parents", "gate", "game_time", "settime" })
+			{
 				Assert.True(Steps.Run(step, 30), step);
+				Assert.Null(LockPage()); // the time is not used up
+			}
 			Assert.True(StandInHost.RunUntil(() => lockGame.time == 60, 10));
 			StandInHost.Tap(((Button)Get(View<ParentCenterPage>("ParentCenterPage"), "m_btnGoBack")).gameObject); // back to the main page
 			Assert.True(Steps.Run("evacard", 30));
