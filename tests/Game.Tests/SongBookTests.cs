@@ -25,7 +25,7 @@ namespace Game.Tests
 			StandInHost.RealTime = false;
 		}
 
-		/// <summary>A guest's song menu has the first four songs and the alphabet song open: a locked song's buy button asks
+		/// <summary>A guest's song menu has each song's pictures and the first four songs and the alphabet song open: a locked song's buy button asks
 		/// to buy; the first song's prelusion, roles (each reporting its controller) and shots play it to its end with its
 		/// lyrics, replay and next shown; the next song then opens with its own title.</summary>
 		[Fact]
@@ -35,7 +35,9 @@ namespace Game.Tests
 			GameTimeAfterAnswers(); // the songs play on game time
 			Assert.True(Steps.Run("locked", 40));
 			var menu = UnityEngine.Object.FindObjectsOfType<ChildrenSongMenuPage>()[0];
-			var locks = ((SongMenuData[])Get(menu, "mDatas")).Select(d => d.UnLook).ToArray();
+			var datas = (SongMenuData[])Get(menu, "mDatas");
+			Assert.DoesNotContain(datas, d => d.ImageSprite == null || d.AlphabetSprite == null); // from the menu bundle's dependencies
+			var locks = datas.Select(d => d.UnLook).ToArray();
 			Assert.Equal(27, locks.Length);
 			Assert.Equal(22, locks.Count(l => l)); // rotated by two: the 26th and the alphabet song come first
 			Assert.False(locks[1] || locks[2] || locks[5]);

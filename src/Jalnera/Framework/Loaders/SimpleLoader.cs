@@ -341,7 +341,7 @@ namespace Jalnera.Framework.Loaders
             for (int i = 0; i < count; i++)
             {
                 relativePath = depens[i];
-                loadName = Consts.SplitToResVersionName(relativePath);
+                loadName = Consts.SplitToResVersionName(relativePath, false);
                 depenItem = new SimpleLoaderResItem(item.LoadType, relativePath, loadName);
                 AddUpdateTasks(ref depenItem);
             }
