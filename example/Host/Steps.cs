@@ -115,10 +115,20 @@ namespace Host
 				case "wronganswers": // the evaluation's questions, each answered wrongly -> the evaluating state left (the lowest level)
 					return AnswerEvaluation(-1, seconds);
 				case "result": // the evaluation result's start button -> the result closed, the trial course received (an hour on the account)
-					return TapThen(() => Part<EvaluatingResult>(View<EvaluatingPage>("EvaluatingPage")), "m_StartGame",
-						() => View<EvaluatingPage>("EvaluatingPage") == null && ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview?.course_total > 0, seconds);
-				case "lessons": // the user overview's lessons entrance -> the lesson page, its levels and the shown level's lessons
-					return TapThen(() => Entrance("LessonsEntrance"), "m_Button", () => View<LessonsPage>("LessonsPage")?.ShownLevel > 0, seconds);
+					// and the course status that follows it in (the main page's card: the evaluated level's lesson)
+				{
+					bool status = false; // the course status's answer (net task 8 of notice 2023)
+					NoticeDelegate onStatus = (ref INotice n) => status |= (n as INetResultNotice)?.NetTaskID == NetCommonCommand.SUB_GET_COURSE_STATUS;
+					Singletons<NoticeManager>.Instance.Register(2023, onStatus);
+					bool reached = TapThen(() => Part<EvaluatingResult>(View<EvaluatingPage>("EvaluatingPage")), "m_StartGame", () => View<EvaluatingPage>("EvaluatingPage") == null
+						&& ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview?.course_total > 0 && status, seconds);
+					Singletons<NoticeManager>.Instance.Unregister(2023, onStatus);
+					return reached;
+				}
+				case "lessons": // the user overview's lessons entrance, once the main page's course status is in (its card's lesson)
+					// -> the lesson page, its levels and the shown level's lessons
+					return TapThen(() => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).MainItemData == null ? null : Entrance("LessonsEntrance"), "m_Button",
+						() => View<LessonsPage>("LessonsPage")?.ShownLevel > 0, seconds);
 				case "item": // the lesson page's item of the server's current lesson -> the lesson's mission state (or the window that stops it)
 					return TapThen(() => Array.Find(View<LessonsPage>("LessonsPage")?.GetComponentsInChildren<LessonsItemRender>() ?? new LessonsItemRender[0], item =>
 						((LessonViewItemData)Field(item, "mData"))?.lessonID.ToString()

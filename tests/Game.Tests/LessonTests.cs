@@ -20,6 +20,14 @@ namespace Game.Tests
 	/// flows count them.</summary>
 	public class LessonTests : HostTests
 	{
+		/// <summary>The app closed as the player closes it, then the host's next start in the same player folder, and the steps.</summary>
+		void Restart(params string[] steps)
+		{
+			Application.Quit();
+			TestWorld.Reset(keepPlayer: true);
+			Start(steps);
+		}
+
 		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
 
 		static ProxyEnMissions Missions => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
@@ -72,40 +80,29 @@ namespace Game.Tests
 		[Fact]
 		public void ReturningChildsNextLessonIsBlockedWithoutHours()
 		{
-			string player = Path.Combine(Path.GetTempPath(), "lesson-tests-" + Guid.NewGuid().ToString("N")); // kept across the reset
-			try
-			{
-				StartIn(player, "start", "account", "login", "evacard", "answer");
-				Application.Quit();
-				TestWorld.Reset();
-
-				StartIn(player, "start", "lesson");
-				Assert.NotNull(UIService<UIManager>.Instance.GetView<IView>("NoClassTimeWindow", false));
-				Assert.Equal((2, 5), (Missions.MainItemData.level, Missions.MainItemData.lessonID));
-				Assert.Equal(0, ServerHours());
-				Assert.NotEqual(MissionStateNames.GAME_VIDEO_LESSON, FinessECS.FindComponent<MissionFSMComponent>("missionFSM").FSM.Current.StateName);
-			}
-			finally
-			{
-				TestWorld.Reset();
-				Directory.Delete(player, true);
-			}
+			Start("start", "account", "login", "evacard", "answer");
+			Restart("start", "lesson");
+			Assert.NotNull(UIService<UIManager>.Instance.GetView<IView>("NoClassTimeWindow", false));
+			Assert.Equal((2, 5), (Missions.MainItemData.level, Missions.MainItemData.lessonID));
+			Assert.Equal(0, ServerHours());
+			Assert.NotEqual(MissionStateNames.GAME_VIDEO_LESSON, FinessECS.FindComponent<MissionFSMComponent>("missionFSM").FSM.Current.StateName);
 		}
 
-		/// <summary>With the trial hour, the main page's recommended lesson (the server's current one, level 2's first) passes
-		/// the course check (the hour consumed on the server), then runs through its states as the child plays it: its video
+		/// <summary>With the trial hour, the main page's recommended lesson (the server's current one after the result, level 2's
+		/// first) passes the course check (the hour consumed on the server for that lesson), then runs through its states as the
+		/// child plays it: its video
 		/// (the recordings and the video game's three rounds, its game instanced, the first round missed: the video game's counts
 		/// are those that the lesson's flow made), its games (each instanced, played and
 		/// rewarded with its stars), its song and its study report: the lesson's stars and rank as the server counts them, the
 		/// child's recorded words as the recordings were scored (each sound matched, the word's accuracy its score), and the
-		/// stars on the child's account.</summary>
+		/// stars on the child's account. The child comes back at the next start: the lesson page shows its level (2) and its
+		/// next lesson (6), which the course check stops without hours (the no-class-time window).</summary>
 		[Fact]
 		public void LessonConsumesAnHourAndReachesItsReport()
 		{
-			Start("start", "account", "login", "evacard", "answer", "result");
-			Assert.True(StandInHost.RunUntil(() => Missions.MainItemData?.lessonID == 5, 10));
-			Assert.True(Steps.Run("lesson", 30));
+			Start("start", "account", "login", "evacard", "answer", "result", "lesson");
 			Assert.Equal(0, ServerHours());
+			Assert.Equal((1, 0), (Consumed(2, 5), Consumed(1, 1)));
 			// the video game (50002) as the lesson's flow counted it: the letter's and the three words' recordings and the click
 			// rounds (the first one missed, and tried again)
 			Assert.Equal((6, 1, 2), VideoGameCounts(50002));
@@ -118,7 +115,17 @@ namespace Game.Tests
 			Assert.Equal(new[] { "eɡ", "elf", "elk" }, report.m_StudyReportWs.Select(w => w.m_Symbol.text));
 			Assert.All(report.m_StudyReportWs, w => Assert.InRange(((AssessmentReport)Get(w, "assessmentReport")).PronAccuracy, 70f, 100f));
 			Assert.Equal(8, (int)ServerUser()["reward_total"]);
+
+			Restart("start", "lessons", "item");
+			Assert.Equal(2, UIService<UIManager>.Instance.GetView<LessonsPage>("LessonsPage", false).ShownLevel);
+			Assert.Equal("6", Missions.Words[0]);
+			Assert.NotNull(UIService<UIManager>.Instance.GetView<IView>("NoClassTimeWindow", false));
+			Assert.Equal(0, Consumed(2, 6));
 		}
+
+		/// <summary>Whether the server has the lesson's hour consumed (1) or not (0).</summary>
+		int Consumed(int level, int lesson) =>
+			(int)ServerResult($"v1/engame/getChildCourseProgress?child_id={Profile.ChildID}&level={level}").First(l => (int)l["word_id"] == lesson)["is_consume"];
 
 		/// <summary>Plays the lesson on game time until its video game has been passed (committed, with a star at least): what
 		/// the lesson's flow counted in it (right, wrong, stars).</summary>
@@ -133,14 +140,17 @@ namespace Game.Tests
 
 		/// <summary>A child evaluated at the lowest level (each answer wrong) takes level 1's first lesson: its video game (50001)
 		/// as the lesson's flow (VideoGameFlowLevel_1) counted it: the letter's and the word's recordings, the capitals' and the
-		/// lowercase letters' rounds (a letter of another kind tapped first), the child's two writings (not the teacher's).</summary>
+		/// lowercase letters' rounds (a letter of another kind tapped first), the child's two writings (not the teacher's); then
+		/// its games, to the study report and back to the main page.</summary>
 		[Fact]
 		public void LevelOneVideoGameCountsWhatTheChildDid()
 		{
-			Start("start", "account", "login", "evacard", "wronganswers", "result");
-			Assert.True(StandInHost.RunUntil(() => Missions.MainItemData?.lessonID == 1, 10));
-			Assert.True(Steps.Run("lesson", 30));
+			Start("start", "account", "login", "evacard", "wronganswers", "result", "lesson");
 			Assert.Equal((6, 1, 2), VideoGameCounts(50001));
+			// then its two games (no song: VideoGameFlowLevel_1 ends at the study report) and the report closed for the main page
+			Assert.True(Steps.Run("play", 300));
+			StandInHost.RealTime = true;
+			Assert.True(Steps.Run("report", 30));
 		}
 
 		/// <summary>The earlier video game 2 (its phase over four scenes, letter 5's the cars, each carrying a word), laid out as its
@@ -150,7 +160,6 @@ namespace Game.Tests
 		public void EarlierVideoGameTwoCountsWhatTheChildDid()
 		{
 			Start("start", "account", "login", "evacard", "answer", "result");
-			Assert.True(StandInHost.RunUntil(() => Missions.MainItemData?.lessonID == 5, 10));
 			var host = StandInHost.AssetProvider;
 			StandInHost.AssetProvider = (name, type) => name == "VideoGame2" && type == typeof(GameObject) ? StandInHost.AsPrefab(CarsVideoGame()) : host(name, type);
 			Assert.True(Steps.Run("lesson", 30));

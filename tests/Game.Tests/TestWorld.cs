@@ -26,8 +26,8 @@ namespace Game.Tests
 		/// <summary>The last run closes as the app does on exit: Core.CloseUp (its APPLICATION_QUIT empties the IOC and flushes
 		/// the profile; the notice, updater and other managers go); then what an exit leaves in a process: the IOC manager, the
 		/// player's local data, the net distributer, the language manager, the Unity world. Left: an empty world on game time in
-		/// an empty data folder.</summary>
-		public static void Reset()
+		/// an empty data folder (or the player's data kept, for the player's next start: keepPlayer).</summary>
+		public static void Reset(bool keepPlayer = false)
 		{
 			Singletons<Core>.Instance.Run(null);
 			Singletons<Core>.Instance.CloseUp();
@@ -45,8 +45,9 @@ namespace Game.Tests
 			if (Singletons<NetDistributer>.HasInstance) Singletons<NetDistributer>.Instance.Dispose();
 			if (Singletons<LocalsManager>.HasInstance) Singletons<LocalsManager>.Instance.Dispose();
 			if (Singletons<AllLettersData>.HasInstance) Singletons<AllLettersData>.Instance.Dispose(); // the letters, read once from the tables
+			if (Singletons<GameInstanceManager>.HasInstance) Singletons<GameInstanceManager>.Instance.Dispose(); // the games instanced
 			StandInHost.AssetProvider = null;
-			if (Directory.Exists(Data)) Directory.Delete(Data, true);
+			if (Directory.Exists(Data) && !keepPlayer) Directory.Delete(Data, true);
 			Restore();
 		}
 

@@ -261,8 +261,8 @@ namespace Jalnera.Game
             if (Singletons<AssetBundlesManager>.Instance.GetClientConfig("LessonLevelsSetting") != null)
             {
                 ///总步骤数
-                ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
-                mLevelStepDataGet = proxy.AllLevelCount;
+                missionProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                mLevelStepDataGet = missionProxy.AllLevelCount;
                 SendGetNextStepRequest();
                 return;
             }
@@ -309,12 +309,13 @@ namespace Jalnera.Game
                 int realId = i + 1;
                 //进行下一步才判断需要设置重新学习等等选项
                 int currentLearned = 1;
-                // With no overview data, or LevelLearnd of zero or below, level 1 is treated as
-                // the current one.
+                // The level learnt, as the last course status gave it (kept in the player's local
+                // data: the status itself comes after the main page asks for it); with no overview
+                // data, or a level of zero or below, level 1 is treated as the current one.
                 LearndLessonData learndLesson = missionProxy != null ? missionProxy.LearnOverviewData : null;
-                if (learndLesson != null && learndLesson.LevelLearnd > 0)
+                if (learndLesson != null && learndLesson.GetRecommendLevel() > 0)
                 {
-                    currentLearned = learndLesson.LevelLearnd;
+                    currentLearned = learndLesson.GetRecommendLevel();
                 }
                 bool mayRelearn = realId == currentLearned;
                 MethodParmsExtensions.Var("GetNetNextGame", realId).Var(mayRelearn).VarEnd<INetGameNotice>("NetGameNotice");
