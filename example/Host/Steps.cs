@@ -116,15 +116,8 @@ namespace Host
 					return AnswerEvaluation(-1, seconds);
 				case "result": // the evaluation result's start button -> the result closed, the trial course received (an hour on the account)
 					// and the course status that follows it in (the main page's card: the evaluated level's lesson)
-				{
-					bool status = false; // the course status's answer (net task 8 of notice 2023)
-					NoticeDelegate onStatus = (ref INotice n) => status |= (n as INetResultNotice)?.NetTaskID == NetCommonCommand.SUB_GET_COURSE_STATUS;
-					Singletons<NoticeManager>.Instance.Register(2023, onStatus);
-					bool reached = TapThen(() => Part<EvaluatingResult>(View<EvaluatingPage>("EvaluatingPage")), "m_StartGame", () => View<EvaluatingPage>("EvaluatingPage") == null
-						&& ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview?.course_total > 0 && status, seconds);
-					Singletons<NoticeManager>.Instance.Unregister(2023, onStatus);
-					return reached;
-				}
+					return TapThenAnswer(() => Part<EvaluatingResult>(View<EvaluatingPage>("EvaluatingPage")), "m_StartGame", NetCommonCommand.SUB_GET_COURSE_STATUS,
+						() => View<EvaluatingPage>("EvaluatingPage") == null && ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview?.course_total > 0, seconds);
 				case "lessons": // the user overview's lessons entrance, once the main page's course status is in (its card's lesson)
 					// -> the lesson page, its levels and the shown level's lessons
 					return TapThen(() => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).MainItemData == null ? null : Entrance("LessonsEntrance"), "m_Button",
@@ -203,15 +196,9 @@ namespace Host
 			LoginPage page = null;
 			if (!StandInHost.RunUntil(() => (page = View<LoginPage>("LoginPage")) != null, seconds)) return false;
 			Input(page, "m_CellphoneNumber", Phone);
-			if (code == null) // the code's answer (net task 0 of notice 2023) in, as the SMS on the phone
-			{
-				bool answered = false;
-				NoticeDelegate onCode = (ref INotice n) => answered |= (n as INetResultNotice)?.NetTaskID == NetCommonCommand.SUB_MSG_CODE;
-				Singletons<NoticeManager>.Instance.Register(2023, onCode);
-				bool sent = TapThen(() => page, "m_GetMessageCode", () => answered && (code = SmsCode(Phone)) != null, seconds);
-				Singletons<NoticeManager>.Instance.Unregister(2023, onCode);
-				if (!sent) return false;
-			}
+			// the code's answer in, as the SMS on the phone
+			if (code == null && !TapThenAnswer(() => page, "m_GetMessageCode", NetCommonCommand.SUB_MSG_CODE, () => (code = SmsCode(Phone)) != null, seconds))
+				return false;
 			Input(page, "m_MessageCode", code);
 			return TapThen(() => page, "m_Confirm", reached, seconds);
 		}
@@ -360,6 +347,17 @@ namespace Host
 			GameObject go = value as GameObject ?? ((Component)value).gameObject;
 			Console.WriteLine("host: tap " + c.GetType().Name + "." + (field ?? c.name) + (StandInHost.Tap(go) ? "" : " (nothing took it)"));
 			return StandInHost.RunUntil(reached, seconds);
+		}
+
+		/// <summary>TapThen, reached once the server's answer of the net task (notice 2023) is in as well.</summary>
+		static bool TapThenAnswer(Func<Component> holder, string field, int netTask, Func<bool> reached, float seconds)
+		{
+			bool answered = false;
+			NoticeDelegate onAnswer = (ref INotice n) => answered |= (n as INetResultNotice)?.NetTaskID == netTask;
+			Singletons<NoticeManager>.Instance.Register(2023, onAnswer);
+			bool done = TapThen(holder, field, () => answered && reached(), seconds);
+			Singletons<NoticeManager>.Instance.Unregister(2023, onAnswer);
+			return done;
 		}
 	}
 }

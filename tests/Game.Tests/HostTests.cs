@@ -37,11 +37,11 @@ namespace Game.Tests
 		/// <summary>How long each step may take, in seconds.</summary>
 		protected virtual float StepSeconds => 30;
 
-		/// <summary>The host's start in the player folder, then the steps.</summary>
-		protected void StartIn(string player, params string[] steps)
+		/// <summary>The host's start in the player folder (Player), then the steps.</summary>
+		protected void Start(params string[] steps)
 		{
 			StandInHost.RealTime = true;
-			StartScene.Load(player, m_Data, "http://127.0.0.1", m_Server.Port.ToString());
+			StartScene.Load(Player, m_Data, "http://127.0.0.1", m_Server.Port.ToString());
 			Assert.True(StandInHost.RunUntil(StartScene.IsFirstPageShown, 30));
 			foreach (string step in steps)
 				Assert.True(Steps.Run(step, StepSeconds), step);
@@ -49,9 +49,6 @@ namespace Game.Tests
 
 		/// <summary>The player folder that Start starts in: the tests' own.</summary>
 		protected virtual string Player => StandInHost.DataFolder;
-
-		/// <summary>The host's start in the player folder (Player), then the steps.</summary>
-		protected void Start(params string[] steps) => StartIn(Player, steps);
 
 		/// <summary>The result of a server action (its path and query), asked with the game's token.</summary>
 		protected JToken ServerResult(string action)
