@@ -140,15 +140,18 @@ namespace Game.Tests
 		/// <summary>A child evaluated at the lowest level (each answer wrong) takes level 1's first lesson: its video game (50001)
 		/// as the lesson's flow (VideoGameFlowLevel_1) counted it: the letter's and the word's recordings, the capitals' and the
 		/// lowercase letters' rounds (a letter of another kind tapped first), the child's two writings (not the teacher's); then
-		/// its games, to the study report and back to the main page.</summary>
+		/// its games, to the study report (its rows filled) and back to the main page.</summary>
 		[Fact]
 		public void LevelOneVideoGameCountsWhatTheChildDid()
 		{
 			Start("start", "account", "login", "evacard", "wronganswers", "result", "lesson");
 			Assert.Equal((6, 1, 2), VideoGameCounts(50001));
-			// then its two games (no song: VideoGameFlowLevel_1 ends at the study report) and the report closed for the main page
+			// then its two games (no song: VideoGameFlowLevel_1 ends at the study report): its rows the word sound that en_ws_relate
+			// gives the lesson, its symbol as the recording was scored; the report closed for the main page
 			Assert.True(Steps.Run("play", 300));
 			StandInHost.RealTime = true;
+			var report = UIService<UIManager>.Instance.GetView<StudyReportPage>("StudyReportPage", false);
+			Assert.Equal(new[] { ("ant", "ænt"), ("ant", "ænt"), ("ant", "ænt") }, report.m_StudyReportWs.Select(w => (w.m_WsName.text, w.m_Symbol.text)));
 			Assert.True(Steps.Run("report", 30));
 		}
 
