@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Game.Components.TenonGameFacade.VideoGame1;
 using Game.Components.TenonGameFacade.VideoGame2;
 using Host;
 using Jalnera.Applications.UI;
@@ -139,13 +140,16 @@ namespace Game.Tests
 
 		/// <summary>A child evaluated at the lowest level (each answer wrong) takes level 1's first lesson: its video game (50001)
 		/// as the lesson's flow (VideoGameFlowLevel_1) counted it: the letter's and the word's recordings, the capitals' and the
-		/// lowercase letters' rounds (a letter of another kind tapped first), the child's two writings (not the teacher's); then
-		/// its games, to the study report (its rows filled) and back to the main page.</summary>
+		/// lowercase letters' rounds (a letter of another kind tapped first), the child's two writings (not the teacher's), its
+		/// letter group's pictures; then its games, to the study report (its rows filled) and back to the main page.</summary>
 		[Fact]
 		public void LevelOneVideoGameCountsWhatTheChildDid()
 		{
 			Start("start", "account", "login", "evacard", "wronganswers", "result", "lesson");
 			Assert.Equal((6, 1, 2), VideoGameCounts(50001));
+			// its letter group's other letters (1, 3, 4, 7, 8, 12, 16 but its own), each pictured from its own bundle
+			var others = Singletons<GameInstanceManager>.Instance.GetGameFoundation(50001).GetComponentInChildren<VideoGame1ResPhase>(true).resItem.otherItems;
+			Assert.Equal(new[] { 3, 4, 7, 8, 12, 16 }.Select(i => ($"videogame_1_U_{i}", $"videogame_1_D_{i}")), others.Select(o => (o.letterUPic?.name, o.letterDPic?.name)));
 			// then its two games (no song: VideoGameFlowLevel_1 ends at the study report): its rows the word sound that en_ws_relate
 			// gives the lesson, its symbol as the recording was scored; the report closed for the main page
 			Assert.True(Steps.Run("play", 300));

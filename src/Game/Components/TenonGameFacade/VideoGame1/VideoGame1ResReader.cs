@@ -68,13 +68,13 @@ namespace Game.Components.TenonGameFacade.VideoGame1
             int id = int.Parse(WordID);
             List<int> l = GetList(id);
         
-            // Every pass builds the same path from WordID, so the same bundle is queued once per
-            // group member, not once per letter in the group.
+            // Each group member's own bundle is queued, since Loaded2 reads each letter from it;
+            // abName2All stays the word's own bundle.
+            abName2All = abName2.Append(WordID).Append("/").Append(abName2).Append(WordID).Append(".ab");
             for (int i = 0; i < l.Count; i++)
             {
-                abName2All = abName2.Append(WordID).Append("/").Append(abName2).Append(WordID).Append(".ab");
-		
-                loader.AddLoad(1,abName2All);
+                string member = l[i].ToString();
+                loader.AddLoad(1,abName2.Append(member).Append("/").Append(abName2).Append(member).Append(".ab"));
             }
             
             loader.OnLoaded += Loaded2;
@@ -113,7 +113,7 @@ namespace Game.Components.TenonGameFacade.VideoGame1
                 if (l[i]==id )
                 {
                     // Each letter's sprites are read from that letter's own "word_N/word_N.ab"
-                    // path, which was not added to the loader queued above.
+                    // path, queued above.
                     string abName2AllT = abName2.Append(l[i].ToString()).Append("/").Append(abName2).Append(l[i].ToString()).Append(".ab");
                     choosenLetter = picName5.Append(l[i].ToString());
                     GetSprite(ref sp, ref choosenLetter, abName2AllT);
