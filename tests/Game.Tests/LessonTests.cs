@@ -150,8 +150,8 @@ namespace Game.Tests
 			// its letter group's other letters (1, 3, 4, 7, 8, 12, 16 but its own), each pictured from its own bundle
 			var others = Singletons<GameInstanceManager>.Instance.GetGameFoundation(50001).GetComponentInChildren<VideoGame1ResPhase>(true).resItem.otherItems;
 			Assert.Equal(new[] { 3, 4, 7, 8, 12, 16 }.Select(i => ($"videogame_1_U_{i}", $"videogame_1_D_{i}")), others.Select(o => (o.letterUPic?.name, o.letterDPic?.name)));
-			// then its two games (no song: VideoGameFlowLevel_1 ends at the study report): its rows the word sound that en_ws_relate
-			// gives the lesson, its symbol as the recording was scored; the report closed for the main page
+			// then its two games (then the song's intro video, and VideoGameFlowLevel_1 goes to the study report): its rows
+			// the word sound that en_ws_relate gives the lesson, its symbol as the recording was scored; the report closed for the main page
 			Assert.True(Steps.Run("play", 300));
 			StandInHost.RealTime = true;
 			var report = UIService<UIManager>.Instance.GetView<StudyReportPage>("StudyReportPage", false);
