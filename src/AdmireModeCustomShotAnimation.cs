@@ -55,14 +55,14 @@ public class AdmireModeCustomShotAnimation : MonoBehaviour
     {
         mShotScale = CustomShotConfig.ShotScale;
         mAnimationType = CustomShotConfig.AnimationType;
-        // Scale is applied now and zeroed again below for inactive shots; the play methods for
-        // types 2 and default restore it when the wait ends, so inactive shots pop in late.
+        // Scale is applied now and zeroed again below for inactive shots; every play method
+        // restores it when the wait ends, so inactive shots pop in late.
         transform.localScale = mShotScale;
         transform.localPosition = CustomShotConfig.StartPos;
         SetMask();
         SetBG();
-        // An inactive shot stays invisible until its animation starts. The move animation never
-        // restores the scale, so an inactive type 1 shot stays hidden.
+        // An inactive shot stays invisible until its animation starts. Each play method
+        // restores the scale when it starts.
         if (!CustomShotConfig.IsActive) transform.localScale = Vector3.zero;
     }
     /**
@@ -156,9 +156,9 @@ public class AdmireModeCustomShotAnimation : MonoBehaviour
         {
             mBgSpine.timeScale = mBgSpineSpeed;
         }
+        transform.localScale = mShotScale;
         SetSkeleton();
-        // Only the move animation leaves the shot scale as it is, so an inactive shot stays at
-        // zero scale here.
+        // The shot scale is restored above, so an inactive shot becomes visible as it moves.
         Tween tween = transform.DOLocalMove(CustomShotConfig.EndPos, CustomShotConfig.AnimationTime);
         if (hasComplete)
         {
