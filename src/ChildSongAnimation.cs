@@ -6,6 +6,7 @@ public class ChildSongAnimation : MonoBehaviour
     public Vector3 vector;
     AnimationCurve animationCurve;
     public float duration, delay;
+    Tween moveTween;
 
     private void Start()
     {
@@ -14,6 +15,7 @@ public class ChildSongAnimation : MonoBehaviour
     public void OnAnimatorMove()
     {
         // The curve is set in Start, so a move triggered before Start uses a null ease curve.
-        transform.DOMove(vector, duration).SetDelay(delay).SetEase(animationCurve);
+        if (moveTween != null && moveTween.IsActive()) return;
+        moveTween = transform.DOMove(vector, duration).SetDelay(delay).SetEase(animationCurve);
     }
 }

@@ -35,6 +35,11 @@ namespace DG.Tweening
             t.isPlaying = true;
         }
 
+        public static bool IsActive(this Tween t)
+        {
+            return t != null && t.active;
+        }
+
         public static bool IsPlaying(this Tween t)
         {
             return t != null && t.active && t.isPlaying;
