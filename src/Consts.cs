@@ -333,7 +333,7 @@ public class Consts
 
     public const int NOTICE_RESET_SHOT_ANIMATION = 2094;// 重置自动点击
 
-    public const int NOTICE_CHILDINFO_DISABLE_SPRING = 2094; //closeOpenChetCountByCallBack关闭记时
+    public const int NOTICE_CHILDINFO_DISABLE_SPRING = 2096; //closeOpenChetCountByCallBack关闭记时
 
     public const int NOTICE_CHILDINFO_ENABLE_SPRING = 2095; //showSpringd打开记时
 
@@ -1390,7 +1390,7 @@ public class Consts
     public const int POOL_ASSET_ENTITAS_COMPONENT = 311; 
 
     //课程介绍界面的每一个等级
-    public const int POOL_ASSET_LESSON_PAGE_LEVEL_CONTENT = 311;
+    public const int POOL_ASSET_LESSON_PAGE_LEVEL_CONTENT = 313;
 
     //课程介绍界面每一个等级课程
     public const int POOL_ASSET_LESSON_PAGE_LESSONS_CONTENT = 312;
