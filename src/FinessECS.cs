@@ -165,14 +165,17 @@ public static class FinessECS //Finess Entitas Component Sytem
     /// <returns></returns>
     public static T UpdateEntitas<T>(string entitasName, string[] systemWillChange = null, params IEntitasComponent[] components) where T : Component
     {
-        // Returns null when the entity already existed; the component is only returned for a newly
-        // cloned entity.
+        // Returns the T component on the entity, whether it already existed or was newly cloned.
         T temporary = null;
         GameObject entitas = FindEntitas(entitasName);
         if (entitas == null)
         {
             temporary = Singletons<AssetBundlesManager>.Instance.GetSysPrefabScriptRawClone<T>(emptyEntitasPrefabName);
             entitas = temporary.gameObject;
+        }
+        else
+        {
+            temporary = entitas.GetComponent<T>();
         }
         entitas.name = entitasName;
         AddToEntitas(components, entitas, systemWillChange);
