@@ -541,7 +541,10 @@ namespace Game.Components.TenonGameFacade.ChildrenTest
 
                 // This counts consecutive right levels and is reset by any wrong click. Two in a
                 // row trigger the skip in NextLevel.
-                curreGameRightTime++;
+                if (_rightIDList.Count == 1)
+                {
+                    curreGameRightTime++;
+                }
                 Foundation.DataCorrect++;
                 tempScript.ShowRightAnswer();
                 // With several right answers, each one found is removed, and the level ends only
