@@ -32,8 +32,8 @@ namespace Game.Components.TenonGameFacade.ClickBubble
         [SerializeField]
         AudioClip sound_Word_C;
         /// <summary>
-        /// Must be set in the serialized data; items are only added to it, so each CommitAssets
-        /// call adds five more.
+        /// Must be set in the serialized data; each CommitAssets call clears it and then adds
+        /// five items.
         /// </summary>
         [SerializeField]
         List<Game3ResItemWord> wordItemList_Temp;
@@ -55,6 +55,7 @@ namespace Game.Components.TenonGameFacade.ClickBubble
             name = "word_chd_".Append(ref sb, WordID);
             GetAuidoClip(ref wordSound, ref name);
 
+            wordItemList_Temp.Clear();
             Game3ResItemWord item1 = new Game3ResItemWord();
             item1.wordSprite = upWordPic;
             item1.wordSound = wordSound;
