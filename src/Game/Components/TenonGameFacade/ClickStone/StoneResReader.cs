@@ -45,7 +45,8 @@ namespace Game.Components.TenonGameFacade.ClickStone
         
             item.wordSprite = upWordPic;
             item.wordSound = wordSound;
-            // Every call adds four more items, because the list is never cleared here.
+            // Each call rebuilds the list with four items for the current word.
+            wordItemList.Clear();
             wordItemList.Add(item);
 
             name = "ws_pic_".Append(ref sb, WsIDList[0]);
