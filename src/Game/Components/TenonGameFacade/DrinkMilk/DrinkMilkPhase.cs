@@ -255,6 +255,7 @@ namespace Game.Components.TenonGameFacade.DrinkMilk
             if(curMilkInfo.ID == -1)
             {
                 Debug.Log("点击鳄鱼啦！");
+                _isInitRes = false;
                 FishSpeak();
             }
             else if (curMilkInfo.ID == 0)
