@@ -33,6 +33,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_1
 
         private List<PicGame1Data> gameDataList = new List<PicGame1Data>();
         private bool _isClicked;
+        private bool _isChanging;
         public GameObject mask;
         public SpriteRenderer mainBg;
         public PerfectEffect perfectEffect;
@@ -124,8 +125,13 @@ namespace Game.Components.TenonGameFacade.PicBookGame_1
         /// </summary>
         private void NextStep(ref INotice param)
         {
+            if (_isChanging)
+            {
+                return;
+            }
             if (gameDataList.Count > 1)
             { 
+                _isChanging = true;
                 if (_isClicked)
                 {
                     _isClicked = false;
@@ -163,6 +169,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_1
             _pageList[0].transform.DOLocalMoveX(-50, 2).onComplete += () =>
             {
                 _pageList[1].SetPageUp();
+                _isChanging = false;
                 if (gameDataList.Count > 1)
                 {
                     // The page that just left is reloaded face down with the question after the
