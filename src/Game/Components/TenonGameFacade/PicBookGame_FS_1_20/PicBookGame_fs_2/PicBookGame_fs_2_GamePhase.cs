@@ -36,7 +36,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_2
             //输入
             _mouseInputer = Singletons<MouseInputer>.Instance;
             // IsNullStart is set to false, and the handlers forward to _curreScene. Input before
-            // the first scene is set up would hit a null scene.
+            // the first scene is set up is ignored.
             _mouseInputer.Init(true, 5, layerMask);
             _mouseInputer.IsNullStart = false;
             _mouseInputer.onClickObjDown += OnClicked;
@@ -100,17 +100,17 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_2
         #region 回调
         void OnDragEnd(InputData arg0)
         {
-            _curreScene.DragEnd(arg0);
+            _curreScene?.DragEnd(arg0);
         }
 
         void OnDraged(InputData arg0)
         {
-            _curreScene.Drag(arg0);
+            _curreScene?.Drag(arg0);
         }
 
         void OnClicked(InputData arg0)
         {
-            _curreScene.Click(arg0);
+            _curreScene?.Click(arg0);
         }
 
         #endregion
