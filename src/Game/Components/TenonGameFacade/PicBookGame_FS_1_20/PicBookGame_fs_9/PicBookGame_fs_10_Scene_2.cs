@@ -141,6 +141,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
                 curre.GetComponent<Collider>().enabled = false;
 
                 _rightNum++;
+                _canDrag = false;
 
                 _curreCar.state.SetAnimation(0, "out", true);
                 _curreCar.transform.DOMove(outPos.position, 2f).onComplete += () =>
