@@ -85,6 +85,10 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
 
         public void DragEnd(Jalnera.Framework.Cores.Interacters.InputData arg0)
         {
+            if (!_canDrag)
+            {
+                return;
+            }
             if (arg0.target == null)
             {
                 return;
@@ -116,6 +120,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
                 // Reparenting onto the outline keeps the picture behind when the cart drives away.
                 curre.transform.SetParent(aim);
                 curre.GetComponent<Collider>().enabled = false;
+                _canDrag = false;
                 // Counted at the drop, before the cart leaves; the next round starts only after
                 // the exit tween completes.
                 _rightNum++;
