@@ -90,6 +90,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
 
         public void DragEnd(InputData arg0)
         {
+            if (!_canDrag) return;
             if (arg0.target == null) { return; }
 
             Transform curre = arg0.target;
