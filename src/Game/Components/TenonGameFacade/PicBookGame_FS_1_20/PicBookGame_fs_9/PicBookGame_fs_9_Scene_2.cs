@@ -53,6 +53,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
         /// </summary>
         private void RefreshAns()
         {
+            _canDrag = false;
             var ranIndex = Random.Range(0, idList.Count);
             _curreRightId = idList[ranIndex];
             idList.RemoveAt(ranIndex);
