@@ -12,7 +12,7 @@ namespace Game.Components.TenonGameFacade.Stage_2
         public Game_Stage_2_Res gameRes;
         public Game_Stage_2_ResReader gameResTemp;
         /// <summary>
-        /// With isSimulateWord set, the phase advances at once; otherwise this method does nothing.
+        /// With isSimulateWord set, the phase advances at once; otherwise it waits for the game start notice.
         /// </summary>
         protected override void OnPhaseStart(IGamePhaseParam param)
         {
@@ -22,6 +22,8 @@ namespace Game.Components.TenonGameFacade.Stage_2
 
                 return;
             }
+
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_START, GameStart);
         }
 
         private void GameStart(ref INotice param)
