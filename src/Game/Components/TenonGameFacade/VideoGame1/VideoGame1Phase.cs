@@ -156,8 +156,8 @@ namespace Game.Components.TenonGameFacade.VideoGame1
                 case 4: WriteUpLetterTeacher(); break;
                 case 5: WriteUpLetterTeacher2(); break;
                 case 6: _rewardIndex = 0; StudentWrite(); break;
-                // If the capital tracing did not finish, the dots are reset here and objId goes
-                // back to 0 so the small-letter pass starts at the first dot.
+                // If the capital tracing did not finish, the dots are reset here and objId and
+                // the drag step go back to 0 so the small-letter pass starts at the first dot.
                 case 7:
                     if (!studentWriteOver)
                     {
@@ -174,6 +174,8 @@ namespace Game.Components.TenonGameFacade.VideoGame1
                             }
                         }
                         objId = 0;
+                        curreWriteStep = 0;
+                        end = false;
                     }
                     WriteDownLetterTeacher(); 
                     break;
@@ -567,12 +569,12 @@ namespace Game.Components.TenonGameFacade.VideoGame1
                 }
 
             }
-            if (isStudentWrite)
+            if (isStudentWrite && curreWriteGo != null)
             {
                 if (Input.GetMouseButton(0))
                 {
-                    // curreWriteGo is set only when an "S" dot is hit, so this needs that hit to
-                    // have happened first.
+                    // curreWriteGo is set only when an "S" dot is hit; until then a press scales
+                    // nothing.
                     curreWriteGo.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
                 }
                 if (Input.GetMouseButtonUp(0))
