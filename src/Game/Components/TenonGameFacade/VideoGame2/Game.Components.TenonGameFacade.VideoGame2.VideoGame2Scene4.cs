@@ -186,12 +186,15 @@ namespace Game.Components.TenonGameFacade.VideoGame2
                 }));
 
                 // Options switch to "stand2" only once the car is back at its recorded position.
-                carParent.transform.DOMoveX(carOriginPos.x, 1f).SetDelay(1.2f).onComplete = delegate
+                StartCoroutine(DoSthWaitSomeTime(1.2f, delegate
                 {
-                    duiCuoAni1_4.state.SetAnimation(0, "stand2", true);
-                    duiCuoAni2_4.state.SetAnimation(0, "stand2", true);
-                    duiCuoAni3_4.state.SetAnimation(0, "stand2", true);
-                };
+                    carParent.transform.DOMoveX(carOriginPos.x, 1f).onComplete = delegate
+                    {
+                        duiCuoAni1_4.state.SetAnimation(0, "stand2", true);
+                        duiCuoAni2_4.state.SetAnimation(0, "stand2", true);
+                        duiCuoAni3_4.state.SetAnimation(0, "stand2", true);
+                    };
+                }));
             };
         }
 
