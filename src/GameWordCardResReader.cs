@@ -37,9 +37,17 @@ public class GameWordCardResReader : Singletons<GameWordCardResReader>
         string abSingleName = "word_card_type_".Append(id.ToString()).Append(".ab");
         m_LoadID = id;
         m_Completion = completion;
-        // LoadedCard unsubscribes itself on its first call, so each commit triggers it at most
-        // once.
-        loader.OnLoaded += LoadedCard;
+        // The handler unsubscribes itself on its first call, so each commit triggers LoadedCard at
+        // most once.
+        Action<SimpleLoader> handler = null;
+        handler = obj =>
+        {
+            obj.OnLoaded -= handler;
+            m_LoadID = id;
+            m_Completion = completion;
+            LoadedCard(obj);
+        };
+        loader.OnLoaded += handler;
         loader.AddABUpdate(abName, abSingleName, true, true);
     }
 
@@ -100,9 +108,10 @@ public class GameWordCardResReader : Singletons<GameWordCardResReader>
     /// </summary>
     public void GetTypeLoadedCardList(int id, Action<ClassifyInfoResource> completion)
     {
-        if (id == m_LoadID && m_CurrentData != null)
+        if (m_CurrentData != null && m_CurrentData.classifyType == (ClassifyType)Enum.ToObject(typeof(ClassifyType), id))
         {
             completion(m_CurrentData);
+            return;
         }
         mABsMarg = Singletons<AssetBundlesManager>.Instance;
         System.Text.StringBuilder sbd = null;
@@ -110,25 +119,25 @@ public class GameWordCardResReader : Singletons<GameWordCardResReader>
         string abName = "word_card_type_".Append(ref sbd,id.ToString(),"/","word_card_type_",id.ToString(),".ab");//AB包名
         loader.AddLoad(1,abName);
         m_LoadID = id;
-        // The callback reads m_LoadID when loading finishes, not the id passed in, so a later call
-        // that changes m_LoadID also changes what this callback builds.
+        // The callback uses the id passed in, so a later call that changes m_LoadID does not
+        // change what this callback builds.
         Action<SimpleLoader> action = obj => {
             KeyValueList<string, List<string>> dic = GetClassifyWord();
             ClassifyInfoResource classifyRes = new ClassifyInfoResource();
             List<CardItemData> croList = new List<CardItemData>();
-            for (int i = 0; i < dic[dic.Keys[m_LoadID-1]].Count; i++)
+            for (int i = 0; i < dic[dic.Keys[id-1]].Count; i++)
             {
                 CardItemData detail = new CardItemData();
                 Sprite texture = null;
                 Sprite tmpName = null;
                 AudioClip tmpAudio = null;
-                string subAssetName = "ws_pic_".Append(ref sbd, dic[dic.Keys[m_LoadID-1]][i]);
+                string subAssetName = "ws_pic_".Append(ref sbd, dic[dic.Keys[id-1]][i]);
                 GetSprite(ref texture, ref subAssetName, abName);
-                subAssetName = "ws_name_".Append(ref sbd, dic[dic.Keys[m_LoadID-1]][i]);
+                subAssetName = "ws_name_".Append(ref sbd, dic[dic.Keys[id-1]][i]);
                 GetSprite(ref tmpName, ref subAssetName, abName);
-                subAssetName = "ws_chd_sq_".Append(ref sbd, dic[dic.Keys[m_LoadID-1]][i]);
+                subAssetName = "ws_chd_sq_".Append(ref sbd, dic[dic.Keys[id-1]][i]);
                 GetAuidoClip(ref tmpAudio, ref subAssetName, abName);
-                detail.cardWordName = dic[dic.Keys[m_LoadID-1]][i];
+                detail.cardWordName = dic[dic.Keys[id-1]][i];
                 detail.cardTexture = texture;
                 detail.cardWord = tmpName;
                 detail.cardWordAudio = tmpAudio;
@@ -136,7 +145,7 @@ public class GameWordCardResReader : Singletons<GameWordCardResReader>
             }
 
             classifyRes.classifyList = croList;
-            classifyRes.classifyType = (ClassifyType)Enum.ToObject(typeof(ClassifyType), m_LoadID);
+            classifyRes.classifyType = (ClassifyType)Enum.ToObject(typeof(ClassifyType), id);
             m_CurrentData = classifyRes;
             classifyRes = null;
             if (completion != null)
