@@ -72,6 +72,13 @@ namespace Jalnera.Applications.Containers
                 }
                 else if (mVideoCompItem.IsPausing)
                 {
+                    mTime = mVideoCompItem.Time;
+                    if (mVideoCompItem.IsCompletedInCutOffMode)
+                    {
+                        UpdateTime();
+                        mVideoCompItem.Time = mTime;
+                        VideoKeepStopAfterComplete();
+                    }
                     CheckHasCompleteTimingItem(Complete);
                 }
             }
@@ -127,8 +134,8 @@ namespace Jalnera.Applications.Containers
         {
             if (CanComplete) {
                 if (IsCompletedInCutOffMode) {
-                    // Once paused here, later ticks take the pausing branch, which checks only
-                    // CompleteTiming.
+                    // Once paused here, later ticks take the pausing branch, which keeps advancing
+                    // time for the stay-time and CompleteTiming checks.
                     mPlayer.Pause();
                     mVideoCompItem.IsPausing = true;
                     mVideoCompItem.IsCompletedInCutOffMode = true;
