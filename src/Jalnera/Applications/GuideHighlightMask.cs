@@ -154,7 +154,10 @@ namespace Jalnera.Applications
 
 		public void ClearColor()
 		{
-			mCurMaskColor = color;
+			if(!mIsColorClear)
+			{
+				mCurMaskColor = color;
+			}
 			color = Color.clear;
 			mIsColorClear = true;
 		}
