@@ -22,7 +22,7 @@ namespace Jalnera.Applications.IOC
             this.Register<EntitasComponentPair, IEntitasComponentParam>("GameObjectComponentPair", Pooling<EntitasComponentPair>.Instance);
             this.Register<CommonValueNotice<IEntitasComponent>, IValueHolder<IEntitasComponent>>("GetEntiatasComponentNotice", Pooling<CommonValueNotice<IEntitasComponent>>.Instance);
             this.Register<CommonValueNotice<int, IEntitasComponent>, IValueHolder<int, IEntitasComponent>>("GetEntiatasComponentNotice_R", Pooling<CommonValueNotice<int, IEntitasComponent>>.Instance);
-            this.Register<CommonValueNotice<string, List<IEntitasComponent>>, IValueHolder<int, List<IEntitasComponent>>>("GetEntiatasComponentLisNotice_R", Pooling<CommonValueNotice<string, List<IEntitasComponent>>>.Instance);
+            this.Register<CommonValueNotice<string, List<IEntitasComponent>>, IValueHolder<string, List<IEntitasComponent>>>("GetEntiatasComponentLisNotice_R", Pooling<CommonValueNotice<string, List<IEntitasComponent>>>.Instance);
             this.Register<CommonValueNotice<int, List<int>>, IValueHolder<int, List<int> >>("GetIntListIntNotice_R", Pooling<CommonValueNotice<int, List<int>>>.Instance);
             this.Register <CommonValueNotice<string, GameObject>, IValueHolder<string, GameObject>>("GetGameObjectNotice_string", Pooling<CommonValueNotice<string, GameObject>>.Instance);
             this.Register<CommonValueNotice<EntitasComponentPair, IEntitasComponent[]>, IValueHolder<EntitasComponentPair, IEntitasComponent[]>>("ComponentPair_EntitasComponent[]", Pooling<CommonValueNotice<EntitasComponentPair, IEntitasComponent[]>>.Instance);
