@@ -239,18 +239,23 @@ namespace Jalnera.Applications.IOC
 
             list.Remove(component);
 
-            // An emptied group list is reclaimed but its key stays in mComponents.
+            // An emptied group list is removed from mComponents and reclaimed.
             if(list.Count == 0)
             {
+                mComponents.Remove(component.EntitasComponentName);
                 Utils.Reclaim(ref list, true, false);
             }
 
-            // The whole search-name entry is dropped, even when the list under that key holds more
-            // than this component.
+            // The component is taken out of the search-name entry, which is dropped only once empty.
             if( !component.SearchName.IsNullOrEmpty() && mComponents.IsContainsKey(component.SearchName))
             {
-                list = mComponents.Remove(component.SearchName);
-                Utils.Reclaim(ref list, true, false);
+                list = mComponents[component.SearchName];
+                list.Remove(component);
+                if(list.Count == 0)
+                {
+                    mComponents.Remove(component.SearchName);
+                    Utils.Reclaim(ref list, true, false);
+                }
             }
         }
 
@@ -278,7 +283,7 @@ namespace Jalnera.Applications.IOC
                 for(int i = count - 1; i >= 0; i--)
                 {
                     id = list[i];
-                    target = Get(id);
+                    target = mComponentCahced.GetValue(id, true);
                     list.Remove(id);
                     RemoveCachedComponent(target);
                     removedComponents[i] = target;
@@ -291,7 +296,7 @@ namespace Jalnera.Applications.IOC
                     id = components[i];
                     if (list.IndexOf(id) != -1)
                     {
-                        target = Get(id);
+                        target = mComponentCahced.GetValue(id, true);
                         list.Remove(id);
                         RemoveCachedComponent(target);
                         // Slots for IDs not bound to this entity stay null, so the result array
