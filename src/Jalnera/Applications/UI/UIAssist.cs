@@ -472,6 +472,7 @@ namespace Jalnera.Applications.UI
             // effect has started change nothing.
             if (CanAddUpEffectCount)
             {
+                mCurrentSubEffectIndex++;
                 if (CanStartMeanwhileModeMainEffect)
                 {
                     StartMainEffect();
@@ -481,8 +482,8 @@ namespace Jalnera.Applications.UI
                         Effect.EffectCallbacks.onComplete.AddListener(StartMainEffectWhenSubEffectsComplete);
                     }
 
+                    mCurrentSubEffectIndex++;
                 }
-                mCurrentSubEffectIndex++;
             }
         }
 
