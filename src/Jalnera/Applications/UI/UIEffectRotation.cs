@@ -116,7 +116,8 @@ namespace Jalnera.Applications.UI
             // Progress is clamped to 0..1 before the curve is evaluated. For example, 0.75s
             // elapsed of 0.5s total evaluates the curve at 1. A totalTime of 0 gives NaN or
             // infinity before clamping.
-            mVal = EffectCurve.Evaluate(Mathf.Clamp01(mEffectFields.timeAddUp / mEffectFields.totalTime));
+            float progress = Mathf.Clamp01(mEffectFields.timeAddUp / mEffectFields.totalTime);
+            mVal = EffectCurve.Evaluate(progress);
             Vector3 newEuler = Vector3.zero;
             switch (mEffectFields.updateType)
             {
@@ -136,9 +137,9 @@ namespace Jalnera.Applications.UI
             else
                 Target.eulerAngles = newEuler;
 
-            // The effect stays valid only while the curve value is below 1. A curve that never
-            // reaches 1 keeps the effect running.
-            Vaild = mVal < 1f;
+            // The effect stays valid only while the time progress is below 1, whatever values the
+            // curve takes along the way.
+            Vaild = progress < 1f;
         }
 
         /// <summary>
