@@ -44,6 +44,9 @@ namespace Jalnera.Applications.UI
 
         public void ResetSkin()
         {
+            if (mRectTF == null) {
+                return;
+            }
             m_RectOffset.ResetTFFromRaw(ref mRectTF);
             mRectTF.gameObject.SetActive(mActiveSelfCached);
             IsSkinTFChanged = false;
