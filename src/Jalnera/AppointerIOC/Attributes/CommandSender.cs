@@ -135,6 +135,11 @@ namespace Jalnera.AppointerIOC.Attributes
 		{
 			ICommandParam commandParam = target as ICommandParam;
 			CheckCommandParamType(ref commandParam, ref target);
+			if (commandParam == null)
+			{
+				mIsRevertToCommandParam = false;
+				return;
+			}
 			// Controller, command and subcommand are written before Appoint so the receiver sees
 			// them.
 			SetCommandParam(ref commandParam);
