@@ -268,15 +268,20 @@ namespace Jalnera.AppointerIOC.IOC
         }
 
         /// <summary>
-        /// Uses the notice registered under the alias "Notice"; unlike the generic overload it does
-        /// not check for null and does not store the notice back.
+        /// Uses the notice registered under the alias "Notice"; like the generic overload it
+        /// skips a missing notice and stores the notice back after dispatch.
         /// </summary>
         public static void SendNotice(int noticeName)
         {
             var notice = Resolve<INotice>("Notice");
+            if (notice == null)
+            {
+                return;
+            }
             notice.SetNoticeName(noticeName);
 
             Singletons<IOCManager>.Instance.NotificationContainer.Appoint<INotice>("OnSendNotice", notice);
+            Store<INotice>("Notice", notice as IPoolItem);
         }
 
         public static void SendNotice<T>(int noticeName, string alias = "", INoticeSender noticeSender = null, string resolverName = "") where T : INotice
@@ -449,8 +454,12 @@ namespace Jalnera.AppointerIOC.IOC
             {
                 valueHolder.SetValue(target);
                 // The holder returned by the appoint call takes the place of the local one; a null
-                // return would make the Result read below throw.
-                valueHolder = Appoint<IValueHolder<ValueType, ResultT>>(key, valueHolder, appointAlias);
+                // return keeps the local one.
+                var appointedHolder = Appoint<IValueHolder<ValueType, ResultT>>(key, valueHolder, appointAlias);
+                if (appointedHolder != null)
+                {
+                    valueHolder = appointedHolder;
+                }
             }
 
             var result = !hasValueHolder ? default(ResultT) : valueHolder.Result;
@@ -654,6 +663,8 @@ namespace Jalnera.AppointerIOC.IOC
 
                 container.Finish();
             }
+
+            mWillSortContainers.Clear();
 
             IsContainersFinished = true;
 
