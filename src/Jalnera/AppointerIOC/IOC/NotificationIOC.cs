@@ -121,6 +121,27 @@ namespace Jalnera.AppointerIOC.IOC
 				// throwing.
 				mNoticeManager.Unregister(holder.NoticeName, holder.NoticeMethod);
 			}
+			if (mDelegateAttributeHoldersMap != null && mDelegateAttributeHoldersMap.IsContainsKey(holder.NoticeMethod))
+			{
+				List<NoticeAttributeHolder> attributeHolderList = mDelegateAttributeHoldersMap[holder.NoticeMethod];
+				for (int i = attributeHolderList.Count - 1; i >= 0; i--)
+				{
+					NoticeAttributeHolder attributeHolder = attributeHolderList[i];
+					if (attributeHolder.attribute.NoticeName == holder.NoticeName)
+					{
+						attributeHolderList.RemoveAt(i);
+						// Holders already queued are returned to the pool by WalkAttributes.
+						if (mWillDeleted == null || !mWillDeleted.Contains(attributeHolder))
+						{
+							Pooling<NoticeAttributeHolder>.To(attributeHolder);
+						}
+					}
+				}
+				if (attributeHolderList.Count == 0)
+				{
+					mDelegateAttributeHoldersMap.Remove(holder.NoticeMethod);
+				}
+			}
 		}
 
 		/// <summary>
