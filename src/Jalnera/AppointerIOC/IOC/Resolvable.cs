@@ -52,9 +52,10 @@ namespace Jalnera.AppointerIOC.IOC
                 // int.MaxValue marks the key as not yet computed, so the next ResolverKey read
                 // asks IOCManager again.
                 mResolverKey = int.MaxValue;
-                // Alias becomes an empty string, not null. TypeValue and BindedInterface are not
-                // cleared here.
+                // Alias becomes an empty string, not null. TypeValue is not cleared here;
+                // BindedInterface is cleared so the next BindTo takes effect.
                 Alias = string.Empty;
+                BindedInterface = null;
             }
         }
 
