@@ -71,7 +71,11 @@ namespace Jalnera.Framework.Components {
             if (this.mIsPurged) {
                 this.mAssetsItemCount = 0;
                 this.mLoaders = new Queue<AssetsLoader>();
+                this.mABWaitingList = new List<string>();
+                this.mABConfigWaitingList = new List<string>();
+                this.m_LoadedABNames = new List<string>();
                 this.mDependencesCreater = new DependencesCreater(this.mABWaitingList, this.AfterDependeceAdded);
+                this.mIsPurged = false;
             }
         }
 
@@ -123,8 +127,10 @@ namespace Jalnera.Framework.Components {
             // 当前资源没有版本要求
             if (this.mCurrentLoader.Url == string.Empty) {
                 statu = 1;
+                Pooling<AssetsLoaderResponder>.To(responder);
+                return;
             }
-            // The remote load is started even when statu is 1, so two loads can be in flight at
+            // The remote load is started only when statu is 0, so only one load is in flight at
             // once.
             this.mCurrentLoader.Load(responder);
         }
@@ -190,6 +196,7 @@ namespace Jalnera.Framework.Components {
             this.mLoaderTemp.IsFromFile = false;
 
             this.mLoaders.Enqueue(this.mLoaderTemp);
+            this.mLoaderTemp = null;
             this.mAssetsItemCount++;
             this.mNetworkAssets.Add(info);
         }
@@ -288,7 +295,8 @@ namespace Jalnera.Framework.Components {
 
         private void OnLoadABResSuccess(AssetsLoader loader) {
             // Only local loads are registered with the manager here. Downloaded bundles are
-            // written to disk instead, and WriteAssetFile does not call QueueNext.
+            // written to disk instead; the checker that WriteAssetFile starts calls QueueNext
+            // once the file is written.
             if (loader.IsFromFile) {
                 this.AddAB(loader.ABLoadName, loader.Assets);
                 Pooling<AssetsLoader>.To(loader);
@@ -355,7 +363,9 @@ namespace Jalnera.Framework.Components {
         private void OnManifestLoadSuccess(AssetsLoader loader) {
             // 先设置manifest
             this.SetManifest(loader.Assets);
-            this.AddAB(loader.ABLoadName, loader.Assets);
+            this.m_LoadedABNames.UniqueAdd(loader.ABLoadName);
+            this.Manager?.AddAB(loader.ABLoadName, loader.Assets);
+            this.UpdateLoadingPrgress();
             // 移除资源加载器
             Pooling<AssetsLoader>.To(loader);
 
