@@ -119,7 +119,7 @@ namespace Jalnera.Framework.Components.Cores
 
             Purge();
 
-            SingletonCompMap.Remove(mCacheName);
+            if (SingletonCompMap.IsContainsKey(mCacheName) && ReferenceEquals(SingletonCompMap[mCacheName], this)) { SingletonCompMap.Remove(mCacheName); }
             // Resets the key to the unset marker.
             mCacheName = int.MaxValue;
             mIsDisposed = true;
