@@ -26,6 +26,10 @@ namespace Jalnera.Framework.Components.Cores
         /// 映射值。
         /// </summary>
         private static List<CoroutineItem> CoroutineMapValues = new List<CoroutineItem>();
+        /// <summary>
+        /// 存活实例数。
+        /// </summary>
+        private static int sInstanceCount;
 
         /// <summary>
         /// 初始化和构造函数。
@@ -35,6 +39,7 @@ namespace Jalnera.Framework.Components.Cores
             // The key is set before base.Awake because base.Awake caches the component under
             // mCacheName.
             mCacheName = -5002;
+            sInstanceCount++;
             base.Awake();
         }
 
@@ -59,6 +64,12 @@ namespace Jalnera.Framework.Components.Cores
         /// </summary>
         protected override void Purge()
         {
+            // The shared lists are kept while another instance is still alive.
+            if (--sInstanceCount > 0)
+            {
+                return;
+            }
+
             // 冻结池化的对象
             if (CoroutineMapKeys != null)
             {
