@@ -141,6 +141,8 @@ namespace Jalnera.Framework.Components.Cores{
             if(isLeap){
                 // Fades to zero over fadeTime, then StopClip stops the clip and resets the volume
                 // to 1 for the next use.
+                this.Updater.Remove(this.PlayOverCallBack, string.Empty);
+                this.mIsPlayOver = true;
                 TweenerCore<float, float, FloatOptions> stopSoundTween = this.m_Player.DOFade(0f, fadeTime);
                 this.stopClipTween = stopSoundTween.OnComplete(StopClip);
             }else{
