@@ -49,6 +49,7 @@ namespace Jalnera.Framework.Cores.Commands
             LoadIndex                                       = -1;
             LoadName                                        = string.Empty;
             OnLoaded                                        = null;
+            mControllerNameCount                            = 0;
 
             Utils.Reclaim(ref mActiveControllerNames, true);
 
@@ -180,7 +181,7 @@ namespace Jalnera.Framework.Cores.Commands
             // entries up by scene.buildIndex.
             if (info.LoadIndex == -1)
             {
-                info.LoadIndex = SceneManager.GetSceneByName(info.LoadName).buildIndex;
+                info.LoadIndex = SceneUtility.GetBuildIndexByScenePath(info.LoadName);
             }
 
             // The first entry for an index is kept, and later ones are not stored.
@@ -221,7 +222,7 @@ namespace Jalnera.Framework.Cores.Commands
             {
                 if (mSceneLoadingInfos[i] != null)
                 {
-                    if (mSceneLoadingInfos[i].LoadIndex == param.sceneIndex || mSceneLoadingInfos[i].LoadName == param.SceneName)
+                    if (mSceneLoadingInfos[i].LoadIndex == param.sceneIndex || (!string.IsNullOrEmpty(param.SceneName) && mSceneLoadingInfos[i].LoadName == param.SceneName))
                     {
                         isLoading                           = true;
                         Pooling<SceneNotice>.To(param);
