@@ -289,6 +289,11 @@ namespace Jalnera.Framework.Cores.Commands
             else
             {
                 //回收池子
+                if (notice.IsBGM || notice.IsLoop)
+                {
+                    if (mBGMSoundPlayers[notice.SoundName] == mSoundPlayerTemp)
+                        mBGMSoundPlayers.Remove(notice.SoundName);
+                }
                 mAudioPool.ToPool(-7000, mSoundPlayerTemp, null, false);
             }
         }
