@@ -79,6 +79,11 @@ namespace Jalnera.Framework.Cores.Controllers
             // The flag is cleared first so CheckCommandForActive answers false during teardown.
             // Unregistering uses Name, so Name must still return the value used at registration.
             m_IsActive = false;
+            if (mIsFrameUpdate)
+            {
+                mIsFrameUpdate = false;
+                Utils.SetUpdater(this, false);
+            }
             if (mControllerManager != null)
             {
                 mControllerManager.Unregister(Name);
