@@ -20,7 +20,7 @@ namespace Jalnera.Framework.Cores.Notices
         /// </summary>
         public void Reinit(string fileFullName, byte[] data)
         {
-            mIsFileInfoRef = true;
+            mIsFileInfoRef = false;
             mFileInfo = new FileCommandInfo();
             mFileInfo.FileFullName = fileFullName;
             mFileInfo.DataBytes = data;
@@ -63,9 +63,9 @@ namespace Jalnera.Framework.Cores.Notices
         protected override void Purge()
         {
             base.Purge();
-            mIsFileInfoRef = false;
             if (!mIsFileInfoRef)
                 Utils.Reclaim(mFileInfo);
+            mIsFileInfoRef = false;
             mFileInfo = null;
         }
 
