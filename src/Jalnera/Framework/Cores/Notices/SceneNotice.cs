@@ -41,7 +41,7 @@ namespace Jalnera.Framework.Cores.Notices
             int[] controllers = null,bool isRelease = false)
         {
             loadMode = mode;
-            syncType = SceneSyncType.Async;
+            syncType = SceneSyncType.Sync;
             sceneIndex = sceneIndexValue;
             onLoaded = sceneLoaded;
             this.activeControllerNames = controllers;
