@@ -99,7 +99,7 @@ namespace Jalnera.Framework.Loaders
 
         private void CreateTextureRequester()
         {
-            mRequester = UnityWebRequestMultimedia.GetAudioClip( mUrl, mAudioType );
+            mRequester = UnityWebRequestTexture.GetTexture( mUrl );
         }
 
         protected override void InitRequester()
@@ -280,6 +280,8 @@ namespace Jalnera.Framework.Loaders
                 }
                 else
                 {
+                    mRequester.Dispose();
+                    InitRequester();
                     StartLoad();
                 }
             }
@@ -324,8 +326,7 @@ namespace Jalnera.Framework.Loaders
             Singletons<Tester>.Instance.Log( Singletons<TesterAssets>.Instance, 14, LoadError, mRequester.responseCode+"", mRequester.url );
             Singletons<Tester>.Instance.Log( Singletons<TesterAssets>.Instance, 18, mRequester.url );
 
-            InitRequester();
-            StartLoad();
+            NotifyLoaderCompleteListener( false );
         }
 
         /// <summary>
