@@ -57,7 +57,7 @@ namespace Jalnera.Framework.Loaders
             }
             
             // An auto-release loader is dropped here, so Dispose does not reclaim it.
-            if ( mLoader.IsAutoRelease )
+            if ( mLoader != null && mLoader.IsAutoRelease )
             {
                 mLoader = null;
             }
