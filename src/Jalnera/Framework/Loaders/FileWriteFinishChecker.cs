@@ -58,8 +58,8 @@ namespace Jalnera.Framework.Loaders
             OnFinish = onFinish;
 
             mTimeTotal = TotalTime;
-            // Finishes straight away, so the queue advances at once.
-            CheckFinish();
+            // Polls until the file exists or the time runs out.
+            OnTimer();
         }
 
         private void OnTimer()
