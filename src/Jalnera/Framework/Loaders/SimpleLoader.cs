@@ -33,7 +33,7 @@ namespace Jalnera.Framework.Loaders
         #region ............静态...........
         /// <summary>
         /// Maps each loader's LoadID to the loader; an entry is added on creation and removed when
-        /// the load finishes.
+        /// the load finishes or the loader is disposed.
         /// </summary>
         private static readonly KeyValueList<string, SimpleLoader> mapForMergeLoad = new KeyValueList<string, SimpleLoader>();
         /// <summary>
@@ -136,7 +136,7 @@ namespace Jalnera.Framework.Loaders
             LoadID = autoLoadID.ToString();
             autoLoadID++;
             // Registration happens during construction, so every loader is in the merge map until
-            // Finished removes it.
+            // Finished or Dispose removes it.
             AddLoaderCache();
             Singletons<Tester>.Instance.Log(Singletons<TesterAssets>.Instance, 15, LoadID);
         }
@@ -157,6 +157,7 @@ namespace Jalnera.Framework.Loaders
             // Unsubscribe before clearing mLoadID, so a late notice cannot reach a half-cleared
             // loader.
             NoticeManagerExtensions.RemoveNotice(-1018, OnAssetsLoaded);
+            RemoveLoaderCached();
             Utils.Reclaim(Assets);
             Utils.Reclaim(ref mPrefabTemplates, true);
             Utils.Reclaim(ref mMergeLoadResIDs, true);
