@@ -45,7 +45,7 @@ namespace Jalnera.Framework.Loaders
         {
             if (mWWW != null)
             {
-                IsFrameUpdate = false;
+                if (isRemoveUpdate) IsFrameUpdate = false;
                 mWWW.Dispose();
             }
             mWWW = null;
