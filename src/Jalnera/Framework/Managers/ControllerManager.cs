@@ -179,6 +179,11 @@ namespace Jalnera.Framework.Managers
             // controllerName. If it is already registered, this does nothing.
             Register(command.GetController());
 
+            if (!HasController(controllerName))
+            {
+                return;
+            }
+
             var controller = mControllersMap.GetValue(controllerName);
 
             Jalnera.Framework.Tools.KeyValueList<int, Jalnera.Framework.Interfaces.ICommand> list = null;
