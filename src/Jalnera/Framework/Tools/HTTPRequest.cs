@@ -83,6 +83,7 @@ namespace Jalnera.Framework.Tools{
             this.RequestMethod = string.Empty;
             this.debugData = string.Empty;
             this.applyDebugData = false;
+            this.mAutoConnectTimes = 0;
         }
         
         private void RequestSuccess(){
@@ -152,6 +153,10 @@ namespace Jalnera.Framework.Tools{
         private void OnSendComplete(AsyncOperation oper){
             // The handler is unsubscribed so it runs once per operation.
             oper.completed -= this.OnSendComplete;
+            // A request aborted on timeout completes too; only the current request's answer counts.
+            if((oper as UnityWebRequestAsyncOperation).webRequest != this.mRequester){
+                return;
+            }
             this.StopConnectTimer();
             this.RequestComplete();
         }
@@ -217,6 +222,7 @@ namespace Jalnera.Framework.Tools{
                 // Each timeout aborts the current request, then resends until the attempt count
                 // reaches mConnectFrequency.
                 if(this.mAutoConnectTimes < this.mConnectFrequency){
+                    this.RebuildForResend();
                     this.SendToServer();
                 }else{
                     this.TerminatedByTimeout();
@@ -275,6 +281,15 @@ namespace Jalnera.Framework.Tools{
                 this.mRequester.Dispose();
             }
             this.mRequester = new UnityWebRequest(this.mUrl, this.RequestMethod);
+        }
+
+        private void RebuildForResend(){
+            this.RebuildRequester();
+            if(this.RequestMethod == HTTP_REQUEST_POST){
+                this.InitPOSTRequest();
+            }
+            this.mRequester.downloadHandler = new DownloadHandlerBuffer();
+            this.SetHanderAfterParamsCreate();
         }
 
         private void InitPOSTRequest(){
