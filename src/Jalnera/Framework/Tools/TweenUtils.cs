@@ -121,9 +121,9 @@ namespace Jalnera.Framework.Tools
         {
             if (source == null) { return null; }
             var tween = Tween.Create(source);
-            // sharedMaterials are asset-wide, so every renderer that uses these materials changes
-            // colour too.
-            var mats = source.sharedMaterials;
+            // Renderer.materials gives this renderer its own material instances, so other
+            // renderers are not affected.
+            var mats = source.materials;
             // Start colours are captured once so each frame lerps from a fixed origin. For
             // example, at t = 0.5 white to black gives mid grey.
             var origines = new Color[mats.Length];
@@ -403,8 +403,8 @@ namespace Jalnera.Framework.Tools
             {
                 if (isLocalSpace)
                 {
-                    // In local space, the target's world position is used as a local position.
-                    source.localPosition = Vector3.Lerp(source.localPosition, target.position, t);
+                    // In local space, the target's world position is converted into the parent's space.
+                    source.localPosition = Vector3.Lerp(source.localPosition, source.parent != null ? source.parent.InverseTransformPoint(target.position) : target.position, t);
                     source.localEulerAngles = Vector3.Lerp(source.localEulerAngles, target.localEulerAngles, t);
                 }
                 else
@@ -428,9 +428,9 @@ namespace Jalnera.Framework.Tools
             {
                 if (isLocalSpace)
                 {
-                    // In local mode, the target's world position is interpolated into
-                    // localPosition.
-                    source.localPosition = Vector3.Lerp(originLocal, target.position, t);
+                    // In local mode, the target's world position is converted into the parent's
+                    // space and interpolated into localPosition.
+                    source.localPosition = Vector3.Lerp(originLocal, source.parent != null ? source.parent.InverseTransformPoint(target.position) : target.position, t);
                 }
                 else
                 {
