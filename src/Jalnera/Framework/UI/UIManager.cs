@@ -140,11 +140,9 @@ namespace Jalnera.Framework.UI
         }
         private void ResetPageTracks<T>(ref T view) where T : IView
         {
-            // Peek always looks at the top entry, so only the top of the stack is checked, count
-            // times.
-            for (int i = 0, count = mPageTrackStack.Count; i < count; i++)
+            // Every entry of the stack is checked.
+            foreach (UIPageTrack track in mPageTrackStack)
             {
-                UIPageTrack track = mPageTrackStack.Peek();
                 if (track != null && track.pageInTrack == view)
                 {
                     track.pageInTrack = null;
