@@ -29,7 +29,7 @@ namespace Jalnera.Framework.UI
         /// </summary>
         public Vector2 CanvasResolution { get { return mScaler.referenceResolution;} }
         /// <summary>
-        /// The instance ID of the root object; OnDestory sends a notice with this same ID.
+        /// The instance ID of the root object; OnDestroy sends a notice with this same ID.
         /// </summary>
         public int RootID { get { return gameObject.GetInstanceID(); } }
 
@@ -96,7 +96,7 @@ namespace Jalnera.Framework.UI
             (param as CommonValueNotice<UIRoot>).Value = this;
         }
 
-        void OnDestory()
+        void OnDestroy()
         {
             Singletons<NoticeManager>.Instance.SendNotice(gameObject.GetInstanceID());
         }
