@@ -214,7 +214,7 @@ namespace Jalnera.Framework.UI
         }
 
         /// <summary>
-        /// Remembers the mask position and the alpha passed in so SetMaskToPrevious can undo one
+        /// Remembers the mask position and, when an alpha is given, the current alpha so SetMaskToPrevious can undo one
         /// call. A second call before restoring overwrites the saved index, and a negative alpha
         /// means the alpha is not restored.
         /// </summary>
@@ -222,7 +222,7 @@ namespace Jalnera.Framework.UI
         {
             // Reads mRoot directly, so Target must already have resolved the root.
             mPreviousMaskIndex = mRoot.Mask.SiblingIndex;
-            mPreviousMaskAlpha = alpha;
+            mPreviousMaskAlpha = alpha >= 0f ? Target.Mask.MaskAlpha : -1f;
             if (alpha >= 0f)
             {
                 Target.Mask.MaskAlpha = alpha;
