@@ -35,9 +35,9 @@ namespace Jalnera.Game
             mStartTime = System.TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
 
             var json = Singletons<AssetBundlesManager>.Instance.GetClientConfig("ActivityList");
-            // With no ActivityList client config the config list is never built, yet
-            // UpdateActivityList later reads its Count, so the config has to be loaded before the
-            // first server list arrives.
+            // With no ActivityList client config the config list stays empty, so later server
+            // lists match no configured activity.
+            mActivityConfigDataList = new List<ActivityConfiData>();
             if (json == null) return; 
             ReadActivityListConfig(json);
         }
@@ -164,13 +164,12 @@ namespace Jalnera.Game
             {
                 return false;
             }
-            // start_time and end_time are expected as numeric strings; int.Parse throws on any
-            // other text.
-            if (start == null || start.Count <= 0 || int.Parse(start.str) == 0)
+            // start_time and end_time may be numeric strings or numbers; GetEndTime reads both.
+            if (start == null || GetEndTime(start) == 0)
             {
                 return false;
             }
-            if (end == null || end.Count <= 0 || int.Parse(end.str) == 0)
+            if (end == null || GetEndTime(end) == 0)
             {
                 return false;
             }
