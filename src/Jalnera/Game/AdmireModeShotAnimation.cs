@@ -364,6 +364,8 @@ namespace Jalnera.Game
         private void ResetShotAnimation()
         {
             Clear();
+            nextSongBtn.onClick.AddListener(NextSong);
+            replayBtn.onClick.AddListener(ReplaySong);
             InitShotAnimation();
         }
         private void Clear()
@@ -381,8 +383,8 @@ namespace Jalnera.Game
             }
             mShots.Clear();
             mStateList.Clear();
-            // Init adds these listeners again, so removing them here prevents a second call per
-            // click.
+            // Init and ResetShotAnimation add these listeners again, so removing them here
+            // prevents a second call per click.
             nextSongBtn.onClick.RemoveListener(NextSong);
             replayBtn.onClick.RemoveListener(ReplaySong);
         }
