@@ -51,6 +51,7 @@ namespace Jalnera.Game
             if (m_Animations != null)
             {
                 m_AnimCount = m_Animations.Count;
+                int startIndex = m_CurPlayIndex;
 
                 if (action != null)
                 {
@@ -106,11 +107,13 @@ namespace Jalnera.Game
                     {
                         deltaTime = 0;
                     }
-                    // m_CurPlayIndex is never reset, so a second play starts from where the first
-                    // one ended.
+                    // m_CurPlayIndex is restored to its starting value once the list has finished,
+                    // so a second play starts from the same entry.
                     m_CurPlayIndex += 1;
                     yield return new WaitForSeconds(deltaTime);
                 }
+
+                m_CurPlayIndex = startIndex;
 
                 if (complete != null)
                 {
