@@ -167,11 +167,13 @@ namespace Jalnera.Game
         /// </summary>
         private void SimpleClose(ref INotice param)
         {
-            // The 0.2s background fade ends with another Close(), so this path can close the
-            // widget more than once.
+            // The 0.2s background fade ends with Close() only if the widget is still open.
             m_Bg.DOFade(0, 0.2f).onComplete += () =>
             {
-                Close();
+                if (mIsOpened)
+                {
+                    Close();
+                }
             };
 
             if (_canClose)
@@ -185,8 +187,8 @@ namespace Jalnera.Game
             GameUpdater.Instance.Remove(StartDefault);
             mTime = 0;
 
-            // Closes immediately; OnClose does not wait for the fade above.
-            OnClose();
+            // Closes immediately; Close does not wait for the fade above.
+            Close();
 
         }
 
