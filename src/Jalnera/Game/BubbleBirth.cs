@@ -22,6 +22,11 @@ namespace Jalnera.Game
 			Birth();
 		}
 
+		void OnDestroy()
+		{
+			Physics.gravity = normalGravity;
+		}
+
 
 		public void Birth()
 		{
