@@ -194,8 +194,11 @@ namespace Jalnera.Game
         {
             // Restores the original forword/back pair so the next OnEnable swaps from the
             // inspector assignment again.
-            forword = tempF;
-            back = tempB;
+            if (initIsBack)
+            {
+                forword = tempF;
+                back = tempB;
+            }
             isFlip = false;
         }
     }
