@@ -79,6 +79,7 @@ namespace Jalnera.Game
         private bool mIsDataRefreshing = false;//数据刷新中..
         private bool mIsForbbidenItem = false;//禁止item增加/删除item，item只有一个
         private bool mIsUpdateComponent = false;//是否更新轮播图
+        private bool mResumeLoopOnTouchEnd = false;//触摸结束时恢复自动播放
 
         private int mCurrentStep = 0;//当前步数
         private int mIndex = 0;//标志
@@ -238,6 +239,7 @@ namespace Jalnera.Game
         /// </summary>
         private void CancleAutoPlay()
         {
+            mResumeLoopOnTouchEnd = false;
             autoLoop = false;
             drag = false ;
         }
@@ -336,11 +338,10 @@ namespace Jalnera.Game
                 temp2.Init();
                 temp2.UpdateData(i, _datas[i]);
               
-                // The handlers are attached to the template, not to the new instance temp2.
                 if (m_CarouselTemplates.IsNeedStopCarousel)
                 {
-                    temp.OnOpen += CancleAutoPlay;
-                    temp.OnClose += SetAutoPlay;
+                    temp2.OnOpen += CancleAutoPlay;
+                    temp2.OnClose += SetAutoPlay;
                 }
                 
                 m_CarouselItemCollections.Add(temp2);
@@ -497,7 +498,8 @@ namespace Jalnera.Game
             mTouchArea.localScale = Vector3.one;
             // Placed first among siblings so it draws beneath the other children of this object.
             mTouchArea.SetAsFirstSibling();
-            mTouchArea.sizeDelta = m_ViewRectTran.rect.size;
+            var touchAreaSize = m_ViewRectTran.rect.size;
+            mTouchArea.sizeDelta = touchAreaSize;
             // The view is shrunk to 1x1 and reparented under the new touch area, so the touch
             // area's size, taken from the view's rect before it shrinks, becomes the visible
             // window that masks the slides.
@@ -511,6 +513,7 @@ namespace Jalnera.Game
             }
 
             image.SetNativeSize();
+            mTouchArea.sizeDelta = touchAreaSize;
             image.raycastTarget = false;
 
             m_ViewRectTran.SetParent(mTouchArea);
@@ -576,7 +579,7 @@ namespace Jalnera.Game
                 }
 
                 // CellCount is read after reparenting, so it already counts the new child.
-                if (CellCount == 0)
+                if (CellCount == 1)
                 {
                     t.localPosition = Vector3.zero;
                     mHeader = t;
@@ -585,7 +588,7 @@ namespace Jalnera.Game
 
                 // The new child goes one step after the previous last child, the one at index
                 // CellCount - 2 after reparenting.
-                t.localPosition = offset + (Vector2) GetChild(m_ViewRectTran, CellCount - 1).localPosition;
+                t.localPosition = offset + (Vector2) GetChild(m_ViewRectTran, CellCount - 2).localPosition;
             }
         }
 
@@ -712,8 +715,9 @@ namespace Jalnera.Game
         private void OnTouchStart()
         {
             // Touching resets the auto-advance timer and stops auto-play until release, which
-            // turns it back on.
+            // turns it back on if it was running.
             mCurrTimeDelta = 0;
+            mResumeLoopOnTouchEnd = autoLoop;
             autoLoop = false;
             CheckItemBtnEventHandle(true);
             mPrePos = mLastTouchPos;
@@ -733,7 +737,11 @@ namespace Jalnera.Game
         {
             ShouldCheckEventBtnInTouch(0.05f);
             mCurrTimeDelta = 0;
-            autoLoop = true;
+            if (mResumeLoopOnTouchEnd)
+            {
+                autoLoop = true;
+                mResumeLoopOnTouchEnd = false;
+            }
             // A release cancels any snap in progress before choosing a new target from the swipe
             // direction.
             mIsNormalizing = false; 
