@@ -81,6 +81,7 @@ namespace Jalnera.Game
         private JSONObject mSurplusTimeJson;
         private JSONObject mNextStageInfoJson;
         private SurplusTimeInfo mSurplusTime;
+        private bool mCountDownRunning;
 
         public override UIShowMode PanelShowMode { get { return UIShowMode.PopUp; } }
 
@@ -90,8 +91,7 @@ namespace Jalnera.Game
         {
             base.Init();
             mThumbData = Resources.Load<Texture2D>("UI/bg_cashback").EncodeToPNG();
-            // Registering here without a matching Unregister in Purge means later 412
-            // notifications can still reach this page.
+            // Registration is undone in Purge.
             var profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
             profile.AddLoginStatuReceiver(this);
             profile.Register(this);
@@ -108,6 +108,7 @@ namespace Jalnera.Game
         {
             base.Purge();
             ApplicationExtensions.GetDataProxy<ProfileProxy>(200)?.RemoveLoginStatuReceiver(this);
+            ApplicationExtensions.GetDataProxy<ProfileProxy>(200)?.UnRegister(this);
         }
 
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)
@@ -276,7 +277,7 @@ namespace Jalnera.Game
                     m_CountDownText.gameObject.SetActive(true);
                     m_SurplusTimeText.gameObject.SetActive(false);
                     SetSurplusTimeSec();
-                    UpdateCountDown();
+                    if (!mCountDownRunning) UpdateCountDown();
                 }
             }
         }
@@ -296,9 +297,14 @@ namespace Jalnera.Game
             if (mSurplusTimeSec > 0)
             {
                 m_CountDownText.text = SecondToTime(mSurplusTimeSec);
-                // Every call schedules the next one. Calling UpdateSurplusTime again while a chain
-                // is running starts a second chain, and the count then drops twice per second.
+                // Every call schedules the next one. While a chain is running, UpdateSurplusTime
+                // only resets the count and does not start another chain.
+                mCountDownRunning = true;
                 UIUtils.TimerCount(1f, UpdateCountDown);
+            }
+            else
+            {
+                mCountDownRunning = false;
             }
         }
 
