@@ -113,7 +113,7 @@ namespace Jalnera.Game
 
         void Update()
         {
-            if(Input.GetMouseButtonUp(0))
+            if(Input.GetMouseButtonUp(0) && !(mTween != null && mTween.IsActive()))
             {
                 // Release offset is compared against the last settled scrollbar value: past
                 // +threshold pages right, past -threshold pages left, otherwise it snaps back.
