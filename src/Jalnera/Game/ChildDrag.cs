@@ -56,10 +56,10 @@ namespace Jalnera.Game
                 , eventData.enterEventCamera
                 , out mScreenToLocal))
             {
-                // A move is applied only while the current y lies strictly between mMinY and
-                // mMaxY; the new y itself is not clamped.
-                if (m_RectTrans.anchoredPosition.y < mMaxY && m_RectTrans.anchoredPosition.y > mMinY)
-                    m_RectTrans.anchoredPosition = new Vector2(mOrign.x, (mScreenToLocal - mOffset).y);
+                // A move is applied only while the current y lies between mMinY and mMaxY; the new
+                // y is clamped to that range.
+                if (m_RectTrans.anchoredPosition.y <= mMaxY && m_RectTrans.anchoredPosition.y >= mMinY)
+                    m_RectTrans.anchoredPosition = new Vector2(mOrign.x, Mathf.Clamp((mScreenToLocal - mOffset).y, mMinY, mMaxY));
             }
         }
 
