@@ -81,6 +81,10 @@ namespace Jalnera.Game
             // Swipes are ignored while a carousel move is running.
             if(!leftBtn.interactable)
             {
+                if (Input.GetMouseButtonDown(0))
+                {
+                    mStartPositionX = Input.mousePosition.x;
+                }
                 return;
             }
 
@@ -99,7 +103,7 @@ namespace Jalnera.Game
                 // Integer division by 400. A 500-pixel drag gives 1, so RightAnimation(2) runs. A
                 // -900-pixel drag gives -2, so LeftAnimation(3) runs.
                 int times = (int)offsetPositionX / 400;
-                if (times > 0)
+                if (offsetPositionX > 0)
                 {
                     RightAnimation(times + 1);
                 }
