@@ -441,6 +441,7 @@ namespace Jalnera.Game
 				// The role list is copied as a raw JSON node because JsonUtility cannot fill a
 				// JSONObject field. It is read from the key "role_lis" as written.
 				mCurrentSongSettingInfo.roleList = json["role_lis"];
+				mSongName = mCurrentSongSettingInfo.song_name;
 				mSkeletonParameter = mCurrentSongJSON[mCurrentSongSettingInfo.song_name];
 				mCurrentSongColorJSON = mCurrentSongJSON["bg_color"];
 				// Admire_Index is copied here so StartSong can pass it on as the prelusion's color
@@ -1060,7 +1061,7 @@ namespace Jalnera.Game
 					break;
 				}
 			}
-			// This reads a key named by mSongName, which nothing in this class assigns.
+			// This reads a key named by mSongName, which GetChildrenSongConfig sets from the song settings.
 			m_SongJson = mCurrentSongJSON[mSongName][mInstrumentType.ToString()];
 			if (!mPlaySkeletons.Contains(mSkeletonType))
 			{
