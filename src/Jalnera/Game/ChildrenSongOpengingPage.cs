@@ -42,6 +42,12 @@ namespace Jalnera.Game
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)
         {
             base.OnOpen(sender, arg);
+            index = 0;
+            for (int i = 0; i < skeletons.Length; i++)
+            {
+                skeletons[i].gameObject.SetActive(true);
+                skeletons[i].timeScale = 0;
+            }
             // Playback starts one second after the page opens.
             StartCoroutine(OnWaitTime(1, PlaySkeletonAnimation));
         }
