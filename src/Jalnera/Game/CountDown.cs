@@ -23,6 +23,7 @@ namespace Jalnera.Game
         public bool IsSpecial { get; set; }
         public bool IsClose { get; set; }
         private ProxyModulesData mProxyModulesData;
+        private bool mTimerPending;
         #endregion
         #region Method
 
@@ -71,10 +72,18 @@ namespace Jalnera.Game
         {
             ShowSurplusTime();
             // The chain of one-second timers ends as soon as SurplusTime is no longer positive.
-            if (SurplusTime > 0)
+            // A start while a timer is pending keeps that one chain.
+            if (SurplusTime > 0 && !mTimerPending)
             {
-                UIUtils.TimerCount(1, StartCountDown);
+                mTimerPending = true;
+                UIUtils.TimerCount(1, OnTimerTick);
             }
+        }
+
+        private void OnTimerTick()
+        {
+            mTimerPending = false;
+            StartCountDown();
         }
 
         /// <summary>
