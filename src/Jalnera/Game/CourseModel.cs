@@ -281,9 +281,8 @@ namespace Jalnera.Game
 
 		string ReplaceUrl(string old)
         {
-            string temStr = string.Empty;
-            // Backslashes are removed from the links; a link with no backslash, or null, becomes
-            // an empty string.
+            string temStr = old ?? string.Empty;
+            // Backslashes are removed from the links; a null link becomes an empty string.
             if (old != null && old.Contains("\\"))
             {
                 temStr = old.Replace("\\", "");
