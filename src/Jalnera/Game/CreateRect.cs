@@ -63,13 +63,10 @@ namespace Jalnera.Game
 
 			private set
 			{
-				// Only false changes the toggles. Setting true leaves the current selection as it
-				// is.
-				if (!value)
-				{
-					m_GenderTogs[0].isOn = false;
-					m_GenderTogs[1].isOn = true;
-				}
+				// Sets the toggles and the gender index to match the value.
+				m_GenderTogs[0].isOn = value;
+				m_GenderTogs[1].isOn = !value;
+				mGenderIndex = value ? 0 : 1;
 			}
 		}
 		public string BabyName
