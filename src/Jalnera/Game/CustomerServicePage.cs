@@ -35,6 +35,7 @@ namespace Jalnera.Game
 
 
         private string mTipContent;
+        private TextAnchor mTipAlignment;
         private string mCopyContent;
 
         private Sprite mGzhPic;
@@ -144,6 +145,7 @@ namespace Jalnera.Game
 
             //设置问题板块默认显示
             this.m_Tip.text = mTipContent;
+            this.mTipAlignment = this.m_Tip.alignment;
 
             this.m_QuestionContent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, totalHeight);
         }
@@ -221,6 +223,8 @@ namespace Jalnera.Game
             {
                 this.m_QuestionScroll.gameObject.SetActive(true);
                 this.m_AnswerScroll.gameObject.SetActive(false);
+                m_Tip.alignment = mTipAlignment;
+                m_Tip.text = mTipContent;
             }
             this.m_QuestionScroll.verticalNormalizedPosition = 1;
 
