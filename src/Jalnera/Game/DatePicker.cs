@@ -92,9 +92,9 @@ namespace Jalnera.Game
                 mCollectors[i].SetItemList(cells);
                 m_ChangeDate[i].InitSlider(ref cells);
                 // The range must be set before CurrentDate below, because the setter wraps
-                // neighbours within it. Each wheel starts from the start date's component up to
-                // today's.
-                mCollectors[i].ClampDate(startDate[i], curDate[i]);
+                // neighbours within it. The year wheel starts from the start date's year, month
+                // and day start from 1, each up to today's.
+                mCollectors[i].ClampDate(i == 0 ? startDate[i] : 1, curDate[i]);
                 if (i > 1)
                 {
                     // Subscribed before CurrentDate is set, since the day setter calls getWeek.
@@ -123,7 +123,7 @@ namespace Jalnera.Game
             if (pickArg != null)
             {
                 // The callback is taken before Clean returns the arg to the pool.
-                onConfirm += pickArg.OnConfirm;
+                onConfirm = pickArg.OnConfirm;
             }
             m_Cancel.interactable = true;
             m_Confirm.interactable = true;
