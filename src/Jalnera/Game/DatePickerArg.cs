@@ -63,6 +63,8 @@ namespace Jalnera.Game
         {
             OnConfirm = null;
             OnCancel = null;
+            LoadedCallBack = null;
+            UINameOverride = null;
         }
     }
 }
