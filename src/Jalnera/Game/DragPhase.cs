@@ -38,6 +38,10 @@ namespace Jalnera.Game
             {
                 this.dragOldPosList.Clear(false);
             }
+            else
+            {
+                this.dragOldPosList = new KeyValueList<GameObject, Vector3>();
+            }
             rightCount = 0;
             readyGamePhase = Foundation.GetReadyGamePhase();
             readyParam = readyGamePhase.ReadyParam;
