@@ -120,6 +120,7 @@ namespace Jalnera.Game
         private void OnDestroy()
         {
             isDestroy = true;
+            Singletons<NoticeManager>.Instance.Unregister(2250, AfterLoginSuccess);
             ApplicationExtensions.RemoveAllUI(m_StartGame.gameObject);
         }
         private bool mIsEvaluated;
