@@ -42,9 +42,15 @@ namespace Jalnera.Game
             {
                 m_ExtendTime.Clear();
             }
+            m_SetGameTIme.onClick.RemoveListener(OnConmitSetGameTime);
             m_SetGameTIme.onClick.AddListener(OnConmitSetGameTime);
             Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>(207).GetExtendGameTime("1", ref m_ExtendTime);
             Reset();
+            // The first entry, shown as the caption, is the one committed unless another is picked.
+            if (m_ExtendTime != null)
+            {
+                m_setTime = int.Parse(m_ExtendTime[0]);
+            }
         }
 
         protected override void OnClose(object sender = null, IUIEventArg arg = null)
@@ -89,8 +95,8 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// m_setTime is only set when the dropdown value changes. If the user never changes it, the
-        /// value sent here is 0. ResidueTime gets minutes, while the lock notice gets seconds
+        /// m_setTime is set to the first entry when the page opens, and again when the dropdown
+        /// value changes. ResidueTime gets minutes, while the lock notice gets seconds
         /// through SetTime.
         /// </summary>
         private void OnConmitSetGameTime()
