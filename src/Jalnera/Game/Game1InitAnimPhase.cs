@@ -108,8 +108,8 @@ namespace Jalnera.Game
 
             pickBubbleConfigPhase = Foundation.GetGamePhase<PickBubbleConfigPhase>();
             game_1_Sources = pickBubbleConfigPhase.Game1Res;
-            // Clips are queued only when the slow clip exists; PlayHintAudio and PlayCorrectAudio
-            // read the clips' names without a null check.
+            // Clips are queued only when the slow clip exists; PlayCorrectAudio
+            // reads the quick clip's name without a null check.
             if(game_1_Sources != null)
             {
                 m_Capital.sprite = game_1_Sources.Capital;
@@ -214,6 +214,11 @@ namespace Jalnera.Game
         {
             // A zero wait still moves the audio call to a later frame.
             yield return new WaitForSeconds(0);
+            if (this.m_PronunciationSlow == null)
+            {
+                InitEnd();
+                yield break;
+            }
             Foundation.PlayGameAudio(this.m_PronunciationSlow.name, 0, false, InitEnd);
         }
         
