@@ -72,7 +72,7 @@ namespace Jalnera.Game
             e.onMessageBoxClose = OnDisconnectInStudingConfirm;
             e.confirmContent = "disconnect_study_later".ToLocalsLanguage();
             e.cancelContent = "disconnect_reconnect_cn".ToLocalsLanguage();
-            e.responser = new CommonResponser<UnityAction, UnityAction>() { Success = OnDisconnectInStudingReTry, Failed = OnDisconnectInStudingConfirm };
+            e.responser = new CommonResponser<UnityAction, UnityAction>() { Success = OnDisconnectInStudingConfirm, Failed = OnDisconnectInStudingReTry };
         }
 
         void OnDisconnectInStudingReTry()
