@@ -290,6 +290,7 @@ namespace Jalnera.Game
             for (int j = 0; j < c; j++)
             {
                 item = mPreloadItems[j];
+                if (item == null) continue;
                 if (b)
                 {
                     if (item.loadType != 0) loader.AddLoad(item.loadType, item.resName);
