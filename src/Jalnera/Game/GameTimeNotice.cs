@@ -26,19 +26,19 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// The instance is pooled before usedTime is assigned, so the assignment writes to an
-        /// object that is already back in the pool.
+        /// The measured usedTime is copied to the caller before the instance can go back to
+        /// the pool.
         /// </summary>
         public void EndTimer(ref float usedTimeValue, bool isReset = true)
         {
             isResetTime = isReset;
             SetSubCommand(2);
             Singletons<NoticeManager>.Instance.SendCommand(116, 1032, this);
+            usedTimeValue = usedTime;
             if (isReset)
             {
                 Pooling<GameTimeNotice>.To(this);
             }
-            usedTime = usedTimeValue;
         }
 
         /// <summary>
