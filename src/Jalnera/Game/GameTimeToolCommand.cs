@@ -182,9 +182,13 @@ namespace Jalnera.Game
 
         public void StartGameTimer()
         {
-            // Every call starts a new coroutine, so a second start while one is already running
-            // adds the time twice per frame.
-            StartCoroutine(GameTimer());
+            // Every call replaces any counting coroutine that is still running, so time is
+            // added once per frame.
+            if (mTimerRoutine != null)
+            {
+                StopCoroutine(mTimerRoutine);
+            }
+            mTimerRoutine = StartCoroutine(GameTimer());
         }
         public IEnumerator GameTimer()
         {
@@ -234,6 +238,7 @@ namespace Jalnera.Game
 
         private float mTimeDelta;
         private float mTimeCount;
+        private Coroutine mTimerRoutine;
         public void ResetTime()
         {
             m_UsedTime = 0;
