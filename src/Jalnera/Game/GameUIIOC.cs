@@ -160,7 +160,8 @@ namespace Jalnera.Game
                     }
                 }
             }
-            mPartsUIAgent.CustomUI.SetActive(true);
+            if (mPartsUIAgent.CustomUI != null)
+                mPartsUIAgent.CustomUI.SetActive(true);
         }
         private void CheckUIAgentOpen()
         {
