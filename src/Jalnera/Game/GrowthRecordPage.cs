@@ -138,7 +138,7 @@ namespace Jalnera.Game
                     SetShareState(data.course_img.Find((CourseStatuImage cImg) =>
                     {
                         return cImg.img_index == 2;
-                    }).share_pic, data.LearnedDay, () => {
+                    })?.share_pic, data.LearnedDay, () => {
                         TweenUtils.ScaleTo(transform, Vector3.one, 0.2f, EaseType.EaseOutExpo);
                         TweenUtils.FadeTo(mGraphics, mAphlas, 0.2f, EaseType.EaseOutExpo);
                     });
@@ -148,7 +148,7 @@ namespace Jalnera.Game
                     SetShareState(data.course_img.Find((CourseStatuImage cImg) =>
                     {
                         return cImg.img_index == 1;
-                    }).share_pic, data.LearnedDay, () => {
+                    })?.share_pic, data.LearnedDay, () => {
                         TweenUtils.ScaleTo(transform, Vector3.one, 0.2f, EaseType.EaseOutExpo);
                         TweenUtils.FadeTo(mGraphics, mAphlas, 0.2f, EaseType.EaseOutExpo);
                     });
