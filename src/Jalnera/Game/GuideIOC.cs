@@ -202,7 +202,7 @@ namespace Jalnera.Game
 			{
 				RectTransform guideTarget = null;
 				string targetName = (target as IValueHolder<string>).GetValue();
-				var step = mAllGuideSteps.IsContainsKey(targetName) ? mAllGuideSteps[targetName] : null;
+				var step = mAllGuideSteps != null && mAllGuideSteps.IsContainsKey(targetName) ? mAllGuideSteps[targetName] : null;
 				guideTarget = step?.RectTFForGuide;
 				mGuideComp.GuideMasker.GuideToTarget(guideTarget);
 				if (!mIsGuideStart)
