@@ -97,7 +97,7 @@ namespace Jalnera.Game
 					mIsIconVisable = false;
 					return;
 				}
-				if(!m_BlockName.gameObject.activeSelf)
+				if(!m_BlockName.transform.parent.gameObject.activeSelf)
 				{
 					m_BlockName.transform.parent.gameObject.SetActive(true);
 				}
