@@ -42,10 +42,10 @@ namespace Jalnera.Game
 
 		public virtual void Init()
 		{
-			// The first instance of each type wins. Later instances are not registered, and the
-			// static map keeps the first one even after it is destroyed.
-			if (!mRegisterList.ContainsKey(GetType().Name)) {
-				mRegisterList.Add (GetType ().Name, this);
+			// The first live instance of each type wins. Later instances are not registered while
+			// it lives; once it is destroyed, the next instance to run Init takes its place.
+			if (!mRegisterList.ContainsKey(GetType().Name) || mRegisterList[GetType().Name] == null) {
+				mRegisterList[GetType ().Name] = this;
 			}
 			Proxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>();
 		}
