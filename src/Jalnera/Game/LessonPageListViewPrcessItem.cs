@@ -248,6 +248,10 @@ namespace Jalnera.Game
         /// </summary>
         private int OnComparison(ListItemCacher a, ListItemCacher b)
         {
+            if (a.ItemShell == null)
+                return 1;
+            if (b.ItemShell == null)
+                return -1;
             if (a.UnitPos.x >= b.UnitPos.x)
                 return 1;
 
