@@ -18,7 +18,7 @@ namespace Jalnera.Game
         private Image m_SliderMask;
 
         /// <summary>
-        /// Drives the level list and the lesson list, each with five reused slide units that
+        /// Drives the level list and the lesson list, each with up to five reused slide units that
         /// animate in and out one per timer tick.
         /// </summary>
         public SlideView1 LevelListView => m_LevelListView;
@@ -110,10 +110,10 @@ namespace Jalnera.Game
 
         private void InitLevelSlider()
         {
-            // Five units are created whatever the data length; fewer than five data entries would
-            // make CreateLevelItem index past the end.
-            m_LevelItems = new ISlideUnit[5];
-            for (int i = 0; i < 5; i++)
+            // Five units are created, or fewer when there are fewer data entries, so
+            // CreateLevelItem stays within the data.
+            m_LevelItems = new ISlideUnit[Mathf.Min(5, m_levelDataList.Length)];
+            for (int i = 0; i < m_LevelItems.Length; i++)
             {
                 CreateLevelItem(i);
             }
@@ -123,8 +123,8 @@ namespace Jalnera.Game
         private Action lessonFinishPlayed;
         private void InitLessonsSlider()
         {
-            m_LessonsItems = new ISlideUnit[5];
-            for (int i = 0; i < 5; i++)
+            m_LessonsItems = new ISlideUnit[Mathf.Min(5, m_LessonsDataList.Length)];
+            for (int i = 0; i < m_LessonsItems.Length; i++)
             {
                 CreateLessonsItem(i);
             }
