@@ -112,9 +112,9 @@ namespace Jalnera.Game
         public void AddCompleteCount()
         {
             m_CurCompleteCount++;
-            // The comparison is >= because extra loop completions may push the count past the
-            // total.
-            if (m_CurCompleteCount >= m_AnimCount)
+            // The comparison is == so the stage advances only once, even if extra loop completions
+            // push the count past the total.
+            if (m_CurCompleteCount == m_AnimCount)
             {
                 InitSpine();
                 if (next == null)
