@@ -104,13 +104,16 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// Expects the notice to be a LittleOHintNotice, because isSmallO is read from it.
+        /// A LittleOHintNotice sets isSmallO; a notice without one keeps the current value.
         /// </summary>
         private void HintExit(ref Framework.Interfaces.INotice param)
         {
             LittleOHintNotice littleOHintNotice = param as LittleOHintNotice;
 
-            isSmallO = littleOHintNotice.isSmallO;
+            if (littleOHintNotice != null)
+            {
+                isSmallO = littleOHintNotice.isSmallO;
+            }
             // Setting step back to 0 makes the next NEXT notice reload the config as a fresh first
             // step.
             ResetHint();
@@ -189,6 +192,11 @@ namespace Jalnera.Game
         /// </summary>
         private void GetTimeConfig()
         {
+            if (mProxyEnMissions == null)
+            {
+                stepTimes = new List<float>();
+                return;
+            }
             if (curLevel != 4)
             {
                 ModelConfigBase mModelConfig = mProxyEnMissions.GetTabelModel(Consts.TABLE_VIDEOGAMA_HINT);
