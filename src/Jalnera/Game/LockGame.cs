@@ -147,14 +147,14 @@ namespace  Jalnera.Game
         {
             if (pause)
             {
-                if (timer != null)
+                if (timer != null && calTime)
                 {
                     timer.Pause(null);
                 }
             }
             else
             {
-                if (timer != null)
+                if (timer != null && calTime)
                 {
                     timer.GoOn();
                 }
