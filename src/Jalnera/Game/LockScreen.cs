@@ -160,8 +160,14 @@ namespace Jalnera.Game
 
             // The residue time is read once here and again below; any value of zero or less falls
             // back to the full countdown.
-            mProfileProxy.GetLockTime();
-            CurResidueTime = mProfileProxy.LockResidueTime;
+            if (mProfileProxy != null)
+            {
+                mProfileProxy.GetLockTime();
+                if (mProfileProxy.LockResidueTime > 0)
+                {
+                    CurResidueTime = mProfileProxy.LockResidueTime;
+                }
+            }
             string lockstate = mLocalData.GetLocalStringData(cellphone+LOCK_STATE);
             isBatteryElectricFull = (lockstate == "TRUE");
             // A saved "TRUE" means the last session ended mid countdown, so the battery is
