@@ -271,9 +271,8 @@ namespace Jalnera.Game
             TweenUtils.FadeTo(mGraphics, 0f, 0f, EaseType.Linear);
 
             base.OnOpen(sender, arg);
-            // The proxy is accessed through its field here, not the property. It relies on the
-            // property having already loaded it, which happens before OnOpen reaches this line.
-            mProfileProxy.Register(this);
+            // The proxy is accessed through the property here, which loads it on first use.
+            this.ProfileProxy.Register(this);
 
             // CheckSender must run before CheckWechatUI, because SetOldSender inside it may
             // overwrite these flags.
@@ -690,6 +689,7 @@ namespace Jalnera.Game
             {
                 mTimer.CancelTimer();
                 mTimer = null;
+                mIsLoginSend = false;
             }
         }
 
