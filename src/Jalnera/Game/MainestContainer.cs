@@ -273,7 +273,13 @@ namespace Jalnera.Game
 
         private void RequestMainestCourseData<I>(ref I target)
         {
-            // A plain course refresh never fetches the overview or runs the completion callback.
+            // A plain course refresh never fetches the overview or runs the completion callback;
+            // while another refresh is still waiting for replies, that refresh already fetches
+            // the course data.
+            if (this.mShouldRequestNavData)
+            {
+                return;
+            }
             this.mShouldRequestNavData = false;
             RequsetCourseData();
         }
