@@ -185,6 +185,11 @@ namespace Jalnera.Game
 				m_ContinueLessonBtn.Visible(process0);
 				m_StartLessonBtn.Visible(!process0);
 			}
+			else
+			{
+				m_ContinueLessonBtn.Visible(false);
+				m_StartLessonBtn.Visible(false);
+			}
 		}
 
 
