@@ -82,6 +82,8 @@ namespace Jalnera.Game
             cancelContent = string.Empty;
             confirmContent = string.Empty;
             UIThemeName = string.Empty;
+            isShowCloseBtn = false;
+            isOverrideSorting = false;
         }
 
         /// <summary>
