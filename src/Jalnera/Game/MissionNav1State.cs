@@ -123,7 +123,7 @@ namespace Jalnera.Game
         /// </summary>
         void OnUnlockScreen(ref INotice param)
         {
-            RemoveNotice ((int)MissionFSMNoticeIDs.HIDE_LOCK_SCREEN, OnUnlockScreen);
+            RemoveNotice ((int)NoticeIDs.Locked, OnUnlockScreen);
             this.ShowStateContent ();
             IslandRotate(tvalue);
         }
