@@ -45,13 +45,12 @@ namespace Jalnera.Game
 
             RemoveNotice((int)NoticeIDs.GamePass, OnFinish);
 
-            // Reset to 0 before the comparison, so another round is chained whenever StageIDs
-            // holds more than one entry.
-            curGameIndex = 0;
-
+            // Another round is chained until the last entry of StageIDs has been played.
             if (curGameIndex != proxy.StageIDs.Length - 1)
 
             {
+
+                curGameIndex++;
 
                 MissionTransitionStateParam pp = new MissionTransitionStateParam();
 
@@ -61,8 +60,8 @@ namespace Jalnera.Game
 
                 GameNormalStateParam gpp = new GameNormalStateParam();
 
-                // The next review always starts with game ID 0.
-                gpp.gameID = 0;
+                // The next review starts with the next game index.
+                gpp.gameID = curGameIndex;
 
 
 
