@@ -49,7 +49,7 @@ namespace Jalnera.Game
 
             mNoticeManager = Singletons<NoticeManager>.Instance;
 
-            // Registered without a matching unregister in DeinitState, so each entry adds one more
+            // Unregistered in DeinitState, so each entry holds a single
             // handler.
             mNoticeManager.Register((int)MissionFSMNoticeIDs.TO_NAVIGATION, ToNavigation);
 
@@ -73,6 +73,8 @@ namespace Jalnera.Game
             base.DeinitState();
 
             mPanelType = null;
+
+            mNoticeManager?.Unregister((int)MissionFSMNoticeIDs.TO_NAVIGATION, ToNavigation);
 
             mNoticeManager = null;
 
