@@ -38,8 +38,10 @@ namespace Jalnera.Game
             if (source == null)
             {
                 DebugUtils.LogInColor("error: ", tabelName, " is null.");
+                Source = null;
+                return;
             }
-            // A null source is logged but still copied, so this throws after the log.
+            // A null source is logged and leaves the table empty.
             Source = source.Copy();
         }
 
