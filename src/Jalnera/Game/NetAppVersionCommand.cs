@@ -175,7 +175,7 @@ namespace Jalnera.Game
                 // throws on a version that is not numeric.
                 var appServerVerson = int.Parse(result.version_code);
                 var appVerson = int.Parse(Singletons<Services>.Instance.AppVersion);
-                Singletons<LocalsManager>.Instance.IsExamine = appServerVerson > appVerson ? true : false;
+                Singletons<LocalsManager>.Instance.IsExamine = appVerson > appServerVerson ? true : false;
             }
         }
 
