@@ -332,10 +332,9 @@ namespace Jalnera.Game
                 else
                 {
                     // Queued requests go first: Commit sends one queued request, and this request
-                    // is sent directly only when the queue was empty, otherwise it is not sent by
-                    // this call.
-                    if (!Commit())
-                        request.Send(RecivedResult, NetError);
+                    // is sent directly after it.
+                    Commit();
+                    request.Send(RecivedResult, NetError);
                 }
             }
         }
