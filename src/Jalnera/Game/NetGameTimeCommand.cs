@@ -333,6 +333,8 @@ namespace Jalnera.Game
                 float residue = Profile.ResidueTime - notice.Value;
                 residue = Mathf.Max(0, residue);
                 Debug.Log("set residue time to server(application pause): "+residue);
+                clientLockDownNotice.residueTime = residue;
+                SetGameTime(clientLockDownNotice, null, string.Empty);
                 Debug.Log("profile residueTime " + Profile.ResidueTime);
                 Pooling<ClientLockDownTimeNotice>.To(clientLockDownNotice);
                 Pooling<CommonValueNotice<float>>.To(notice);
