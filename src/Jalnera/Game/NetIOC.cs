@@ -522,8 +522,8 @@ namespace Jalnera.Game
         {
             IPlayedData notice = target as IPlayedData;
             ProxyEnMissions mProxyMission = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
-            notice.ChildID = mProfile.ChildID;
-            notice.UserID = mProfile.UserId;
+            notice.ChildID = Profile.ChildID;
+            notice.UserID = Profile.UserId;
             notice.Level = mProxyMission.Level;
             notice.StageIDs = mProxyMission.StageIDs;
             notice.GameRelateId = mProxyMission.EnGameRelateId;
@@ -880,7 +880,8 @@ namespace Jalnera.Game
             // 402 means the token cannot be recovered and the app quits after the box; 403 asks
             // the distributer to refresh the token for this endpoint; anything else shows a
             // generic error carrying the client code.
-            switch ((int)result["ret_code"].f)
+            int retCode = result.HasField("ret_code") ? (int)result["ret_code"].f : -1;
+            switch (retCode)
             {
                 case 402:
                 {
