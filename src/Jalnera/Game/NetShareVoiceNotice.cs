@@ -30,8 +30,9 @@ namespace Jalnera.Game
             {
                 this.PicturebookID = picturebookID;
                 this.ChildID = childID;
-                // Clears the old list before it is replaced.
-                this.AudioData.Clear(false);
+                // Clears the old list before it is replaced, unless it is the same list.
+                if (!ReferenceEquals(this.AudioData, audioData))
+                    this.AudioData.Clear(false);
                 this.AudioData = audioData;
                 this.Completion = completion;
                 Call(AppCommands.NetSend, AppNetCommandNames.NetShareVoice, NetShareVoiceCommand.SUB_SAVE_UPLOAD_VOICE);
