@@ -222,12 +222,15 @@ namespace Jalnera.Game
 
         private void GetBoyFavouriteList(ref INotice param)
         {
-            // Unregisters at once so later HTTP replies do not reach this handler again.
-            NoticeManager.Instance.Unregister(NoticeCmdType.HttpResult, GetBoyFavouriteList);
             NetResultNotice netNotice = param as NetResultNotice;
-            // If the boy request fails or a different task answers, the girl request is never sent
-            // and ParseDataToList never runs, leaving both lists empty.
-            if (netNotice.NetTaskID == (int)NetTaskType.GetChildNameList && netNotice.IsNetSuccess)
+            // Replies from other tasks are ignored and the handler keeps waiting.
+            if (netNotice.NetTaskID != (int)NetTaskType.GetChildNameList)
+                return;
+            // Unregisters once the name-list reply arrives so later HTTP replies do not reach this
+            // handler again.
+            NoticeManager.Instance.Unregister(NoticeCmdType.HttpResult, GetBoyFavouriteList);
+            // The girl request is sent whether or not the boy request worked.
+            if (netNotice.IsNetSuccess)
             {
                 string[] names = netNotice.GetNetResult<ChildDataInfo>().name_list;
                 if(names !=null && names.Length >0)
@@ -235,9 +238,9 @@ namespace Jalnera.Game
                     LabelElementPair pairInfo = LabelElementPair.Create("最受欢迎", names,true);
                     mNameBoyDataList.Add(pairInfo);
                 }
-                NoticeManager.Instance.Register(NoticeCmdType.HttpResult, GetGirlFavouriteList);
-                Pooling<NetNotice>.From().GetChildHotNameList("2");
             }
+            NoticeManager.Instance.Register(NoticeCmdType.HttpResult, GetGirlFavouriteList);
+            Pooling<NetNotice>.From().GetChildHotNameList("2");
         }
 
         private void GetGirlFavouriteList(ref INotice param)
@@ -370,11 +373,11 @@ namespace Jalnera.Game
             else
             {
                 RecycleLabels();
-                // Index 0 is skipped when popular names are excluded, which relies on the popular
-                // group being first; if that fetch returned nothing, the first letter group is
-                // skipped.
-                for (int i = m_IsFilterContainFavourate?0:1; i < dataList.Count; i++)
+                // The popular group is skipped when popular names are excluded.
+                for (int i = 0; i < dataList.Count; i++)
                 {
+                    if (!m_IsFilterContainFavourate && dataList[i].IsFavourate)
+                        continue;
                     string[] content = dataList[i].Filter(str, false);
                     if(content !=null)
                     {
