@@ -206,9 +206,9 @@ namespace Jalnera.Game {
                 IsCharacterOK = false;
                 return false;
             }
-            // An empty account would make Contains always true and fail this rule; the field
+            // An empty account would make Contains always true, so it is skipped here; the field
             // starts empty and stays empty until an account is set.
-            IsContainAccountSpaceOk = (!password.Contains(" ") && !password.Contains(mCurrentAccount));
+            IsContainAccountSpaceOk = (!password.Contains(" ") && (string.IsNullOrEmpty(mCurrentAccount) || !password.Contains(mCurrentAccount)));
             IsLengthOK = password.Length >= 6 && password.Length <= 20;
             bool isContainCapital = Regex.IsMatch(password, mPatternMatchCapital);
             bool isContainLowercase = Regex.IsMatch(password, mPatternMatchLowercase);
