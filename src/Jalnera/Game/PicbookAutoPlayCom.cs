@@ -482,12 +482,12 @@ namespace Jalnera.Game
             {
                 return;
             }
-            // The story clip starts newPageDelay seconds after the page settles; bgAudioClip must
-            // be non-null here, because its length is read below without a check.
+            // The story clip starts newPageDelay seconds after the page settles; a missing
+            // bgAudioClip counts as zero length below.
             mStoyVoiceTimer = new FramesTimer(newPageDelay, 1, false);
             mStoyVoiceTimer.Start(DelayPlayStoryAudio, null, 1.0f);
             //等待背景音频播放完成
-            m_TxtEffDelayTime = curPicbookUnit.bgAudioClip.length + newPageDelay;
+            m_TxtEffDelayTime = (curPicbookUnit.bgAudioClip == null ? 0 : curPicbookUnit.bgAudioClip.length) + newPageDelay;
             //等待字幕音频播放完成
             if (curPicbookUnit.audioClip != null)
             {
