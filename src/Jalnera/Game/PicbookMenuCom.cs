@@ -42,6 +42,7 @@ namespace Jalnera.Game
         [SerializeField] private UIEffectGroup m_Effects;
         [SerializeField] private ButtonsView m_ButtonView = new ButtonsView();
         private FramesTimer framesTimer;
+        private List<FramesTimer> openTimers = new List<FramesTimer>();
         private List<Button> mButtons;
         /// <summary>
         /// Overwritten from the header data's bookType in InitRes; it is also the book number sent
@@ -62,10 +63,13 @@ namespace Jalnera.Game
             m_OnModulePageEvent.RemoveAllListeners();
             m_OnPicbookExitEvent.RemoveAllListeners();
 
-            // Only the timer from the last button click is kept here; the three opening timers in
-            // OpenUI are not stored and so are not reclaimed.
+            // Only the timer from the last button click is kept here; the opening timers from
+            // OpenUI are kept in openTimers and reclaimed below.
             Utils.Reclaim(framesTimer);
             framesTimer = null;
+            foreach (var openTimer in openTimers)
+                Utils.Reclaim(openTimer);
+            openTimers.Clear();
 
             m_Effects?.Clean();
             m_Effects = null;
@@ -140,13 +144,19 @@ namespace Jalnera.Game
             float getOneModelBookDataTime = m_MenuOpenEffectTimes.GetOneModuleBookDataTime();
 
             //延时回复主面板可见性
-            new FramesTimer(mainPanelRecome, 1, false).Start(SetMainPanelRecome, null, 1);
+            var mainPanelTimer = new FramesTimer(mainPanelRecome, 1, false);
+            mainPanelTimer.Start(SetMainPanelRecome, null, 1);
+            openTimers.Add(mainPanelTimer);
 
             //延时显示进出按钮两朵花
-            new FramesTimer(coverRecome, 1, false).Start(SetFruitRecome, null, 1);
+            var coverTimer = new FramesTimer(coverRecome, 1, false);
+            coverTimer.Start(SetFruitRecome, null, 1);
+            openTimers.Add(coverTimer);
 
             //延时获取绘本数据
-            new FramesTimer(getOneModelBookDataTime, 1, false).Start(OnGetOneModeuleBookData, null, 1);
+            var bookDataTimer = new FramesTimer(getOneModelBookDataTime, 1, false);
+            bookDataTimer.Start(OnGetOneModeuleBookData, null, 1);
+            openTimers.Add(bookDataTimer);
         }
 
         /// <summary>
