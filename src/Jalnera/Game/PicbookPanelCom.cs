@@ -179,6 +179,7 @@ namespace Jalnera.Game
             if (mPicTimer != null) mPicTimer.Stop();
 
             m_picBook.DOKill();
+            m_picBook.rectTransform.DOKill();
         }
 
         public void Renege()
@@ -190,6 +191,7 @@ namespace Jalnera.Game
             if (mPicTimer != null) mPicTimer.Stop();
 
             m_picBook.DOKill();
+            m_picBook.rectTransform.DOKill();
             // Alpha goes to 0 so the next page can fade in from invisible.
             m_picBook.color = new Color(1, 1, 1, 0);
 
