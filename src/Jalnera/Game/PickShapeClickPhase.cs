@@ -75,6 +75,13 @@ namespace Jalnera.Game
             Foundation.PlayGameAudio("game_01_click");
             Transform tf = arg0.target;
             if (tf == null) return;
+            // The release of a press that OnClickDown has judged on this object is not judged
+            // again; the mark lasts only until this release.
+            if (tf.gameObject == m_CurPickObj)
+            {
+                m_CurPickObj = null;
+                return;
+            }
             m_CurPickObj = tf.gameObject;
             if (m_Answers.Contains(m_CurPickObj))
             {
@@ -93,6 +100,7 @@ namespace Jalnera.Game
             {
                 OnPick(tf, false, false);
             }
+            m_CurPickObj = null;
         }
 
         /// <summary>
