@@ -123,7 +123,10 @@ namespace Jalnera.Game
         /// </summary>
         void GiveAutoRes()
         {
+            dataList = new List<PicbookData>();
+            fengmian = new PicbookData();
             fengmian.mCardImg = m_AutoPic;
+            bg = new PicbookData();
             bg.mCardImg = m_AutoPic;
             // The placeholder book has 15 pages so that auto play still has content to flip.
             for (int i = 0; i < 15; i++)
@@ -159,8 +162,8 @@ namespace Jalnera.Game
             subtitle = null;
             subtitleContentText = null;
             Utils.Reclaim(ref bookList, true, true);
-            mLastSprite.Reclaim();
-            mCurrentSprite.Reclaim();
+            mLastSprite?.Reclaim();
+            mCurrentSprite?.Reclaim();
             modelSpineBook = null;
             m_AutoPic = null;
             fengmian.Reclaim();
@@ -314,9 +317,9 @@ namespace Jalnera.Game
             if (resetType == -1)
             {
                 CommonValueNotice<int> notice = Pooling<CommonValueNotice<int>>.From();
-                // In auto mode the reset jumps to page index 4; after a click it continues in auto
-                // mode with -1.
-                notice.Call(2132, 4);
+                // In auto mode the reset restarts auto play with -1; after a click it continues in
+                // auto mode with -1.
+                notice.Call(2132, -1);
                 Pooling<CommonValueNotice<int>>.To(notice);
             }
             //2.当是点击触发 恢复默认保留上一个背景
