@@ -427,7 +427,8 @@ namespace Jalnera.Game
                 {
                     if (res.cardWordAudio != null)
                     {
-                        m_animationQueue.Add(new SimpleVoiceSoundExecuter(res.cardWordAudio.name, () =>
+                        m_animationQueue.Add(new SimpleVoiceSoundExecuter(res.cardWordAudio.name, null));
+                        m_animationQueue.Add(new SimpleVoiceSoundExecuter("", () =>
                         {
                             if (m_isAutoPlayGame)
                             {
