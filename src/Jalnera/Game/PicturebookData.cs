@@ -253,8 +253,8 @@ namespace Jalnera.Game
         UpdateUnlockState();
       }
 
-      // Entry 1 is always unlocked after the VIP or progress pass, since the reordered list puts
-      // book 1 at index 1 (see the loop below).
+      // Entry 1 is always unlocked after the VIP or progress pass; the reordered list puts the
+      // last book there, left of book 1 (see the loop below).
       moduleiListItemData[1].isUnLock = true;
     }
 
@@ -360,9 +360,9 @@ namespace Jalnera.Game
           SetBookContain(bookID, cardPicCount);
           allPicbookModuleResDic.Put(cardCount, moduleDataList);
         }
-      }
 
-      UpdatePookUnlock();
+        UpdatePookUnlock();
+      }
     }
 
     /// <summary>
