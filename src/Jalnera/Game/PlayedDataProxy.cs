@@ -160,11 +160,27 @@ namespace Jalnera.Game
             }
             else
             {
-                // Once every record is sent, the saved string and its exists flag are cleared so
-                // the next start does not resend.
+                // Once every record is sent, the current child's saved records are removed, and the
+                // saved string and its exists flag are cleared when no records remain.
                 localData_Syncing = false;
-                this.mPlayerLocalData.DeleteKey(UserLocalPlayedDataKey);
-                this.mPlayerLocalData.UpdateLocalData(LOCALPLAYEDDATA_ISEXIST + mCellphone, "FALSE");
+                string remaining = string.Empty;
+                foreach (string rec in this.mPlayerLocalData.GetLocalStringData(UserLocalPlayedDataKey).Split(';'))
+                {
+                    PlayedData other = rec != string.Empty ? GetPlayedDataFromJson(rec) : null;
+                    if (other != null && other.childID != this.mChildId)
+                    {
+                        remaining += (remaining == string.Empty ? "" : ";") + rec;
+                    }
+                }
+                if (remaining == string.Empty)
+                {
+                    this.mPlayerLocalData.DeleteKey(UserLocalPlayedDataKey);
+                    this.mPlayerLocalData.UpdateLocalData(LOCALPLAYEDDATA_ISEXIST + mCellphone, "FALSE");
+                }
+                else
+                {
+                    this.mPlayerLocalData.UpdateLocalData(UserLocalPlayedDataKey, remaining);
+                }
                 Singletons<NoticeManager>.Instance.SendNotice(2051);
                 if (syncDataComplete != null)
                 {
@@ -298,7 +314,20 @@ namespace Jalnera.Game
             JSONObject aa = JSONObject.Create(jsonData).list[0];
             PlayedData pdItem   = new PlayedData();
             pdItem.childID      = aa["childID"].str;
-            pdItem.stageID      = aa["stageID"].str;
+            JSONObject stageField = aa["stageID"];
+            if (stageField != null && stageField.type == JSONObject.Type.ARRAY)
+            {
+                pdItem.isGroup = true;
+                pdItem.stageIds = new string[stageField.list.Count];
+                for (int k = 0; k < stageField.list.Count; k++)
+                {
+                    pdItem.stageIds[k] = stageField.list[k].str;
+                }
+            }
+            else
+            {
+                pdItem.stageID = aa["stageID"].str;
+            }
             pdItem.gameID       = aa["gameID"].str;
             pdItem.groupID       = aa["groupID"].str;
             // JSONObject keeps numbers as floats, so counts are cast back to int.
@@ -307,10 +336,10 @@ namespace Jalnera.Game
             pdItem.errorCount   = (int)aa["errorCount"].f;
             pdItem.isSendServer = aa["isSendServer"].b;
             
-            // wordList and subList are read as always present, which holds only when both lists
-            // were non-null when the record was saved.
-            List<JSONObject> wordList = aa["wordList"].list;
-            List<JSONObject> subList = aa["subList"].list;
+            // wordList and subList may be missing when the lists were null when the record was
+            // saved; a missing list is read as empty.
+            List<JSONObject> wordList = aa["wordList"] != null && aa["wordList"].list != null ? aa["wordList"].list : new List<JSONObject>();
+            List<JSONObject> subList = aa["subList"] != null && aa["subList"].list != null ? aa["subList"].list : new List<JSONObject>();
             int wordLen = wordList.Count;
             int subLen = subList.Count;
             List<WordData> tempWordList = new List<WordData>();
@@ -336,8 +365,8 @@ namespace Jalnera.Game
             JSONObject objarr = JSONObject.Create(JSONObject.Type.ARRAY);
             arr.AddField("childID", playedData.childID);
 
-            // Grouped results store stageID as an array, while GetPlayedDataFromJson reads stageID
-            // as a string.
+            // Grouped results store stageID as an array, which GetPlayedDataFromJson reads back
+            // into stageIds.
             if(playedData.isGroup)
             {
                 JSONObject stage = JSONObject.Create(JSONObject.Type.ARRAY);
