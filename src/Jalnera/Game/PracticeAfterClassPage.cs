@@ -65,14 +65,15 @@ namespace Jalnera.Game
         {
             base.OnOpen(sender, arg);
 
-            // Items are created on every open, and OnClose does not destroy them, so each open
-            // adds to content and to practiceAfterClassItems.
-            CreateItem();
+            // Items are created on the first open only; later opens reuse them.
+            if (practiceAfterClassItems.Count == 0)
+            {
+                CreateItem();
+            }
 
             back_Button.onClick.AddListener(Back);
             allDownload_Button.onClick.AddListener(AllDownload);
-            // OnClose clears only the back and all-download listeners, so this lambda is added
-            // again on each open.
+            // OnClose clears this listener too, so the lambda is added once per open.
             downloadCurPage_button.onClick.AddListener(() =>
             {
                 DownloadCurPageToLocal(true);
@@ -132,9 +133,9 @@ namespace Jalnera.Game
                     }
                     else
                     {
-                        // With ||, an item is marked waiting unless it is both loaded and
+                        // An item is marked waiting only if it is neither loaded nor
                         // downloading. Index 0 is skipped and keeps its button live.
-                        if (!practiceAfterClassItems[i].isLoaded || !practiceAfterClassItems[i].isDownloading)
+                        if (!practiceAfterClassItems[i].isLoaded && !practiceAfterClassItems[i].isDownloading)
                         {
                             practiceAfterClassItems[i].download_Text.text = "等候下载";
                             practiceAfterClassItems[i].download_button.interactable = false;
@@ -352,6 +353,7 @@ namespace Jalnera.Game
             base.OnClose(sender, arg);
             back_Button.onClick.RemoveAllListeners();
             allDownload_Button.onClick.RemoveAllListeners();
+            downloadCurPage_button.onClick.RemoveAllListeners();
         }
         Sprite GetSprite(string abPath, string spriteName)
         {
