@@ -250,9 +250,8 @@ namespace Jalnera.Game
             if (lockState == "TRUE")
             {
                 var tempSocket = ComponentSingletons.Get<GameSettingComponent>((int)GameSettingComponent.SettingCategory.clientConfig).clientConfig?.debug;
-                if (tempSocket != null)
                 {
-                    if (tempSocket.isApplayLockScreenTime)
+                    if (tempSocket != null && tempSocket.isApplayLockScreenTime)
                     {
                         mLocalData.UpdateLocalData(CellPhone + "lock_residueTime",tempSocket.setLockScreenTime);
                         return;
@@ -490,10 +489,14 @@ namespace Jalnera.Game
             IDA.SetAccount(ClientAccountID); //客户端账号
             IDA.SetAccountType(AcountType.Registered); //账号类型
             IDA.SetGameServer("1");
-            // BirthDay must parse as a date, or DateTime.Parse throws. Age is year difference
+            // Age is set only when BirthDay parses as a date. Age is year difference
             // only, with a minimum of 1.
-            int Age = (System.DateTime.Now.Year - System.DateTime.Parse(BirthDay).Year);
-            IDA.SetAge(Age < 1 ? 1 : Age); //年龄
+            System.DateTime birthDate;
+            if (System.DateTime.TryParse(BirthDay, out birthDate))
+            {
+                int Age = (System.DateTime.Now.Year - birthDate.Year);
+                IDA.SetAge(Age < 1 ? 1 : Age); //年龄
+            }
             // Gender "1" maps to 1; any other value maps to 2.
             int gender = ChildGender.Equals("1") ? 1 : 2;
             IDA.SetGender(gender); //性别
