@@ -166,13 +166,14 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// Returns the config to the pool but leaves its entry in mModels.
+        /// Returns the config to the pool and removes its entry from mModels.
         /// </summary>
         public void RemoveConfig(int name)
         {
             if (mModels.IsContainsKey(name))
             {
                 Jalnera.Framework.ObjectPool.Pooling<ModelConfigBase>.To(this.mModels.GetValue(name));
+                this.mModels.Remove(name);
             }
         }
 
