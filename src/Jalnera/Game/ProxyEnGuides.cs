@@ -22,12 +22,10 @@ namespace Jalnera.Game
 
         public int GetGuideDataTabelName(int id)
         {
-            // Reads column state_tn_0 of row id. This also overwrites mGuideSettingID, and the
-            // value stays -1 if nothing is found.
+            // Reads column state_tn_0 of row id. The value stays -1 if nothing is found.
             var key = "state_tn_0";
             var tabelName = -1;
-            mGuideSettingID = id.ToString();
-            mGuideSettingTabel.GetValue(ref tabelName, mGuideSettingID, key);
+            mGuideSettingTabel.GetValue(ref tabelName, id.ToString(), key);
             return tabelName;
         }
 
@@ -99,9 +97,8 @@ namespace Jalnera.Game
                     {
                         var tabelName = GetGuideDataTabelName(i);
                         k1 = "state_confn_0";
-                        // mGuideSettingID was just set to i by GetGuideDataTabelName, so this
-                        // reads the row for state i.
-                        mGuideSettingTabel.GetValue(ref k2, mGuideSettingID, k1);
+                        // Reads the row for state i.
+                        mGuideSettingTabel.GetValue(ref k2, i.ToString(), k1);
                         _list[i] = new TabelSource(tabelName, "en_guide_conf/en_guide_conf.ab", k2);
                     }
                     Framework.Tools.Utils.Reclaim(ref mTabelSourceList);
