@@ -1113,13 +1113,13 @@ namespace Jalnera.Game
 			List<ChildCourseProgressInfo> courseProgresses = GetChildCourseProgressData(level);
 			if (courseProgresses != null)
 			{
-				// When no entry matches, the last entry in the list is returned, and an empty or
-				// null list gives a new empty info.
+				// When no entry matches, a new empty info is returned, as it is for an empty or
+				// null list.
 				for (int i = 0, iMax = courseProgresses.Count; i < iMax; i++)
 				{
-					_courseInfo = courseProgresses[i];
-					if (_courseInfo.word_id == lessonID)
+					if (courseProgresses[i].word_id == lessonID)
 					{
+						_courseInfo = courseProgresses[i];
 						break;
 					}
 				}
