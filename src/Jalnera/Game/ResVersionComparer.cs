@@ -47,6 +47,10 @@ namespace Jalnera.Game
 			this.mVersionsHolder.ClientResVersion.RefVersionInfo(ref resName, out mCurrentCheckVersion);
 			Singletons<Tester>.Instance.Log(Singletons<TesterBaseApp>.Instance, -1, mCurrentCheckVersion == null,
 				"warning: current check version is null abName is ".Append(resName));
+			if (mCurrentCheckVersion == null)
+			{
+				return;
+			}
 			resName = mCurrentCheckVersion.resource_name;
 			var resVersInfo = mDynUpdateInfos[resName];
 			this.CheckDynamicUpdateRes(ref resVersInfo, this.mCurrentCheckVersion.version_code);
