@@ -258,10 +258,10 @@ namespace Jalnera.Game
                 // the last stop.
                 rewardList[j].rewardAnim.transform.position = new Vector3(1000f, 1000f, 1000f);
             }
-            // reward_type is 1-based: type 1 uses rewardList[0]; 0 or a value past the list
-            // throws.
-            mReward=rewardList[m_RewardType-1].rewardAnim;
-            rewardAnimName = rewardList[m_RewardType - 1].animName;
+            // reward_type is 1-based: type 1 uses rewardList[0]; an unset 0 falls back to the
+            // first entry; a value past the list throws.
+            mReward=rewardList[Mathf.Max(m_RewardType, 1)-1].rewardAnim;
+            rewardAnimName = rewardList[Mathf.Max(m_RewardType, 1) - 1].animName;
             
 
             if (mReward != null)mReward.transform.position = navPointList[navPointList.Count - 1].position;
