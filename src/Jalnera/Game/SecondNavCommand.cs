@@ -43,22 +43,27 @@ namespace Jalnera.Game
         public override void Execute(ICommandParam param)
         {
             base.Execute(param);
-            // secondNavParam stays in a field because SecondNavLoaded reads it later, when the
-            // asynchronous load completes.
-            secondNavParam = param as SecondNavNotice;
+            // Only init keeps the notice in secondNavParam, because SecondNavLoaded reads it later,
+            // when the asynchronous load completes.
+            var notice = param as SecondNavNotice;
             switch(param.SubCommand)
             {
                 case SUB_INIT_SECOND_NAV:
-                    InitSecondNav(secondNavParam);
+                    InitSecondNav(notice);
                     break;
                 case SUB_NEXT_SECOND_NAV:
-                    NextStage(secondNavParam.nextStageAction);
+                    NextStage(notice.nextStageAction);
                     break;
                 case SUB_EXIT_SECOND_NAV:
                     ExitNav();
                     break;
                 case SUB_FIRST_ENTER_SECOND_NAV:
                     // m_SecondNav is still null if this runs before init has finished loading.
+                    if (m_SecondNav == null)
+                    {
+                        Debug.LogError("second navigation is null");
+                        break;
+                    }
                     m_SecondNav.EnterFirst();
                     break;
             }
@@ -72,6 +77,7 @@ namespace Jalnera.Game
             {
                 Destroy(m_SecondNav.gameObject);
             }
+            secondNavParam = param;
             secondNavAbName = "en_navigations/second_nav.ab";
             var slv = new SimpleLoader() { IsAutoRelease = true };
             slv.OnLoaded += SecondNavLoaded;
@@ -130,6 +136,11 @@ namespace Jalnera.Game
 
         public void ExitNav()
         {
+            if (m_SecondNav == null)
+            {
+                Debug.LogError("second navigation is null");
+                return;
+            }
             m_SecondNav.gameObject.SetActive(false);
         }
 
