@@ -150,6 +150,7 @@ namespace Jalnera.Game
         public virtual void ShareSuccess(string param)
         {
             Close();
+            mCallBack?.Invoke();
             // The tip is delayed to a later update, after Close has run.
             Singletons<GameUpdater>.Instance.CallLater(PromptShareSuccess);
         }
