@@ -17,10 +17,12 @@ namespace Jalnera.Game{
         public void ChangeShellState(bool isOpen) {
             if (isOpen) {    //打开
                 curShowWord.gameObject.SetActive(isOpen);
+                shellAnim.state.Complete -= ResetShell;
                 shellAnim.state.SetAnimation(0, "dakai", false);
                 // The letter starts to grow 0.5 s after the "dakai" animation begins.
                 curShowWord.transform.DOScale(1, 0.5f).SetDelay(0.5f);
             } else {    //关闭
+                curShowWord.transform.DOKill();
                 curShowWord.transform.DOScale(0, 0.3f);
                 shellAnim.state.SetAnimation(0, "guanbi", false);
                 // The handler removes itself after one completion, then plays "he" to settle the
