@@ -324,8 +324,8 @@ namespace Jalnera.Game
                     mIsFirstSignIn = false;
                     float code = cbNotice.GetNetResult<GameServerResult>().ret_code;
                     // For 5003 and 5004 the history is loaded instead. For 5005, the lesson is not
-                    // finished and the page returns to the main view. Other codes leave the
-                    // loading widget open.
+                    // finished and the page returns to the main view. Other codes also load
+                    // the history.
                     if (5003f.Equals(code) || 5004f.Equals(code))
                     {
                         GetRecordFromServer();
@@ -338,6 +338,10 @@ namespace Jalnera.Game
                            OnEnterMainest();
                            Close();
                        }, null);
+                    }
+                    else
+                    {
+                        GetRecordFromServer();
                     }
                 }
             }
@@ -370,6 +374,8 @@ namespace Jalnera.Game
                 m_Signline.SignInTotalDays = 0;
                 m_Signline.UpdatePointState(0);
                 Singletons<NoticeManager>.Instance.Unregister((int)SceneNoticeBase.PreSignInResult, GetRecords);
+                SortItem();
+                StartEffect();
             }
         }
         #endregion
@@ -409,6 +415,13 @@ namespace Jalnera.Game
                     }
                     // Ordering and greying run before the cards slide in, so the centre card is
                     // drawn on top.
+                    SortItem();
+                    StartEffect();
+                }
+                else
+                {
+                    m_Signline.SignInTotalDays = 0;
+                    m_Signline.UpdatePointState(0);
                     SortItem();
                     StartEffect();
                 }
