@@ -69,11 +69,11 @@ namespace Jalnera.Game
             // 1 = 4, so the middle point (i = 10) maps to index 14, the zero-based slot for day
             // 15.
             int pos = curDay - mSignPoints.Length / 2 - 1;
-            // A negative start is wrapped by the point count, not by the number of details; the
+            // A negative start is wrapped by the number of details; the
             // modulo below then keeps the index inside mDetails.
             if (pos < 0)
             {
-                pos += mSignPoints.Length;
+                pos += mDetails.Length;
             }
             int index = 0;
             for (int i = 0; i < mSignPoints.Length; i++)
