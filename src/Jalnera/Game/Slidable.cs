@@ -73,6 +73,7 @@ namespace Jalnera.Game {
                 //无作用于当前元素的触摸对象，则追踪当前元素的滑动行为为结束且状态回归到未被选中状态
                 if (!inView) {
                     if (mIsBeginTouch) ResetSlide();
+                    if (mIsUpdating) UpdateItems(0);
                     return;
                 }
 				//两次触摸到不同的触控点
