@@ -30,11 +30,14 @@ namespace Jalnera.Game
                 }
 
                 // Content width is n cards plus (n-1) gaps. For example, 3 cards of width 100 give
-                // 330. An empty entry list throws here on mVideos[0].
-                m_ContentRect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 0,
-                    (mVideos[0].Width + 15) * mVideos.Length - 15);
-                (transform as RectTransform).SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical,
-                    mVideos[0].Height);
+                // 330. An empty entry list leaves the size as it is.
+                if (mVideos.Length > 0)
+                {
+                    m_ContentRect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 0,
+                        (mVideos[0].Width + 15) * mVideos.Length - 15);
+                    (transform as RectTransform).SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical,
+                        mVideos[0].Height);
+                }
             }
             else
             {
