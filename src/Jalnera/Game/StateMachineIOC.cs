@@ -101,8 +101,9 @@ namespace Jalnera.Game
             item.SubStateParam = null;
             if (item.OnFSMChanged != null)
             {
-                // The handler is added each time a state change is applied, so a component that
-                // keeps the same OnFSMChanged gets it subscribed again on every change.
+                // The handler is removed before it is added, so a component that keeps the same
+                // OnFSMChanged stays subscribed only once across changes.
+                FSM.OnFSMChanged -= item.OnFSMChanged;
                 FSM.OnFSMChanged += item.OnFSMChanged;
             }
             // Substate and its parameter are set before ChangeState so the new state can enter
