@@ -201,9 +201,9 @@ namespace Jalnera.Game
                 // picture_book_ws_id is a list of ids separated by ';', for example "12;15;20"
                 // gives [12, 15, 20]. int.Parse throws on an empty segment, such as one left by a
                 // trailing ';'.
+                wsList = new List<int>();
                 if (!string.IsNullOrEmpty(_list))
                 {
-                    wsList = new List<int>();
                     var temp = _list.Split(new char[] { ';' });
                     for (int i = 0, count = temp.Length; i < count; i++)
                     {
@@ -213,7 +213,7 @@ namespace Jalnera.Game
 
                 }
                 // The picture-name entry goes last, so it maps to the final sentence row. When
-                // _list is empty, wsList is still null here.
+                // _list is empty, wsList is still empty here.
                 if (isPicName)
                 {
                     //添加title 放在最后面
@@ -304,7 +304,7 @@ namespace Jalnera.Game
 
         /// <summary>
         /// Row index i pairs wsList[i] with the i-th prefab row. Level one replaces the id with the
-        /// specific_words word_id read for curWordId.
+        /// specific_words word_id read for that id.
         /// </summary>
         private void InitReportsByLevel(int index, ref List<int> wsList)
         {
@@ -315,7 +315,7 @@ namespace Jalnera.Game
                     Debug.Log("学习报告初始化信息,VIDEO_LESSON_LETTER");
                     //读取当前wsId底下的三个单词 读取 word_id
                     ModelConfigBase speWsConf = mProxyEnMissions.GetTabelModel(ProxyEnMissions.MODEL_TABLE_SPECIFIC_WORDS);
-                    speWsConf.GetValue(ref wsID, curWordId.ToString(), ConfigField.specific_words_word_id);
+                    speWsConf.GetValue(ref wsID, wsID.ToString(), ConfigField.specific_words_word_id);
                     ShouldInitWSReport(wsID, index);
                     break;
                 case ProxyEnMissions.LEVEL_TWO:
@@ -631,13 +631,14 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// reStudyBtn listeners are not removed here, unlike continue and back.
+        /// reStudyBtn listeners are removed here, like continue and back.
         /// </summary>
         protected override void OnClose(object sender = null, IUIEventArg arg = null)
         {
             base.OnClose(sender, arg);
             continueStudyBtn.onClick.RemoveAllListeners();
             back_button.onClick.RemoveAllListeners();
+            reStudyBtn.onClick.RemoveAllListeners();
         }
 
         /// <summary>
