@@ -39,7 +39,8 @@ namespace Jalnera.Game
             this.mKey = blockParam.BlockKey;
             this.mHeight = blockParam.DefaultHeight;
             var qps = blockParam.Items;
-            // When there are no items, mItems stays null and SortItem would throw.
+            // When there are no items, mItems stays an empty array.
+            mItems = new IQuestionItem[0];
             if (qps.Length != 0)
             {
                 mItems = new IQuestionItem[qps.Length];
@@ -81,7 +82,7 @@ namespace Jalnera.Game
         {
             // The first item's centre starts half the default height plus half its own height
             // below the block centre. Later items step by their height plus the gap.
-            var offsetY = -this.mHeight / 2 - mItems[0].ItemHeight / 2;
+            var offsetY = mItems.Length == 0 ? 0f : -this.mHeight / 2 - mItems[0].ItemHeight / 2;
             for (int i = 0; i < mItems.Length; i++)
             {
                 mItems[i].Position = new Vector2(offset.x, offsetY - i * (mItems[i].ItemHeight + offset.y));
@@ -89,7 +90,7 @@ namespace Jalnera.Game
             }
 
             // Removes the gap after the last item, the same way the question blocks are sized.
-            this.mHeight -= offset.y;
+            this.mHeight -= mItems.Length == 0 ? 0f : offset.y;
             this.mRectTrans.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, this.mHeight);
             // Adds the title's reach above the rect to the height used for stacking, after the
             // rect size has already been set.
