@@ -179,7 +179,7 @@ namespace Jalnera.Game
 				go.GetComponent<Collider>().enabled = false;
 				// Clicking the final spawned balloon plays the closing animation early;
 				// isClickLast then stops BalloonPlay from starting it a second time.
-				if (go.transform == lastBalloon)
+				if (go.transform == lastBalloon && !isClickLast)
 				{
 					isClickLast = true;
 					StartCoroutine(PlaySmallO(1f));
@@ -326,6 +326,7 @@ namespace Jalnera.Game
 			yield return new WaitForSeconds(3);
 			if (!isClickLast)
 			{
+				isClickLast = true;
 				StartCoroutine(PlaySmallO(1f));
 			}
 		}
