@@ -22,11 +22,11 @@ namespace Jalnera.Game
             if (isInit)
                 return;
             ParseItemDataList();
-            // Five reusable rows are created and the slide view recycles them. CreateSlideUnitItem
-            // indexes the data list directly, so fewer than five lessons throws.
-            m_Items = new ISlideUnit[5];
+            // Up to five reusable rows are created and the slide view recycles them. CreateSlideUnitItem
+            // indexes the data list directly, so no more rows than lessons are created.
+            m_Items = new ISlideUnit[Mathf.Min(5, mChangeDataList.Count)];
             int i;
-            for (i = 0; i < 5; i++)
+            for (i = 0; i < m_Items.Length; i++)
                 CreateSlideUnitItem(i);
             // Subscribe before InitSlider, so the callbacks the slider fires while it sets up are
             // handled.
