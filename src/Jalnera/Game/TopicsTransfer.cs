@@ -311,14 +311,13 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// Needs at least two entries in history; with fewer, Pop or Peek throws. Update then
-        /// pushes the view being returned to again, so history grows by one rather than shrinking
-        /// by one.
+        /// Needs at least two entries in history; with fewer, Pop throws. The view being returned
+        /// to is popped and then pushed again, so history shrinks by one.
         /// </summary>
         public void Back()
         {
             var last = mViewHistory.Pop();
-            var peek = mViewHistory.Peek();
+            var peek = mViewHistory.Pop();
             Tester.Instance.Log(-1, $"log: Back {peek}");
             FindAndSetCurrentItem(ref peek, ref last);
         }
