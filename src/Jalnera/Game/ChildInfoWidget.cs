@@ -69,7 +69,7 @@ namespace Jalnera.Game
         {
             base.Init();
             mNoticeMgr.Register(2095, EnableSpring);
-            mNoticeMgr.Register(2094, DisableSpring);
+            mNoticeMgr.Register(2096, DisableSpring);
             mNoticeMgr.Register(2086, CloseSelf);
             mConfig = AssetBundlesManager.Instance.GetClientConfig(GetType().Name);
 
