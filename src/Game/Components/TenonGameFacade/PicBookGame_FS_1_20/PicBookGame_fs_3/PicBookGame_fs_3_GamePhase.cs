@@ -87,22 +87,22 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_3
         }
 
         /// <summary>
-        /// The input handlers assume _curreScene is set. Input that arrives before the first
-        /// scene's 1s delay has elapsed would dereference null.
+        /// The input handlers forward to _curreScene. Input that arrives before the first
+        /// scene's 1s delay has elapsed finds no scene and is ignored.
         /// </summary>
         private void OnDragEnd(InputData arg0)
         {
-            _curreScene.DragEnd(arg0);
+            _curreScene?.DragEnd(arg0);
         }
 
         private void OnDraged(InputData arg0)
         {
-            _curreScene.Drag(arg0);
+            _curreScene?.Drag(arg0);
         }
 
         private void OnClicked(InputData arg0)
         {
-            _curreScene.Click(arg0);
+            _curreScene?.Click(arg0);
         }
 
         private void Update()
