@@ -27,7 +27,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_4
             OLDLog.Log("绘本游戏 (全屏 4) 开始啦！");
             _mouseInputer = Singletons<MouseInputer>.Instance;
             // Input handlers are wired before the first scene exists. _curreScene stays null until
-            // 1 second later, so early input there would throw.
+            // 1 second later, so early input is ignored.
             _mouseInputer.Init(true, 5f, layerMask);
             _mouseInputer.IsNullStart = false;
             _mouseInputer.onClickObjDown += OnClicked;
@@ -111,20 +111,20 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_4
         // 拖拽取消
         private void OnDragEnd(InputData arg0)
         {
-            _curreScene.DragEnd(arg0);
+            _curreScene?.DragEnd(arg0);
         }
 
         //拖拽
         private void OnDraged(InputData arg0)
         {
-            _curreScene.Drag(arg0);
+            _curreScene?.Drag(arg0);
         }
 
         
         // 点击物体事件
         private void OnClicked(InputData arg0)
         {
-            _curreScene.Click(arg0);
+            _curreScene?.Click(arg0);
 
         }
         
