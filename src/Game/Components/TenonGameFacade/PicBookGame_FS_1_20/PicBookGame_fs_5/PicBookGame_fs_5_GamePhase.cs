@@ -35,7 +35,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_5
             Debug.Log("绘本游戏 (全屏 5) 开始啦！");
             _mouseInputer = Singletons<MouseInputer>.Instance;
             // Registered before the first ChangeScene. Until the first scene's Init runs,
-            // _curreScene is null.
+            // _curreScene is null and input is ignored.
             _mouseInputer.Init(true, 5f, layerMask);
             _mouseInputer.IsNullStart = false;
             
@@ -98,17 +98,17 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_5
 
         private void OnDragEnd(InputData arg0)
         {
-            _curreScene.DragEnd(arg0);
+            _curreScene?.DragEnd(arg0);
         }
 
         private void OnDraged(InputData arg0)
         {
-            _curreScene.Drag(arg0);
+            _curreScene?.Drag(arg0);
         }
 
         private void OnClicked(InputData arg0)
         {
-            _curreScene.Click(arg0);
+            _curreScene?.Click(arg0);
         }
 
         private void Update()
