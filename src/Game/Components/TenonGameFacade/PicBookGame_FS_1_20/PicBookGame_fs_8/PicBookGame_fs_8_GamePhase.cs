@@ -91,21 +91,21 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_8
         }
 
         /// <summary>
-        /// These handlers assume a scene is set; input before the first swap finishes would hit a
-        /// null _curreScene.
+        /// These handlers forward to the current scene; input before the first swap finishes finds
+        /// no scene and is ignored.
         /// </summary>
         private void OnDragEnd(InputData arg0)
         {
-            _curreScene.DragEnd(arg0);
+            _curreScene?.DragEnd(arg0);
         }
         private void OnDraged(InputData arg0)
         {
-            _curreScene.Drag(arg0);
+            _curreScene?.Drag(arg0);
         }
 
         private void OnClicked(InputData arg0)
         {
-            _curreScene.Click(arg0);
+            _curreScene?.Click(arg0);
         }
         private void Update()
         {
