@@ -125,6 +125,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_2
                 curre.GetComponent<Collider>().enabled = false;
 
                 _rightNum++;
+                _canDrag = false;
                 PlaySound("boat_move");
                 _curreCar.transform.DOMove(outPos.position, 2).onComplete += () =>
                 {
