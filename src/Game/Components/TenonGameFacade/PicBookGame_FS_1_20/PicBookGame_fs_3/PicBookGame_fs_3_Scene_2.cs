@@ -117,8 +117,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_3
                 tagetTrans.transform.SetParent(aimTrans);
                 tagetTrans.GetComponent<Collider>().enabled = false;
                 _rightNum++;
-                    // _canDrag is never reset here, so the next truck's cargo could be dragged
-                    // while this truck is still driving away.
+                _canDrag = false;
                     PlaySound("car_3",null);
                     _curreCar.state.SetAnimation(0, "yidong", true);
                     _curreCar.transform.DOMove(outPos.position, 2f).onComplete = () =>
