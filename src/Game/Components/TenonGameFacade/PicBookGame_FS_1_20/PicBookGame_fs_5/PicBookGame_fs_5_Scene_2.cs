@@ -128,6 +128,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_5
                 curre.transform.SetParent(aim);
                 curre.GetComponent<Collider>().enabled = false;
                 _rightNum++;
+                _canDrag = false;
                 PlaySound("car_move_5");
                 _curreCar.transform.DOMove(outPos.position, 2).onComplete = () =>
                 {
