@@ -138,6 +138,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_6
                 curreTrans.transform.SetParent(trans);
                 curreTrans.GetComponent<Collider>().enabled = false;
                 _rightNum++;
+                _canDrag = false;
 
                 PlaySound("car_move_6");
                 _curreCar.transform.DOMove(outPos.position, 2).onComplete = () =>
