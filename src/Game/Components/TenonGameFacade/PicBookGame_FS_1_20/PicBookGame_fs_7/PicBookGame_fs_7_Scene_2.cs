@@ -120,6 +120,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_7
                 curre.transform.SetParent(daochu);
                 curre.GetComponent<Collider>().enabled = false;
                 _rightNum++;
+                _canDrag = false;
                 
                 PlaySound("boat_move_7");
                 _curreCar.transform.DOMove(outPos.position, 2f).onComplete = () =>
