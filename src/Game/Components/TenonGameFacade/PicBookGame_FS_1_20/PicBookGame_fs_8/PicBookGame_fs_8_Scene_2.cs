@@ -118,6 +118,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_8
                 // The collider is disabled so the placed piece cannot be dragged again.
                 child.GetComponent<Collider>().enabled = false;
                 _rightNum++;
+                _canDrag = false;
                 PlaySound("close_8");
                 _curreCar.state.SetAnimation(0, "heshang", false).Complete+=(entry)=>
                 {
