@@ -120,6 +120,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
                 curre.GetComponent<Collider>().enabled = false;
 
                 _rightNum++;
+                _canDrag = false;
 
                 PlaySound("car_3", null);
                 _curreCar.state.SetAnimation(0, "run", true);
