@@ -121,6 +121,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
                 targetTran.GetComponent<Collider>().enabled = false;
 
                 _rightNum++;
+                _canDrag = false;
 
                 // "in" is reused as the driving loop for the exit too.
                 _curreCar.state.SetAnimation(0, "in", true);
