@@ -139,6 +139,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
                 targetTran.GetComponent<Collider>().enabled = false;
 
                 _rightNum++;
+                _canDrag = false;
                 PlaySound("14-2");
                 _curreCar.state.SetAnimation(0, "in", true);
                 _curreCar.transform.DOMove(outPos.position, 2).onComplete = () =>
