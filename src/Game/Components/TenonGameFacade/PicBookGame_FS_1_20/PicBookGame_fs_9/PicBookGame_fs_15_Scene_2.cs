@@ -151,6 +151,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
                 }
                 curre.GetComponent<Collider>().enabled = false;
                 _rightNum++;
+                _canDrag = false;
                 //过车
                 PlaySound("15-4");
                 _curreCar.transform.DOMove(outPos.position, 1f).onComplete = () =>
