@@ -122,6 +122,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
                 // The placed picture's collider is turned off so it cannot be dragged again.
                 curre.GetComponent<Collider>().enabled = false;
                 _rightNum++;
+                _canDrag = false;
 
                 _curreCar.state.SetAnimation(0, "walk", true);
                 _curreCar.transform.DOMove(outPos.position, 2f).onComplete += () =>
