@@ -415,6 +415,14 @@ namespace Game.Tests
 			GamePhase res = game.GetComponentsInChildren<GamePhase>().First(p => p.GetType().GetField("resList") != null);
 			var words = new HashSet<string>(((IList)res.GetType().GetField("resList").GetValue(res)).Cast<object>()
 				.SelectMany(word => word.GetType().GetFields().Select(f => f.GetValue(word)).OfType<AudioClip>()).Select(clip => clip.name));
+			// a tap in the first second, before the first scene is set up, is ignored
+			var errors = new List<string>();
+			Application.LogCallback log = (condition, trace, type) => { if (type == LogType.Exception) errors.Add(condition); };
+			Assert.True(StandInHost.RunUntil(() => phase.IsRunning, 5));
+			Application.logMessageReceived += log;
+			try { Tap(scenes[0].GetComponentInChildren<Collider>()); }
+			finally { Application.logMessageReceived -= log; }
+			Assert.Empty(errors);
 			foreach (Component scene in scenes)
 			{
 				Assert.True(StandInHost.RunUntil(() => scenes.All(s => s.gameObject.activeSelf == (s == scene)), 30), scene.name);
