@@ -67,7 +67,8 @@ namespace Game.Tests
 
 		/// <summary>Past the gate, the centre's setting panel shows the blocks and items of its config (en_setting), and each item
 		/// opens its page, as the centre's (the store and sign-in from the parents' setting: the store asks the gate
-		/// again, sign-in shows the record); the game-time page lists the config's times.</summary>
+		/// again, sign-in shows the record); the game-time page lists the config's times; the redeem widget, closed, gives back
+		/// the mask that it darkened.</summary>
 		[Fact]
 		public void CentreShowsItsConfigAndItsItemsOpenTheirPages()
 		{
@@ -91,6 +92,13 @@ namespace Game.Tests
 				page.Close();
 				StandInHost.Frame();
 			}
+
+			// the redeem widget darkens the mask behind it and, closed, gives it back as it was
+			StandInHost.RunSeconds(1); // the mask's fades done
+			float mask = Singletons<UIRootBusiness>.Instance.Target.Mask.MaskAlpha;
+			Assert.True(Steps.Run("redeem_code", 30));
+			View<IView>("RedeemCodeWidget").Close();
+			Assert.Equal(mask, Singletons<UIRootBusiness>.Instance.Target.Mask.MaskAlpha);
 		}
 
 		/// <summary>Sign-in, once a day: the user overview's sign-in entrance shows the growth card (day 1, nothing learned
