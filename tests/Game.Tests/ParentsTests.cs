@@ -138,6 +138,17 @@ namespace Game.Tests
 		/// <summary>The lock page (the lock screen bundle's prefab, in front of the camera), once it is shown.</summary>
 		static Transform LockPage() => Camera.main.transform.Find("lockscreen(Clone)");
 
+		/// <summary>The game-time page confirmed with the time that it shows first (its list's first entry, 15 minutes) sets
+		/// that time.</summary>
+		[Fact]
+		public void GameTimeShownFirstIsTheOneSet()
+		{
+			Start("start", "skip", "parents", "gate", "game_time");
+			LockGame lockGame = UnityEngine.Object.FindObjectsOfType<LockGame>()[0];
+			StandInHost.Tap(((Button)Get(View<ExtendGameTime>("ExtendGameTime"), "m_SetGameTIme")).gameObject);
+			Assert.True(StandInHost.RunUntil(() => lockGame.time == 15 * 60, 10));
+		}
+
 		/// <summary>Play time, the server's: a child logging in from the evaluating pop-up gets its time from the server once
 		/// logged in (a day, not the lock game's own 5 s); its parent sets it to one minute on the centre's game-time page (the
 		/// server's time read back); a game played (the evaluation from the main page's card) counts it down, and only once it is
