@@ -34,8 +34,8 @@ namespace Jalnera.Game
         [SerializeField] private Button reviewButton;
 
         /// <summary>
-        /// Listeners are added on every open. OnClose removes the three lesson-button listeners so
-        /// they do not stack up across opens.
+        /// Listeners are added on every open. OnClose removes the back-button and the three
+        /// lesson-button listeners so they do not stack up across opens.
         /// </summary>
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)
         {
@@ -259,6 +259,7 @@ namespace Jalnera.Game
         protected override void OnClose(object sender = null, IUIEventArg arg = null)
         {
             base.OnClose(sender, arg);
+            back_button.onClick.RemoveListener(CloseViewClickHandler);
             letterLesson_button.onClick.RemoveAllListeners();
             phonicsLesson_button.onClick.RemoveAllListeners();
             picbookLesson_button.onClick.RemoveAllListeners();
