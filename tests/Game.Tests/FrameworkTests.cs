@@ -55,6 +55,14 @@ namespace Game.Tests
             var used = Pooling<CommonValueNotice<float>>.From();
             used.Call(116, 1032, GameTimeToolCommand.SUB_GET_USE_TIME_IN_PURSE, 0f, false);
             Assert.InRange(used.Value, 0.9f, 1.05f);
+
+            // started again while it counts: the time is still added once a frame
+            start = Pooling<GameTimeNotice>.From();
+            start.StartTimer(true);
+            Pooling<GameTimeNotice>.To(start);
+            StandInHost.RunSeconds(1f);
+            used.Call(116, 1032, GameTimeToolCommand.SUB_GET_USE_TIME_IN_PURSE, 0f, false);
+            Assert.InRange(used.Value, 0.9f, 1.05f);
         }
 
         [Fact]
