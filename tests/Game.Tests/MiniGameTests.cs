@@ -212,15 +212,15 @@ namespace Game.Tests
 			GameFoundation game = Play(root);
 			var pick = game.GetPhase<PickShapeClickPhase>();
 			Assert.True(StandInHost.RunUntil(() => pick.IsRunning, 2));
-			// level 1: a wrong shape (its press and its release count), two right ones; level 2 starts
+			// level 1: a wrong shape (one mistake for its press and its release), two right ones; level 2 starts
 			Tap(game, "W1");
 			Tap(game, "R1");
 			Tap(game, "R2", 2);
-			Assert.Equal((2, 2), (game.DataCorrect, game.DataMistake));
+			Assert.Equal((2, 1), (game.DataCorrect, game.DataMistake));
 			Assert.True(StandInHost.RunUntil(() => pick.IsRunning, 2));
 			Tap(game, "W2");
 			Tap(game, "R3", 2);
-			Assert.Equal((3, 4, 1), Committed(game));
+			Assert.Equal((3, 2, 2), Committed(game));
 		}
 
 		[Fact]
@@ -253,7 +253,7 @@ namespace Game.Tests
 			Tap(game, "W1");
 			Tap(game, "R1", 1);
 			Tap(game, "R2", 2);
-			Assert.Equal((2, 2, 2), Committed(game));
+			Assert.Equal((2, 1, 2), Committed(game));
 		}
 
 		/// <summary>Runs until the phase waits for taps (it runs and the input is open).</summary>
@@ -292,7 +292,7 @@ namespace Game.Tests
 				Tap(game, buttons.First(b => b.isCorrect).name);
 			}
 			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 10));
-			Assert.Equal((3, 2, 2), Committed(game));
+			Assert.Equal((3, 1, 2), Committed(game));
 		}
 
 		/// <summary>Drags the piece onto the target (its place on screen) and lets the game run a while.</summary>
