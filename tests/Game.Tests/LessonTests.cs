@@ -151,11 +151,13 @@ namespace Game.Tests
 			var others = Singletons<GameInstanceManager>.Instance.GetGameFoundation(50001).GetComponentInChildren<VideoGame1ResPhase>(true).resItem.otherItems;
 			Assert.Equal(new[] { 3, 4, 7, 8, 12, 16 }.Select(i => ($"videogame_1_U_{i}", $"videogame_1_D_{i}")), others.Select(o => (o.letterUPic?.name, o.letterDPic?.name)));
 			// then its two games (then the song's intro video, and VideoGameFlowLevel_1 goes to the study report): its rows
-			// the word sound that en_ws_relate gives the lesson, its symbol as the recording was scored; the report closed for the main page
+			// the word that en_ws_relate gives each of the letter's word sounds, the recorded one's symbol as the recording was scored,
+			// the others' from WsSymbol (in red); the report closed for the main page
 			Assert.True(Steps.Run("play", 300));
 			StandInHost.RealTime = true;
 			var report = UIService<UIManager>.Instance.GetView<StudyReportPage>("StudyReportPage", false);
-			Assert.Equal(new[] { ("ant", "ænt"), ("ant", "ænt"), ("ant", "ænt") }, report.m_StudyReportWs.Select(w => (w.m_WsName.text, w.m_Symbol.text)));
+			Assert.Equal(new[] { ("ant", "ænt"), ("apple", "<color=red>ˈæpl</color>"), ("arm", "<color=red>ɑːm</color>") },
+				report.m_StudyReportWs.Select(w => (w.m_WsName.text, w.m_Symbol.text)));
 			Assert.True(Steps.Run("report", 30));
 		}
 
