@@ -128,7 +128,10 @@ namespace Game.Tests
 					var records = (SignItem[])Get(page, "mRecords");
 					Assert.Single(records);
 					Assert.Equal("1", records[0].Reward.Star); // day 1's stars in signin_details
-					Assert.Equal(1, ((SignLine)Get(page, "m_Signline")).SignInTotalDays);
+					var line = (SignLine)Get(page, "m_Signline");
+					Assert.Equal(1, line.SignInTotalDays);
+					var points = (SignPoint[])Get(line, "mSignPoints");
+					Assert.True(points[points.Length / 2].IsSigned); // the middle point is day 1's
 				}
 				StandInHost.Tap(((Button)Get(page, "m_btnGoBack")).gameObject); // its back button
 				Assert.True(StandInHost.RunUntil(() => !page.IsVisable, 10));
