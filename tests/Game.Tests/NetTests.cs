@@ -181,6 +181,7 @@ namespace Game.Tests
 			Await(2088, () => "GetNetNextGame".Var(1).Var(true).VarEnd<INetGameNotice>("NetGameNotice"));
 			Await(3209, () => GetCourseProgress(1));
 			Assert.False(missions.GetCourseProgressDataByID(1, 101).IsCompleted);
+			Assert.Equal(0, missions.GetChildCourseByLessonID(1, 0).word_id); // no lesson learnt yet: none of the level's entries
 			Await(2088, () =>
 			{
 				// the game's end (GameFoundation.CommitGameUsedTime), then the save that the played data goes to
