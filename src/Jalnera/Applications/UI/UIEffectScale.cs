@@ -105,7 +105,7 @@ namespace Jalnera.Applications.UI
             }
             Target.localScale = newScale;
 
-            Vaild = mVal < 1f;
+            Vaild = mEffectFields.timeAddUp < mEffectFields.totalTime;
         }
 
         public void Apply(int time)
