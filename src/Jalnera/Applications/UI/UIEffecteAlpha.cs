@@ -110,9 +110,9 @@ namespace Jalnera.Applications.UI
                 : (AlphaEnd - AlphaBegin) * mVal + AlphaBegin;
             UpdateImagesColor(val);
 
-            // The effect stays valid until the curve reaches 1; a curve that never reaches 1 keeps
-            // it running.
-            Vaild = mVal < 1f;
+            // The effect stays valid until its total time has passed, whatever values the curve
+            // takes along the way.
+            Vaild = mEffectFields.timeAddUp < mEffectFields.totalTime;
         }
 
         public void Apply(int time)
