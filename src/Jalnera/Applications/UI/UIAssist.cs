@@ -157,9 +157,9 @@ namespace Jalnera.Applications.UI
                     break;
             }
 
-            // The effect stays valid until the curve output reaches 1; a curve that never ends at
-            // 1 keeps it running.
-            Vaild = mVal < 1;
+            // The effect stays valid until its total time has passed, whatever values the curve
+            // takes along the way.
+            Vaild = mEffectFields.timeAddUp < mEffectFields.totalTime;
 
         }
 
@@ -894,7 +894,7 @@ namespace Jalnera.Applications.UI
                 Target.position = resolvedPosition;
             }
 
-            Vaild = mVal < 1;
+            Vaild = mEffectFields.timeAddUp < mEffectFields.totalTime;
         }
 
         public void Apply(int time)
@@ -1040,8 +1040,8 @@ namespace Jalnera.Applications.UI
 
             mRectTF.anchoredPosition = final;
 
-            // Unlike the other effects, this one ends on elapsed time rather than curve output, so
-            // a curve not reaching 1 still finishes.
+            // It ends on elapsed time rather than curve output, so a curve not reaching 1 still
+            // finishes.
             Vaild = totalCoefficient < 1;
         }
 
@@ -1172,7 +1172,7 @@ namespace Jalnera.Applications.UI
 
             mRectTF.sizeDelta = final;
 
-            Vaild = mVal < 1;
+            Vaild = mEffectFields.timeAddUp < mEffectFields.totalTime;
         }
 
         public void Apply(int time)
