@@ -8,6 +8,7 @@ using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
+using Jalnera.Game;
 using Game.Tests;
 using UnityEngine;
 using Xunit;
@@ -39,6 +40,25 @@ public class IocTests
         // JalneraIOC's appointed handler, reached by Emit as the game's pages call it, then read back through Appoint.
         IOCExtensions.Emit<bool, bool>("NormalLoadingShouldShow", true, "GetSetBoolNotice");
         Assert.True(IOCManager.Appoint<IValueHolder<bool, bool>>("NormalLoadingShouldShow").Result);
+
+        // A later batch (a game's container) starts and finishes only its own containers.
+        var counter = new FinishCounter();
+        counter.Registered();
+        TestWorld.RunUntilContainersFinished();
+        new StateMachineIOC().Registered();
+        TestWorld.RunUntilContainersFinished();
+        Assert.Equal(1, counter.Finishes);
+    }
+
+    class FinishCounter : ContainerIOC
+    {
+        public int Finishes;
+
+        public override void Finish()
+        {
+            base.Finish();
+            Finishes++;
+        }
     }
 
     int mOnceCalls, mEveryCalls;
