@@ -35,7 +35,8 @@ public class ApplicationsTests
         StandInHost.Frame();
 
         // On an entity now, but the system keeps the (empty) component list it read on its last refresh.
-        FinessECS.AddComponent(new GameObject("FSMEntitas"), component);
+        var entitas = new GameObject("FSMEntitas");
+        FinessECS.AddComponent(entitas, component);
         component.StateName = 2;
         StandInHost.Frame();
         Assert.Equal(1, fsm.Current.StateName);
@@ -43,6 +44,12 @@ public class ApplicationsTests
         FinessECS.SystemChanged("FSMSystem");
         StandInHost.Frame();
         Assert.Equal(2, fsm.Current.StateName);
+
+        // Taken off its entity (as a page's RemoveAllUI does), it is no longer found by its ID.
+        int id = component.GetInstanceID();
+        Assert.Same(component, FinessECS.GetComponet<FSMComponent>(id));
+        entitas.RemoveAllUI();
+        Assert.Null(FinessECS.GetComponet<FSMComponent>(id));
     }
 
     [Fact]
