@@ -107,8 +107,9 @@ namespace Jalnera.Game
         protected override void Purge()
         {
             base.Purge();
-            ApplicationExtensions.GetDataProxy<ProfileProxy>(200)?.RemoveLoginStatuReceiver(this);
-            ApplicationExtensions.GetDataProxy<ProfileProxy>(200)?.UnRegister(this);
+            var profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            profile?.RemoveLoginStatuReceiver(this);
+            profile?.UnRegister(this);
         }
 
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)

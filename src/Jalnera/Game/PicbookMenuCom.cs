@@ -144,19 +144,23 @@ namespace Jalnera.Game
             float getOneModelBookDataTime = m_MenuOpenEffectTimes.GetOneModuleBookDataTime();
 
             //延时回复主面板可见性
-            var mainPanelTimer = new FramesTimer(mainPanelRecome, 1, false);
-            mainPanelTimer.Start(SetMainPanelRecome, null, 1);
-            openTimers.Add(mainPanelTimer);
+            StartOpenTimer(mainPanelRecome, SetMainPanelRecome);
 
             //延时显示进出按钮两朵花
-            var coverTimer = new FramesTimer(coverRecome, 1, false);
-            coverTimer.Start(SetFruitRecome, null, 1);
-            openTimers.Add(coverTimer);
+            StartOpenTimer(coverRecome, SetFruitRecome);
 
             //延时获取绘本数据
-            var bookDataTimer = new FramesTimer(getOneModelBookDataTime, 1, false);
-            bookDataTimer.Start(OnGetOneModeuleBookData, null, 1);
-            openTimers.Add(bookDataTimer);
+            StartOpenTimer(getOneModelBookDataTime, OnGetOneModeuleBookData);
+        }
+
+        /// <summary>
+        /// Starts a one-shot opening timer and keeps it in openTimers, so Purge reclaims it.
+        /// </summary>
+        private void StartOpenTimer(float delay, Action onTime)
+        {
+            var timer = new FramesTimer(delay, 1, false);
+            timer.Start(onTime, null, 1);
+            openTimers.Add(timer);
         }
 
         /// <summary>
