@@ -50,12 +50,14 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// Only the callback is reset, so IsUpdateChildInfo and UINameOverride carry over to the
+        /// Resets the callback, IsUpdateChildInfo and UINameOverride before the
         /// next pooled use.
         /// </summary>
         public void Revert()
         {
             mCallBack = null;
+            mIsUpdateChildInfo = false;
+            UINameOverride = null;
         }
     }
 }
