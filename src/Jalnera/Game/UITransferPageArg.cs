@@ -41,13 +41,14 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// Revert leaves mIsShowHouseboat unchanged, so a pooled arg keeps its previous houseboat
-        /// setting unless the caller sets it again.
+        /// Revert resets mIsShowHouseboat, so a pooled arg starts again with no houseboat
+        /// unless the caller sets it.
         /// </summary>
         public void Revert()
         {
             mLoadedCallback = null;
             mIsFadeWaterWhenDown = true;
+            mIsShowHouseboat = false;
         }
     }
 }
