@@ -152,6 +152,7 @@ namespace Jalnera.Game
             MouseInputer.Instance.CloseInput();
 
             Debug.Log("找字母大小写游戏开始");
+            curClickIndex = 0;
             // The count is reset here, after the Register call, but before any click can arrive,
             // because input stays closed until the video ends.
             curErrorNum = 0;
