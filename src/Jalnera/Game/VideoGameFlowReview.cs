@@ -325,6 +325,7 @@ namespace Jalnera.Game
         {
             //关闭上一题的计时器
             TimerEnd();
+            isTimeOut = false;
             //切换场景显示出来
             GameNext();
             Singletons<MouseInputer>.Instance.CloseInput();
@@ -367,8 +368,9 @@ namespace Jalnera.Game
 
         private void TimeOut()
         {
-            // The error is counted here because GetGameResult counts no wrong answers itself; a
-            // wrong click that does not time out adds no error in round one.
+            // The error is counted here, so GetGameResult does not count the result a timeout
+            // sends a second time.
+            isTimeOut = true;
             errorNum++;
             //超时点击无反应
             Singletons<MouseInputer>.Instance.CloseInput();
@@ -389,6 +391,11 @@ namespace Jalnera.Game
             if((param as CommonValueNotice<bool>).Value)
             {
                 Correct(1);
+            }
+            else if (!isTimeOut)
+            {
+                errorNum++;
+                Mistake(1);
             }
 
             // The round ends after every id has been asked; the star depends only on errorNum
