@@ -250,10 +250,6 @@ namespace Jalnera.Game
             {
                 m_CurStudyWord = picbookWords[picturebookIndex - 1];
                 m_CurStudyWordId = wsIdList[picturebookIndex - 1];
-                if (picSentenceConf == null)
-                {
-                    picSentenceConf = mProxyEnMissions.GetTabelModel(57);
-                }
             }
             else
             {
@@ -261,9 +257,12 @@ namespace Jalnera.Game
                 m_CurStudyWordId = 99;
             }
             
-            // picSentenceConf is only loaded inside the word branch, so the book-name round
-            // depends on at least one word round having run first. The sentence key is the book id
-            // joined with "0" and the word id.
+            // picSentenceConf is loaded on first use by whichever round comes first. The sentence
+            // key is the book id joined with "0" and the word id.
+            if (picSentenceConf == null)
+            {
+                picSentenceConf = mProxyEnMissions.GetTabelModel(57);
+            }
             picSentenceConf.GetValue(ref curSentence,
                 GExtension.Append(m_VideoGameManager.picturebookId.ToString(),
                     new string[] { "0", m_CurStudyWordId.ToString() }), "sentence");
