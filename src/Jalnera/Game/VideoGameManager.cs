@@ -1040,6 +1040,7 @@ namespace Jalnera.Game
         public void IgnoreAllLessonCheckFace()
         {
             Debug.Log("忽略所有课程人脸检测");
+            EndCheckFace();
             isCheckFace = false;
             if (mProfileProxy == null)
             {
@@ -1284,9 +1285,10 @@ namespace Jalnera.Game
 
         void OnDestroy()
         {
-            // The back notice is not removed here because LessonBack removes its own registration.
+            // The back notice is also removed here, since LessonBack may never have run.
             NoticeManagerExtensions.RemoveNotice(3216, LessonPause);
             NoticeManagerExtensions.RemoveNotice(3217, LessonContinue);
+            NoticeManagerExtensions.RemoveNotice(3096, LessonBack);
         }
     }
 }
