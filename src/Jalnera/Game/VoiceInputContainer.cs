@@ -159,21 +159,24 @@ namespace Jalnera.Game
             // GetVar is read repeatedly under one key, so the values come out in sequence and the
             // order here must match the sender: AudioSource, eval mode, text mode, score
             // coefficient, storage mode, content, word id.
-            mAudio = MethodParmsExtensions.GetVar<AudioSource>(path, null);
+            AudioSource _audio = MethodParmsExtensions.GetVar<AudioSource>(path, null);
 
             int _evalMode = MethodParmsExtensions.GetVar<int>(path, 0);
             int _textMode = MethodParmsExtensions.GetVar<int>(path, 0);
             float _scoreCoeff = MethodParmsExtensions.GetVar<float>(path, 0f);
             int _storageMode = MethodParmsExtensions.GetVar<int>(path, 0);
             string _content = MethodParmsExtensions.GetVar<string>(path, null);
-            curWordID = MethodParmsExtensions.GetVar<int>(path, 0);
+            int _wordID = MethodParmsExtensions.GetVar<int>(path, 0);
 
             if (isStartVoice)
             {
+                MethodParmsExtensions.ReleaseVars(path);
                 Tester.Instance.Log(EDebugColor.error, "error: [录音容器]：一个录音过程正在进行，不允许再次录音。"); return;
             }
             // Any recording already running keeps its state; only a new start is refused.
             isStartVoice = true;
+            mAudio = _audio;
+            curWordID = _wordID;
 
             //录音代理组件配置
             InitProxyConfigAndWordContent(ref _content);
@@ -243,6 +246,8 @@ namespace Jalnera.Game
                 Tester.Instance.Log(EDebugColor.error, "error: [录音容器]：一个录音过程正在进行，不允许再次录音。"); return;
             }
             isStartVoice = true;
+            isTAIParse = false;
+            mEvalType = EVALMODE_SENTENCE;
             IOralParam param1 = new OralEvaParam();
             param1.evalMode = EvalMode.Sentence;
             param1.textMode = TextMode.Normal;
