@@ -91,8 +91,8 @@ namespace Jalnera.Game
             string symbol = string.Empty;
             if (IsHaveSymbolConfig(ref symbol) == true)
             {
-                // No word list at all: hand off to SetAutoData and report failure.
-                if (NeedParseVoice.Words == null)
+                // No word list, or an empty one: hand off to SetAutoData and report failure.
+                if (NeedParseVoice.Words == null || NeedParseVoice.Words.Length == 0)
                 {
                     Singletons<Tester>.Instance.Log(-1, "log: 词模式时，腾讯语音回传为空");
                     this.SetAutoData(ref assessmentReport);
@@ -441,9 +441,8 @@ namespace Jalnera.Game
             else
             {
 
-                // The check also matches "ː" and "ˈ", but the loop below weights only ' ˌ : . and
-                // space. A transcription whose only marks are "ː" or "ˈ" therefore takes this path
-                // with nothing to skip.
+                // The check matches the same marks that the loop below weights, including "ː" and
+                // "ˈ".
                 if (CheckPhoneHaveDot(_originPhones))
                 {
 
@@ -453,7 +452,9 @@ namespace Jalnera.Game
                            _originPhones[i].phone.Equals("ˌ") ||
                            _originPhones[i].phone.Equals(":") ||
                            _originPhones[i].phone.Equals(".")||
-                           _originPhones[i].phone.Equals(" "))
+                           _originPhones[i].phone.Equals(" ") ||
+                           _originPhones[i].phone.Equals("ː") ||
+                           _originPhones[i].phone.Equals("ˈ"))
                         {
                             // Weight 100 flags a character that has no assessed phone of its own
                             // and is skipped during alignment.
@@ -726,6 +727,10 @@ namespace Jalnera.Game
                         if (i >= _originPhonesLen)
                         {
                             return;
+                        }
+                        if (_originPhones[i].isParse && !_originPhones[i].mismatch && _originPhones[i].weight != 100)
+                        {
+                            continue;
                         }
                         _originPhones[i].mismatch = true;
                     }
