@@ -22,8 +22,8 @@ namespace Jalnera.Game
 
         private IWechatSDK mSdk;
         /// <summary>
-        /// Starts true so the first open requests a code. After a scan it is set true again, which
-        /// makes the next open fetch a fresh code.
+        /// Starts true so the first open requests a code. After a scan or a failed request it is set
+        /// true again, which makes the next open fetch a fresh code.
         /// </summary>
         private bool mIsScanedCode = true;
 
@@ -114,6 +114,9 @@ namespace Jalnera.Game
             }
             else
             {
+                m_GetQrCode.interactable = true;
+                m_GetQrCode.Visible(true);
+                mIsScanedCode = true;
                 CloseLoading();
             }
         }
