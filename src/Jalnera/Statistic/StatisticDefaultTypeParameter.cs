@@ -16,9 +16,9 @@ namespace Jalnera.Statistic
         public StatisticDefaultTypeParameter(JSONObject obj)
         {
             StatisticEventName = obj["event_name"].str;
-            // The check looks for the text "label" anywhere in the serialized entry, not only for
-            // a key named label. When it matches, params_keyvalue is not read.
-            mIsLabel = obj.ToString().Contains("label");
+            // The check looks for a key named label in the entry.
+            // When it is present, params_keyvalue is not read.
+            mIsLabel = obj["label"] != null;
             if (mIsLabel)
             {
                 mLabelName = obj["label"].str;
