@@ -184,6 +184,7 @@ public class LineCoreController : MonoBehaviour
             }
             StartCoroutine(m_BoardManager.LineEnd(shapes));
         }
+        curShapeItem = null;
     }
 
     private void ShapeSkill(ShapeItem _shape)
