@@ -24,6 +24,7 @@ public class LyricsEffectWaitAni : ILyricsEffect
 
     private void PlayWaitAni()
     {
+        mWaitAni.gameObject.SetActive(true);
         mWaitAni.AnimationState.SetAnimation(0, mWaitAniName, false);
     }
 
