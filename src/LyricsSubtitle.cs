@@ -64,6 +64,7 @@ public class LyricsSubtitle : MonoBehaviour
             mJsonIsNul = true;
             return;
         }
+        mJsonIsNul = false;
         JSONObject json = AssetBundlesManager.Instance.GetConfig("en_child_song_config/en_child_song_config.ab", mLyricsConfName + ".json");
         Init(ref json);
     }
