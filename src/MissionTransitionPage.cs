@@ -37,9 +37,9 @@ public class MissionTransitionPage : UIPage
     /// <param name="trackEntry"></param>
     private void SpineAniOver(TrackEntry trackEntry)
     {
-        // A notice is sent only if one was registered for the animation now playing. Otherwise
-        // completion is ignored.
-        if (mSpineCompleteMsgs.IsContainsKey(mCurrentSpineName))
+        // A notice is sent only if one was registered for the animation now playing and the
+        // completion does not come from a loop pass. Otherwise completion is ignored.
+        if ((trackEntry == null || !trackEntry.Loop) && mSpineCompleteMsgs.IsContainsKey(mCurrentSpineName))
         {            
             // The notice is borrowed from the pool and returned right after Call.
             var notice = Pooling<CommonValueNotice<int>>.From();
@@ -84,11 +84,11 @@ public class MissionTransitionPage : UIPage
     /// <param name="isLoop"></param>
     public void StartTransition(string spineName,bool isLoop)
     {
-        // A looping animation never completes on its own. Replacing it fires its completion notice
+        // A looping animation never sends its notice on its own. Replacing it fires its completion notice
         // by hand first, so listeners waiting for it still hear back.
         if (mIsLooping)
         {
-            // The track entry is not read by SpineAniOver, so null is acceptable here.
+            // A null track entry marks a completion fired by hand, which SpineAniOver always sends.
             SpineAniOver(null);
         }
         

@@ -96,6 +96,7 @@ namespace Spine
 
         public Animation animation;
         internal readonly bool loop;
+        public bool Loop { get { return loop; } }
         internal float trackTime, trackEnd = float.MaxValue;
 
         internal TrackEntry(Animation animation, bool loop)
