@@ -204,11 +204,12 @@ public class PicbookItem : MonoBehaviour
     }
 
     bool mIsDataChanged;
+    bool mStarsComputed;
     public void UpdateData(PicbookItemRes _itemRes)
     {
-        // Stars are recalculated only when the book index changes; notice 3211 covers score
-        // changes for the same book.
-        mIsDataChanged = bookIndex != _itemRes.bookIndex;
+        // Stars are recalculated on the first data and when the book index changes; notice 3211
+        // covers score changes for the same book.
+        mIsDataChanged = !mStarsComputed || bookIndex != _itemRes.bookIndex;
         this.bookIndex = _itemRes.bookIndex;
         this.increaseCount = _itemRes.increaseCount;
         IsUnLock = _itemRes.isUnLock;
@@ -217,11 +218,12 @@ public class PicbookItem : MonoBehaviour
         if (mIsDataChanged)
         {
             mIsDataChanged = false;
+            mStarsComputed = true;
             UpdateStarCount();
         }
         m_PicbookItemDataShower.UpDateDatas(ref _itemRes);
-        // This adds another OnPicClick listener on every call with no removal, so reusing an item
-        // stacks listeners.
+        // The OnPicClick listener is removed before it is added, so reusing an item keeps one.
+        m_selfBtn.onClick.RemoveListener(OnPicClick);
         m_selfBtn.onClick.AddListener(OnPicClick);
 
         if (_itemRes.isUnLock)
@@ -301,8 +303,7 @@ public class PicbookItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Only turns stars on, up to score. It hides them only when score is 0 or less, so a lower
-    /// score never hides stars that were already shown.
+    /// Turns stars on up to score and hides the rest; a score of 0 or less hides them all.
     /// </summary>
     public void ShowStar(int starTotal, int score)
     {
@@ -320,6 +321,10 @@ public class PicbookItem : MonoBehaviour
             if (i < score)
             {
                 m_HightStar[i].Visible(true);
+            }
+            else
+            {
+                m_HightStar[i].Visible(false);
             }
         }
     }
