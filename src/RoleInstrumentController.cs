@@ -107,6 +107,7 @@ public class RoleInstrumentController : MonoBehaviour
         IsAnibool = false;
         IsFastAni = false;
         mCurrentAudioSource = null;
+        time = 0;
     }
     private void WaitAni(SkeletonGraphic skeletonGraphicT)
     {
@@ -450,7 +451,7 @@ public class RoleInstrumentController : MonoBehaviour
     private bool IsSendSecondPlayNotice()
     {
         // Fires once, when the first play of the clip ends while a background clip is loaded.
-        return (!isPlayShotAnimation && bgAudioSource != null && bgAudioSource.clip != null && time >= mCurrentAudioSource.clip.length);
+        return (!isPlayShotAnimation && bgAudioSource != null && bgAudioSource.clip != null && mCurrentAudioSource.clip != null && time >= mCurrentAudioSource.clip.length);
     }
     /// <summary>
     /// 添加 INstrumentAudioSource
