@@ -44,5 +44,18 @@ namespace DG.Tweening
         {
             return t != null && t.active && t.isPlaying;
         }
+
+        /// <summary>For a coroutine to yield: it waits until the tween is complete or killed.</summary>
+        public static UnityEngine.CustomYieldInstruction WaitForCompletion(this Tween t)
+        {
+            return new WaitForTween(t);
+        }
+
+        sealed class WaitForTween : UnityEngine.CustomYieldInstruction
+        {
+            readonly Tween mTween;
+            public WaitForTween(Tween t) { mTween = t; }
+            public override bool keepWaiting { get { return mTween != null && mTween.active && !mTween.isComplete; } }
+        }
     }
 }
