@@ -10,8 +10,19 @@ public class TargetPlatformEventComponent : MonoBehaviour
 
     private void Start()
     {
-        // Only the Android event is fired, and it fires on every platform.
+        // Fire the event that matches the current platform.
+#if UNITY_EDITOR
+        if (m_EditorEvent != null)
+            m_EditorEvent.Invoke();
+#elif UNITY_ANDROID
         if (m_AndroidEvent != null)
             m_AndroidEvent.Invoke();
+#elif UNITY_IOS
+        if (m_IosEvent != null)
+            m_IosEvent.Invoke();
+#else
+        if (m_OtherEvent != null)
+            m_OtherEvent.Invoke();
+#endif
     }
 }
