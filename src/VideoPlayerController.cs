@@ -151,6 +151,8 @@ public class VideoPlayerController : MonoBehaviour
     {
         if (m_MediaPlayer == null) return;
 
+        m_MediaPlayer.Stop();
+
         if (!IsVideoPlayed)
         {
             IsVideoPlayed = true;
@@ -170,7 +172,7 @@ public class VideoPlayerController : MonoBehaviour
         m_Video.clip = _clip;
         if (_isPlay)
         {
-            PlayVideo();
+            m_Video.Play();
         }
     }
 

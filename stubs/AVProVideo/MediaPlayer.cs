@@ -88,6 +88,12 @@ namespace RenderHeads.Media.AVProVideo
             }
         }
 
+        /// <summary>Stops playback where it is; the video stays open.</summary>
+        public void Stop()
+        {
+            mDevice.Pause();
+        }
+
         public void CloseVideo()
         {
             mPending.Clear();
