@@ -58,7 +58,7 @@ namespace Game.Tests
 		/// <summary>The book menu shows the books' covers; book 1 is auto-played through its pages, then followed: each page's
 		/// narration, then the child's recording scored (the first one stopped at once, its words red, one star; the others
 		/// three), the book's total saved for its stars; back to the menu, the book left of it opens with its own cover and
-		/// pages, followed and scored the same way.</summary>
+		/// pages, followed and scored the same way; on the child's next start, book 1's cover shows its total's stars.</summary>
 		[Fact]
 		public void TwoBooksAreReadAutoPlayedAndFollowedWithScores()
 		{
@@ -88,6 +88,13 @@ namespace Game.Tests
 			Assert.True(Steps.Run("followread", 60));
 			Assert.Equal("The cat eats the fish", ((PicbookPanelCom)Get(Get(second, "m_FollowReadCom"), "m_PicPanelCom")).m_CardContent.text);
 			Assert.Equal(7, missions.TotalOnePicbookReadingScore[5]);
+
+			// on the child's next start, the first book's cover shows the stars of its total (7 of its 9: two)
+			Application.Quit();
+			TestWorld.Reset(keepPlayer: true);
+			Start("start", "picbook");
+			var first = ((List<PicbookItem>)Get(UnityEngine.Object.FindObjectsOfType<PicbookSelectPage>()[0], "bookItems")).Find(i => i.bookIndex == 1);
+			Assert.Equal(2, ((Image[])Get(first, "m_HightStar")).Count(s => s.gameObject.activeSelf));
 		}
 	}
 }
