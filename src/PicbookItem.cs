@@ -203,13 +203,13 @@ public class PicbookItem : MonoBehaviour
         m_BgSkeleton.AnimationState.SetAnimation(0, "dianji", true);
     }
 
-    bool mIsDataChanged;
-    bool mStarsComputed;
+    // True until the first data has computed the stars.
+    bool mIsDataChanged = true;
     public void UpdateData(PicbookItemRes _itemRes)
     {
         // Stars are recalculated on the first data and when the book index changes; notice 3211
         // covers score changes for the same book.
-        mIsDataChanged = !mStarsComputed || bookIndex != _itemRes.bookIndex;
+        mIsDataChanged |= bookIndex != _itemRes.bookIndex;
         this.bookIndex = _itemRes.bookIndex;
         this.increaseCount = _itemRes.increaseCount;
         IsUnLock = _itemRes.isUnLock;
@@ -218,7 +218,6 @@ public class PicbookItem : MonoBehaviour
         if (mIsDataChanged)
         {
             mIsDataChanged = false;
-            mStarsComputed = true;
             UpdateStarCount();
         }
         m_PicbookItemDataShower.UpDateDatas(ref _itemRes);
@@ -307,25 +306,9 @@ public class PicbookItem : MonoBehaviour
     /// </summary>
     public void ShowStar(int starTotal, int score)
     {
-        if (score <= 0)
-        {
-            int length = starTotal;
-            for (int i = 0; i < length; i++)
-            {
-                m_HightStar[i].Visible(false);
-            }
-            return;
-        }
         for (int i = 0; i < starTotal; i++)
         {
-            if (i < score)
-            {
-                m_HightStar[i].Visible(true);
-            }
-            else
-            {
-                m_HightStar[i].Visible(false);
-            }
+            m_HightStar[i].Visible(i < score);
         }
     }
 
