@@ -55,7 +55,7 @@ namespace DG.Tweening
         {
             readonly Tween mTween;
             public WaitForTween(Tween t) { mTween = t; }
-            public override bool keepWaiting { get { return mTween != null && mTween.active && !mTween.isComplete; } }
+            public override bool keepWaiting { get { return mTween.IsActive() && !mTween.isComplete; } }
         }
     }
 }
