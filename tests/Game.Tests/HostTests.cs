@@ -47,6 +47,14 @@ namespace Game.Tests
 				Assert.True(Steps.Run(step, StepSeconds), step);
 		}
 
+		/// <summary>The app closed as the player closes it, then the host's next start in the same player folder, and the steps.</summary>
+		protected void Restart(params string[] steps)
+		{
+			Application.Quit();
+			TestWorld.Reset(keepPlayer: true);
+			Start(steps);
+		}
+
 		/// <summary>The player folder that Start starts in: the tests' own.</summary>
 		protected virtual string Player => StandInHost.DataFolder;
 

@@ -20,14 +20,6 @@ namespace Game.Tests
 	/// flows count them.</summary>
 	public class LessonTests : HostTests
 	{
-		/// <summary>The app closed as the player closes it, then the host's next start in the same player folder, and the steps.</summary>
-		void Restart(params string[] steps)
-		{
-			Application.Quit();
-			TestWorld.Reset(keepPlayer: true);
-			Start(steps);
-		}
-
 		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
 
 		static ProxyEnMissions Missions => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);

@@ -90,9 +90,7 @@ namespace Game.Tests
 			Assert.Equal(7, missions.TotalOnePicbookReadingScore[5]);
 
 			// on the child's next start, the first book's cover shows the stars of its total (7 of its 9: two)
-			Application.Quit();
-			TestWorld.Reset(keepPlayer: true);
-			Start("start", "picbook");
+			Restart("start", "picbook");
 			var first = ((List<PicbookItem>)Get(UnityEngine.Object.FindObjectsOfType<PicbookSelectPage>()[0], "bookItems")).Find(i => i.bookIndex == 1);
 			Assert.Equal(2, ((Image[])Get(first, "m_HightStar")).Count(s => s.gameObject.activeSelf));
 		}
