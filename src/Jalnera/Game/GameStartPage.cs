@@ -126,7 +126,7 @@ namespace Jalnera.Game
                     view.Close(null);
                 }
             }
-            else ViewLoader.CheckUpdateAndOpenView("ui_version_widget", "VersionWidget", OnOpenViserionWidget, false, null);
+            else ViewLoader.CheckUpdateAndOpenView("ui_version_widget", "VersionWidget", OnOpenVersionWidget, false, null);
             
             if (m_UIEffects != null)
             {
@@ -135,7 +135,7 @@ namespace Jalnera.Game
             }
         }
 
-        private void OnOpenViserionWidget(INotice notice)
+        private void OnOpenVersionWidget(INotice notice)
         {
             mUIMgr.OpenUI(this, UIArg.CreateArg("VersionWidget", Consts.GetUIABName("ui_version_widget", true)));
         }

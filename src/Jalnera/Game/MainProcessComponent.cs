@@ -20,7 +20,7 @@ namespace Jalnera.Game
             this.gameObject = new GameObject();
         }
 
-        #region Inherasur interface IDisposabled
+        #region Inherit interface IDisposabled
         protected virtual void Purge()
         {
 
@@ -45,7 +45,7 @@ namespace Jalnera.Game
         }
         #endregion
 
-        #region Inherasur interface IProcessUnit
+        #region Inherit interface IProcessUnit
         public virtual void Commit()
         {
             
@@ -61,7 +61,7 @@ namespace Jalnera.Game
         public int QueueSize => 1;
         #endregion
 
-        #region Inherasur interface IEntitasComponent
+        #region Inherit interface IEntitasComponent
         /// <summary>
         /// Gets the GameObject's instance ID.
         /// </summary>
