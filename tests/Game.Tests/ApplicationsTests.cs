@@ -13,7 +13,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 7: entity systems through FinessECS, and texts from the locals bundle's language table.
+// Entity systems through FinessECS, and texts from the locals bundle's language table.
 public class ApplicationsTests
 {
     public ApplicationsTests() => TestWorld.FreshIoc();

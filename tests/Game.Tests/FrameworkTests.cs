@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The framework core (issue 5): notices, commands, pools, state machines, queues, the frame updater.</summary>
+    /// <summary>The framework core: notices, commands, pools, state machines, queues, the frame updater.</summary>
     public class FrameworkTests
     {
         public FrameworkTests()

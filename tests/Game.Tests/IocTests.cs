@@ -13,7 +13,7 @@ using Game.Tests;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: the IOC's containers register, start by ContainerInitPriority, resolve by interface and alias, and emit to
+// The IOC's containers register, start by ContainerInitPriority, resolve by interface and alias, and emit to
 // appointed handlers.
 public class IocTests
 {

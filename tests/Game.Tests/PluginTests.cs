@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Plug-ins through the project's classes (issue 4): a Spine page, a config table read from JSON.</summary>
+    /// <summary>Plug-ins through the project's classes: a Spine page, a config table read from JSON.</summary>
     public class PluginTests
     {
         public PluginTests()

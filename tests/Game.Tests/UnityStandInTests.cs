@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The Unity stand-in running the project's MonoBehaviours (issue 3): the video-game loading page.</summary>
+    /// <summary>The Unity stand-in running the project's MonoBehaviours: the video-game loading page.</summary>
     public class UnityStandInTests
     {
         const string PagePath = "UI/ui_video_game_loading_page/VideogGameLoadingPage";
