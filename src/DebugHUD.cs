@@ -4,6 +4,7 @@ using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
+using Jalnera.Framework;
 
 public class DebugHUD : MonoBehaviour
 {
@@ -40,9 +41,9 @@ public class DebugHUD : MonoBehaviour
             DebugUtils.SetLogTextUI(ref m_DebugText);
         }
         var nm = Singletons<NoticeManager>.Instance;
-        nm.Register(-1017, OnDebugHUDActive);
-        nm.Register(-1005, OnFrameRateUpdate);
-        nm.Register(-1031, OnMemUsedInfoUpdate);
+        nm.Register(CoreConsts.FNOTICE_DEBUG_HUD, OnDebugHUDActive);
+        nm.Register(CoreConsts.FNOTICE_FRAME_RATE_UPDATE, OnFrameRateUpdate);
+        nm.Register(CoreConsts.FNOTICE_MEMEORY_LOG_UPDATE, OnMemUsedInfoUpdate);
     }
 
     void OnMemUsedInfoUpdate(ref INotice param)
@@ -70,9 +71,9 @@ public class DebugHUD : MonoBehaviour
     void OnDestroy()
     {
         var nm = Singletons<NoticeManager>.Instance;
-        nm.Unregister(-1017, OnDebugHUDActive);
-        nm.Unregister(-1005, OnFrameRateUpdate);
-        nm.Unregister(-1031, OnMemUsedInfoUpdate);
+        nm.Unregister(CoreConsts.FNOTICE_DEBUG_HUD, OnDebugHUDActive);
+        nm.Unregister(CoreConsts.FNOTICE_FRAME_RATE_UPDATE, OnFrameRateUpdate);
+        nm.Unregister(CoreConsts.FNOTICE_MEMEORY_LOG_UPDATE, OnMemUsedInfoUpdate);
     }
 
     void OnDebugHUDActive(ref INotice param)

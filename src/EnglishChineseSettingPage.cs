@@ -15,7 +15,7 @@ public class EnglishChineseSettingPage : UIPage
         base.Init();
         btn.onClick.AddListener(ClosePage);
         // Loads the mission data proxy with id 208, which holds the spoken language flag.
-        proxyEnMissions= Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
+        proxyEnMissions= Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
     }
     /// <summary>
     /// The page starts in English, so the first click switches to Chinese.

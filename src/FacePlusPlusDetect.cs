@@ -6,6 +6,7 @@ using Jalnera.Framework.Tools;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using Jalnera.Framework;
 
 /// <summary>
 /// Sends a JPEG of a camera frame to the Face++ detect endpoint and reports the face count. A null
@@ -89,7 +90,7 @@ public class FacePlusPlusDetect:Singletons<FacePlusPlusDetect>
     {
         if (isGetApiKey)
             return;
-        Jalnera.Game.GameSettingComponent setting = ComponentSingletons.Get<Jalnera.Game.GameSettingComponent>(-5003);
+        Jalnera.Game.GameSettingComponent setting = ComponentSingletons.Get<Jalnera.Game.GameSettingComponent>(CoreConsts.COMP_SETTING);
         if (setting != null && setting.clientConfig != null)
             apiUrl = setting.clientConfig.faceGateway;
         JSONObject jsonCon = Singletons<AssetBundlesManager>.Instance.GetClientConfig("LocalSystem");
@@ -110,7 +111,7 @@ public class FacePlusPlusDetect:Singletons<FacePlusPlusDetect>
     {
         if (mCoroutine == null)
         {
-            mCoroutine = ComponentSingletons.Get<CoroutineComponent>(-5002);
+            mCoroutine = ComponentSingletons.Get<CoroutineComponent>(CoreConsts.COMP_COROUTINE);
         }
     }
 }

@@ -55,7 +55,7 @@ public class GamePraiseWidget : global::Jalnera.Framework.UI.UIWidget
         Close();
 
         // The notice is sent after closing, so listeners see the widget already closed.
-        Singletons<NoticeManager>.Instance.SendNotice(2073);
+        Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_CLOSE_REWARD_WINDOW);
     }
 
     public override UIMaskMode MaskLucenyType => UIMaskMode.Translucence;

@@ -8,6 +8,7 @@ using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
 using UnityEngine;
+using Jalnera.Framework;
 
 /// <summary>
 /// Loads one word-card category from its asset bundle. The id used throughout is a 1-based index
@@ -182,7 +183,7 @@ public class GameWordCardResReader : Singletons<GameWordCardResReader>
     public void InitAllWordCardData()
     {
         KeyValueList<string, List<string>> classfyDic = GetClassifyWord();
-        ProxyModulesData proxyWordCardData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207);
+        ProxyModulesData proxyWordCardData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA);
         // The keys are copied into a plain Dictionary, so any key order is dropped here.
         Dictionary<string, List<string>> tmpDic = new Dictionary<string, List<string>>();
         for (int i = 0; i < classfyDic.Keys.Count; i++)
@@ -200,14 +201,14 @@ public class GameWordCardResReader : Singletons<GameWordCardResReader>
         // Returns an empty list when the setting component or its client config is missing. It
         // also stays empty if table 24 is absent. Callers that index Keys[m_LoadID - 1] then fail.
         KeyValueList<string, List<string>> _resDic = new KeyValueList<string, List<string>>();
-        GameSettingComponent gameSettingComponent = ComponentSingletons.Get<GameSettingComponent>(-5003);
+        GameSettingComponent gameSettingComponent = ComponentSingletons.Get<GameSettingComponent>(CoreConsts.COMP_SETTING);
         if (gameSettingComponent != null && gameSettingComponent.clientConfig != null)
         {
             //走读取数据川
             if (!gameSettingComponent.clientConfig.isSimulateWord)
             {
-                proxyEnMissions = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
-                var gameWordinfoModelConfigBase = proxyEnMissions.GetTabelModel(24);
+                proxyEnMissions = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
+                var gameWordinfoModelConfigBase = proxyEnMissions.GetTabelModel(Consts.TABLE_EN_WORD_CLASSIFY);
                 if (gameWordinfoModelConfigBase != null)
                 {
                     string keyStr = string.Empty;

@@ -89,7 +89,7 @@ public class MissionRewardShowPage : UIPage
     /// </summary>
     private void Click2NextState()
     {
-        mNoticeManager.SendNotice(2082);
+        mNoticeManager.SendNotice(Consts.NOTICE_MISSION_REWORD_OVER);
     }
     
 }

@@ -43,7 +43,7 @@ public class MissionTransitionPage : UIPage
         {            
             // The notice is borrowed from the pool and returned right after Call.
             var notice = Pooling<CommonValueNotice<int>>.From();
-            notice.Call(2080, mSpineCompleteMsgs[mCurrentSpineName]);
+            notice.Call(Consts.NOTICE_MISSION_TRANSFER_OVER, mSpineCompleteMsgs[mCurrentSpineName]);
             Pooling<CommonValueNotice<int>>.To(notice);
         }
     }

@@ -96,7 +96,7 @@ public class PicbookItem : MonoBehaviour
         // twice.
         m_BuyBtn.onClick.AddListener(OnBuyClick);
         // Notice 3211 refreshes the star score; OnDestroy removes it again.
-        NoticeManagerExtensions.AddNotice(3211, OnFlushPicBookScore);
+        NoticeManagerExtensions.AddNotice(Consts.NOTICE_UPDATE_PICBOOKE_SCORE, OnFlushPicBookScore);
     }
 
     void OnMainPageOpen(ref INotice param)
@@ -112,8 +112,8 @@ public class PicbookItem : MonoBehaviour
             m_selfBtn.onClick.RemoveAllListeners();
         }
         m_BuyBtn.onClick.RemoveAllListeners();
-        NoticeManagerExtensions.RemoveNotice(2122, OnMainPageOpen);
-        NoticeManagerExtensions.RemoveNotice(3211, OnFlushPicBookScore);
+        NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_GAME_PICBOOK_CLICK_PICITEM, OnMainPageOpen);
+        NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_UPDATE_PICBOOKE_SCORE, OnFlushPicBookScore);
         Utils.Reclaim(m_ItemAnimation);
         Utils.Reclaim(m_PicbookItemDataShower);
         m_Effects = null;
@@ -156,12 +156,12 @@ public class PicbookItem : MonoBehaviour
         NormalLoadingWidget.Loaded();
         // From here on, notice 2122 (main page opened) resets this item, and ResetItem removes the
         // handler again.
-        NoticeManagerExtensions.AddNotice(2122, OnMainPageOpen);
-        PicBookHeaderdata headerdata = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).SetPicbookData(bookIndex);
+        NoticeManagerExtensions.AddNotice(Consts.NOTICE_GAME_PICBOOK_CLICK_PICITEM, OnMainPageOpen);
+        PicBookHeaderdata headerdata = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).SetPicbookData(bookIndex);
         // The book header reuses the cover sprite already on screen instead of loading it again.
         headerdata.spriteFristPage = m_PicbookItemDataShower.GetTopImage();
         headerdata.increaseCount = increaseCount;
-        NoticeManagerExtensions.Dispatch(2133, false);
+        NoticeManagerExtensions.Dispatch(Consts.NOTICE_GAME_PICBOOK_OPEN_FINISH, false);
         // Raising the parent to the last sibling draws the growing cover above its neighbours.
         transform.parent.SetAsLastSibling();
         m_ItemAnimation.PlayClickAnimation(OnAnimationFinish);
@@ -175,7 +175,7 @@ public class PicbookItem : MonoBehaviour
     public void OnAnimationFinish()
     {
         Debug.Log(" Item OnAnimationFinish");
-        NoticeManagerExtensions.Dispatch(2123, false);
+        NoticeManagerExtensions.Dispatch(Consts.NOTICE_GAME_SWITCH_PICBOOK, false);
     }
     /// <summary>
     /// Undoes a click: allows taps again, plays the reverse animation, and drops the 2122 handler.
@@ -184,7 +184,7 @@ public class PicbookItem : MonoBehaviour
     {
         mIsClickm = false;
         m_ItemAnimation.PlayResetAnimation();
-        NoticeManagerExtensions.RemoveNotice(2122, OnMainPageOpen);
+        NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_GAME_PICBOOK_CLICK_PICITEM, OnMainPageOpen);
         Singletons<Tester>.Instance.Log(-1, "Item Reset ");
         currentItem = null;
     }
@@ -253,7 +253,7 @@ public class PicbookItem : MonoBehaviour
         {
             if (mProfileProxy == null)
             {
-                mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             }
             return mProfileProxy;
         }

@@ -46,7 +46,7 @@ public class QuickPassGame : MonoBehaviour
 
             if (escCount == 3)
             {
-                Singletons<NoticeManager>.Instance.SendNotice(2063);
+                Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_QUICK_PASS_GAME);
                 escCount = 0;
             }
         }
@@ -59,7 +59,7 @@ public class QuickPassGame : MonoBehaviour
             PlayerPrefs.DeleteKey("PLAYEDDATA_00000000000");
             PlayerPrefs.DeleteKey("PLAYEDDATA_ISEXIST_00000000000");
         }
-        Singletons<NoticeManager>.Instance.Register(2012, SetQuickUnlock);
+        Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_LOGIN_SUCCEED, SetQuickUnlock);
     }
 
     private string Password
@@ -75,7 +75,7 @@ public class QuickPassGame : MonoBehaviour
                 if (password == "ppqqp")
                 {
                     Debug.Log("跳关");
-                    Singletons<NoticeManager>.Instance.SendNotice(2063);
+                    Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_QUICK_PASS_GAME);
                     isJump = true;
                 }
                 else
@@ -110,7 +110,7 @@ public class QuickPassGame : MonoBehaviour
     private void SetQuickUnlock(ref INotice param)
     {
         // The handler removes itself, so the QuickTest config is applied once.
-        Singletons<NoticeManager>.Instance.Unregister(2012, SetQuickUnlock);
+        Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_LOGIN_SUCCEED, SetQuickUnlock);
 
         mConfig = Singletons<AssetBundlesManager>.Instance.GetClientConfig("QuickTest");
         // Both keys must be present in the config. Each flag is on only for the exact string
@@ -119,7 +119,7 @@ public class QuickPassGame : MonoBehaviour
         isQuickUnlock = mConfig["is_quick_unlock"].str == "true";
         if (!isQuickUnlock)
             return;
-        mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+        mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
         if (mProfileProxy != null)
         {
             cellphone = mProfileProxy.CellPhone;

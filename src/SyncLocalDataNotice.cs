@@ -10,7 +10,7 @@ public class SyncLocalDataNotice : Notice
     public int curIndex = 0;
     public void SendSyncProcess(int _curIndex, int _totalCount)
     {
-        SetNoticeName(2053);
+        SetNoticeName(Consts.NOTICE_RESYNC_PROCESS);
         totalCount = _totalCount;
         curIndex = _curIndex;
         NoticeMgr.SendNotice(this);

@@ -13,16 +13,16 @@ public class SyncingLocalDataPage : UIPage
     protected override void Init()
     {
         base.Init();
-        mNoticeMgr.Register(2053, OnGetSyncProcess);
-        mNoticeMgr.Register(2051, OnCloseSyncPage);
+        mNoticeMgr.Register(Consts.NOTICE_RESYNC_PROCESS, OnGetSyncProcess);
+        mNoticeMgr.Register(Consts.NOTICE_RESYNC_RECORED_SUCCESSED, OnCloseSyncPage);
     }
 
     private void OnCloseSyncPage(ref INotice param)
     {
         // Both handlers are unregistered before hiding, so a second close or a late progress
         // notice does nothing.
-        mNoticeMgr.Unregister(2051, OnCloseSyncPage);
-        mNoticeMgr.Unregister(2053, OnGetSyncProcess);
+        mNoticeMgr.Unregister(Consts.NOTICE_RESYNC_RECORED_SUCCESSED, OnCloseSyncPage);
+        mNoticeMgr.Unregister(Consts.NOTICE_RESYNC_PROCESS, OnGetSyncProcess);
         gameObject.SetActive(false);
     }
 

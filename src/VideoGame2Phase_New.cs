@@ -57,7 +57,7 @@ public class VideoGame2Phase_New : GamePhase
         mouseInputer.IsNullStart = false;
 
         // Each 2134 notice advances the step sequence through NextStep.
-        Singletons<NoticeManager>.Instance.Register(2134, NextStep);
+        Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
         // Throws if the list is empty.
         wordId = Foundation.curPlayWordTrueIdList.Keys[0];
         Debug.Log("当前字母ID" + wordId);
@@ -182,7 +182,7 @@ public class VideoGame2Phase_New : GamePhase
         var notice = Pooling<CommonValueNotice<bool>>.From();
         // Notice 2135 reports whether this click was right, even when a second miss is being
         // skipped.
-        notice.Call(2135,clickId == rightId);
+        notice.Call(Consts.NOTICE_VIDEO_GAME_RESULT,clickId == rightId);
         Pooling<CommonValueNotice<bool>>.To(notice);
 
     }

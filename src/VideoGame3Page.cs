@@ -68,11 +68,11 @@ public class VideoGame3Page : UIPage
     protected override void OnOpen(object sender = null, IUIEventArg arg = null)
     {
         base.OnOpen(sender, arg);
-        mNoticeMgr.Register(2134, NextStep);
+        mNoticeMgr.Register(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
     }
     private void OnDestroy()
     {
-        mNoticeMgr.Unregister(2134, NextStep);
+        mNoticeMgr.Unregister(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
     }
     private void NextStep(ref INotice param)
     {
@@ -115,7 +115,7 @@ public class VideoGame3Page : UIPage
                     {
                         Close(null, null);
                     });
-                    mNoticeMgr.Unregister(2134, NextStep);
+                    mNoticeMgr.Unregister(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
                     break;
                 default:
                     break;
@@ -165,7 +165,7 @@ public class VideoGame3Page : UIPage
     private void GetDic(int num)
     {
         wordDic = new Dictionary<int, List<int>>();
-        ProxyEnMissions missions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+        ProxyEnMissions missions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
         var reviewList = Singletons<AllLettersData>.Instance.GetReviewList(num, missions.ReviewGroupId, 2);
         for (int i = 0; i < reviewList.Size; i++)
         {

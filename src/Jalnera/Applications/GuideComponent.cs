@@ -89,7 +89,7 @@ namespace Jalnera.Applications
 			m_GuideMasker.rectTransform.localScale = Vector3.one;
 			// Notice 2124 closes the page; removed in OnDestroy to avoid a callback on a destroyed
 			// object.
-			NoticeManagerExtensions.AddNotice(2124, ClosePage);
+			NoticeManagerExtensions.AddNotice(Consts.NOTICE_CLOSE_GUIDE_OVERLAY, ClosePage);
 		}
 
 		private void OnDestroy()
@@ -97,7 +97,7 @@ namespace Jalnera.Applications
 			m_NextStepBtn.onClick.RemoveAllListeners();
 			m_SendBtn.onClick.RemoveAllListeners();
 			m_WindowBtn.onClick.RemoveAllListeners();
-			NoticeManagerExtensions.RemoveNotice(2124, ClosePage);
+			NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_CLOSE_GUIDE_OVERLAY, ClosePage);
 		}
 
 		private void ClosePage(ref INotice notice)

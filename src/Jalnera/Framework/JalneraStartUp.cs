@@ -32,13 +32,13 @@ namespace Jalnera.Framework
             // The notice is borrowed from the pool and returned right after sending, so no
             // reference to it should be kept beyond this call.
             CommonValueNotice<bool> notice = Pooling<CommonValueNotice<bool>>.From(null);
-            ((IValueHolder<bool>)notice).SetValueAndSend(-1020, pause, false);
+            ((IValueHolder<bool>)notice).SetValueAndSend(CoreConsts.FNOTICE_APPLICATION_PAUSE, pause, false);
             Pooling<CommonValueNotice<bool>>.To(notice as CommonValueNotice<bool>, null);
         }
         protected virtual void OnApplicationFocus(bool focus)
         {
             CommonValueNotice<bool> notice = Pooling<CommonValueNotice<bool>>.From(null);
-            ((IValueHolder<bool>)notice).SetValueAndSend(-1032, focus, false);
+            ((IValueHolder<bool>)notice).SetValueAndSend(CoreConsts.FNOTICE_APPLICATION_FOCUS, focus, false);
             Pooling<CommonValueNotice<bool>>.To(notice as CommonValueNotice<bool>, null);
         }
 

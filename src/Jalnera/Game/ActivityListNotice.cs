@@ -19,7 +19,7 @@ namespace Jalnera.Game
         {
             ActivityType = type;
             Completion = completion;
-            Call(101, 1053, 1);
+            Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GET_ACTIVITY_LIST_COMMAND, NetActivityCommand.SUB_ADD_ACTIVITY);
         }
     }
 }

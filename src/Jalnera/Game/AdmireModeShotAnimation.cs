@@ -153,7 +153,7 @@ namespace Jalnera.Game
             // by this call.
             Pooling<ChildSongModelConfig>.To(mModelConfig);
 
-            IOCManager.RemoveNotices(2006, StartShotAnimation);
+            IOCManager.RemoveNotices(Consts.NOTICE_CHILDREN_SONG_START_ADMIRE_SHOT, StartShotAnimation);
             IOCManager.RemoveNotices(NoticeEnum.RESTRT, ResetShotAnimation);
             NoticeManager.Instance.Unregister(NoticeEnum.SKELETON_PLAY_END, CurrentShotAnimationEnd);
         }
@@ -629,7 +629,7 @@ namespace Jalnera.Game
             NoticeManager.Instance.Unregister(NoticeEnum.ENINTERFACE_NEWNEXTSTEP, OnGetNextStep);
             // 关卡成功完成，获取下一个关卡信息(下一个章节，如果三个章节方式都已经通过则为下一个关卡)
             this.Appoints<INotice>(ICommand.GET_CHILD_CARD, NoticeEnum.NOTICE);
-            3100.Dispatch();
+            Consts.NOTICE_LESSON_FINISH.Dispatch();
         }
         #endregion
 

@@ -39,8 +39,8 @@ namespace Jalnera.Game
                 return;
             m_AllLetterData = new List<LetterData>();
             mLocalData = Singletons<PlayerLocalData>.Instance;
-            mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
-            mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
+            mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             // Order matters: letters must exist before group IDs are assigned and before saved
             // scores are matched to them.
             LoadConfig();
@@ -60,10 +60,10 @@ namespace Jalnera.Game
         /// </summary>
         private void LoadConfig()
         {
-            wordModel = mProxyEnMissions.GetTabelModel(6);
-            letterModel = mProxyEnMissions.GetTabelModel(50);
-            var lettersID = mProxyEnMissions.GetTabelModel(15);
-            var wsModel = mProxyEnMissions.GetTabelModel(23);
+            wordModel = mProxyEnMissions.GetTabelModel(Consts.TABLE_EN_WORD);
+            letterModel = mProxyEnMissions.GetTabelModel(Consts.TABLE_WORD_CONTRAST);
+            var lettersID = mProxyEnMissions.GetTabelModel(Consts.TABLE_EN_WS_LIST);
+            var wsModel = mProxyEnMissions.GetTabelModel(Consts.TABLE_EN_WS_RELATE);
             if (wordModel == null || lettersID == null || wsModel == null || letterModel == null)
             {
                 // Any missing table quits the app after the message box, so the rest of the class
@@ -119,7 +119,7 @@ namespace Jalnera.Game
                 return;
             }
 
-            var tableModel = mProxyEnMissions.GetTabelModel(7);
+            var tableModel = mProxyEnMissions.GetTabelModel(Consts.TABLE_EN_WORD_GROUP);
 
             if (tableModel == null)
             {
@@ -154,7 +154,7 @@ namespace Jalnera.Game
                 }
                 else if (levelCount == 2)
                 {
-                    wordModel = mProxyEnMissions.GetTabelModel(6);
+                    wordModel = mProxyEnMissions.GetTabelModel(Consts.TABLE_EN_WORD);
                     // The last list entry is skipped at level 2, so a row of N entries assigns
                     // only N-1 letters.
                     for (int index = 0; index < value.Count - 1; index++)
@@ -353,7 +353,7 @@ namespace Jalnera.Game
         KeyValueList<int, string> GetVideoGameWsNameListFormWord(int wordId)
         {
             KeyValueList<int, string> result = new KeyValueList<int, string>();
-            var VideoGameSortModel = mProxyEnMissions.GetTabelModel(42);
+            var VideoGameSortModel = mProxyEnMissions.GetTabelModel(Consts.TABLE_VIDEOGAMA_WS_SORT);
             if (VideoGameSortModel != null)
             {
                 List<JSONObject> ws_ids = null;
@@ -469,7 +469,7 @@ namespace Jalnera.Game
         /// </summary>
         public int GetLevelFromGroupId(int groupId = -1)
         {
-            var tableModel = mProxyEnMissions.GetTabelModel(7);
+            var tableModel = mProxyEnMissions.GetTabelModel(Consts.TABLE_EN_WORD_GROUP);
             if (tableModel == null)
             {
                 Debug.LogErrorFormat("{0}: 配置为空", this);

@@ -115,7 +115,7 @@ namespace Jalnera.Game
             {
                 if (mProfileProxy == null)
                 {
-                    mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                    mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
                 }
                 return mProfileProxy;
             }

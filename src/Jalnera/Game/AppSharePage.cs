@@ -43,7 +43,7 @@ namespace Jalnera.Game
             // The thumbnail is encoded once at Init and reused for every share.
             mThumbData = Resources.Load<Texture2D>("UI/bg_share").EncodeToPNG();
             mH5Url = Singletons<AssetBundlesManager>.Instance.GetClientConfig("LocalSystem").GetStringValue("h5_url");
-            mProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+            mProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
         }
 
         protected override void OnOpen(object sender, IUIEventArg arg)

@@ -12,6 +12,7 @@ using Jalnera.Framework.UI;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -165,7 +166,7 @@ namespace Jalnera.Game
             // 取消监听
             NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_AFTER_LOGIN_SUCCEED, OnLoginFinishFlushEvaData);
             mIsQuitLogin = false;
-            NoticeManagerExtensions.Dispatch(3098, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_FLUSH_MAINEST_EVA_PAGE, false);
 
             // 继续刷新数据
             FramesTimer timer = new FramesTimer(LOGIN_SUCCESS_DATA_DELAY, 1);
@@ -595,7 +596,7 @@ namespace Jalnera.Game
 
         private void OnMainestUIOpen(INotice obj)
         {
-            NoticeManagerExtensions.Dispatch(2001, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_PROCESS_VIEW_WELCOME, false);
             if (mNetStatu == null)
             {
                 mNetStatu = new NetStatuMainest();

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -115,8 +116,8 @@ namespace Jalnera.Game
             {
                 return;
             }
-            NoticeManager.Instance.Register(2111, SimpleClose);                  //闪屏2关闭
-            NoticeManager.Instance.Register(2112, SimpleClose2);                       //关卡加载关闭
+            NoticeManager.Instance.Register(Consts.NOTICE_CLOSE_LOADING, SimpleClose);                  //闪屏2关闭
+            NoticeManager.Instance.Register(Consts.NOTICE_CLOSE_LOADING_FADE, SimpleClose2);                       //关卡加载关闭
 
 
             base.OnOpen(arg);
@@ -148,9 +149,9 @@ namespace Jalnera.Game
             else if (parm.CompareTo(Mode_Custom) == 0)
             {
                 mIsCustom = true;
-                mNoticeMgr.Register(-1027, SetTotalData);
-                mNoticeMgr.Register(-1022, OnPrgress);
-                mNoticeMgr.Register(2054, OnCloseCommonLoading);
+                mNoticeMgr.Register(CoreConsts.FNOTICE_SET_RES_VER_UPDATE_TOTAL, SetTotalData);
+                mNoticeMgr.Register(CoreConsts.FNOTICE_ASSETS_COMP_PROGRESS, OnPrgress);
+                mNoticeMgr.Register(Consts.NOTICE_CLOSE_COMMON_LOADING, OnCloseCommonLoading);
             }
 
             mIsOpened = true;
@@ -269,14 +270,14 @@ namespace Jalnera.Game
         {
             base.OnClose(arg);
             // Notice 2080 is sent before the handlers are unregistered and onLoadComplete runs.
-            mNoticeMgr.SendNotice(2080);
+            mNoticeMgr.SendNotice(Consts.NOTICE_MISSION_TRANSFER_OVER);
 
-            NoticeManager.Instance.Unregister(2111, SimpleClose);                  //闪屏2关闭
-            NoticeManager.Instance.Unregister(2112, SimpleClose2);                       //关卡加载关闭
+            NoticeManager.Instance.Unregister(Consts.NOTICE_CLOSE_LOADING, SimpleClose);                  //闪屏2关闭
+            NoticeManager.Instance.Unregister(Consts.NOTICE_CLOSE_LOADING_FADE, SimpleClose2);                       //关卡加载关闭
 
-            mNoticeMgr.Unregister(-1027, SetTotalData);
-            mNoticeMgr.Unregister(-1022, OnPrgress);
-            mNoticeMgr.Unregister(2054, OnCloseCommonLoading);
+            mNoticeMgr.Unregister(CoreConsts.FNOTICE_SET_RES_VER_UPDATE_TOTAL, SetTotalData);
+            mNoticeMgr.Unregister(CoreConsts.FNOTICE_ASSETS_COMP_PROGRESS, OnPrgress);
+            mNoticeMgr.Unregister(Consts.NOTICE_CLOSE_COMMON_LOADING, OnCloseCommonLoading);
 
             if (onLoadComplete != null)
             {

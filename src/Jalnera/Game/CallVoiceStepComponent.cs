@@ -35,10 +35,10 @@ namespace Jalnera.Game
         {
             // Registration happens in Start while removal happens in OnDestroy; an object
             // destroyed before Start would unregister handlers it never added.
-            Singletons<NoticeManager>.Instance.Register(2115, OnStartVoice);
-            Singletons<NoticeManager>.Instance.Register(2116, OnStopVoice);
-            Singletons<NoticeManager>.Instance.Register(2117, OnCancelVoice);
-            Singletons<NoticeManager>.Instance.Register(2118, OnPlayVoice);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_CENTER_GAME_START_VOICE, OnStartVoice);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_CENTER_GAME_STOP_VOICE, OnStopVoice);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_CENTER_GAME_CANCEL_VOICE, OnCancelVoice);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_CENTER_GAME_PLAY_VOICE, OnPlayVoice);
         }
 
         public void OnStartVoice(ref INotice param)
@@ -71,10 +71,10 @@ namespace Jalnera.Game
 
         void OnDestroy()
         {
-            Singletons<NoticeManager>.Instance.Unregister(2115, OnStartVoice);
-            Singletons<NoticeManager>.Instance.Unregister(2116, OnStopVoice);
-            Singletons<NoticeManager>.Instance.Unregister(2117, OnCancelVoice);
-            Singletons<NoticeManager>.Instance.Unregister(2118, OnPlayVoice);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_CENTER_GAME_START_VOICE, OnStartVoice);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_CENTER_GAME_STOP_VOICE, OnStopVoice);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_CENTER_GAME_CANCEL_VOICE, OnCancelVoice);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_CENTER_GAME_PLAY_VOICE, OnPlayVoice);
         }
     }
 

@@ -194,7 +194,7 @@ namespace Jalnera.Game
             mInitFinish = false;
             mIsForbbidenItem = false;
             base.OnDestroy();
-            NoticeManagerExtensions.RemoveNotice(3104,
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_CLOSE_CAROUSEL,
                 OnCloseOneCarouselItem);
             m_TweenCurve = null;
             OnIndexChange = null;
@@ -213,13 +213,13 @@ namespace Jalnera.Game
 
         protected override void OnEnable()
         {
-            NoticeManagerExtensions.AddNotice(3104,
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_CLOSE_CAROUSEL,
                 OnCloseOneCarouselItem);
         }
 
         protected override void OnDisable()
         {
-            NoticeManagerExtensions.RemoveNotice(3104,
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_CLOSE_CAROUSEL,
                 OnCloseOneCarouselItem);
             // Re-laying out on disable discards any partial drag or snap.
             ResizeChildren();

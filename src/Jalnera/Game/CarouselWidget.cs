@@ -46,7 +46,7 @@ namespace Jalnera.Game
             base.Init();
             // Registered in Init, not OnOpen, so 3103 is handled for the widget's whole lifetime.
             // Purge removes it.
-            NoticeManagerExtensions.AddNotice(3103, OnCarouselOpen);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_OPEN_CAROUSEL, OnCarouselOpen);
             m_VideoPlayerController.InitVideo(false, false);
         }
 
@@ -79,7 +79,7 @@ namespace Jalnera.Game
             m_ImageView = null;
             m_VideoView = null;
 
-            NoticeManagerExtensions.RemoveNotice(3103, OnCarouselOpen);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_OPEN_CAROUSEL, OnCarouselOpen);
         }
 
         private void Close()
@@ -103,7 +103,7 @@ namespace Jalnera.Game
                 agent.WillRelease = true;               //销毁这个ui
                 agent.Vaild = true;
             }
-            NoticeManagerExtensions.Dispatch(3104, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_CLOSE_CAROUSEL, false);
         }
 
         private void OnCarouselOpen(ref INotice param)

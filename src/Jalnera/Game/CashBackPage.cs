@@ -92,7 +92,7 @@ namespace Jalnera.Game
             base.Init();
             mThumbData = Resources.Load<Texture2D>("UI/bg_cashback").EncodeToPNG();
             // Registration is undone in Purge.
-            var profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            var profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             profile.AddLoginStatuReceiver(this);
             profile.Register(this);
             // The localized prompt strings take no format arguments, so an empty array is passed.
@@ -107,7 +107,7 @@ namespace Jalnera.Game
         protected override void Purge()
         {
             base.Purge();
-            var profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            var profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             profile?.RemoveLoginStatuReceiver(this);
             profile?.UnRegister(this);
         }
@@ -148,12 +148,12 @@ namespace Jalnera.Game
             if (shop != null) shop.Close();
             // Drops the price listener in case a purchase flow was started but the store notice
             // never arrived.
-            NoticeManagerExtensions.RemoveNotice(3106, GetActivityPrice);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_AFTER_CLOSE_PARENT_UNLOCK_PAGER, GetActivityPrice);
         }
 
         public void Notify(INotice body = null)
         {
-            if (body != null && body.Name == 412)
+            if (body != null && body.Name == Consts.PROXY_NOTICE_REFRESH_CASH_BACK_PAGE)
             {
                 ResetPage();
                 OnUpdateCashBackPlan();
@@ -400,7 +400,7 @@ namespace Jalnera.Game
         {
             // The listener is added before the unlock page opens, so the 3106 notice raised by
             // that flow starts the store lookup.
-            NoticeManagerExtensions.AddNotice(3106, GetActivityPrice);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_AFTER_CLOSE_PARENT_UNLOCK_PAGER, GetActivityPrice);
             ViewLoader.CheckUpdateAndOpenView(new ParentUnlockArg() { HasNext = true }, "ui_parent_unlock_page", UINames.ParentUnlockPage.ToString(), this);
         }
 
@@ -440,7 +440,7 @@ namespace Jalnera.Game
         private void GetActivityPrice(ref INotice param)
         {
             // Removes itself first so one notice triggers only one store query.
-            NoticeManagerExtensions.RemoveNotice(3106, GetActivityPrice);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_AFTER_CLOSE_PARENT_UNLOCK_PAGER, GetActivityPrice);
             new StoreListNotice().SendGetStoreInfo("7", PrepareStoreItem);
         }
 
@@ -466,7 +466,7 @@ namespace Jalnera.Game
 
         private void ResetPage(INotice notice)
         {
-            ApplicationExtensions.GetDataProxy<ProfileProxy>(200).Notify(412);
+            ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).Notify(Consts.PROXY_NOTICE_REFRESH_CASH_BACK_PAGE);
         }
 
         private void ResetPage()

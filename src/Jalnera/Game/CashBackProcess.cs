@@ -23,7 +23,7 @@ namespace Jalnera.Game
         /// </summary>
         private void SendInviteeCourseProcess(ref INotice netNotice)
         {
-            NoticeManagerExtensions.RemoveNotice(3091, SendInviteeCourseProcess);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_INVITEE_CUOURSE_PROESS, SendInviteeCourseProcess);
             CashBackProcessNotice cashBackProcess = new CashBackProcessNotice();
             // 执行课程数
             if (inviteeInfo != null && inviteeInfo.process < 2)
@@ -54,7 +54,7 @@ namespace Jalnera.Game
             {
                 // The 3091 listener is added before the request is sent. Each logged-in call adds
                 // another registration.
-                NoticeManagerExtensions.AddNotice(3091, SendInviteeCourseProcess);
+                NoticeManagerExtensions.AddNotice(Consts.NOTICE_INVITEE_CUOURSE_PROESS, SendInviteeCourseProcess);
                 CashBackProcessNotice cashBackProcess = new CashBackProcessNotice();
                 cashBackProcess.GetInviteeInfo(GetInviteeInfoCompletion);
             }

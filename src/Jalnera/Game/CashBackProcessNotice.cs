@@ -16,14 +16,14 @@ namespace Jalnera.Game
         {
             // Stored before Call, so the reply handler can reach the callback.
             action = _action;
-            Call(101, 1029, 8);
+            Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAME_DATA, NetGameCommand.SUB_GET_INVITEE_INFO);
         }
 
         public void SeedInviteeCourseProcess(int _courseNum)
         {
             // Set before Call, so the outgoing request carries this course count.
             courseNum = _courseNum;
-            Call(101, 1029, 9);
+            Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAME_DATA, NetGameCommand.SUB_INVITEE_COURSE_PROCESS);
         }
     }
 }

@@ -56,7 +56,7 @@ namespace Jalnera.Game
             base.OnClose(sender, arg);
             // Drops a pending 3106 listener if the page closes before the parent-unlock flow
             // finishes.
-            NoticeManagerExtensions.RemoveNotice(3106, GetActivityPrice);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_AFTER_CLOSE_PARENT_UNLOCK_PAGER, GetActivityPrice);
         }
         /// <summary> 按下购买按钮 </summary>
         private void ClikeBuy()
@@ -104,7 +104,7 @@ namespace Jalnera.Game
         {
             // Registered before opening the unlock page, so the 3106 notice that follows the
             // unlock is not missed.
-            NoticeManagerExtensions.AddNotice(3106, GetActivityPrice);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_AFTER_CLOSE_PARENT_UNLOCK_PAGER, GetActivityPrice);
             ViewLoader.CheckUpdateAndOpenView(new ParentUnlockArg ()
             {
                 HasNext = true
@@ -116,7 +116,7 @@ namespace Jalnera.Game
         private void GetActivityPrice(ref INotice param)
         {
             // Removed at once, so a repeated 3106 notice does not open a second payment flow.
-            NoticeManagerExtensions.RemoveNotice(3106, GetActivityPrice);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_AFTER_CLOSE_PARENT_UNLOCK_PAGER, GetActivityPrice);
             StoreListNotice storeList = new StoreListNotice();
             // Queries store entry "7", whose item becomes the purchase offered to the parent.
             storeList.SendGetStoreInfo("7", PrepareStoreItem);

@@ -198,7 +198,7 @@ namespace Jalnera.Game
             {
                 // Marks the intro as seen, then the gallery removes itself.
                 PlayerPrefs.SetInt("is_new_app", 1);
-                NoticeManagerExtensions.Dispatch(2058);
+                NoticeManagerExtensions.Dispatch(Consts.NOTICE_LOGO_FINISH);
                 DestroyImmediate(gameObject);
             }
         }

@@ -18,7 +18,7 @@ namespace Jalnera.Game
         public override void Commit()
         {
             base.Commit();
-            ApplicationExtensions.GetDataProxy<ProfileProxy>(200).IsGetPreCourse = true;
+            ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).IsGetPreCourse = true;
             MethodParmsExtensions.VarEnd<INetGameNotice>("ReceiveCourse", "NetGameNotice", null);
             (Singletons<Jalnera.Framework.Managers.StateMachineManager>.Instance.GetStateMachine<Jalnera.Framework.Interfaces.IStateMachine>(0).Current as ApplicationMainestState).OnChangeSubStateEvaluate(1);
             // Assumes the current state of machine 0 is ApplicationMainestState; if it is not, the

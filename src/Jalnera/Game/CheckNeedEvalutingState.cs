@@ -32,7 +32,7 @@ namespace Jalnera.Game
         public override void InitState(IStateParam param = null)
         {
             base.InitState(param);
-            ProfileProxy profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            ProfileProxy profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             CheckNeedEvalutingParam p = param as CheckNeedEvalutingParam;
             if (p == null)
             {
@@ -83,7 +83,7 @@ namespace Jalnera.Game
         private void OpenGuide(int guideType)
         {
             IOCExtensions.Emit<bool>("OpenGuide", true, "GetBoolNotice", "");
-            ProxyEnGuides guides = ApplicationExtensions.GetDataProxy<ProxyEnGuides>(209);
+            ProxyEnGuides guides = ApplicationExtensions.GetDataProxy<ProxyEnGuides>(Consts.PROXY_GUIDE);
             if (guides != null && guides.IsGuideAssetReady(guideType))
             {
                 IOCExtensions.Emit<int>("ChangeGuideFSM", guideType, "GetIntNotice", "");

@@ -68,9 +68,9 @@ namespace Jalnera.Game
         protected override void Init()
         {
             base.Init();
-            mNoticeMgr.Register(2095, EnableSpring);
-            mNoticeMgr.Register(2096, DisableSpring);
-            mNoticeMgr.Register(2086, CloseSelf);
+            mNoticeMgr.Register(Consts.NOTICE_CHILDINFO_ENABLE_SPRING, EnableSpring);
+            mNoticeMgr.Register(Consts.NOTICE_CHILDINFO_DISABLE_SPRING, DisableSpring);
+            mNoticeMgr.Register(Consts.NOTICE_CLOSE_CHILDINFO_WIDGET, CloseSelf);
             mConfig = AssetBundlesManager.Instance.GetClientConfig(GetType().Name);
 
             // The legacy clips animate this object's anchored y between 44 and -58.5 over 0.2s.
@@ -250,10 +250,10 @@ namespace Jalnera.Game
         {
             m_Loading.gameObject.SetActive(true);
             // The callback unregisters itself on arrival, so each request is answered once.
-            mNoticeMgr.Register(2035, GetChildRewardCallBack);
+            mNoticeMgr.Register(Consts.NOTICE_NET_CHILD, GetChildRewardCallBack);
             NetNotice net = Pooling<NetNotice>.From();
             net.GetChildRewardCount(2, mProfileProxy.ChildID);
-            NoticeManager.Instance.SendCommand(101, 1027, net);
+            NoticeManager.Instance.SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_CHILD, net);
             // The notice goes back to the pool straight after SendCommand.
             Pooling<NetNotice>.To(net);
         }
@@ -262,7 +262,7 @@ namespace Jalnera.Game
         {
             m_Loading.gameObject.SetActive(false);
             NetResultNotice notice = param as NetResultNotice;
-            mNoticeMgr.Unregister(2035, GetChildRewardCallBack);
+            mNoticeMgr.Unregister(Consts.NOTICE_NET_CHILD, GetChildRewardCallBack);
             // The result is read before the success check; only a successful result is shown and
             // stored.
             var result = notice.GetNetResult<ChildDataInfo>();

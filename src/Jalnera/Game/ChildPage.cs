@@ -115,7 +115,7 @@ namespace Jalnera.Game
 			if (isSuccess)
 			{
 				// Notice 2012 is sent only after a successful create.
-				mNoticeMgr.SendNotice(2012);
+				mNoticeMgr.SendNotice(Consts.NOTICE_LOGIN_SUCCEED);
 				Close();
 				m_BtnConfirm.interactable = true;
 			}

@@ -147,7 +147,7 @@ namespace Jalnera.Game
 			{
 				if (mProxyEnMissions == null)
 				{
-					mProxyEnMissions = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
+					mProxyEnMissions = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 				}
 				return mProxyEnMissions;
 			}
@@ -159,7 +159,7 @@ namespace Jalnera.Game
 			{
 				if (mProfileProxy == null)
 				{
-					mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+					mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
 				}
 				return mProfileProxy;
 			}
@@ -502,7 +502,7 @@ namespace Jalnera.Game
 				// Notice 2094 is sent only when a shot page agent already exists, before that page
 				// is shown again for the new song.
 				if (mUIAgentAdmireModeShot != null)
-					IOCManager.SendNotice(2094);
+					IOCManager.SendNotice(Consts.NOTICE_RESET_SHOT_ANIMATION);
 
 				ShowAdmireModeShot();
 				if (!IsFromNavigation)
@@ -596,11 +596,11 @@ namespace Jalnera.Game
 				ShowBackMenuBtn();
 			}
 			if (mUIAgentAdmireModeShot != null)
-				IOCManager.SendNotice(2094);
+				IOCManager.SendNotice(Consts.NOTICE_RESET_SHOT_ANIMATION);
 			ShowAdmireModeShot();
 			// The previous song's bundles are unloaded only after the shot page and notice 2016
 			// have been issued for the new song.
-			IOCManager.SendNotice(2016);
+			IOCManager.SendNotice(Consts.NOTICE_CHILDREN_SONG_ADMIRE_PRELUSION_INIT);
 			UnloadPrevChildrenSongAB();
 		}
 
@@ -611,8 +611,8 @@ namespace Jalnera.Game
 			// it. Purge clears both flags.
 			if (IsInfoReady && IsShotReady)
 			{
-				IOCManager.SendNotice(2006);
-				IOCManager.SendNotice(2091);
+				IOCManager.SendNotice(Consts.NOTICE_CHILDREN_SONG_START_ADMIRE_SHOT);
+				IOCManager.SendNotice(Consts.NOTICE_CHILDREN_SONG_PLAY_LYRICS);
 			}
 		}
 

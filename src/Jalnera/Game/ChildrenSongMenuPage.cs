@@ -61,12 +61,12 @@ namespace Jalnera.Game
             IOCManager.Emit("GetBackMainestBtn", m_BackBtn, "GetButtonNotice", "");
             mConfig = new SongMenuPageConfig();
             mChildSongPointIdList = new List<int>();
-            mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
-            mProxyEnMissions = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
+            mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
+            mProxyEnMissions = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             // Register before Notify(410) so that this page receives the first notice and builds
             // its view from it.
             mProfileProxy?.Register(this);
-            mProfileProxy?.Notify(410);
+            mProfileProxy?.Notify(Consts.PROXY_NOTICE_GET_IS_VIP_PLAYER);
             mProfileProxy?.AddLoginStatuReceiver(this);
             m_BackBtn.onClick.AddListener(CloseSongMenuPage);
         }
@@ -348,7 +348,7 @@ namespace Jalnera.Game
 
         public void Notify(INotice body = null)
         {
-            if (body != null && body.Name == 410)
+            if (body != null && body.Name == Consts.PROXY_NOTICE_GET_IS_VIP_PLAYER)
             {
                 // The first 410 notice builds the whole view. Later ones only refresh the lock
                 // state, so items and the onUnitChange handler are not created twice.

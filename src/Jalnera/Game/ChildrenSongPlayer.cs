@@ -45,15 +45,15 @@ namespace Jalnera.Game
             mSkeletons = new List<RoleInstrumentController>();
             mOldSkeletonPosition = new List<Vector3>();
             mOldSkeletonScale = new List<Vector3>();
-            NoticeManagerExtensions.AddNotice(2007, OnAddRoleController);
-            NoticeManagerExtensions.AddNotice(2009, OnPlayeComplete);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_ADD_ROLE_CONTROLLER, OnAddRoleController);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_CHILDREN_SONG_PLAY_COMPLETE, OnPlayeComplete);
         }
 
         public void Dispose()
         {
-            NoticeManagerExtensions.RemoveNotice(2007, OnAddRoleController);
-            NoticeManagerExtensions.RemoveNotice(2009, OnPlayeComplete);
-            NoticeManagerExtensions.RemoveNotice(2031, RestoreSkeletonMessage);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_ADD_ROLE_CONTROLLER, OnAddRoleController);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_CHILDREN_SONG_PLAY_COMPLETE, OnPlayeComplete);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_RESTRORE_ROLE_POSITION, RestoreSkeletonMessage);
         }
 
         private void OnPlayeComplete(ref INotice param)
@@ -106,7 +106,7 @@ namespace Jalnera.Game
             }
         }
 
-        [RegisterNotification(2031, false, 4, false)]
+        [RegisterNotification(Consts.NOTICE_RESTRORE_ROLE_POSITION, false, 4, false)]
         private void RestoreSkeletonMessage(ref INotice notice)
         {
             for (int i = 0; i < mRoleMaxNum; i++)

@@ -24,7 +24,7 @@ namespace Jalnera.Game
         /// </summary>
         public void InitDebugData(NoticeDelegate onInited)
         {
-            NoticeManagerExtensions.AddNotice(2044, onInited);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_SYNC_PLAYER_LOCAL_DATA_TO_CLIENT_CONF, onInited);
         }
     }
 }

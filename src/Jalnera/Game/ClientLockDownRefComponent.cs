@@ -20,7 +20,7 @@ namespace Jalnera.Game
             base.Commit(ref spineDef);
             // Dispatches 2043 after the base commit, then sends the spine component to command
             // 1031 with sub-command 2.
-            NoticeManagerExtensions.Dispatch(2043);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_BOOL_LOCK_CLIENT);
 
             var notice = Pooling<CommonValueNotice<SpineRefComponent>>.From();
             notice.SetValue(spineDef.spineRefComp);

@@ -19,8 +19,8 @@ namespace Jalnera.Game
         public void GetTimeForClientLock()
         {
             SetSubCommand(0);
-            Singletons<NoticeManager>.Instance.SendCommand(101, 1031, this);
-            Singletons<NoticeManager>.Instance.SendNotice(2043);
+            Singletons<NoticeManager>.Instance.SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAME_TIME, this);
+            Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_BOOL_LOCK_CLIENT);
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace Jalnera.Game
         {
             residueTime = time;
             SetSubCommand(1);
-            Singletons<NoticeManager>.Instance.SendCommand(101, 1031, this);
+            Singletons<NoticeManager>.Instance.SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAME_TIME, this);
         }
     }
 }

@@ -55,7 +55,7 @@ namespace Jalnera.Game
         protected override void Init()
         {
             base.Init();
-            var pr = ApplicationExtensions.GetDataProxy<ProxyApplicatoin>(210);
+            var pr = ApplicationExtensions.GetDataProxy<ProxyApplicatoin>(Consts.PROXY_APP);
             // Registering with the application proxy is what routes notices 425, 426 and 427 to
             // Notify.
             pr.Register(this);
@@ -213,10 +213,10 @@ namespace Jalnera.Game
                 return;
             }
             mIsOverviewsUpdated = true;
-            var overview = ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview;
+            var overview = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).UserOverview;
             overview.course_total += mPurchaser.Num;
-            var px = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
-            overview.UpdateData(ref px, 404);
+            var px = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
+            overview.UpdateData(ref px, Consts.PROXY_NOTICE_GET_OVERVIEW_FROM_SERVER);
         }
 
         private void OnWechatCompletionCallback(string result)
@@ -262,14 +262,14 @@ namespace Jalnera.Game
             int name = body == null ? Int32.MaxValue : body.Name;
             switch (name)
             {
-                case 425:
+                case Consts.PROXY_NOTICE_PAY_ORDER_CHECKED:
                     OnPayOrderCallback(ref body);
                     break;
-                case 426:
+                case Consts.PROXY_NOTICE_PAYED_WECHAT:
                     var wx = body as IValueHolder<string>;
                     OnWechatCompletionCallback(wx.GetValue());
                     break;
-                case 427:
+                case Consts.PROXY_NOTICE_PAYED_ALIY:
                     var ali = body as IValueHolder<string>;
                     OnAlipayCompletionCallback(ali.GetValue()); break;
             }

@@ -35,7 +35,7 @@ namespace Jalnera.Game
             m_Animations[m_PlayIndex].PlayAniamtion();
         }
 
-        [RegisterNotification(3206, true, 4, false)]
+        [RegisterNotification(Consts.NOTICE_ACTIVITY_ANIMATION, true, 4, false)]
         void StartCoverAnimations(ref INotice notice)
         {
             m_Animations[m_PlayIndex].PlayAniamtion();

@@ -227,7 +227,7 @@ namespace Jalnera.Game
 		protected override void SendDataToServer()
 		{
 			"PlayAudio".Var("ui_click").VarEnd<ISoundNotice>("SoundNotice");
-			Singletons<NoticeManager>.Instance.Register(2035, ChildCreateCallBack);
+			Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_NET_CHILD, ChildCreateCallBack);
 			var netNotice = Pooling<NetNotice>.From();
 
 			// The sprite's texture must be readable, or EncodeToPNG fails.
@@ -243,7 +243,7 @@ namespace Jalnera.Game
 			netNotice.ModifyChildinfoRequest(1, ClientChildID, BabyName,
 				IsBoy ? "1" : "2",
 				BirthDay, header);
-			Singletons<NoticeManager>.Instance.SendCommand(101, 1027, netNotice);
+			Singletons<NoticeManager>.Instance.SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_CHILD, netNotice);
 			// Returned to the pool straight after sending, so the sender must not hold on to it.
 			Pooling<NetNotice>.To(netNotice);
 		}
@@ -252,19 +252,19 @@ namespace Jalnera.Game
 		{
 			// Every 2035 reply unregisters this handler. A reply for another task ID drops the
 			// wait, and onHandle never fires.
-			Singletons<NoticeManager>.Instance.Unregister(2035, ChildCreateCallBack);
+			Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_NET_CHILD, ChildCreateCallBack);
 			var info = param as NetResultNotice;
 			if (info.NetTaskID == 1)
 			{
 				if (info.IsNetSuccess)
 				{
 					// 查询子孩子信息
-					Singletons<NoticeManager>.Instance.Register(2035, GetChildInfoCallBack);
+					Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_NET_CHILD, GetChildInfoCallBack);
 
 					var netNotice = Pooling<NetNotice>.From();
 					netNotice.GetChildinfoRequest(0, ClientUserID);
 
-					Singletons<NoticeManager>.Instance.SendCommand(101, 1027, netNotice);
+					Singletons<NoticeManager>.Instance.SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_CHILD, netNotice);
 					Pooling<NetNotice>.To(netNotice);
 				}
 				else
@@ -278,7 +278,7 @@ namespace Jalnera.Game
 
 		private void GetChildInfoCallBack(ref Framework.Interfaces.INotice param)
 		{
-			Singletons<NoticeManager>.Instance.Unregister(2035, GetChildInfoCallBack);
+			Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_NET_CHILD, GetChildInfoCallBack);
 			var info = param as NetResultNotice;
 			var result = info.GetNetResult<ChildDataInfo>();
 			if (!string.IsNullOrEmpty(result.en_nickname))
@@ -302,7 +302,7 @@ namespace Jalnera.Game
 				Framework.Tools.Singletons<PlayerLocalData>.Instance.IsLogined = true;
 				Proxy.FlushToLocal();
 				ApplicationExtensions.ChangeDataByBinderName(Proxy, "headerImage", "headerSet");
-				NoticeManagerExtensions.Dispatch(2068, false);
+				NoticeManagerExtensions.Dispatch(Consts.NOTICE_UPDATE_CHILD_INFO, false);
 			}
 			// Called with the server result even when no nickname came back, and cleared so that
 			// it fires only once per submit.

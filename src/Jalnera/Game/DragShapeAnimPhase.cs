@@ -106,7 +106,7 @@ namespace Jalnera.Game
             if (readyParam.curCount == 1 && !Foundation.curClientConfig.isSimulateWord)
             {
                 // 其他环节的游戏在每次游戏开始添加监听，本环节只在初次游戏第一关的开始添加监听
-                Singletons<NoticeManager>.Instance.Register(2101, GameStart);
+                Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             }
 
 
@@ -230,7 +230,7 @@ namespace Jalnera.Game
         private void GameStart(ref INotice param)
         {
             // 游戏开始
-            Singletons<NoticeManager>.Instance.Unregister(2101, GameStart);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_RES_LOADED, GameStart);
 
             Init();
             submarine_Tf.position = submarineInit_anchor.position;

@@ -38,7 +38,7 @@ namespace Jalnera.Game
                 // may keep a reference to it after Send.
                 var n = Pooling<CommonValueNotice<string>>.From();
                 n.SetValue(string.Empty);
-                n.Send(2059, false);
+                n.Send(Consts.NOTICE_SET_MAINEST_EXIT_PRCESS_NAME, false);
                 Pooling<CommonValueNotice<string>>.To(n);
                 "SetTopicsVisible".Var(false).VarEnd<INotice>("Notice", null, false);
                 "MenuClicked".Var(mMenu).VarEnd<INotice>("Notice", null, false);

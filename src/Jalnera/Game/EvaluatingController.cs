@@ -12,7 +12,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 121;
+                return Consts.CONTROLLER_EVALUATING;
             }
         }
     }

@@ -31,7 +31,7 @@ namespace Jalnera.Game
         public ProxyEnMissions ProxyEnMissions { get {
                 if (proxyEnMissions == null)
                 {
-                    proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                    proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
                 }
                 return proxyEnMissions;
              } }
@@ -40,8 +40,8 @@ namespace Jalnera.Game
             base.Init();
             // Both handlers are removed in Purge; keep the add and remove pairs matched so no
             // stale callback survives the page.
-            NoticeManagerExtensions.AddNotice(2012, OnLoginSuccess);
-            NoticeManagerExtensions.AddNotice(3093, OnEvaluDataFlushFinish);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_LOGIN_SUCCEED, OnLoginSuccess);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_FLUSH_LOCAL_DATA_FINISH, OnEvaluDataFlushFinish);
 
             string setterName = "SetPartEvaluation";
             string noticeName = "GetPartEvaluatingNotice";
@@ -54,7 +54,7 @@ namespace Jalnera.Game
         }
         private void OnEvaluDataFlushFinish(ref INotice param)
         {
-            ProfileProxy proxyEvaluating = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            ProfileProxy proxyEvaluating = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             // Both conditions are needed: a data flush without a prior login notice leaves the
             // page and its mask in place.
             if (mIsLogin && proxyEvaluating.IsEvaluated)
@@ -82,8 +82,8 @@ namespace Jalnera.Game
             // Cleared here and again in OnClose, so the flag ends false whichever teardown path
             // runs.
             ProxyEnMissions.IsInEvaState = false;
-            NoticeManagerExtensions.RemoveNotice(2012, OnLoginSuccess);
-            NoticeManagerExtensions.RemoveNotice(3093, OnEvaluDataFlushFinish);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_LOGIN_SUCCEED, OnLoginSuccess);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_FLUSH_LOCAL_DATA_FINISH, OnEvaluDataFlushFinish);
 
             // Removes every click listener on the button, including any added outside this class.
             m_HasAccount.onClick.RemoveAllListeners();
@@ -99,7 +99,7 @@ namespace Jalnera.Game
         {
             base.OnClose(sender, arg);
             // Broadcast with false each time the page closes.
-            NoticeManagerExtensions.Dispatch(2050, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_CHANGE_SUB_STATE_DEFAULT, false);
             ProxyEnMissions.IsInEvaState = false;
         }
         private void NormalClosePage()
@@ -119,7 +119,7 @@ namespace Jalnera.Game
                 m_btnGoBack.onClick.AddListener(NormalClosePage);
             }
             m_HasAccount.interactable = true;
-            NoticeManagerExtensions.Dispatch(3097, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_ENTER_EVA_PAGE, false);
             // Overviews are hidden half a second after opening; OnHasAccountBtnClick hides them
             // again immediately.
             FramesTimer play_ani_timer = new FramesTimer(.5f, 1, false);
@@ -144,12 +144,12 @@ namespace Jalnera.Game
             HideUserOverviews();
             // Registered on every click and removed only when the notice fires, so repeated clicks
             // before login can add it more than once.
-            NoticeManagerExtensions.AddNotice(3105, ClosePageByLogined);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_CLOSE_EVALUATING_PAGE, ClosePageByLogined);
             ViewLoader.CheckUpdateAndOpenView("ui_login_page", "LoginPage", null, true, this);
         }
         private void ClosePageByLogined(ref INotice param)
         {
-            NoticeManagerExtensions.RemoveNotice(3105, ClosePageByLogined);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_CLOSE_EVALUATING_PAGE, ClosePageByLogined);
             Close();
         }
         private void HideUserOverviews()

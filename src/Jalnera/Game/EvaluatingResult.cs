@@ -99,7 +99,7 @@ namespace Jalnera.Game
 
         private void AfterLoginSuccess(ref INotice notice)
         {
-            Singletons<NoticeManager>.Instance.Unregister(2250, AfterLoginSuccess);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_AFTER_LOGIN_SUCCEED, AfterLoginSuccess);
             // Set before continuing, so CloseFromCurrentPart returns early and no guide notice is
             // sent after login.
             isDestroy = true;
@@ -120,7 +120,7 @@ namespace Jalnera.Game
         private void OnDestroy()
         {
             isDestroy = true;
-            Singletons<NoticeManager>.Instance.Unregister(2250, AfterLoginSuccess);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_AFTER_LOGIN_SUCCEED, AfterLoginSuccess);
             ApplicationExtensions.RemoveAllUI(m_StartGame.gameObject);
         }
         private bool mIsEvaluated;
@@ -132,7 +132,7 @@ namespace Jalnera.Game
         private void OnContinueGame()
         {
             mIsCloseFromButton = true;
-            ProfileProxy proxyEvaluating = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+            ProfileProxy proxyEvaluating = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             mIsEvaluated = proxyEvaluating.IsEvaluated;
             // The agent is dereferenced without a null check, so it must exist at this point.
             IUIAgent agent = FinessECS.GetUIAgent<PartsUIAgent>("EvaluatingPage", new string[] { "UISystem" });
@@ -163,7 +163,7 @@ namespace Jalnera.Game
                 else
                 {
                     // Unregistered either in AfterLoginSuccess or when a guest closes.
-                    Singletons<NoticeManager>.Instance.Register(2250, AfterLoginSuccess);
+                    Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_AFTER_LOGIN_SUCCEED, AfterLoginSuccess);
                 }
             }
             "SetTopicsVisible".Var(false).VarEnd<INotice>("Notice");
@@ -195,7 +195,7 @@ namespace Jalnera.Game
                 m_Items[i].UIRect.anchoredPosition = new Vector2(0, offsetY);
             }
             Levels level = m_Items[0] as Levels;
-            int levelNum = ApplicationExtensions.GetDataProxy<ProfileProxy>(200).EvaluationLevel;
+            int levelNum = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).EvaluationLevel;
             // A level below Recognize_1 (2) is raised to it, so the cursor never sits on the first
             // icon.
             if (levelNum < (int)EvaluateLevel.Recognize_1)
@@ -214,15 +214,15 @@ namespace Jalnera.Game
                 if (Singletons<PlayerLocalData>.Instance.IsLogined)
                 {
                     g.GuideType = 1;
-                    ApplicationExtensions.GetDataProxy<ProfileProxy>(200).IsGetPreCourse = true; //这个是第一时间预存第一节体验课状态。
+                    ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).IsGetPreCourse = true; //这个是第一时间预存第一节体验课状态。
                     "ReceiveCourse".VarEnd<INetGameNotice>("NetGameNotice");
 				}
                 else
                 {
                     g.GuideType = 3; //未登录时候直接跳转到注册页面
-                    Singletons<NoticeManager>.Instance.Unregister(2250, AfterLoginSuccess);
+                    Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_AFTER_LOGIN_SUCCEED, AfterLoginSuccess);
 				}
-				g.SetNoticeName(2002);
+				g.SetNoticeName(Consts.NOTICE_PREPARE_OPEN_GUIDE);
 				Singletons<NoticeManager>.Instance.SendNotice(g);
 				// The notice goes back to the pool right after sending; receivers must not keep
 				// it.

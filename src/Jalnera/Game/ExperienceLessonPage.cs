@@ -49,8 +49,8 @@ namespace Jalnera.Game
             back_button.onClick.AddListener(CloseViewClickHandler);
             "SetTopicsVisible".Var<bool>(false).VarEnd<INotice>("Notice", null, false);
 
-            mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
-            videoGameConf = mProxyEnMissions.GetTabelModel(37);
+            mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
+            videoGameConf = mProxyEnMissions.GetTabelModel(Consts.TABLE_VIDEOGAMA);
             GetConfig();
             
             int level = mProxyEnMissions.Level;
@@ -95,7 +95,7 @@ namespace Jalnera.Game
                 return;
             }
 
-            ModelConfigBase pointcompConf = mProxyEnMissions.GetTabelModel(6);
+            ModelConfigBase pointcompConf = mProxyEnMissions.GetTabelModel(Consts.TABLE_EN_WORD);
             if (pointcompConf == null)
             {
                 return;
@@ -188,7 +188,7 @@ namespace Jalnera.Game
 
             // The table is re-read here because this method is public and can run without OnOpen's
             // setup.
-            videoGameConf = mProxyEnMissions.GetTabelModel(37);
+            videoGameConf = mProxyEnMissions.GetTabelModel(Consts.TABLE_VIDEOGAMA);
             if (videoGameConf == null)
             {
                 return;

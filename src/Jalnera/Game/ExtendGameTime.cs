@@ -44,7 +44,7 @@ namespace Jalnera.Game
             }
             m_SetGameTIme.onClick.RemoveListener(OnConmitSetGameTime);
             m_SetGameTIme.onClick.AddListener(OnConmitSetGameTime);
-            Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>(207).GetExtendGameTime("1", ref m_ExtendTime);
+            Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).GetExtendGameTime("1", ref m_ExtendTime);
             Reset();
             // The first entry, shown as the caption, is the one committed unless another is picked.
             if (m_ExtendTime != null)
@@ -103,7 +103,7 @@ namespace Jalnera.Game
         {
             this.OnClose();
 
-            Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200).ResidueTime = m_setTime;
+            Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).ResidueTime = m_setTime;
             var notice = Framework.ObjectPool.Pooling<ClientLockDownTimeNotice>.From();
             notice.SetTimeForClientLock(SetTime);
             Framework.ObjectPool.Pooling<ClientLockDownTimeNotice>.To(notice);

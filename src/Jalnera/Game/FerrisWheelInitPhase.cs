@@ -59,7 +59,7 @@ namespace Jalnera.Game{
             SetShellPos();
             //如果是第一次游戏，就绑定点击事件
             if (readyParam.curCount == 1 && !Foundation.curClientConfig.isSimulateWord) {
-                Singletons<NoticeManager>.Instance.Register(2101, GameStart);
+                Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             }
             GetRes();
             //初始化时，如果是第一次游戏，且非模拟词语，那么等待第一次点击事件，否则执行摩天轮旋转
@@ -72,7 +72,7 @@ namespace Jalnera.Game{
 
         void GameStart(ref INotice param) {
             // Unregistering first keeps a repeated 2101 notice from starting a second spin.
-            Singletons<NoticeManager>.Instance.Unregister(2101, GameStart);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             StartRotateFerrisWhell(-360, 5);
         }
 

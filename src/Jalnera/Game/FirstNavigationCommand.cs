@@ -149,11 +149,11 @@ namespace Jalnera.Game
             // profile, director and config are fetched again on every call.
             if (mTableIslands == null)
             {
-                ProxyEnMissions dataProxy = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
-                mTableIslands = dataProxy.GetTabelModel(10);
+                ProxyEnMissions dataProxy = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
+                mTableIslands = dataProxy.GetTabelModel(Consts.TABLE_EN_ISLAND);
             }
 
-            mProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+            mProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             m_MovDirector = notice.Director;
             // This runs before the null check below, so a notice without a director throws here
             // before the error is logged.
@@ -177,13 +177,13 @@ namespace Jalnera.Game
                     m_MovDirector.ShowCurrentLetter();
                 });
 
-                ProxyEnMissions dataProxy = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
+                ProxyEnMissions dataProxy = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
                 // Once a move has started, the current word on the missions proxy is reset.
                 dataProxy.ResetCurrentWord();
             }
         }
         #endregion
 
-        public override int Name => 1036;
+        public override int Name => Consts.COMMAND_FIRST_NAVIGATION;
     }
 }

@@ -311,7 +311,7 @@ namespace Jalnera.Game
         {
             // The helper hand is skipped when the group id is above 1 or cannot be parsed; with no
             // mission proxy it is always shown.
-            ProxyEnMissions proxyMission = Foundation.GetProxy<ProxyEnMissions>(208);
+            ProxyEnMissions proxyMission = Foundation.GetProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             if(proxyMission != null)
             {
                 int gid = 0;

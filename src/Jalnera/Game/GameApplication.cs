@@ -42,13 +42,13 @@ namespace Jalnera.Game
             net.ExpirelessActions = new List<string> { Services.ACTION_GET_RES_VERSION_LIST, Services.ACTION_GET_GUEST };
 
             //Step 01: 资源版本，检查完（2036）后 Step 03: 平台（开始页）
-            NoticeManagerExtensions.AddNotice(2036, OnResVersionsChecked);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_RES_VERSION_GET, OnResVersionsChecked);
             "GetResVersion".Appoints<INotice>();
         }
 
         void OnResVersionsChecked(ref INotice notice)
         {
-            NoticeManagerExtensions.RemoveNotice(2036, OnResVersionsChecked);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_RES_VERSION_GET, OnResVersionsChecked);
             "StartPlatform".Appoints<INotice>();
         }
     }

@@ -3,6 +3,7 @@ using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using UnityEngine;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -26,7 +27,7 @@ namespace Jalnera.Game
             this.mEffectParent = effectParent;
             // The prefab can only be loaded after notice -1018 arrives; the handler then
             // unregisters itself, so the load happens once.
-            Singletons<NoticeManager>.Instance.Register(-1018, OnAssetsLoaded);
+            Singletons<NoticeManager>.Instance.Register(CoreConsts.FNOTICE_ASSETS_LOADED, OnAssetsLoaded);
         }
         private List<ParticleSystem> mGameClickNonePSList = new List<ParticleSystem>();
         private List<ParticleSystem> mGameClickNonePSListDel = new List<ParticleSystem>();
@@ -62,7 +63,7 @@ namespace Jalnera.Game
 
         private void OnAssetsLoaded(ref INotice param)
         {
-            Singletons<NoticeManager>.Instance.Unregister(-1018, OnAssetsLoaded);
+            Singletons<NoticeManager>.Instance.Unregister(CoreConsts.FNOTICE_ASSETS_LOADED, OnAssetsLoaded);
             var str = "main/main_prefabs.ab";
             AssetBundlesManager mABManager = Singletons<AssetBundlesManager>.Instance;
             assetBundle = mABManager.GetAB(ref str);

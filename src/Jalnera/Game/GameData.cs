@@ -15,7 +15,7 @@ namespace Jalnera.Game
         public void InitConfs(ConfDef[] confs)
         {
             // Fetched before the loop because FillGameData dereferences it for every entry.
-            mProxyConfig = DataManager.Instance.GetDataProxy<ProxyConfigModels>(201);
+            mProxyConfig = DataManager.Instance.GetDataProxy<ProxyConfigModels>(Consts.PROXY_CONFIG);
 
             string confID = string.Empty;
             ValueObject value = null;

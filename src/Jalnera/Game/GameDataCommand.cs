@@ -25,7 +25,7 @@ namespace Jalnera.Game
             switch (param.SubCommand)
             {
                 case SUB_INIT_CONFIG_PROXY:
-                    ApplicationExtensions.GetDataProxy<ProxyConfigModels>(201).InitProxy();
+                    ApplicationExtensions.GetDataProxy<ProxyConfigModels>(Consts.PROXY_CONFIG).InitProxy();
                     break;
                 case SUB_SAVE_PLAYED_DATA:
                     IOCExtensions.Appoints<IPlayedData>("SaveGameResult", "PlayedDataNotice", param as IPlayedData);

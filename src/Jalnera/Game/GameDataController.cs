@@ -20,7 +20,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 106;
+                return Consts.CONTROLLER_GAME_DATA;
             }
         }
 
@@ -50,13 +50,13 @@ namespace Jalnera.Game
             IOCExtensions.AddNotices(OnClientDataHandler);
         }
 
-        [RegisterNotification(2072)]
-        [RegisterNotification(2078)]
+        [RegisterNotification(Consts.NOTICE_ADD_OR_RM_CLIENT_DATA)]
+        [RegisterNotification(Consts.NOTICE_GET_CLIENT_DATA)]
         private void OnClientDataHandler(ref INotice param)
         {
             // 2072 publishes or withdraws data. A repeated NodeName overwrites the earlier entry.
             // 2078 is a lookup that writes the entry to Result.
-            if (param.Name == 2072)
+            if (param.Name == Consts.NOTICE_ADD_OR_RM_CLIENT_DATA)
             {
                 ClientDatas _Datas = (param as IValueHolder<ClientDatas>).GetValue();
 
@@ -69,7 +69,7 @@ namespace Jalnera.Game
                     mClientDataCollection.Remove(_Datas.NodeName);
                 }
             }
-            else if (param.Name == 2078)
+            else if (param.Name == Consts.NOTICE_GET_CLIENT_DATA)
             {
                 IValueHolder<string, ClientDatas> _DataRequest = param as IValueHolder<string, ClientDatas>;
 

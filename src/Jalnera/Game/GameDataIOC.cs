@@ -84,7 +84,7 @@ namespace Jalnera.Game
         {
             // Notice 3096 with false is what leaving the lesson dispatches; retry instead triggers
             // "TryFixNetError".
-            NoticeManagerExtensions.Dispatch(3096, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_LESSON_BACK, false);
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace Jalnera.Game
             mLearndDataUpdater.ReleaseVars();
 
             ProxyEnMissions proxyMission = 208.GetDataProxy<ProxyEnMissions>();
-            learndOverview.UpdateData(ref proxyMission, 409);
+            learndOverview.UpdateData(ref proxyMission, Consts.PROXY_NOTICE_LEARND_SIGIN_DATA);
         }
 
         void UpdateEvaluatingDataFromServer<I>(ref I target)
@@ -112,7 +112,7 @@ namespace Jalnera.Game
             ProfileProxy profileProxy = 200.GetDataProxy<ProfileProxy>();
             EvaluatingDataInfo evaluatingData = mEvaluatingDataUpdater.GetVar<EvaluatingDataInfo>(null);
             mEvaluatingDataUpdater.ReleaseVars();
-            evaluatingData.UpdateData(ref profileProxy, 405);
+            evaluatingData.UpdateData(ref profileProxy, Consts.PROXY_NOTICE_UPDATE_EVALUATION_LEVEL);
         }
 
         void UpdateOverviewDataFromServer<I>(ref I target)
@@ -134,9 +134,9 @@ namespace Jalnera.Game
 
 			// The overview fills the profile first, then the module data, then the sign-in count
 			// is written over the module data, so this order decides which values end up there.
-			overviewInfo.UpdateData(ref profileProxy, 404);
+			overviewInfo.UpdateData(ref profileProxy, Consts.PROXY_NOTICE_GET_OVERVIEW_FROM_SERVER);
 			overviewInfo.UpdateData(ref modulesData, int.MaxValue);
-			detailSignInDetail.UpdateData(ref modulesData, 406);
+			detailSignInDetail.UpdateData(ref modulesData, Consts.PROXY_NOTICE_UPDATE_MAINEST_SIGN_IN_DATA);
 
             Debug.Log("UpdateOverviewDataFromServer ChangeDataByBinderName");
             // Picks the default header image when HeadUrl is null or empty, otherwise the set one.
@@ -155,7 +155,7 @@ namespace Jalnera.Game
         /// The body is empty on purpose; only this attribute's settings give the handler any
         /// effect.
         /// </summary>
-        [Jalnera.AppointerIOC.Attributes.CommandSender(106, 1010, 0, 4, "", false)]
+        [Jalnera.AppointerIOC.Attributes.CommandSender(Consts.CONTROLLER_GAME_DATA, Consts.COMMAND_GAME_DATA, GameDataCommand.SUB_INIT_CONFIG_PROXY, 4, "", false)]
         void InitConfigProxy<I>(ref I target)
         {
             return;

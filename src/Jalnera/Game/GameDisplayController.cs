@@ -9,7 +9,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 102;
+                return Consts.CONTROLLER_GAME_DISPLAY;
             }
         }
     }

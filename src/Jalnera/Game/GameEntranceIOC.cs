@@ -13,6 +13,7 @@ using Jalnera.Framework.Tools;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -115,7 +116,7 @@ namespace Jalnera.Game
 
             //Step 08 :
             SetAppoint<INotice>(this, ReListenCommonAssetFailed);
-            NoticeManagerExtensions.AddNotice(-1036, OnAssetsLoadFailed);
+            NoticeManagerExtensions.AddNotice(CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_FAILED, OnAssetsLoadFailed);
 
             // Hooked once here. The queue object lives as long as this container, so the handler
             // is never added twice.
@@ -137,7 +138,7 @@ namespace Jalnera.Game
         {
             // Adds the asset-failure handler again so that failures are reported after it has been
             // removed elsewhere.
-            NoticeManagerExtensions.AddNotice(-1036, OnAssetsLoadFailed);
+            NoticeManagerExtensions.AddNotice(CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_FAILED, OnAssetsLoadFailed);
         }
 
         void OnAssetsLoadFailed(ref INotice param)
@@ -175,7 +176,7 @@ namespace Jalnera.Game
             mTopicsTransfer.BackUI();
         }
 
-        [CommandSender(101, 1043)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_EXAMINING_MODE)]
         void ExaminingModeLogin<I>(ref I target)
         {
             IAccountToken token = Resolve<IAccountToken>("ExaminingModeNotice", "");
@@ -190,18 +191,18 @@ namespace Jalnera.Game
         {
             const string key = "LoadingNotice";
             ILoadingNotice param = IOCExtensions.Resolve<ILoadingNotice>(key, "OnStartPreLoading");
-            NoticeManagerExtensions.Send(param, -1027, false);
+            NoticeManagerExtensions.Send(param, CoreConsts.FNOTICE_SET_RES_VER_UPDATE_TOTAL, false);
             // When the notice asks to be released after the appoint, it is stored back under the
             // same key and target is left unchanged. Otherwise it is handed to the caller.
             if (param.IsReleaseAfterAppoint) IOCExtensions.Store<ILoadingNotice>(key, param);
             else target = (I)param;
         }
 
-        [Notification(-1018, 4)]
+        [Notification(CoreConsts.FNOTICE_ASSETS_LOADED, 4)]
         void SkipAssetsPreUpdate<I>(ref I target)
         { }
 
-        [CommandSender(101, 1030, 6)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_RES_VERSION, ResVersionsCommand.SUB_GET_DYNAMIC_UPDATE_RES)]
         void GetDynamicUpdateList<I>(ref I target)
         { }
 
@@ -212,35 +213,35 @@ namespace Jalnera.Game
             holder.SetValue(false);
         }
 
-        [CommandSender(108, 1001)]
+        [CommandSender(Consts.CONTROLLER_MISSION, Consts.COMMAND_MISSIONS)]
         void StartMissionFSM<I>(ref I target)
         {
             target = (I)Resolve<ICommandParam>("MissionNotice", "");
         }
 
-        [CommandSender(101, 1030, 2, 4)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_RES_VERSION, ResVersionsCommand.SUB_GET_RES_UPDATE_LOADER, 4)]
         void GetFirstResLoader<I>(ref I target)
         {
             target = (I)Resolve<IValueHolder<SimpleLoader>>("GetFirstResLoaderNotice", "");
         }
 
-        [CommandSender(100, 1009)]
+        [CommandSender(Consts.CONTROLLER_PLATFORM, Consts.COMMAND_PRELOAD)]
         void StartPlatform<I>(ref I target)
         {
             IOCExtensions.Appoints<INotice>("InitConfigProxy", "", null);
 
-            NoticeManagerExtensions.Dispatch(2056, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_LOGO_CLOSE, false);
         }
 
-        [CommandSender(101, 1030)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_RES_VERSION)]
         void GetResVersion<I>(ref I target)
         { }
 
-        [CommandSender(101, 1030, 3)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_RES_VERSION, ResVersionsCommand.SUB_START_LOAD_RES)]
         void StartLoadRes<I>(ref I target)
         { }
 
-        [CommandSender(101, 1030, 4, 2)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_RES_VERSION, ResVersionsCommand.SUB_GET_PRELOAD_RES_LIST, 2)]
         void GetPreloadResList<IntefaceT>(ref IntefaceT target)
         {
             IPreloadResNotice notice = target as IPreloadResNotice;

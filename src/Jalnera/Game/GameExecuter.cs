@@ -40,7 +40,7 @@ namespace Jalnera.Game
 
       // A null list is replaced so the shared fields below can always be added.
       kvData = kvData == null ? new KeyValueList<string, string>() : kvData;
-      var proxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+      var proxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
       // The executer clamps the level to at least 1.
       var level = Executer.GetAndCheckLevelWhenSend(this, ref proxy);
       kvData.Put("user_id", proxy.UserId);
@@ -78,7 +78,7 @@ namespace Jalnera.Game
 
     public void UpdateNextData(JSONObject obj)
     {
-      var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+      var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
       List<JSONObject> idList = obj["word_list"].list;
       // Takes the first word id as the next lesson; an empty word_list is not guarded against.
       proxy.NextLessonID = (int)idList[0].f;
@@ -141,7 +141,7 @@ namespace Jalnera.Game
       var notice = Pooling<CommonValueNotice<bool>>.From();
       notice.SetValue(value);
       // The pooled notice is returned right after sending, so listeners must not keep it.
-      NoticeManagerExtensions.Send(notice, 2088);
+      NoticeManagerExtensions.Send(notice, Consts.NOTICE_NET_GET_NEXT_STEP_COMPLETE);
       Pooling<CommonValueNotice<bool>>.To(notice);
       (Proxy as ProxyEnMissions).IsGetGameNextStep = value;
     }

@@ -88,7 +88,7 @@ namespace Jalnera.Game
             SetIndex(3);
             // Registered on each open and dropped on first receipt, so the completion is handled
             // once per open.
-            mNoticeMgr.Register(2071, GameInstanceComplete);
+            mNoticeMgr.Register(Consts.NOTICE_GAME_INSTANCE, GameInstanceComplete);
             mTransfer.NotifyTransferOnTop();
         }
 
@@ -99,31 +99,31 @@ namespace Jalnera.Game
 
         void GameInstanceComplete(ref INotice param)
         {
-            mNoticeMgr.Unregister(2071, GameInstanceComplete);
+            mNoticeMgr.Unregister(Consts.NOTICE_GAME_INSTANCE, GameInstanceComplete);
             // Waits startHideTime before asking for the transition mask.
             mFrameTimer = new FramesTimer(m_GameFlowEffect.startHideTime, 1, false);
             mFrameTimer.Start(MaskShow, null, 1f);
         }
         void GetCurStageType()
         {
-            var tableProxy = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
-            var model = tableProxy.GetTabelModel(4);
+            var tableProxy = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
+            var model = tableProxy.GetTabelModel(Consts.TABLE_EN_STAGE_RES);
             // Only the first stage ID is read to decide the title.
             model.GetValue(ref curStageType, tableProxy.StageIDs[0], "game_class");
         }
         void MaskShow()
         {
             // Registered before 2013 is sent so an immediate 2022 reply is not missed.
-            Singletons<NoticeManager>.Instance.Register(2022, TransferComplete);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_MASK_TRANSFER_END, TransferComplete);
             var m_UINotice = Pooling<CommonValueNotice<IView>>.From();
             m_UINotice.SetValue(this);
-            m_UINotice.Send(2013, true);
+            m_UINotice.Send(Consts.NOTICE_ADD_READY_SHOW_UI_FROM_MASK, true);
             Pooling<CommonValueNotice<IView>>.To(m_UINotice);
         }
 
         void TransferComplete(ref INotice param)
         {
-            Singletons<NoticeManager>.Instance.Unregister(2022, TransferComplete);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_MASK_TRANSFER_END, TransferComplete);
             mTransfer.NotifyTransferExit();
             // Closing after NotifyTransferExit keeps the transfer's exit ahead of its UIClose.
             Close();

@@ -12,6 +12,7 @@ using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
 using UnityEngine;
 using UnityEngine.Events;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -202,7 +203,7 @@ namespace Jalnera.Game
         {
             mCurPlayWordTrueIdList = new KeyValueList<int, string>();
             mCurWords = new List<string>();
-            ProxyEnMissions proxy = GetProxy<ProxyEnMissions>(208);
+            ProxyEnMissions proxy = GetProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             if (proxy == null || proxy.WordIDs == null)
             {
                 return;
@@ -286,7 +287,7 @@ namespace Jalnera.Game
             }
             mBreakCallback = callback ?? delegate { };
             CommonValueNotice<bool> notice = Pooling<CommonValueNotice<bool>>.From();
-            notice.Call(2065, false);
+            notice.Call(Consts.NOTICE_STOP_TIMELINE, false);
             Pooling<CommonValueNotice<bool>>.To(notice);
         }
 
@@ -327,7 +328,7 @@ namespace Jalnera.Game
         {
             get
             {
-                GameSettingComponent setting = ComponentSingletons.Get<GameSettingComponent>(-5003);
+                GameSettingComponent setting = ComponentSingletons.Get<GameSettingComponent>(CoreConsts.COMP_SETTING);
                 return setting != null ? setting.clientConfig : null;
             }
         }
@@ -377,7 +378,7 @@ namespace Jalnera.Game
             notice.IsBGM = false;
             notice.SoundName = soundName;
             notice.SetSubCommand(3);
-            Singletons<NoticeManager>.Instance.SendCommand(-2000, -3005, notice);
+            Singletons<NoticeManager>.Instance.SendCommand(CoreConsts.CONTROLLER_CORE, CoreConsts.COMMAND_SOUND, notice);
             Pooling<SoundNotice>.To(notice);
         }
 
@@ -385,7 +386,7 @@ namespace Jalnera.Game
         {
             SoundNotice notice = Pooling<SoundNotice>.From();
             notice.SetSubCommand(6);
-            Singletons<NoticeManager>.Instance.SendCommand(-2000, -3005, notice);
+            Singletons<NoticeManager>.Instance.SendCommand(CoreConsts.CONTROLLER_CORE, CoreConsts.COMMAND_SOUND, notice);
             Pooling<SoundNotice>.To(notice);
         }
 
@@ -415,7 +416,7 @@ namespace Jalnera.Game
             SoundNotice notice = Pooling<SoundNotice>.From();
             notice.Reinit(clips);
             notice.SetSubCommand(subCommand);
-            Singletons<NoticeManager>.Instance.SendCommand(-2000, -3005, notice);
+            Singletons<NoticeManager>.Instance.SendCommand(CoreConsts.CONTROLLER_CORE, CoreConsts.COMMAND_SOUND, notice);
             Pooling<SoundNotice>.To(notice);
         }
 
@@ -498,7 +499,7 @@ namespace Jalnera.Game
             GameTimeNotice notice = Pooling<GameTimeNotice>.From();
             notice.isResetTime = isGameOver;
             notice.SetSubCommand(2);
-            Singletons<NoticeManager>.Instance.SendCommand(116, 1032, notice);
+            Singletons<NoticeManager>.Instance.SendCommand(Consts.CONTROLLER_GAMETIMER, Consts.COMMAND_GAME_TIME, notice);
             float usedTime = notice.usedTime;
             Pooling<GameTimeNotice>.To(notice);
             mIsTimerPaused = !isGameOver;
@@ -569,7 +570,7 @@ namespace Jalnera.Game
         /// </summary>
         public void CloseGuide()
         {
-            NoticeManagerExtensions.Dispatch(2067);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_GUIDE_CLOSE);
         }
 
         #endregion

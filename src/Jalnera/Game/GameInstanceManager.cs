@@ -44,7 +44,7 @@ namespace Jalnera.Game
         public void InstanceGamePrefab(KeyValueList<int, bool> stageList, Vector3 position, Action onLoaded, bool isOutOfLesson)
         {
             mGamePosition = position;
-            ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             LessonGameFlowDataOperater operater = proxy.BuildDataOperater<LessonGameFlowDataOperater>();
             SimpleLoader loader = new SimpleLoader();
             int loadCount = 0;
@@ -265,7 +265,7 @@ namespace Jalnera.Game
         /// </summary>
         public void LoadGameRes(bool isCurWordsOnly, Action onLoaded, bool isTest)
         {
-            ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             List<string> words = new List<string>();
             if (!isCurWordsOnly)
             {
@@ -419,7 +419,7 @@ namespace Jalnera.Game
 
         public void SetProxyEnMissionData(int level, string groupId, string gameId, int gameType, string stageId, string[] words)
         {
-            ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             proxy.Level = level;
             proxy.GroupID = groupId;
             proxy.GameType = gameType;
@@ -433,7 +433,7 @@ namespace Jalnera.Game
         /// </summary>
         public void SetGameSort(int sort)
         {
-            ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).CurGameSort = sort;
+            ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).CurGameSort = sort;
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace Jalnera.Game
              m_RewardAnimation.AnimationState.Complete -= OnAnimationCompleted;
             Close();
             // The notice is sent after Close, so listeners see the reward page as already closed.
-            Singletons<NoticeManager>.Instance.SendNotice(2073);
+            Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_CLOSE_REWARD_WINDOW);
         }
 
         public override UIMaskMode MaskLucenyType

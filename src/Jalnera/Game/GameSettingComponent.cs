@@ -56,7 +56,7 @@ namespace Jalnera.Game
 		private void OnAfterDebugConfigInited(ref INotice notice)
 		{
 			//注销监听
-			NoticeManagerExtensions.RemoveNotice(2044, OnAfterDebugConfigInited);
+			NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_SYNC_PLAYER_LOCAL_DATA_TO_CLIENT_CONF, OnAfterDebugConfigInited);
 
 			clientConfig.Resync();
 			clientConfig.ResetValues();

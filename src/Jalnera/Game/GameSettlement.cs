@@ -107,15 +107,15 @@ namespace Jalnera.Game
             }
 
             mLocalData = Singletons<PlayerLocalData>.Instance;
-            mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             mProxyMissions =
-            Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
+            Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             MethodParmsExtensions.VarEnd<ISoundNotice>(
             MethodParmsExtensions.Var<List<AudioClip>>("ActiveAudioList", sounds),
             "SoundNotice", null, false);
             // Notice 2088 supplies the "next step" signal. The handler removes itself, so it fires
             // once per opening.
-            mNoticeMgr.Register(2088, GetGameNextStep);
+            mNoticeMgr.Register(Consts.NOTICE_NET_GET_NEXT_STEP_COMPLETE, GetGameNextStep);
             isStarEnd = false;
 
             // The argument is read without a null check, so opening without a GameSettlementUIArg
@@ -166,7 +166,7 @@ namespace Jalnera.Game
 
         private void GetGameNextStep(ref INotice param)
         {
-            NoticeManagerExtensions.RemoveNotice(2088, GetGameNextStep);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_NET_GET_NEXT_STEP_COMPLETE, GetGameNextStep);
             isGetNextStep = true;
             // Both the star sequence and the voice line must already be done. Otherwise whichever
             // of those finishes last shows the button.
@@ -475,7 +475,7 @@ namespace Jalnera.Game
                 {
                     animComplete();
                 }
-                mNoticeMgr.SendNotice(2026);
+                mNoticeMgr.SendNotice(Consts.NOTICE_GAME_NORMAL_NEXT);
                 StopAudio(curAudio);
                 Close();
                 // Resets the stars, banner and button so the next opening starts hidden.
@@ -554,7 +554,7 @@ namespace Jalnera.Game
         {
             base.OnClose(sender, arg);
             // This also covers the case where the window closes before 2088 ever arrived.
-            NoticeManagerExtensions.RemoveNotice(2088, GetGameNextStep);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_NET_GET_NEXT_STEP_COMPLETE, GetGameNextStep);
         }
 
     }

@@ -98,7 +98,7 @@ namespace Jalnera.Game
             m_WordList.Clear();
 
             AllLettersData letters = Singletons<AllLettersData>.Instance;
-            ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             int groupId;
             List<int> group = proxy != null && int.TryParse(proxy.GroupID, out groupId) ? letters.GetWordIdFromGroup(groupId) : null;
             if (group != null)

@@ -109,7 +109,7 @@ namespace Jalnera.Game
                 IOCManager.AddNotices(OnChangeGameStartPage);
             }
             //开始页已打开：开始检查资源版本（PreloadCommand）
-            NoticeManagerExtensions.Dispatch(2041);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_GAME_START_PAGE_OPEN);
             /// <summary>
             /// 设置版本号，在启动页消失后才会显示
             /// </summary>
@@ -261,7 +261,7 @@ namespace Jalnera.Game
             if (Singletons<AssetBundlesManager>.Instance.GetClientConfig("LessonLevelsSetting") != null)
             {
                 ///总步骤数
-                missionProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                missionProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
                 mLevelStepDataGet = missionProxy.AllLevelCount;
                 SendGetNextStepRequest();
                 return;

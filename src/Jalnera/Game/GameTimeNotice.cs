@@ -22,7 +22,7 @@ namespace Jalnera.Game
         {
             isResetTime = isReset;
             SetSubCommand(1);
-            Singletons<NoticeManager>.Instance.SendCommand(116, 1032, this);
+            Singletons<NoticeManager>.Instance.SendCommand(Consts.CONTROLLER_GAMETIMER, Consts.COMMAND_GAME_TIME, this);
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Jalnera.Game
         {
             isResetTime = isReset;
             SetSubCommand(2);
-            Singletons<NoticeManager>.Instance.SendCommand(116, 1032, this);
+            Singletons<NoticeManager>.Instance.SendCommand(Consts.CONTROLLER_GAMETIMER, Consts.COMMAND_GAME_TIME, this);
             usedTimeValue = usedTime;
             if (isReset)
             {
@@ -48,7 +48,7 @@ namespace Jalnera.Game
         public void GetTimeStamp(ref string timeStampParam)
         {
             SetSubCommand(0);
-            Singletons<NoticeManager>.Instance.SendCommand(116, 1032, this);
+            Singletons<NoticeManager>.Instance.SendCommand(Consts.CONTROLLER_GAMETIMER, Consts.COMMAND_GAME_TIME, this);
             Pooling<GameTimeNotice>.To(this);
             timeStampParam = timeStamp;
         }

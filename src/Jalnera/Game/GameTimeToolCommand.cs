@@ -30,8 +30,8 @@ namespace Jalnera.Game
         public override void InitCommand(Framework.Interfaces.IController controller)
         {
             base.InitCommand(controller);
-            mNoticeManager.Register(2012, OnLoginSuccess);
-            mNoticeManager.Register(2065, OnStopTimeline);
+            mNoticeManager.Register(Consts.NOTICE_LOGIN_SUCCEED, OnLoginSuccess);
+            mNoticeManager.Register(Consts.NOTICE_STOP_TIMELINE, OnStopTimeline);
         }
 
         protected override void Purge()
@@ -42,8 +42,8 @@ namespace Jalnera.Game
                 return;
             }
 
-            mNoticeManager.Unregister(2012, OnLoginSuccess);
-            mNoticeManager.Unregister(2065, OnStopTimeline);
+            mNoticeManager.Unregister(Consts.NOTICE_LOGIN_SUCCEED, OnLoginSuccess);
+            mNoticeManager.Unregister(Consts.NOTICE_STOP_TIMELINE, OnStopTimeline);
             mProfile = null;
         }
 
@@ -211,7 +211,7 @@ namespace Jalnera.Game
         {
             if (mProfile == null)
             {
-                mProfile = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+                mProfile = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             }
         }
 
@@ -245,6 +245,6 @@ namespace Jalnera.Game
         }
         private ProfileProxy mProfile;
 
-        public override int Name => 1032;
+        public override int Name => Consts.COMMAND_GAME_TIME;
     }
 }

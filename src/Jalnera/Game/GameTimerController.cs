@@ -11,7 +11,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 116;
+                return Consts.CONTROLLER_GAMETIMER;
             }
         }
     }

@@ -21,7 +21,7 @@ namespace Jalnera.Game
             base.Init();
             // The proxy is fetched once per page lifetime and dropped again in Purge, so it is
             // only valid between Init and Purge.
-            mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+            mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             mLocalData = Singletons<PlayerLocalData>.Instance;
         }
 		

@@ -15,7 +15,7 @@ namespace Jalnera.Game
         protected override void Init()
         {
             base.Init();
-            mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+            mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             mLocalData = Singletons<PlayerLocalData>.Instance;
         }
     }

@@ -128,7 +128,7 @@ namespace Jalnera.Game
             transform.localScale = Vector3.one * 0.7f;
 			TweenUtils.FadeTo(mGraphics, 0, 0);
             base.OnOpen(sender, arg);
-            LearndSiginData data = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208).LearndSiginData;
+            LearndSiginData data = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).LearndSiginData;
             if (data != null && data.course_img != null && data.course_img.Count!=0)
             {
                 // A finished course shows the image with img_index 2, otherwise the one with index

@@ -26,7 +26,7 @@ namespace Jalnera.Game
             }
 
             // 421: the profile's observers (LoginCheckProcess, NetIOC) read the guest data from it.
-            result.NotifyNetResultNotice(Profile, 421, isSuccess);
+            result.NotifyNetResultNotice(Profile, Consts.PROXY_NOTICE_GET_GUEST_INFO, isSuccess);
             return result;
         }
 

@@ -251,8 +251,8 @@ namespace Jalnera.Game
 			#if G_LOG && UNITY_EDITOR
 			Debug.Log("GuideIOC OnEndNav");
 			#endif
-			NoticeManagerExtensions.Dispatch(2050);
-			NoticeManagerExtensions.Dispatch(2124);
+			NoticeManagerExtensions.Dispatch(Consts.NOTICE_CHANGE_SUB_STATE_DEFAULT);
+			NoticeManagerExtensions.Dispatch(Consts.NOTICE_CLOSE_GUIDE_OVERLAY);
 			AfterEndNav();
 			mIsGuideStart = false;
 		}
@@ -353,7 +353,7 @@ namespace Jalnera.Game
 			get {
 				if (mProxyGuides == null)
 				{
-					mProxyGuides = Jalnera.Framework.Tools.Singletons<DataManager>.Instance.GetDataProxy<ProxyEnGuides>(209);
+					mProxyGuides = Jalnera.Framework.Tools.Singletons<DataManager>.Instance.GetDataProxy<ProxyEnGuides>(Consts.PROXY_GUIDE);
 				}
 				return mProxyGuides;
 			}

@@ -37,7 +37,7 @@ namespace Jalnera.Game
         /// </summary>
         public void NextGuide()
         {
-            ProxyEnGuides guides = ApplicationExtensions.GetDataProxy<ProxyEnGuides>(209);
+            ProxyEnGuides guides = ApplicationExtensions.GetDataProxy<ProxyEnGuides>(Consts.PROXY_GUIDE);
             ModelConfigBase steps = guides != null ? guides.GetTabelModel(mStepsTabelName) : null;
             mStep++;
             string id = mStep.ToString();

@@ -29,7 +29,7 @@ namespace Jalnera.Game
         /// </summary>
         public ProxyEnGuides ProxyGuides
         {
-            get { return Singletons<DataManager>.Instance.GetDataProxy<ProxyEnGuides>(209); }
+            get { return Singletons<DataManager>.Instance.GetDataProxy<ProxyEnGuides>(Consts.PROXY_GUIDE); }
         }
 
         /// <summary>

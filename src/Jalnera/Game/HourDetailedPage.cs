@@ -69,8 +69,8 @@ namespace Jalnera.Game
                 }
                 LetterData letterData = new LetterData();
                 var json = Singletons<AssetBundlesManager>.Instance.GetClientConfig("LessonLevelsSetting");
-                var wordTokProx = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
-                var wordModel = wordTokProx.GetTabelModel(6);
+                var wordTokProx = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
+                var wordModel = wordTokProx.GetTabelModel(Consts.TABLE_EN_WORD);
                 int levelid = 0;
                 int lesson=0;
                 string levelinfo = string.Empty;

@@ -23,12 +23,12 @@ namespace Jalnera.Game
 		private void Awake()
 		{
 			//播放完 展示之中
-			NoticeManagerExtensions.AddNotice(2057, OnLogoStart);
+			NoticeManagerExtensions.AddNotice(Consts.NOTICE_LOGO_START, OnLogoStart);
 
-			NoticeManagerExtensions.AddNotice(2056, OnLogoClose);
+			NoticeManagerExtensions.AddNotice(Consts.NOTICE_LOGO_CLOSE, OnLogoClose);
 
 			//修改LOGO层级
-			NoticeManagerExtensions.AddNotice(2087, OnStartLogoImgHide);
+			NoticeManagerExtensions.AddNotice(Consts.NOTICE_GAME_START_PAGE_HAS_CLOSE, OnStartLogoImgHide);
 		}
 
 		private void OnStartLogoImgHide(ref INotice param)
@@ -44,7 +44,7 @@ namespace Jalnera.Game
 		private void OnLogoStart(ref INotice param)
 		{
 			// Unsubscribes right away so the privacy flow starts only once.
-			NoticeManagerExtensions.RemoveNotice(2057, OnLogoStart);
+			NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_LOGO_START, OnLogoStart);
 
 			OpenPrivacy();
 		}
@@ -82,14 +82,14 @@ namespace Jalnera.Game
 
 		private void OnLogoClose(ref INotice param)
 		{
-			NoticeManagerExtensions.RemoveNotice(2056, OnLogoClose);
+			NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_LOGO_CLOSE, OnLogoClose);
 			m_StartShower.enabled = false;
 		}
 
 		private void OnLogoComplete()
 		{
 			PlayerPrefs.SetInt("is_new_app", 1);
-			NoticeManagerExtensions.Dispatch(2058, false);
+			NoticeManagerExtensions.Dispatch(Consts.NOTICE_LOGO_FINISH, false);
 		}
 	}
 }

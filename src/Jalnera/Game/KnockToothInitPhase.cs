@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine;
 using Jalnera.Game;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -66,7 +67,7 @@ namespace Jalnera.Game
             passCount = 0;
             isResetSensitive = false;
 
-            proxyEnMissions = DataManager.Instance.GetDataProxy<ProxyEnMissions>(208);
+            proxyEnMissions = DataManager.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             
             readyGamePhase = Foundation.GetReadyGamePhase();
             mCurPlayIndex = readyGamePhase.CurPlayIndex;//获取当前是第几个ready进来的
@@ -145,7 +146,7 @@ namespace Jalnera.Game
                     {//不是模拟单词，把获取资源，初始化资源的notice注册
                         // In live play the game starts from notice 2101 once resources are loaded,
                         // not here.
-                        NoticeManager.Instance.Register(2101, GameStart);
+                        NoticeManager.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
                     }
                     gameSourceReader_Review_Crab.WordID = curCorrectWord;
                     gameSourceReader_Review_Crab.Init();
@@ -202,7 +203,7 @@ namespace Jalnera.Game
         private void GameStart(ref INotice param)
         {
             // Unregistered first so a repeated notice cannot start the game twice.
-            NoticeManager.Instance.Unregister(2101, GameStart);
+            NoticeManager.Instance.Unregister(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             GameInit();
 
         }
@@ -231,10 +232,10 @@ namespace Jalnera.Game
             //Get 数据
             if (proxyEnMissions == null)
             {
-                proxyEnMissions = DataManager.Instance.GetDataProxy<ProxyEnMissions>(208);
+                proxyEnMissions = DataManager.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             }
 
-            GameSettingComponent gameSettingComponent = Jalnera.Framework.Components.Cores.ComponentSingletons.Get<GameSettingComponent>(-5003);
+            GameSettingComponent gameSettingComponent = Jalnera.Framework.Components.Cores.ComponentSingletons.Get<GameSettingComponent>(CoreConsts.COMP_SETTING);
             if (gameSettingComponent != null && gameSettingComponent.clientConfig != null)
             {
                 if (gameSettingComponent.clientConfig.isSimulateWord)

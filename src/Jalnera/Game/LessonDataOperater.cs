@@ -61,7 +61,7 @@ namespace Jalnera.Game
 		/// </summary>
 		public void ShouldUpdateQuickLesson(ref LessonViewItemData itemData)
 		{
-			var proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+			var proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 			// 左上角自动计算的
 			var quickLesson = proxyEnMissions.GetEvaluationMissionData().GetMainLessonID();
 			// 主推荐课程单独获取数据刷新
@@ -110,7 +110,7 @@ namespace Jalnera.Game
 
 			var data = item as LessonViewItemData;
 			int progress = data.progress;
-			ProxyEnMissions proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+			ProxyEnMissions proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 			//未到第一首的，可能是第一首课程补考
 			if (progress == 0 ||
 				// 表示是第一首课程，可以播放状态

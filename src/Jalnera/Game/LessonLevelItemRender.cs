@@ -71,7 +71,7 @@ namespace Jalnera.Game
         private void Start()
         {
             //初始化lessonNums
-            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             var data = proxy.GetCourseCountInfoByLevel(LevelData);
 
             if (LevelData <= 2)
@@ -83,13 +83,13 @@ namespace Jalnera.Game
 
             // Notice 3090 clears the current mark; it is removed again in OnDestroy so a destroyed
             // card is not called.
-            NoticeManagerExtensions.AddNotice(3090, ResetMarks);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_LESSON_LEVEL_ITEM_CLICK, ResetMarks);
             Btn.onClick.AddListener(this.ClickLevel);
         }
 
         private void OnDestroy()
         {
-            NoticeManagerExtensions.RemoveNotice(3090, ResetMarks);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_LESSON_LEVEL_ITEM_CLICK, ResetMarks);
             Btn.onClick.RemoveAllListeners();
 
             //销毁组件依赖的内存
@@ -157,7 +157,7 @@ namespace Jalnera.Game
             SetTitle(ref itemData);
 
             //更新课程数
-            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             var data1 = proxy.GetCourseCountInfoByLevel(LevelData);
 
             // Closed levels show no count at all.

@@ -84,7 +84,7 @@ namespace Jalnera.Game
 			fsmComp.StateParam = param;
 			// Cleared so a later commit must assign lessonData again.
 			lessonData = null;
-			NoticeManagerExtensions.Dispatch(3089);
+			NoticeManagerExtensions.Dispatch(Consts.NOTICE_LESSON_BEGIG);
 		}
 	}
 

@@ -103,7 +103,7 @@ namespace Jalnera.Game
         public bool IsCurrentAndStuding()
         {
             if (!IsInProgress) return false;
-            ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             if (proxy == null || proxy.Words == null || proxy.Words.Length == 0) return false;
             LessonViewItemData self = this;
             return LessonDataOperater.IsCurrentLesson(ref proxy, ref self);

@@ -101,7 +101,7 @@ namespace Jalnera.Game
         /// 生成消费课程的请求参数
         /// </summary>
         /// <param name="target"></param>
-        [CommandSender(101, 1029, 5, 4, "NetCourseNotice", true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAME_DATA, NetGameCommand.SUB_CONSUME_COURSE, 4, "NetCourseNotice", true)]
         private void ConsumeCourse<I>(ref I target)
         {
             string courseID = "ConsumeCourse".GetVar<string>();
@@ -143,7 +143,7 @@ namespace Jalnera.Game
                 $"waring: Level has change for test, level is {mChooseLevel}");
         }
 
-        [CommandSender(101, 1029, 3, 4, "NetGameNotice", true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAME_DATA, NetGameCommand.SUB_GET_CHILD_COURSE_PROGRESS, 4, "NetGameNotice", true)]
         private void GetLessonCourseDataFromServer<I>(ref I target)
         {
             var param = IOCExtensions.Resolve<INetGameNotice>("NetGameNotice", "");
@@ -151,7 +151,7 @@ namespace Jalnera.Game
             target = (I)param;
         }
 
-        [CommandSender(101, 1045, 1, 4, "NetEvaluationNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_EVALUATING, NetEvaluatingCommand.SUB_GET_EVALUATING_DATA, 4, "NetEvaluationNotice", false, IsCheckRevert = true)]
         private void GetEvaluationLevel<I>(ref I target)
         {
             var param = IOCExtensions.Resolve<INetGameNotice>("NetEvaluationNotice", "");
@@ -174,11 +174,11 @@ namespace Jalnera.Game
                 mLevelConfig = AssetBundlesManager.Instance.GetClientConfig("LessonLevelsSetting");
             }
 
-            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
-            var userProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
+            var userProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             if (mWordsTabel == null)
             {
-                mWordsTabel = proxy.GetTabelModel(6);
+                mWordsTabel = proxy.GetTabelModel(Consts.TABLE_EN_WORD);
             }
             var callBack = "InitLessonContainer".GetVar<ClickLevelItem>(null);
             "InitLessonContainer".GetVar<bool>(true);
@@ -225,7 +225,7 @@ namespace Jalnera.Game
                 }
             }
             if (OnlyUpdateLesson)
-                ApplicationExtensions.Notify(ApplicationExtensions.GetDataProxy<ProfileProxy>(200), 408);
+                ApplicationExtensions.Notify(ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE), 408);
         }
 
         private void InitLessonData<I>(ref I target)
@@ -235,11 +235,11 @@ namespace Jalnera.Game
                 mLevelConfig = AssetBundlesManager.Instance.GetClientConfig("LessonLevelsSetting");
             }
 
-            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
-            var userProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
+            var userProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             if (mWordsTabel == null)
             {
-                mWordsTabel = proxy.GetTabelModel(6);
+                mWordsTabel = proxy.GetTabelModel(Consts.TABLE_EN_WORD);
             }
             var callBack = "InitLessonData".GetVar<ClickLevelItem>(null);
             "InitLessonData".GetVar<bool>(true);
@@ -260,7 +260,7 @@ namespace Jalnera.Game
 
         private void UpdateCourseProgress<I>(ref I target)
         {
-            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             var courseProgressInfos = proxy.GetChildCourseProgressData(mChooseLevel);
             var itemLists = GetLessonDataFromConfigMap<IItemData>(mChooseLevel).LessonData;
             var lessonViewItemData = default(LessonViewItemData);
@@ -306,7 +306,7 @@ namespace Jalnera.Game
                         }
                     }
                 }
-                NoticeManagerExtensions.Dispatch(2137, false);
+                NoticeManagerExtensions.Dispatch(Consts.NOTICE_UPDATE_COURSE_ITEM_RENDERERS, false);
             }
             else
             {
@@ -329,7 +329,7 @@ namespace Jalnera.Game
         private void GetLessonStepProcessByLevel<I>(ref I target)
         {
             IValueHolder<int> p = target as IValueHolder<int>;
-            var iProxyModule = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            var iProxyModule = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             var lessonDataHolder = GetLessonDataHolderWithAppoint("GetLessonStepProcessByLevel");
             var process = lessonDataHolder != null ? lessonDataHolder.GetStepProcess(iProxyModule) : 0;
             p.SetValue(process);
@@ -338,7 +338,7 @@ namespace Jalnera.Game
         private void GetLevelCurrentLessonCompletion<I>(ref I target)
         {
             IValueHolder<float> p = target as IValueHolder<float>;
-            IProxyMission proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            IProxyMission proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             var completion = proxy.LearnOverviewData;
             var progress = proxy.GetChildCourseByLessonID(completion.LevelLearnd, completion.LessonLearnd).LearndProgress;
             p.SetValue(progress);
@@ -346,7 +346,7 @@ namespace Jalnera.Game
 
         private ILessonDataHolder<IItemData> GetLessonDataHolderWithAppoint(string appointName)
         {
-            var profileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            var profileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             var level = appointName.GetVar<int>(profileProxy.EvaluationLevel);
             MethodParmsExtensions.ReleaseVars(appointName);
             return GetLessonDataFromConfigMap<IItemData>(level);
@@ -395,7 +395,7 @@ namespace Jalnera.Game
         /// <param name="selectedData"></param>
         private void SetDataHolderByItemData(ref LessonViewItemData selectedData)
         {
-            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             proxy.QuickEnterLesson.UpdateDataFromLessonViewItem(selectedData);
             int level = selectedData.level;
             Tester.Instance.Log(-1, level < 1, $"error: Level is 0.");
@@ -463,7 +463,7 @@ namespace Jalnera.Game
                 }
                 else
                 {
-                    var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                    var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
                     var info = proxy.GetCourseProgressDataByID(level, lessonID);
                     ContinueStudyOrNot(ref info, canDirectLearn);
                 }
@@ -552,7 +552,7 @@ namespace Jalnera.Game
 
         private void CheckAndConsumeCourse()
         {
-            var profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview;
+            var profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).UserOverview;
             if (IsFreeLessons())
             {
                 INotice param = null;
@@ -610,7 +610,7 @@ namespace Jalnera.Game
             if (!mIsAddNetReceiver)
             {
                 mIsAddNetReceiver = true;
-                ApplicationExtensions.GetDataProxy<ProfileProxy>(200).AddLoginStatuReceiver(this);
+                ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).AddLoginStatuReceiver(this);
             }
             if (LoginedStatuReceiver)
             {
@@ -629,7 +629,7 @@ namespace Jalnera.Game
             "SetTopicsVisible".Var(false).VarEnd<INotice>("Notice");
             isParshBtnClick = true;
             ForbiddenSlider();
-            ApplicationExtensions.GetDataProxy<ProxyModulesData>(207);
+            ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA);
             ViewLoader.CheckUpdateAndOpenView("ui_shop_page", "ShopPage", OnParchaseCourseViewOpen, true, this);
         }
 
@@ -671,13 +671,13 @@ namespace Jalnera.Game
         }
 
 
-        [RegisterNotification(2045, true, 4, false)]
+        [RegisterNotification(Consts.NOTICE_CONSUME_COURSE_SUCCESS, true, 4, false)]
         private void OnConsumeCourseSuccess(ref INotice param)
         {
             GetNextStepForStartLesson();
         }
 
-        [RegisterNotification(2148, true, 4, false)]
+        [RegisterNotification(Consts.NOTICE_CONSUME_COURSE_FAILED, true, 4, false)]
         private void OnConsumeCourseFailed(ref INotice param)
         {
             mSelectedLesson = null;
@@ -695,14 +695,14 @@ namespace Jalnera.Game
             var level = "GetNextLesson".GetVar<int>(1);
             var callBack = "GetNextLesson".GetVar<NoticeDelegate>();
             MethodParmsExtensions.ReleaseVars("GetNextLesson");
-            NoticeManagerExtensions.AddNotice(2088, callBack);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_NET_GET_NEXT_STEP_COMPLETE, callBack);
             "GetNetNextGame".Var(level).Var(true).VarEnd<INetGameNotice>("NetGameNotice");
         }
 
         private void OnGameGetNextStep(ref INotice param)
         {
             NormalLoadingWidget.Loaded();
-            NoticeManagerExtensions.RemoveNotice(2088, new NoticeDelegate(OnGameGetNextStep));
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_NET_GET_NEXT_STEP_COMPLETE, new NoticeDelegate(OnGameGetNextStep));
             StudyLesson();
         }
 
@@ -778,7 +778,7 @@ namespace Jalnera.Game
 
         private void SetRecommendMarkWithLearndLevel(ref LessonViewItemData tableItem, int index, int evaLevel)
         {
-            var data = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).LearnOverviewData;
+            var data = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).LearnOverviewData;
             if (data != null)
             {
                 var llevel = data.LevelLearnd;

@@ -134,7 +134,7 @@ namespace Jalnera.Game
                     Singletons<AssetBundlesManager>.Instance.GetClientConfig("LessonLevelsSetting");
             }
 
-            mProxyModulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207);
+            mProxyModulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA);
             int index = mProxyModulesData.CurrentLevelId;
             // Level ids start at 1 while the config list starts at 0. Id 3 reads entry 2, and ids
             // of 1 or below read entry 0.
@@ -149,7 +149,7 @@ namespace Jalnera.Game
             mIntroductionContentData.ObjectiveText = data["teaching_target_cn"].str;
             mIntroductionContentData.RecommendText = data["recommend_age_cn"].str;
 
-            var proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            var proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             var coursePioneer = new CoursePioneerData(index, ref proxyEnMissions)
             {
                 courseTitle = data["decs_title_cn"].str,
@@ -193,7 +193,7 @@ namespace Jalnera.Game
         {
             if (isDestroy)
                 return;
-            NoticeManagerExtensions.Dispatch(3095, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_GAME_LESSONS_DECS_CLOSE_PAGE, false);
         }
 
         /// <summary>

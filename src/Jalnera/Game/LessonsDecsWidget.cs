@@ -66,12 +66,12 @@ namespace Jalnera.Game
             //初始化课程介绍
             isInCourseState = true;
             //Notice
-            NoticeManagerExtensions.AddNotice(3095, OnDecsPageReturn);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_GAME_LESSONS_DECS_CLOSE_PAGE, OnDecsPageReturn);
         }
 
         void Purge()
         {
-            NoticeManagerExtensions.RemoveNotice(3095, OnDecsPageReturn);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_GAME_LESSONS_DECS_CLOSE_PAGE, OnDecsPageReturn);
             Utils.Reclaim((IDispose)m_CourseBtn);
             Utils.Reclaim((IDispose)m_IntroduBtn);
             Utils.Reclaim((IDispose)m_ButtonsView);
@@ -91,7 +91,7 @@ namespace Jalnera.Game
             }
             // Level IDs start at 1, so level 1 maps to list index 0; any value below 1 is clamped
             // to 0.
-            var index = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).CurrentLevelId - 1;
+            var index = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).CurrentLevelId - 1;
             var list = mLessonLevelsSetting["levels"].list;
             if (index < 0)
             {

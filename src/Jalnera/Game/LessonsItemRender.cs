@@ -76,7 +76,7 @@ namespace Jalnera.Game
             if (isDestroy || NetDistributer.CheckAndPromptDisconnect())
                 return;
 
-            NoticeManagerExtensions.Dispatch(3204, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_GAME_CLOSING_LESSONS_SLIDER, false);
             Tester.Instance.Log(mData == null, "warning: mData is null when start lesson.");
             if (mData == null) return;
             bool isRedirect = mData.ShouldDirectLearn();
@@ -434,7 +434,7 @@ namespace Jalnera.Game
         /// The proxy is looked up on first read and cached; OnDestroy clears it through the private
         /// setter.
         /// </summary>
-        public ProxyEnMissions MissionsProxy { get => mMissionsProxy ?? (mMissionsProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208)); private set => mMissionsProxy = value; }
+        public ProxyEnMissions MissionsProxy { get => mMissionsProxy ?? (mMissionsProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS)); private set => mMissionsProxy = value; }
         public ViewProcessComponent ItemViewProcess => m_ItemViewProcess;
         public bool CanLearn { get; set; }
     }

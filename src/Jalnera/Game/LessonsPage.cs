@@ -45,15 +45,15 @@ namespace Jalnera.Game
             {
                 m_DecsWidget.Init(this);
             }
-            NoticeManagerExtensions.AddNotice(3201, OnCloseRequested);
-            NoticeManagerExtensions.AddNotice(2012, OnLoginStatuChanged);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_CLOSE_LESSONS_PAGE, OnCloseRequested);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_LOGIN_SUCCEED, OnLoginStatuChanged);
         }
 
         protected override void Purge()
         {
-            NoticeManagerExtensions.RemoveNotice(3201, OnCloseRequested);
-            NoticeManagerExtensions.RemoveNotice(2012, OnLoginStatuChanged);
-            NoticeManagerExtensions.RemoveNotice(3209, OnCourseProgressData);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_CLOSE_LESSONS_PAGE, OnCloseRequested);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_LOGIN_SUCCEED, OnLoginStatuChanged);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_COURSE_DATA_UPDATE_FINISH, OnCourseProgressData);
             base.Purge();
             m_SliderCtrl = null;
             m_DecsWidget = null;
@@ -67,7 +67,7 @@ namespace Jalnera.Game
             "InitLessonData".Var<ClickLevelItem>(OnLevelClick).Var(true).VarEnd<INotice>("Notice", null, false);
             var levels = "UpdateLevelListData".Emit<List<IItemData>>(null, "GetListItemDataNotice", "");
             m_SliderCtrl.InitLevelData(ref levels);
-            var learnd = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).LearnOverviewData;
+            var learnd = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).LearnOverviewData;
             OnLevelClick(learnd != null && learnd.LevelLearnd > 0 ? learnd.LevelLearnd : 1);
             AllowSlider();
         }
@@ -78,8 +78,8 @@ namespace Jalnera.Game
         private void OnLevelClick(int level)
         {
             mLevel = level;
-            NoticeManagerExtensions.Dispatch(3090, false);
-            NoticeManagerExtensions.AddNotice(3209, OnCourseProgressData);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_LESSON_LEVEL_ITEM_CLICK, false);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_COURSE_DATA_UPDATE_FINISH, OnCourseProgressData);
             IOCExtensions.Emit<int>("SetLessonChooseLevel", level, "GetIntNotice", "");
             IOCExtensions.Appoints<INetGameNotice>("GetLessonCourseDataFromServer", "");
         }
@@ -89,7 +89,7 @@ namespace Jalnera.Game
         /// </summary>
         private void OnCourseProgressData(ref INotice notice)
         {
-            NoticeManagerExtensions.RemoveNotice(3209, OnCourseProgressData);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_COURSE_DATA_UPDATE_FINISH, OnCourseProgressData);
             "UpdateCourseProgress".Appoints<INotice>("Notice");
             var lessons = "GetLessonListByLevel".Var(mLevel).VarEnd<List<IItemData>>("GetListItemDataNotice", null, true);
             if (mListLevel > 0)

@@ -60,7 +60,7 @@ namespace Jalnera.Game
 		}
 		public override void Init()
 		{
-			var table = Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>(207).GetTabelModel(51).Source;
+			var table = Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).GetTabelModel(Consts.TABLE_EVALUATIONG_CONFIG).Source;
 			// Built only once, so calling Init again keeps the existing icons.
 			if (mLevelList == null)
 			{

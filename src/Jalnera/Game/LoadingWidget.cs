@@ -9,6 +9,7 @@ using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using UnityEngine;
 using UnityEngine.UI;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -52,8 +53,8 @@ namespace Jalnera.Game
 		{
 			// The sender and arg are replaced with null before reaching the base.
 			base.OnClose(null, null);
-			Singletons<NoticeManager>.Instance.Unregister(-1027, SetTotalData);
-			Singletons<NoticeManager>.Instance.Unregister(-1022, OnPrgress);
+			Singletons<NoticeManager>.Instance.Unregister(CoreConsts.FNOTICE_SET_RES_VER_UPDATE_TOTAL, SetTotalData);
+			Singletons<NoticeManager>.Instance.Unregister(CoreConsts.FNOTICE_ASSETS_COMP_PROGRESS, OnPrgress);
 		}
 
 
@@ -67,12 +68,12 @@ namespace Jalnera.Game
 		{
             base.OnOpen(null, null);
             
-            mNoticeMgr.Register(-1027, SetTotalData);
-			mNoticeMgr.Register(-1022, OnPrgress);
+            mNoticeMgr.Register(CoreConsts.FNOTICE_SET_RES_VER_UPDATE_TOTAL, SetTotalData);
+			mNoticeMgr.Register(CoreConsts.FNOTICE_ASSETS_COMP_PROGRESS, OnPrgress);
 			
 			ResetLoading();
 			var nType = Pooling<Notice>.From();
-			nType.Call(101, 1030, 5);
+			nType.Call(Consts.CONTROLLER_NET, Consts.COMMAND_RES_VERSION, ResVersionsCommand.SUB_IS_LOADING_NOTICE_NEED_RESEND);
 			
 		}
 		

@@ -87,7 +87,7 @@ namespace  Jalnera.Game
             calTime = false;
             if (mProfileProxy == null)
             {
-                mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+                mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             }
 
             // Six hours of rest, matching LockScreen's default total.

@@ -129,7 +129,7 @@ namespace Jalnera.Game
 
             // The proxy can be null; cellphone then stays at its serialized value and is the
             // prefix of every saved lock key.
-            mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+            mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             if (mProfileProxy!=null) {
                 cellphone = mProfileProxy.CellPhone;
             }

@@ -73,7 +73,7 @@ namespace Jalnera.Game
         {
             if (mProfileProxy == null)
             {
-                mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
                 mProfileProxy.Register(this);
             }
             if (mPlayerLocalData == null)
@@ -86,7 +86,7 @@ namespace Jalnera.Game
         {
             IOCManager.AddNotices(this.OnLoginSuccessed);
             IOCManager.AddNotices(this.OnQuitLogin);
-            2023.AddNotice(LoginCallBack); // a plain listener, kept past the SMS code's answer until the login's
+            Consts.NOTICE_NET_COMMON.AddNotice(LoginCallBack); // a plain listener, kept past the SMS code's answer until the login's
         }
 
         private void CheckLoginMode()
@@ -153,7 +153,7 @@ namespace Jalnera.Game
         private void AutoLogin()
         {
             Singletons<Tester>.Instance.Log(-1, new string[] { "正在自动登录……" });
-            var missionProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            var missionProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             if (missionProxy != null)
             {
                 missionProxy.AutoLogin = true;
@@ -162,7 +162,7 @@ namespace Jalnera.Game
             SetNetAccessingVisible(true);
             // Stops listening for the login result, so a later failure does not go back to
             // LoginNormal through LoginCallBack.
-            IOCManager.RemoveNotices(2023, LoginCallBack);
+            IOCManager.RemoveNotices(Consts.NOTICE_NET_COMMON, LoginCallBack);
 
             mNetLoginComponent.accountID = mProfileProxy.AccountId;
             mNetLoginComponent.isCertAutoLogin = true;
@@ -177,7 +177,7 @@ namespace Jalnera.Game
             IOCManager.Emit<bool>("ShowNetAccessing", value, "GetBoolNotice", "");
         }
 
-        [RegisterNotification(2023, true, 4)]
+        [RegisterNotification(Consts.NOTICE_NET_COMMON, true, 4)]
         private void LoginCallBack(ref INotice param)
         {
             var res = param as NetResultNotice;
@@ -193,7 +193,7 @@ namespace Jalnera.Game
                     if (res.NetTaskID == 2)
                     {
                         // Logged in: later replies with the same task id (v1/Course/getPreCourse) are not logins.
-                        IOCManager.RemoveNotices(2023, LoginCallBack);
+                        IOCManager.RemoveNotices(Consts.NOTICE_NET_COMMON, LoginCallBack);
                         Singletons<TesterApp>.Instance.IsChildrenInfoError(userInfo.client_user_id, 2);
                         mProfileProxy.UpdateAfterLogin(ref userInfo, GetChildInfoCallBack, true, true);
                     }
@@ -222,7 +222,7 @@ namespace Jalnera.Game
         {
             if (result.GetNetResult<ChildDataInfo>() != null)
             {
-                NoticeManagerExtensions.Dispatch(2012);
+                NoticeManagerExtensions.Dispatch(Consts.NOTICE_LOGIN_SUCCEED);
                 mProfileProxy.IsLearnedDataFlush = true;
                 QueueNext();
             }
@@ -259,10 +259,10 @@ namespace Jalnera.Game
             // A null body is mapped to int.MaxValue so it falls into the default case.
             switch (body == null ? int.MaxValue : body.Name)
             {
-                case 417:
+                case Consts.PROXY_NOTICE_GET_CHILDREN_INFO:
                     GetChildInfoCallBack(ref body);
                     break;
-                case 421:
+                case Consts.PROXY_NOTICE_GET_GUEST_INFO:
                     OnGetGuestData(ref body);
                     break;
                 default:

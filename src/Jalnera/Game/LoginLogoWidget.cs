@@ -32,7 +32,7 @@ namespace Jalnera.Game
             IOCManager.AddNotices(CloseLogo);
         }
 
-        [RegisterNotification(2069)]
+        [RegisterNotification(Consts.NOTICE_LOGINLOGO_END)]
         private void CloseLogo(ref INotice param)
         {
             // The agent is looked up again on each call rather than cached from OnOpen.

@@ -41,7 +41,7 @@ namespace Jalnera.Game
                     // account_id from client_user_info.
                     userInfo.account_id = client_user.GetIntValue("account_id").ToString();
                     userInfo.user_id = user.GetIntValue("user_id").ToString();
-                    userInfo.UpdateData(ref profile, 416);
+                    userInfo.UpdateData(ref profile, Consts.PROXY_NOTICE_LOGINED);
 
                     result = userInfo;
                 }

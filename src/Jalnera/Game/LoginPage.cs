@@ -117,7 +117,7 @@ namespace Jalnera.Game
             {
                 if (mProfileProxy == null)
                 {
-                    mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                    mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
                 }
 
                 return mProfileProxy;
@@ -406,7 +406,7 @@ namespace Jalnera.Game
             if (IsFromEvaluating)
             {
                 IsFromEvaluating = false;
-                3105.Dispatch(false);
+                Consts.NOTICE_CLOSE_EVALUATING_PAGE.Dispatch(false);
             }
 
             IsFromEvaluating = false;
@@ -446,7 +446,7 @@ namespace Jalnera.Game
 
         private void ShouldHideTopics()
         {
-            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            var proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             bool specialVisible = false;
 
             if (!CheckSpecialTopics(ref specialVisible))
@@ -510,7 +510,7 @@ namespace Jalnera.Game
             notice.CellPhone = m_CellphoneNumber.text;
             notice.MessageCode = m_MessageCode.text;
             notice.WillLoginAfterGetInfo = true;
-            notice.SendCommand(101, 1025, 6);
+            notice.SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_COMMON, NetCommonCommand.SUB_GET_WECHAT_INFO);
             // The notice goes back to the pool right after sending, so it must not be used after
             // this line.
             Pooling<NetNotice>.To(notice as NetNotice);
@@ -747,7 +747,7 @@ namespace Jalnera.Game
                 // IsCodeForPhoneNumberInvalid.
                 mCurrentCodeForPhoneNumber = phoneNumber;
 
-                2023.AddNotice(MsgCodeCallBack);
+                Consts.NOTICE_NET_COMMON.AddNotice(MsgCodeCallBack);
                 Pooling<NetNotice>.From().GetMsgCode(phoneNumber, MSGType.LOGIN_REGISTER);
             }
             else
@@ -760,7 +760,7 @@ namespace Jalnera.Game
         {
             // The listener is removed before the result is read, so it handles exactly one reply.
             // Each request adds it again.
-            2023.RemoveNotice(MsgCodeCallBack);
+            Consts.NOTICE_NET_COMMON.RemoveNotice(MsgCodeCallBack);
 
             NetResultNotice notice = param as NetResultNotice;
 
@@ -880,7 +880,7 @@ namespace Jalnera.Game
 
             if (IsFromLessonsContainer && IsLessonPageOpens() && !isShopPageOpen)
             {
-                3201.Dispatch(false);
+                Consts.NOTICE_CLOSE_LESSONS_PAGE.Dispatch(false);
                 IsFromLessonsContainer = false;
             }
         }
@@ -975,17 +975,17 @@ namespace Jalnera.Game
             INetResultNotice notice = body as INetResultNotice;
             switch (name)
             {
-                case 419:
+                case Consts.PROXY_NOTICE_USER_REGISTERED:
                     {
                         ActiveLoginConfirmUI();
                         break;
                     }
-                case 416:
+                case Consts.PROXY_NOTICE_LOGINED:
                     {
                         ResetLoginCanfirmUITimer();
                         break;
                     }
-                case 420:
+                case Consts.PROXY_NOTICE_WECHAT_INFO_GET:
                     {
                         if (notice != null)
                         {
@@ -993,12 +993,12 @@ namespace Jalnera.Game
                         }
                         break;
                     }
-                case 417:
+                case Consts.PROXY_NOTICE_GET_CHILDREN_INFO:
                     {
                         GetChildInfoCallBack();
                         break;
                     }
-                case 418:
+                case Consts.PROXY_NOTICE_LOGIN_FAIOLED:
                     {
                         if (notice != null)
                         {
@@ -1053,7 +1053,7 @@ namespace Jalnera.Game
             notice.Password = "YOUR_DEFAULT_PASSWORD";
             notice.CellPhone = m_CellphoneNumber.text;
             notice.MessageCode = m_MessageCode.text;
-            notice.SendCommand(101, 1025, 1);
+            notice.SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_COMMON, NetCommonCommand.SUB_REGISTER);
             Pooling<NetNotice>.To(notice);
         }
     }

@@ -80,7 +80,7 @@ namespace Jalnera.Game
             SetAppoint<IValueHolder<int, List<int>>>(this, GetMainestLessonStepFromMap, "", "", false);
 
             // Every course-data reply lands here; only the count matters, not which level replied.
-            NoticeManagerExtensions.AddNotice(3209, OnCourseDataUpdate);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_COURSE_DATA_UPDATE_FINISH, OnCourseDataUpdate);
             
             InitMainestLessonStepMap();
         }
@@ -158,7 +158,7 @@ namespace Jalnera.Game
                     break;
             }
 
-            NoticeManagerExtensions.Send(uiState, 2059);
+            NoticeManagerExtensions.Send(uiState, Consts.NOTICE_SET_MAINEST_EXIT_PRCESS_NAME);
             Pooling<CommonValueNotice<string>>.To(uiState);
 
             // The transition is set last, after the UI notice has been sent and its object
@@ -166,12 +166,12 @@ namespace Jalnera.Game
             mAppFSM.TransferToNextState = mEntranceState;
         }
 
-        [RegisterNotification(2089, true, 4)]
+        [RegisterNotification(Consts.NOTICE_MISSION_TRANSFER_ONTOP, true, 4)]
         private void TransiferOnTop(ref INotice param)
         {
             MethodParmsExtensions.VarEnd<INotice>(MethodParmsExtensions.Var<bool>("SetTopicsVisible", false), "Notice", null);
         }
-        [CommandSender(101, 1029, 4, 4, "NetGameNotice")]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAME_DATA, NetGameCommand.SUB_GET_SIGN_IN_RECORED, 4, "NetGameNotice")]
         private void GetSignInRecoredFromMainest<I>(ref I target)
         {
             var commander = IOCExtensions.Resolve<INetGameNotice>("NetGameNotice", "");
@@ -330,7 +330,7 @@ namespace Jalnera.Game
         private ProxyEnMissions ProxyEnMissions {
             get{
                 if(mProxyEnMissions == null){
-                    mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                    mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
                 }
                 return mProxyEnMissions;
             }

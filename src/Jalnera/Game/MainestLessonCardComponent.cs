@@ -367,7 +367,7 @@ namespace Jalnera.Game
 				if (mProxyEnMissions == null)
 				{
 
-					mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+					mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 
 				}
 				return mProxyEnMissions;
@@ -381,7 +381,7 @@ namespace Jalnera.Game
 				if (mProfileProxy == null)
 				{
 
-					mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+					mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
 
 				}
 				return mProfileProxy;

@@ -49,7 +49,7 @@ namespace Jalnera.Game
         {
 			if(mProxyEnMissions==null)
 			{
-                mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 			}
 			m_LessonsItemSkin.InitTheme();
         }
@@ -67,7 +67,7 @@ namespace Jalnera.Game
             var notice = param as CommonValueNotice<LessonViewItemData>;
             notice.IsRecivedNotice = true;
             LessonViewItemData data = notice.Value;
-            mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             // The data is stored on the proxy so that the Start and Continue buttons open this
             // same lesson.
             mProxyEnMissions.MainItemData = data;
@@ -370,7 +370,7 @@ namespace Jalnera.Game
 
 		private void CheckNormalType(ref int progressValue)
 		{
-			mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+			mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 			int step = -1;
 
 			switch (mData.level)

@@ -34,7 +34,7 @@ namespace Jalnera.Game
         {
             base.Init();
             "InitManiest".Appoints<INotice>("Notice");
-            NoticeManagerExtensions.AddNotice(2001, OnFromViewWelcome);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_PROCESS_VIEW_WELCOME, OnFromViewWelcome);
             
             {
                 // Buttons and entrance states are paired by index, so m_MainestEntranceStates must
@@ -55,7 +55,7 @@ namespace Jalnera.Game
             base.Purge();
             // Removes the 2001 handler in case the welcome notice never arrived; otherwise the
             // handler would outlive the page.
-            NoticeManagerExtensions.RemoveNotice(2001, OnFromViewWelcome);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_PROCESS_VIEW_WELCOME, OnFromViewWelcome);
             
             m_ViewProcessCollection.Reclaim();
             "DestroyManiest".Appoints<INotice>("Notice");
@@ -73,7 +73,7 @@ namespace Jalnera.Game
         {
             // Unregisters itself first, so notice 2001 opens the topic entrance widget only once
             // per registration.
-            NoticeManagerExtensions.RemoveNotice(2001, OnFromViewWelcome);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_PROCESS_VIEW_WELCOME, OnFromViewWelcome);
             ViewLoader.CheckUpdateAndOpenView("ui_topic_entrance_widget", "TopicEntrancesWidget", AfterOpenTic);
         }
 

@@ -58,7 +58,7 @@ namespace Jalnera.Game
             m_ViewSkin?.InitTheme();
             mUIBinders = new InfosMapper<string, MessageBoxUIBinder>();
             mUIBinders.Init(m_ButtonInfos);
-            NoticeManagerExtensions.AddNotice(2003, OnOpenByDefault);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_OPEN_MSG_BOX_BY_DEFAULT, OnOpenByDefault);
         }
 
         protected override void Purge()
@@ -66,7 +66,7 @@ namespace Jalnera.Game
             base.Purge();
             Utils.Reclaim(mUIBinders);
             mUIBinders = null;
-            NoticeManagerExtensions.RemoveNotice(2003, OnOpenByDefault);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_OPEN_MSG_BOX_BY_DEFAULT, OnOpenByDefault);
         }
 
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)
@@ -179,7 +179,7 @@ namespace Jalnera.Game
             // put back after sending.
             var notice = IOCExtensions.Resolve<IValueHolder<string>>("GetStringNotice", "");
             notice.SetValue("MessageBox");
-            notice.Send(2040, false);
+            notice.Send(Consts.NOTICE_UI_CLOSED, false);
             IOCExtensions.Store("GetStringNotice", notice);
             Close();
         }

@@ -14,7 +14,7 @@ namespace Jalnera.Game
         public void CloseEventHandler()
         {
             Close();
-            NoticeManagerExtensions.Dispatch(3096, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_LESSON_BACK, false);
         }
 
         public void ShowerStart(SpineDef def)

@@ -11,7 +11,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 108;
+                return Consts.CONTROLLER_MISSION;
             }
         }
     }

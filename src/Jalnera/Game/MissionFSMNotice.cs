@@ -20,7 +20,7 @@ namespace Jalnera.Game
         public void ChangeFSMState(int state, IStateParam param = null, bool isRelease = true)
         {
             FSMStateParam = param;
-            Call(2024, state);
+            Call(Consts.NOTICE_CHANGE_FSM_STATE, state);
             if (isRelease)
             {
                 Pooling<MissionFSMNotice>.To(this);

@@ -45,7 +45,7 @@ namespace Jalnera.Game
             base.DeinitState();
             // Unregisters from the profile proxy, which registration added only after assets
             // loaded, so this also covers leaving before loading finished.
-            ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UnRegister(this);
+            ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).UnRegister(this);
             PurgeGameAndStateAssets();
             GameInstanceManager.ShowMainestPage();
         }
@@ -82,7 +82,7 @@ namespace Jalnera.Game
             IsWaitingLoading = false;
             // Registers only once assets exist, so notice 405 cannot arrive before the game is
             // built.
-            ApplicationExtensions.GetDataProxy<ProfileProxy>(200).Register(this);
+            ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).Register(this);
 
             KeyValueList<int, bool> keyValuePairs = new KeyValueList<int, bool>();
             keyValuePairs.Put(400001, true);
@@ -121,10 +121,10 @@ namespace Jalnera.Game
         public void Notify(INotice body = null)
         {
             // Dereferences body, so a null notice throws here.
-            if (body.Name == 405)
+            if (body.Name == Consts.PROXY_NOTICE_UPDATE_EVALUATION_LEVEL)
             {
                 Notice notice = new Notice();
-                NoticeManagerExtensions.Send(notice, 2081, true);
+                NoticeManagerExtensions.Send(notice, Consts.NOTICE_EVALUATED, true);
                 notice.Dispose();
                 // Setting NONE on the mission state machine leaves this state, which triggers
                 // DeinitState cleanup.

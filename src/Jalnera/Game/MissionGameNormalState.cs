@@ -56,7 +56,7 @@ namespace Jalnera.Game
             IOCExtensions.RemoveNotices(OnTransferOver);
             // Cleared here as well as in OnFinish because the state can exit while a game is
             // running.
-            RemoveNotice(2026, OnFinish);
+            RemoveNotice(Consts.NOTICE_GAME_NORMAL_NEXT, OnFinish);
         }
 
         public override void InitState(IStateParam param = null)
@@ -64,7 +64,7 @@ namespace Jalnera.Game
             base.InitState(param);
             if (this.proxy == null)
             {
-                proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             }
             // Remembers the current word so IsGameNormalFinish can detect when the lesson moved to
             // a new word.
@@ -98,7 +98,7 @@ namespace Jalnera.Game
         protected virtual void OnFinish(ref INotice param)
         {
             // Unhooked first so a repeated 2026 cannot finish the same game twice.
-            RemoveNotice(2026, OnFinish);
+            RemoveNotice(Consts.NOTICE_GAME_NORMAL_NEXT, OnFinish);
             mGameInstanceManager.UnLoadPerRes(mGameInstanceManager.CurLessonStep);
             // Must run before IsGameNormalFinish, which reads isExperienceGameFinish in trial
             // lessons.
@@ -117,7 +117,7 @@ namespace Jalnera.Game
                 if (videoGamePage != null)
                 {
                     videoGamePage.IsVisable = true;
-                    SendNotice(2005);
+                    SendNotice(Consts.NOTICE_GAME_NORMAL_FINISH);
                 }
             }
             else
@@ -160,7 +160,7 @@ namespace Jalnera.Game
         {
         }
 
-        [RegisterNotification(2089, false, (int)MissionState.GAME_STEP_NORMAL, false)]
+        [RegisterNotification(Consts.NOTICE_MISSION_TRANSFER_ONTOP, false, (int)MissionState.GAME_STEP_NORMAL, false)]
         private void OnTransferOver(ref INotice param)
         {
             NormalGameStart();
@@ -176,7 +176,7 @@ namespace Jalnera.Game
             // next stage into that slot.
             curGamePrefabId = mDataOperater.GetPrefabIDByGameID(proxy.StageIDs[0]);
             mGameInstanceManager.InstanceGame(curGamePrefabId, true, 3, null, isExperience);
-            AddNotice(2026, OnFinish);
+            AddNotice(Consts.NOTICE_GAME_NORMAL_NEXT, OnFinish);
             // Loading ends one update after the instancing call, not when the game reports it is
             // ready.
             Singletons<GameUpdater>.Instance.CallLater(LoadedGame);
@@ -267,7 +267,7 @@ namespace Jalnera.Game
                             if (nextWordId != preWordId)
                             {
                                 IOCExtensions.Appoints<INotice>("GetChildCard", "Notice", null);
-                                NoticeManagerExtensions.Dispatch(3100, false);
+                                NoticeManagerExtensions.Dispatch(Consts.NOTICE_LESSON_FINISH, false);
 
                                 return true;
                             }

@@ -13,6 +13,7 @@ using Jalnera.Applications.UI;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Applications.SDK;
 using UnityEngine;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -93,14 +94,14 @@ namespace Jalnera.Game
             // The rest of InitState reads fields from this param without a null check, so it must
             // be a MissionGameVideoStateParam.
             mMissionGameVideoState = param as MissionGameVideoStateParam;
-            mProxyMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            mProxyMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             mGameInstanceManager = Singletons<GameInstanceManager>.Instance;
             mGameInstanceManager.IsStudying = true;
             mGameInstanceManager.CurLessonStep = 1;
             level = mMissionGameVideoState.level;
             currentWord = mMissionGameVideoState.currentWord;
             isExperience = mMissionGameVideoState.isExperience;
-            wordModelBase = mProxyMissions.GetTabelModel(6);
+            wordModelBase = mProxyMissions.GetTabelModel(Consts.TABLE_EN_WORD);
             loadIndex = 0;
             mProxyMissions.CurLessonStarNum = 0;
             mProxyMissions.IsNewLessonToday = false;
@@ -158,7 +159,7 @@ namespace Jalnera.Game
             // other level needs currentWord to parse as an int, or int.Parse throws here.
             if (level == VIDEO_LESSON_PICTUREBOOK)
             {
-                mProxyMissions.GetTabelModel(48).GetValue(ref pic_common_id, picturebookId.ToString(), "common_id");
+                mProxyMissions.GetTabelModel(Consts.TABLE_PICTUREBOOK_QUICK_GAME).GetValue(ref pic_common_id, picturebookId.ToString(), "common_id");
                 theme = 0;
             }
             else
@@ -225,7 +226,7 @@ namespace Jalnera.Game
         private void InitLoading()
         {
             CommonValueNotice<LoadingPage> notice = Pooling<CommonValueNotice<LoadingPage>>.From(null);
-            notice.Send(2015, false);
+            notice.Send(Consts.NOTICE_VIDEO_GAME_LOADING, false);
             loading = notice.Value;
             Pooling<CommonValueNotice<LoadingPage>>.To(notice, null);
             // The loading page calls AllResLoaded once it finishes. That callback is what opens
@@ -337,7 +338,7 @@ namespace Jalnera.Game
         private List<string> GetPicbookFlowVideoNameList()
         {
             List<string> vList = new List<string>();
-            ModelConfigBase modelBase = mProxyMissions.GetTabelModel(48);
+            ModelConfigBase modelBase = mProxyMissions.GetTabelModel(Consts.TABLE_PICTUREBOOK_QUICK_GAME);
             if (modelBase != null)
             {
                 string content = "";
@@ -366,7 +367,7 @@ namespace Jalnera.Game
         private List<string> GetPicbookAnswerVideoName()
         {
             List<string> vList = new List<string>();
-            ModelConfigBase wordModelBase = mProxyMissions.GetTabelModel(56);
+            ModelConfigBase wordModelBase = mProxyMissions.GetTabelModel(Consts.TABLE_PICBOOK_ANSWER);
             List<int> vIdList = new List<int>();
             for (int i = 0; i < 5; i++)
             {
@@ -900,8 +901,8 @@ namespace Jalnera.Game
         /// </summary>
         private void VideoLessonLoadGame()//加载普通游戏
         {
-            NoticeManagerExtensions.AddNotice(-1036, AssetsLoadFailed);
-            NoticeManagerExtensions.AddNotice(-1034, AssetsLoadEnd);
+            NoticeManagerExtensions.AddNotice(CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_FAILED, AssetsLoadFailed);
+            NoticeManagerExtensions.AddNotice(CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_END, AssetsLoadEnd);
             IOCExtensions.Emit<bool, bool>("NormalLoadingShouldShow", false, "GetSetBoolNotice", "");
 
             if (mProxyMissions.GameType == 5 || mProxyMissions.GameType == 3)
@@ -1035,7 +1036,7 @@ namespace Jalnera.Game
             if (level == VIDEO_LESSON_PICTUREBOOK)
             {
                 CommonValueNotice<int> notice = Pooling<CommonValueNotice<int>>.From(null);
-                notice.Call(2130, picturebookId);
+                notice.Call(Consts.NOTICE_GAME_CREATE_PICBOOK, picturebookId);
                 Pooling<CommonValueNotice<int>>.To(notice, null);
             }
         }
@@ -1088,7 +1089,7 @@ namespace Jalnera.Game
             {
                 // After a denial the permission-denied widget opens, and notice 3202 runs the
                 // check again.
-                Singletons<NoticeManager>.Instance.Register(3202, ReRequest);
+                Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_REQUEST_PERMISSION, ReRequest);
                 IUIAgent window = FinessECS.GetUIAgent<PartsUIAgent>(
                     ViewConstant.PermissionDeniedWidget, SystemConstant.UISYSTEM);
                 window.ABName = ConstantsUI.UI_PERMISSION_DENIED_WIDGET.GetUIABName(true);
@@ -1114,7 +1115,7 @@ namespace Jalnera.Game
         {
             // Unregisters before checking again, so a second denial does not register a second
             // handler.
-            Singletons<NoticeManager>.Instance.Unregister(3202, ReRequest);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_REQUEST_PERMISSION, ReRequest);
             CheckPermissions();
         }
 
@@ -1124,7 +1125,7 @@ namespace Jalnera.Game
         /// </summary>
         public void ExperienceLesson(int lesson)
         {
-            ModelConfigBase experienceLessonModelBase = mProxyMissions.GetTabelModel(37);
+            ModelConfigBase experienceLessonModelBase = mProxyMissions.GetTabelModel(Consts.TABLE_VIDEOGAMA);
             if (experienceLessonModelBase == null)
             {
                 return;

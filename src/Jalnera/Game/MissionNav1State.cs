@@ -91,11 +91,11 @@ namespace Jalnera.Game
             base.InitState(param);
 			// The proxies are fetched once and kept across later InitState calls.
 			if (mProfileProxy == null) {
-				mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+				mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
 			}
             if (mProxyEn == null)
             {
-                mProxyEn = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
+                mProxyEn = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             }
             // Null if the caller passed another param type; ShowStateContent and OnAssetLoaded
             // then dereference it.
@@ -140,7 +140,7 @@ namespace Jalnera.Game
                 IsFirstNavLoaded = false;
                 IsWaitingLoading = true;
                 mLastIsland = mIslandParam.currentIndex;
-                ProfileProxy proxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+                ProfileProxy proxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
                 mIsFirstMoving = proxy.IsNewClient;
                 InitNav();
                 mCurIsland = mIslandParam.currentIndex;
@@ -167,7 +167,7 @@ namespace Jalnera.Game
         {
             if (mProfileProxy == null)
             {
-                mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+                mProfileProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             }             
 
             mProfileProxy.GetLockTime();
@@ -223,7 +223,7 @@ namespace Jalnera.Game
             {
                 mIsFirstMoving = false;
                 notice.OffsetValue = 5;
-                notice.Call(119, 1036, 4);
+                notice.Call(Consts.CONTROLLER_NAVIGATION, Consts.COMMAND_FIRST_NAVIGATION, FirstNavigationCommand.SUB_FIRST_START_MOVING);
             }
             else
             {
@@ -233,11 +233,11 @@ namespace Jalnera.Game
                 {
                     notice.OffsetValue = mCurIsland - mLastIsland;
                     mLastIsland = mCurIsland;
-                    notice.Call(119, 1036, 1);
+                    notice.Call(Consts.CONTROLLER_NAVIGATION, Consts.COMMAND_FIRST_NAVIGATION, FirstNavigationCommand.SUB_GO_NEXT_ISLAND);
                 }
                 else
                 {
-                    notice.Call(119, 1036, 5);
+                    notice.Call(Consts.CONTROLLER_NAVIGATION, Consts.COMMAND_FIRST_NAVIGATION, FirstNavigationCommand.SUB_CONTINUE_GAME);
                 }
             }
             Pooling<NavigationNotice>.To(notice);
@@ -248,7 +248,7 @@ namespace Jalnera.Game
             RemoveNotice(param.Name, OnTransitionMid);
             NavigationNotice noti = Pooling<NavigationNotice>.From();
             noti.InitNavigation(3, false);
-            SendCommand(119, 1036, noti);
+            SendCommand(Consts.CONTROLLER_NAVIGATION, Consts.COMMAND_FIRST_NAVIGATION, noti);
             Pooling<NavigationNotice>.To(noti);
         }
 #endregion
@@ -271,11 +271,11 @@ namespace Jalnera.Game
             // The loader is disposed right after instantiation; the prefab instance is kept.
             loader.Dispose();
 
-            MoveDirector tnavDirector = ValueNotice.GetValueFromNotice<MoveDirector>(2079);
+            MoveDirector tnavDirector = ValueNotice.GetValueFromNotice<MoveDirector>(Consts.NOTICE_GET_NAVIGATION_REF);
             tnavDirector.Init(mIslandParam.currentIndex);
             var noti = Pooling<NavigationNotice>.From();
             noti.InitNavigation(mIslandParam.subNavCommand, tnavDirector);
-            SendCommand(119, 1036, noti);
+            SendCommand(Consts.CONTROLLER_NAVIGATION, Consts.COMMAND_FIRST_NAVIGATION, noti);
             Pooling<NavigationNotice>.To(noti);
 
             // Set after the navigation command is sent, so the wait can only end once the director

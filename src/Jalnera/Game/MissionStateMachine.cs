@@ -52,7 +52,7 @@ namespace Jalnera.Game
             {
                 if (mProxyMissions == null)
                 {
-                    mProxyMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                    mProxyMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
                 }
                 return mProxyMissions;
             }

@@ -43,7 +43,7 @@ namespace Jalnera.Game
                 case SUB_START_MISSION:
                     // Starting a mission only waits for notice 2004; the state machine is created
                     // when that notice arrives.
-                    mNoticeManager.Register(2004, OnMissionFSMRun);
+                    mNoticeManager.Register(Consts.NOTICE_MISSION_FSM_RUN, OnMissionFSMRun);
                     break;
                 case SUB_GET_STAGE_GAME_CONFIG:
                     DebugUtils.LogInColor("todo: Get stage game config");
@@ -58,10 +58,10 @@ namespace Jalnera.Game
             mMissionFSM = new MissionStateMachine();
             // The handler unregisters before running, so one start request runs the state machine
             // only once.
-            mNoticeManager.Unregister(2004, OnMissionFSMRun);
+            mNoticeManager.Unregister(Consts.NOTICE_MISSION_FSM_RUN, OnMissionFSMRun);
             mMissionFSM.Run();
         }
 
-        public override int Name => 1001;
+        public override int Name => Consts.COMMAND_MISSIONS;
     }
 }

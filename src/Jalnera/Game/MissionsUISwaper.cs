@@ -43,24 +43,24 @@ namespace Jalnera.Game
         {
             IsActive = false;
             mOnTransferExit = null;
-            2090.RemoveNotice(OnTransferExitHandler);
+            Consts.NOTICE_MISSION_TRANSFER_EXIT.RemoveNotice(OnTransferExitHandler);
         }
 
         public void NotifyTransferOnTop()
         {
-            2089.Dispatch(false);
+            Consts.NOTICE_MISSION_TRANSFER_ONTOP.Dispatch(false);
         }
           
         public void NotifyTransferExit()
         {
-            2090.SendByAppoint();
+            Consts.NOTICE_MISSION_TRANSFER_EXIT.SendByAppoint();
         }
 
-        [Jalnera.AppointerIOC.Attributes.RegisterNotification(2090, true)]
+        [Jalnera.AppointerIOC.Attributes.RegisterNotification(Consts.NOTICE_MISSION_TRANSFER_EXIT, true)]
         private void OnTransferExitHandler(ref INotice param)
         {
             // Sent on every exit notice, whether or not this transfer is active.
-            2080.Dispatch(mIsAppointer);
+            Consts.NOTICE_MISSION_TRANSFER_OVER.Dispatch(mIsAppointer);
             if (IsActive)
             {
                 mOnTransferExit?.Invoke(ref param);

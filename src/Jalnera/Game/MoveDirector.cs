@@ -150,9 +150,9 @@ public class MoveDirector : MonoBehaviour
 	}
 
     private void Awake() {
-        Singletons<NoticeManager>.Instance.Register(2079, SendSelf);
+        Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GET_NAVIGATION_REF, SendSelf);
         mConfig = Singletons<AssetBundlesManager>.Instance.GetClientConfig(transform.name);
-        proxyEnMissions = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
+        proxyEnMissions = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 
         if (mConfig != null)
         {
@@ -305,7 +305,7 @@ public class MoveDirector : MonoBehaviour
     }
     private void SetIslandDepth()
 	{
-		ProfileProxy dataProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+		ProfileProxy dataProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
 		for (int i = 0; i < this.mIslandCount; i++)
 		{
 			if (this.mIslands[i].OrderLayer == this.mBackOrder)

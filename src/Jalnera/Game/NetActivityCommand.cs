@@ -68,8 +68,8 @@ namespace Jalnera.Game
         /// </summary>
         private ProfileNetParam ProfileParamer => ProfileNetParam.CreateFromProfile();
 
-        protected override int ResultName => 2147;
+        protected override int ResultName => Consts.NOTICE_NET_GET_ACTIVITY_LISTT;
 
-        public override int Name => 1053;
+        public override int Name => Consts.COMMAND_NET_GET_ACTIVITY_LIST_COMMAND;
     }
 }

@@ -8,6 +8,7 @@ using Jalnera.Game;
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -111,7 +112,7 @@ namespace Jalnera.Game
 
         private void AfterNewAppGet(int time)
         {
-            NoticeManagerExtensions.Dispatch(-1041, false);
+            NoticeManagerExtensions.Dispatch(CoreConsts.FNOTICE_APP_UPDATING, false);
             var currentMsgArg = MessageArg.CreateMessage("应用正在更新，我们将给您带来更多精彩内容", " ");
             UIService<UIManager>.Instance.OpenUI(this, currentMsgArg);
         }
@@ -129,7 +130,7 @@ namespace Jalnera.Game
             if (HasNewestApp(ref result))
             {
                 //强制显示页面
-                NoticeManagerExtensions.Dispatch(-1040, false);
+                NoticeManagerExtensions.Dispatch(CoreConsts.FNOTICE_APP_NEED_UPDATE, false);
 
                 //提示有新应用发布，是否现在更新
                 var currentMsgArg = MessageArg.CreateMessage(Singletons<LocalsManager>.Instance.Language("update_new_version_app"), " ",
@@ -186,7 +187,7 @@ namespace Jalnera.Game
             return (result.is_update && result.force_upgrade == "1" && result.version_code != Application.version);
         }
 
-        [RegisterNotification(3082, true, 4)]
+        [RegisterNotification(Consts.NOTICE_WILL_GET_NET_TOKEN, true, 4)]
         private void OnGetNewToken(ref INotice param)
         {
             // Reacts only when it was the version check whose token expired.
@@ -194,7 +195,7 @@ namespace Jalnera.Game
                 "v1/Version/getAppVersionIsUpdate")
             {
                 var UserInfo = Singletons<PlayerLocalData>.Instance;
-                var gProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                var gProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
                 if (gProxy != null)
                 {
                     UserInfo?.CleanUserInfos(gProxy.OnClearDataInfo);
@@ -213,12 +214,12 @@ namespace Jalnera.Game
             IOCExtensions.AddNotices(OnGameDataInited);
         }
 
-        [RegisterNotification(2025, true, 4)]
+        [RegisterNotification(Consts.NOTICE_GAME_DATA_INITED, true, 4)]
         private void OnGameDataInited(ref INotice param)
         {
-            ApplicationExtensions.GetDataProxy<ProfileProxy>(200).OnClearDataInfo();
+            ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).OnClearDataInfo();
         }
 
-        public override int Name => 1028;
+        public override int Name => Consts.COMMAND_NET_VERSION;
     }
 }

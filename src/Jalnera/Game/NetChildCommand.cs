@@ -31,9 +31,9 @@ namespace Jalnera.Game
         /// Command and result ids are fixed numbers that the controller and listeners match on, so
         /// changing them breaks the routing.
         /// </summary>
-        public override int Name { get { return 1027; } }
+        public override int Name { get { return Consts.COMMAND_NET_CHILD; } }
 
-        protected override int ResultName { get { return 2035; } }
+        protected override int ResultName { get { return Consts.NOTICE_NET_CHILD; } }
         
 
         public override void Execute(ICommandParam param)
@@ -129,14 +129,14 @@ namespace Jalnera.Game
                     {
                         Singletons<Tester>.Instance.Log(CheckingContents.Offline, res.list.Count == 0, "error: Child list length is 0.");
 
-                        ProfileProxy proxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                        ProfileProxy proxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
                         // An empty child list is treated as a deleted account: local user data is
                         // cleared, notice 2113 is sent, and a message box quits the app once
                         // closed.
                         if (res.list.Count == 0)
                         {
                             Singletons<PlayerLocalData>.Instance.CleanUserInfos(proxy.OnClearDataInfo);
-                            NoticeManagerExtensions.Dispatch(2113, false);
+                            NoticeManagerExtensions.Dispatch(Consts.NOTICE_START_SHOW_LOGO_HIDE, false);
                             UIUtils.OpenMessageBox(this, "user_has_deleted", Application.Quit, null, false);
                             return null;
                         }
@@ -148,7 +148,7 @@ namespace Jalnera.Game
                                 // int.MaxValue is passed as the notice id for this update.
                                 childInfo.UpdateData(ref proxy, int.MaxValue);
                                 // 417: the profile's observers (LoginCheckProcess, LoginPage) read the children info from it.
-                                childInfo.NotifyNetResultNotice(proxy, 417);
+                                childInfo.NotifyNetResultNotice(proxy, Consts.PROXY_NOTICE_GET_CHILDREN_INFO);
 
                                 return childInfo;
                             }
@@ -180,7 +180,7 @@ namespace Jalnera.Game
                     // as notice 3102. Control then falls through to the generic parse at the end.
                     Debug.Log("星星总数为:" + ((int)res["reward_count"].f));
                     CommonValueNotice<int> data = Pooling<CommonValueNotice<int>>.From(null);
-                    data.Call(3102, ((int)res["reward_count"].f));
+                    data.Call(Consts.NOTICE_GET_CHILD_REWARD, ((int)res["reward_count"].f));
                     Pooling<CommonValueNotice<int>>.To(data, null);
                 }
             }

@@ -28,14 +28,14 @@ namespace Jalnera.Game
         public const int SUB_SET_LOGIN_SUCCESS = 9; // 上传登录成功状态、
 
 
-        public override int Name { get { return 1025; } }
+        public override int Name { get { return Consts.COMMAND_NET_COMMON; } }
 
         /// <summary>
         /// A new snapshot is built from the profile on every read, so the ids are always current.
         /// </summary>
         public ProfileNetParam ProfileParamer { get { return ProfileNetParam.CreateFromProfile(); } }
 
-        protected override int ResultName { get { return 2023; } }
+        protected override int ResultName { get { return Consts.NOTICE_NET_COMMON; } }
 
         private Services mServices;
 
@@ -44,7 +44,7 @@ namespace Jalnera.Game
         {
             get
             {
-                if (mProfile == null) mProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                if (mProfile == null) mProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
                 return mProfile;
             }
         }

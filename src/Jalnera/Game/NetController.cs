@@ -16,7 +16,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 101;
+                return Consts.CONTROLLER_NET;
             }
         }
 

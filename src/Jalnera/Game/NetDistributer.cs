@@ -216,7 +216,7 @@ namespace Jalnera.Game
 
             if (mProfile == null)
             {
-                mProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                mProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
 
                 // A token set before the profile proxy existed is copied into the profile here,
                 // once, when the proxy is first found.
@@ -370,7 +370,7 @@ namespace Jalnera.Game
         {
             TokenExpireAction = expireAction;
 
-            NoticeManagerExtensions.Dispatch(3082, true);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_WILL_GET_NET_TOKEN, true);
 
             IsLoginSend = false;
 

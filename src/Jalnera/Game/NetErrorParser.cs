@@ -28,7 +28,7 @@ namespace Jalnera.Game
         {
             // The profile is fetched when the parser is built, because the mapper creates parsers
             // with new().
-            Profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            Profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
         }
 
         public GameServerResult CheckResult(ref JSONObject res, bool isSuccess)
@@ -42,7 +42,7 @@ namespace Jalnera.Game
                     case RETCODE_NO_REGISTER_USER:
                     case RETCODE_MSG_CODE_NOT_MATCH: //验证码错误   
                     case RETCODE_QRCODE_NOT_MATCH:
-                        result.NotifyNetResultNotice(Profile, 418, false);
+                        result.NotifyNetResultNotice(Profile, Consts.PROXY_NOTICE_LOGIN_FAIOLED, false);
                         break;
                     default:
                         break;

@@ -17,15 +17,15 @@ namespace Jalnera.Game
 
         private ProfileProxy mProfileProxy;
 
-        public override int Name { get { return 1045; } }
+        public override int Name { get { return Consts.COMMAND_NET_EVALUATING; } }
 
-        protected override int ResultName { get { return 2023; } }
+        protected override int ResultName { get { return Consts.NOTICE_NET_COMMON; } }
 
         public override void Execute(ICommandParam param)
         {
             base.Execute(param);
 
-            if (mProfileProxy == null) mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            if (mProfileProxy == null) mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
 
             NetEvaluationNotice notice = param as NetEvaluationNotice;
 
@@ -97,9 +97,9 @@ namespace Jalnera.Game
                         }
                         if (!mProfileProxy.IsGetPreCourse)
                         {
-                            mProfileProxy.Notify(428);
+                            mProfileProxy.Notify(Consts.PROXY_NOTICE_IS_PRE_COURSE);
                         }
-                        NoticeManagerExtensions.Dispatch(2250, false);
+                        NoticeManagerExtensions.Dispatch(Consts.NOTICE_AFTER_LOGIN_SUCCEED, false);
                         break;
                     case SUB_RECEIVE_COURSE:
                         // A claimed course changes the overview, so the overview is requested

@@ -45,6 +45,6 @@ namespace Jalnera.Game
       }
     }
 
-    public override int Name => 1043;
+    public override int Name => Consts.COMMAND_NET_EXAMINING_MODE;
   }
 }

@@ -21,7 +21,7 @@ namespace Jalnera.Game
     public override void Execute(ICommandParam param)
     {
       base.Execute(param);
-      var proxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+      var proxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
       switch (param.SubCommand)
       {
         case SUB_GET_EXPERIENCE_COURSE:
@@ -66,7 +66,7 @@ namespace Jalnera.Game
       return result;
     }
 
-    protected override int ResultName => 2144;
+    protected override int ResultName => Consts.NOTICE_FREE_STUDY_PLAN;
     public override int Name => 2144;
   }
 }

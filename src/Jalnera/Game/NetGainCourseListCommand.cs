@@ -17,7 +17,7 @@ namespace Jalnera.Game
         return;
       }
 
-      var dataProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+      var dataProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
       CoursePlanNotice notice = param as CoursePlanNotice;
       mCurrentSub = param.SubCommand;
 
@@ -55,7 +55,7 @@ namespace Jalnera.Game
       }
     }
 
-    public override int Name => 1052;
+    public override int Name => Consts.COMMAND_NET_GAIN_COURSE_LIST_COMMAND;
     protected override int ResultName => 1052;
   }
 }

@@ -23,7 +23,7 @@ namespace Jalnera.Game
         return;
       }
 
-      var proxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+      var proxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
       StoreListNotice notice = param as StoreListNotice;
       mCurrentSub = param.SubCommand;
       switch (mCurrentSub)
@@ -97,7 +97,7 @@ namespace Jalnera.Game
               }
 
               //更新课程相关信息
-              var proxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+              var proxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
               // With no bought course the user is still treated as a first-time buyer.
               if (hasBoughtNum > 0)
               {
@@ -122,7 +122,7 @@ namespace Jalnera.Game
       return result;
     }
 
-    public override int Name => 1050;
+    public override int Name => Consts.COMMAND_NET_GAIN_STORE_LIST_COMMAND;
 
     protected override int ResultName => 1050;
   }

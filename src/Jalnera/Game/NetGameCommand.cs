@@ -45,22 +45,22 @@ namespace Jalnera.Game
         public override void InitCommand(IController controller)
         {
             base.InitCommand(controller);
-            mNoticeManager.Register(2025, OnGameDataInited);
+            mNoticeManager.Register(Consts.NOTICE_GAME_DATA_INITED, OnGameDataInited);
         }
 
         public override void DeinitCommand()
         {
             base.DeinitCommand();
-            mNoticeManager.Unregister(2073, RewardSendServer);    //  奖励发送服务器
-            mNoticeManager.Unregister(2073, PraiseSendServer);     //  鼓励发送服务器
-            mNoticeManager.Unregister(2025, OnGameDataInited);
+            mNoticeManager.Unregister(Consts.NOTICE_CLOSE_REWARD_WINDOW, RewardSendServer);    //  奖励发送服务器
+            mNoticeManager.Unregister(Consts.NOTICE_CLOSE_REWARD_WINDOW, PraiseSendServer);     //  鼓励发送服务器
+            mNoticeManager.Unregister(Consts.NOTICE_GAME_DATA_INITED, OnGameDataInited);
 
         }
         void OnGameDataInited(ref INotice param)
         {
             // The handler removes itself on the first call, so proxy lookup on game-data init runs
             // only once.
-            mNoticeManager.Unregister(2025, OnGameDataInited);
+            mNoticeManager.Unregister(Consts.NOTICE_GAME_DATA_INITED, OnGameDataInited);
             NotEmptyCheck();
         }
 
@@ -77,12 +77,12 @@ namespace Jalnera.Game
 
             if (mProxyEnMissoions == null)
             {
-                mProxyEnMissoions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                mProxyEnMissoions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             }
 
             if (mPlayedDataProxy == null)
             {
-                mPlayedDataProxy = ApplicationExtensions.GetDataProxy<PlayedDataProxy>(204);
+                mPlayedDataProxy = ApplicationExtensions.GetDataProxy<PlayedDataProxy>(Consts.PROXY_PLAYEDDATA);
             }
         }
         #region override commond
@@ -91,7 +91,7 @@ namespace Jalnera.Game
         {
             base.Execute(param);
             NotEmptyCheck();
-            profileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            profileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             mCurrentSub = param.SubCommand;
             switch (mCurrentSub)
             {
@@ -162,7 +162,7 @@ namespace Jalnera.Game
                     mNetCommandSender.AddFieldPOST("level", repoetNotic.level);
                     // The level being studied is recorded before the replay request is sent, so it
                     // reflects the state at the moment of the request.
-                    ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).ReportLevelStuding = mProxyEnMissoions.Level; 
+                    ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).ReportLevelStuding = mProxyEnMissoions.Level; 
                     mNetCommandSender.ResetNetResponder(OnSelectReportLessonSuccess, OnSelectReportLessonFailed);
                     mNetCommandSender.CheckAndSendRequest(mCurrentSub);
                     break;
@@ -240,7 +240,7 @@ namespace Jalnera.Game
         /// </summary>
         private void DontAllowConsumeCourse()
         {
-            NoticeManagerExtensions.Dispatch(2148, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_CONSUME_COURSE_FAILED, false);
             Debug.Log("今日已经消耗过课时,明日再试!");
             // Opening the learn-over window here ends the lesson flow, and the loading indicator
             // is cleared.
@@ -272,7 +272,7 @@ namespace Jalnera.Game
                     {
                         GameTimeNotice notic = Pooling<GameTimeNotice>.From();
                         notic.SetSubCommand(0);
-                        mNoticeManager.SendCommand(116, 1032, notic);
+                        mNoticeManager.SendCommand(Consts.CONTROLLER_GAMETIMER, Consts.COMMAND_GAME_TIME, notic);
                         serverTime = notic.timeStamp;
                     }
 
@@ -287,7 +287,7 @@ namespace Jalnera.Game
                     // own daily record.
                     mLocalData.UpdateLocalData("CONSUME_COURSE_PER_" + profileProxy.ChildID, mDateTimeStr);
                     Debug.Log("消耗课时成功 ！" + mDateTimeStr);
-                    NoticeManagerExtensions.Dispatch(2045, false);
+                    NoticeManagerExtensions.Dispatch(Consts.NOTICE_CONSUME_COURSE_SUCCESS, false);
                 }
                 else
                 {
@@ -300,7 +300,7 @@ namespace Jalnera.Game
                 // A response without a status field is handled as a success, but no date is stored
                 // for it.
                 Debug.Log("消耗课时成功 ！");
-                NoticeManagerExtensions.Dispatch(2045, false);
+                NoticeManagerExtensions.Dispatch(Consts.NOTICE_CONSUME_COURSE_SUCCESS, false);
             }
            
         }
@@ -315,7 +315,7 @@ namespace Jalnera.Game
             GameTimeNotice notic = Pooling<GameTimeNotice>.From();
             notic.timeStamp = timeStamp;
             notic.SetSubCommand(3);
-            mNoticeManager.SendCommand(116, 1032, notic);
+            mNoticeManager.SendCommand(Consts.CONTROLLER_GAMETIMER, Consts.COMMAND_GAME_TIME, notic);
             return notic.datatime.ToShortDateString();
         }
         private Action _mCallBackOnCloseGongGao;
@@ -350,7 +350,7 @@ namespace Jalnera.Game
             LessonInfoDataNotice lessonInfoDataNotic = Pooling<LessonInfoDataNotice>.From();
             lessonInfoDataNotic.starNum = (int)obj["star"].f;
             lessonInfoDataNotic.rank = obj["rank"].str;
-            lessonInfoDataNotic.SetNoticeName(3101);
+            lessonInfoDataNotic.SetNoticeName(Consts.NOTICE_GET_LESSON_INFO);
             mNoticeManager.SendNotice(lessonInfoDataNotic);
             // The notice goes back to the pool right after dispatch. Listeners must copy starNum
             // and rank and not keep the object.
@@ -360,7 +360,7 @@ namespace Jalnera.Game
         void OnGetChildCardSuccess(JSONObject obj)
         {
             Singletons<Tester>.Instance.Log(-1, "[获取所有单词卡成功]".Append(Regex.Unescape(obj.ToString())));
-            ProxyModulesData proxyModulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207);
+            ProxyModulesData proxyModulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA);
             System.Collections.Generic.List<WsCard> wsCardList = new System.Collections.Generic.List<WsCard>();
             var list = obj.list;
             int Count = list.Count;
@@ -462,11 +462,11 @@ namespace Jalnera.Game
                 // Notice 408 fires only once progress data for every level has been filled in.
                 if (mProxyEnMissoions.IsAllCourseProgressDataInit())
                 {
-                    mProxyEnMissoions.Notify(408);
+                    mProxyEnMissoions.Notify(Consts.PROXY_NOTICE_SYNC_RECOMEND_DATA);
                 }
                 mProxyEnMissoions.CheckCourseLockFlag(childLevel);
             }
-            NoticeManagerExtensions.Dispatch(3209, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_COURSE_DATA_UPDATE_FINISH, false);
         }
 
         /// <summary>
@@ -519,7 +519,7 @@ namespace Jalnera.Game
             {
                 GameTimeNotice notic = Pooling<GameTimeNotice>.From();
                 notic.SetSubCommand(0);
-                mNoticeManager.SendCommand(116, 1032, notic);
+                mNoticeManager.SendCommand(Consts.CONTROLLER_GAMETIMER, Consts.COMMAND_GAME_TIME, notic);
                 serverTime = notic.timeStamp;
             }
 
@@ -554,7 +554,7 @@ namespace Jalnera.Game
         /// </summary>
         void RewardSendServer(ref INotice param)  //奖励发送服务器
         {
-            mNoticeManager.Unregister(2073, RewardSendServer);
+            mNoticeManager.Unregister(Consts.NOTICE_CLOSE_REWARD_WINDOW, RewardSendServer);
             mPlayedDataProxy.SetSendServer(rewardCount, true);
             rewardCount = 0;
         }
@@ -564,7 +564,7 @@ namespace Jalnera.Game
         /// </summary>
         void PraiseSendServer(ref INotice param)    //鼓励发送服务器
         {
-            mNoticeManager.Unregister(2073, PraiseSendServer);
+            mNoticeManager.Unregister(Consts.NOTICE_CLOSE_REWARD_WINDOW, PraiseSendServer);
             mPlayedDataProxy.SetSendServer(rewardCount, true);
         }
 
@@ -690,7 +690,7 @@ namespace Jalnera.Game
 
             if (mProxyEnMissoions == null)
             {
-                mProxyEnMissoions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                mProxyEnMissoions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             }
             int newStarTotalNum = mProxyEnMissoions.CurLessonTotalStar;
             Debug.LogFormat("[ 游戏结束保存数据 ]===================> 星星数:{0},分数:{1},总星星数:{2}", star,score, newStarTotalNum);
@@ -737,7 +737,7 @@ namespace Jalnera.Game
                 int task = mNetCommandSender.GetNetTaskFromServerResult(ref res);
                 switch (task)
                 {
-                    case 5:
+                    case SUB_CONSUME_COURSE:
                         OnConsumeCourseSuccess(res);
                         break;
                     default:
@@ -751,7 +751,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 1029;
+                return Consts.COMMAND_NET_GAME_DATA;
             }
         }
 
@@ -759,7 +759,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 2042;
+                return Consts.NOTICE_NET_GAME;
             }
         }
         #endregion

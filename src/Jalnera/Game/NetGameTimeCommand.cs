@@ -110,7 +110,7 @@ namespace Jalnera.Game
             {
                 var objectPool = Singletons<GameObjectPoolManager>.Instance;
                 objectPool.FromPool(
-                    301,
+                    Consts.POOL_ASSET_SLEEPING_BG,
                     ref asset,
                     null,
                     true

@@ -17,6 +17,7 @@ using Jalnera.Framework.Tools;
 using Jalnera.Applications;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Applications.UI;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -383,10 +384,10 @@ namespace Jalnera.Game
         {
             // Registering as an observer of the profile is what makes this class receive notice
             // 421 in Notify, which drives the guest-data setup after sign-out.
-            NoticeManagerExtensions.Dispatch(3212, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_LOGOUT_WITHOUT_UI, false);
             Profile.Register(this);
             PlayerLocalData localData = Singletons<PlayerLocalData>.Instance;
-            ProfileProxy profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            ProfileProxy profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             // If no local data exists, the user info is not cleared and guest data is never
             // requested.
             if (localData == null)
@@ -399,7 +400,7 @@ namespace Jalnera.Game
             IOCExtensions.Appoints<INotice>("GetGuestDataFromServer", "Notice", null);
         }
 
-        [RegisterNotification(2088, true, Include_Target_Type_For_Receiver.INCLUDE_NOTICE, false)]
+        [RegisterNotification(Consts.NOTICE_NET_GET_NEXT_STEP_COMPLETE, true, Include_Target_Type_For_Receiver.INCLUDE_NOTICE, false)]
         private void OnAllGameStepDataRecived(ref INotice param)
         {
             // One notice 2088 arrives per requested step; when the count reaches zero, the main
@@ -414,7 +415,7 @@ namespace Jalnera.Game
         }
 
         // 是否获取前课
-        [CommandSender(101, 1045, 2, 4, "NetEvaluationNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_EVALUATING, NetEvaluatingCommand.SUB_IS_GET_PRE_COURSE, 4, "NetEvaluationNotice", false, IsCheckRevert = true)]
         private void IsGetPreCourse<I>(ref I target)
         {
             INetGameNotice notice = IOCExtensions.Resolve<INetGameNotice>("NetEvaluationNotice", "");
@@ -422,23 +423,23 @@ namespace Jalnera.Game
         }
 
         // 领取课程
-        [CommandSender(101, 1045, 3, 4, "NetEvaluationNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_EVALUATING, NetEvaluatingCommand.SUB_RECEIVE_COURSE, 4, "NetEvaluationNotice", false, IsCheckRevert = true)]
         private void ReceiveCourse<I>(ref I target)
         {
             INetGameNotice notice = IOCExtensions.Resolve<INetGameNotice>("NetEvaluationNotice", "");
             target = (I)notice;
         }
 
-        [CommandSender(101, 1053, 0, 4, "Notice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GET_ACTIVITY_LIST_COMMAND, NetActivityCommand.SUB_GET_ACTIVITY_LIST, 4, "Notice", false, IsCheckRevert = true)]
         private void GetActivityList<I>(ref I target)
         {
         }
         // 获取宝贝的vip状态
-        [CommandSender(101, 1047, 5, 4, "Notice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_PAY, NetPayCommand.SUB_IS_VIP_PLAYER, 4, "Notice", false, IsCheckRevert = true)]
         private void GetIsVipPlayer<I>(ref I target)
         {
         }
-        [CommandSender(101, 1025, 9, 4, "Notice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_COMMON, NetCommonCommand.SUB_SET_LOGIN_SUCCESS, 4, "Notice", false, IsCheckRevert = true)]
         private void SetLoginSuccess<I>(ref I target)
         {
         }
@@ -517,18 +518,18 @@ namespace Jalnera.Game
 
         // ----
         // 存储游戏纪录
-        [CommandSender(101, 1029, 0, 4, "PlayedDataNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAME_DATA, NetGameCommand.SUB_SAVE_GAME_RECORED, 4, "PlayedDataNotice", false, IsCheckRevert = true)]
         private void SaveGameResult<I>(ref I target)
         {
             IPlayedData notice = target as IPlayedData;
-            ProxyEnMissions mProxyMission = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            ProxyEnMissions mProxyMission = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             notice.ChildID = Profile.ChildID;
             notice.UserID = Profile.UserId;
             notice.Level = mProxyMission.Level;
             notice.StageIDs = mProxyMission.StageIDs;
             notice.GameRelateId = mProxyMission.EnGameRelateId;
             SetGameGroupData(ref notice, ref mProxyMission);
-            ApplicationExtensions.GetDataProxy<PlayedDataProxy>(204).SavePlayedData(notice as PlayedDataNotice);
+            ApplicationExtensions.GetDataProxy<PlayedDataProxy>(Consts.PROXY_PLAYEDDATA).SavePlayedData(notice as PlayedDataNotice);
             target = (I)notice;
         }
 
@@ -552,7 +553,7 @@ namespace Jalnera.Game
         }
 
         // 存储游戏得分
-        [CommandSender(106, 1010, 1, 4, "PlayedDataNotice", false)]
+        [CommandSender(Consts.CONTROLLER_GAME_DATA, Consts.COMMAND_GAME_DATA, GameDataCommand.SUB_SAVE_PLAYED_DATA, 4, "PlayedDataNotice", false)]
         private void SavePlayedData<I>(ref I target)
         {
             string methodName = "SavePlayedData";
@@ -567,7 +568,7 @@ namespace Jalnera.Game
             notice.Star = dataParam.star;
             notice.Score = dataParam.score;
 
-            ProxyEnMissions mProxyMission = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            ProxyEnMissions mProxyMission = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             notice.IsGroup = mProxyMission.GetGameIsGroup();
             FillWordDatas(ref mProxyMission, ref notice);
             FillSubjectsDatas(ref mProxyMission, ref notice);
@@ -619,7 +620,7 @@ namespace Jalnera.Game
         }
 
         // 在线评测测试
-        [CommandSender(101, 1045, 0, 4, "NetEvaluationNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_EVALUATING, NetEvaluatingCommand.SUB_SAVE_EVALUATING_DATA, 4, "NetEvaluationNotice", false, IsCheckRevert = true)]
         private void SaveEvluationResult<I>(ref I target)
         {
             INetGameNotice notice = IOCExtensions.Resolve<INetGameNotice>("NetEvaluationNotice", "");
@@ -629,20 +630,20 @@ namespace Jalnera.Game
         }
 
         // 获取用户统计
-        [CommandSender(101, 1025, 7, 4, "Notice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_COMMON, NetCommonCommand.SUB_GET_USER_OVERVIEW, 4, "Notice", false, IsCheckRevert = true)]
         private void GetUserOverviewFromServer<I>(ref I target)
         {
             NormalLoadingWidget.Loading();
         }
         
         // 获取课程统计
-        [CommandSender(101, 1025, 8, 4, "Notice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_COMMON, NetCommonCommand.SUB_GET_COURSE_STATUS, 4, "Notice", false, IsCheckRevert = true)]
         private void GetCourseStatuFromServer<I>(ref I target)
         {
             NormalLoadingWidget.Loading();
         }
 
-        [CommandSender(101, 1025, 0, 4, "MessageCodeNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_COMMON, NetCommonCommand.SUB_MSG_CODE, 4, "MessageCodeNotice", false, IsCheckRevert = true)]
         private void SendMessageCodeForLogin<I>(ref I target)
         {
             IMessageCodeNotice notice = this.Resolve<IMessageCodeNotice>("MessageCodeNotice", "");
@@ -655,19 +656,19 @@ namespace Jalnera.Game
         }
 
         // 获取游客数据
-        [CommandSender(101, 1025, 5, 4, "Notice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_COMMON, NetCommonCommand.SUB_GET_GUEST, 4, "Notice", false, IsCheckRevert = true)]
         private void GetGuestDataFromServer<I>(ref I target)
         {
         }   
 
         // 获取体验课活动数据
-        [CommandSender(101, 2144, 0, 4, "Notice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, 2144, 0, 4, "Notice", false, IsCheckRevert = true)]
         private void GetExperienceCourseInfo<I>(ref I target)
         {
         }
 
         // 用户报告
-        [CommandSender(101, 1048, 0, 4, "Notice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_PARENT_COMMAND, NetLessonsCommand.SUB_GET_CHILD_LESSON_PRCESS, 4, "Notice", false, IsCheckRevert = true)]
         private void GetChildReportFromServer<I>(ref I target)
         {
         }
@@ -784,7 +785,7 @@ namespace Jalnera.Game
             }
             else
             {
-                Singletons<NoticeManager>.Instance.SendNotice(2069);
+                Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_LOGINLOGO_END);
             }
         }
         #endregion
@@ -959,7 +960,7 @@ namespace Jalnera.Game
                 arg.onMessageBoxClose += UIService<UIManager>.Instance.SetMask2Previous;
                 CommonValueNotice<MessageArg> notice = Pooling<CommonValueNotice<MessageArg>>.From();
                 notice.Value = arg;
-                NoticeManagerExtensions.Send(notice, 2003, false);
+                NoticeManagerExtensions.Send(notice, Consts.NOTICE_OPEN_MSG_BOX_BY_DEFAULT, false);
                 // The notice goes back to the pool right after Send, so receivers of 2003 must
                 // copy the MessageArg rather than keep the notice.
                 Pooling<CommonValueNotice<MessageArg>>.To(notice);
@@ -988,7 +989,7 @@ namespace Jalnera.Game
         }
         // -- end
         #region API_NET_FUNTION_START
-        [CommandSender(101, 1029, 1, 4, "NetGameNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAME_DATA, NetGameCommand.SUB_GET_GAME_NEXT_STEP, 4, "NetGameNotice", false, IsCheckRevert = true)]
         private void GetNetNextGame<I>(ref I target)
         {
             // Without a profile there is no child ID, so target stays unchanged.
@@ -1013,7 +1014,7 @@ namespace Jalnera.Game
             }
             target = (I)notice;
         }
-        [CommandSender(101, 1029, 12, 4, "Notice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAME_DATA, NetGameCommand.SUB_GET_CHILD_CARD, 4, "Notice", false, IsCheckRevert = true)]
         private void GetChildCard<I>(ref I target)
         {
             string funName = "GetChildCard";
@@ -1021,16 +1022,16 @@ namespace Jalnera.Game
         }
 
         #endregion
-        [RegisterNotification(-1028,
+        [RegisterNotification(CoreConsts.FNOTICE_WILL_CHECK_HTTP_REQUEST_TOKEN_IN_DEVICE,
             false, Include_Target_Type_For_Receiver.INCLUDE_NOTICE, false)]
-        [RegisterNotification(-1029,
+        [RegisterNotification(CoreConsts.FNOTICE_CHECK_HTTP_REQUEST_TOKEN_IN_DEVICE,
             false, Include_Target_Type_For_Receiver.INCLUDE_NOTICE, false)]
         private void OnHTTPRequestCertCheck(ref INotice param)
         {
             int noticeName = param.Name;
             switch (noticeName)
             {
-                case -1029:
+                case CoreConsts.FNOTICE_CHECK_HTTP_REQUEST_TOKEN_IN_DEVICE:
                 {
                     // The profile token is preferred; the stored local token is used only when no
                     // profile exists.
@@ -1042,7 +1043,7 @@ namespace Jalnera.Game
                     (param as IValueHolder<bool>).SetValue(value2);
                 }
                 break;
-                case -1028:
+                case CoreConsts.FNOTICE_WILL_CHECK_HTTP_REQUEST_TOKEN_IN_DEVICE:
                 {
                     (param as IValueHolder<bool>).SetValue(true);
                     break;
@@ -1070,7 +1071,7 @@ namespace Jalnera.Game
             }
         }
         #region API_NET_REQUEST_INTERFACE_START
-        [CommandSender(101, 1028, 0, 4, "ResVersionNetNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_VERSION, NetAppVersionCommand.SUB_CHECK_APP_VERSION, 4, "ResVersionNetNotice", false, IsCheckRevert = true)]
         private void CheckVersionRequest<I>(ref I target)
         {
             IResVersionNetNotice notice = IOCExtensions.Resolve<IResVersionNetNotice>("ResVersionNetNotice", "");
@@ -1083,7 +1084,7 @@ namespace Jalnera.Game
         #region 用户获取相关
 
         // 通过手机获取子账号信息
-        [CommandSender(101, 1027, 0, 4, "NetNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_CHILD, NetChildCommand.SUB_GET_CHILD_INFORMATION, 4, "NetNotice", false, IsCheckRevert = true)]
         private void GetChildInformationFromServer<I>(ref I target)
         {
             string funcName = "GetChildInformationFromServer";
@@ -1097,7 +1098,7 @@ namespace Jalnera.Game
         }
 
         // 更新NetToken
-        [CommandSender(101, 1026, 1, 4, "NetNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_TOKEN, 1, 4, "NetNotice", false, IsCheckRevert = true)]
         private void RefreshNetToken<I>(ref I target)
         {
             IProfileNetNotice notice = this.Resolve<IProfileNetNotice>("NetNotice", "");
@@ -1105,7 +1106,7 @@ namespace Jalnera.Game
         }
 
         // 生成NetToken
-        [CommandSender(101, 1026, 0, 4, "NetNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_TOKEN, NetTokenCommand.SUB_ACCESS_TOKEN, 4, "NetNotice", false, IsCheckRevert = true)]
         private void CreateNetToken<I>(ref I target)
         {
             IProfileNetNotice notice = this.Resolve<IProfileNetNotice>("NetNotice", "");
@@ -1113,7 +1114,7 @@ namespace Jalnera.Game
         }
 
         // 自动登录
-        [CommandSender(101, 1025, 2, 4, "NetNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_COMMON, NetCommonCommand.SUB_LOGIN, 4, "NetNotice", false, IsCheckRevert = true)]
         private void LoginNormal<I>(ref I target)
         {
             IProfileNetNotice notice = this.Resolve<IProfileNetNotice>("NetNotice", "");
@@ -1125,7 +1126,7 @@ namespace Jalnera.Game
 
         // 自动登录
         // 使用Token 进行登录
-        [CommandSender(101, 1025, 4, 4, "NetNotice", false, IsCheckRevert = true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_COMMON, NetCommonCommand.SUB_LOGIN_ACCESSTOKEN, 4, "NetNotice", false, IsCheckRevert = true)]
         private void LoginByAccessToken<I>(ref I target)
         {
             IProfileNetNotice notice = this.Resolve<IProfileNetNotice>("NetNotice", "");
@@ -1164,7 +1165,7 @@ namespace Jalnera.Game
             int noticeName = body != null ? body.Name : int.MaxValue;
             switch (noticeName)
             {
-                case 421:
+                case Consts.PROXY_NOTICE_GET_GUEST_INFO:
                 {
                     OnGetGuestData(ref body);
                 }
@@ -1177,8 +1178,8 @@ namespace Jalnera.Game
             // 421 always comes as a NetResultNotice.
             if ((param as NetResultNotice).GetNetResult<GuestDataInfo>() != null)
             {
-                ProfileProxy profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
-                ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview.UpdateData(
+                ProfileProxy profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
+                ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).UserOverview.UpdateData(
                         ref profile,
                         404);
                 ParentCenterPage page = UIService<UIManager>.Instance.GetView<ParentCenterPage>();
@@ -1192,7 +1193,7 @@ namespace Jalnera.Game
                 // arrive before it is listening.
                 IOCExtensions.AddNotices(new NoticeDelegate(OnAllGameStepDataRecived));
 
-                ProxyEnMissions mProxyMissionEN = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                ProxyEnMissions mProxyMissionEN = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
                 // The counter is set before the loop so OnAllGameStepDataRecived knows how many
                 // step replies to wait for; with zero levels nothing is requested and the counter
                 // stays at zero.
@@ -1205,11 +1206,11 @@ namespace Jalnera.Game
 
                 if (profile != null)
                 {
-                    ApplicationExtensions.Notify(profile, 410);
+                    ApplicationExtensions.Notify(profile, Consts.PROXY_NOTICE_GET_IS_VIP_PLAYER);
                 }
                 if (profile != null)
                 {
-                    ApplicationExtensions.Notify(profile, 412);
+                    ApplicationExtensions.Notify(profile, Consts.PROXY_NOTICE_REFRESH_CASH_BACK_PAGE);
                 }
                 
                 // 打破登录状态
@@ -1217,7 +1218,7 @@ namespace Jalnera.Game
                 // After guest data loads, the player counts as signed out, even though profile
                 // data was just refreshed.
                 Singletons<PlayerLocalData>.Instance.IsLogined = false;
-                NoticeManagerExtensions.Dispatch(2070, false);
+                NoticeManagerExtensions.Dispatch(Consts.NOTICE_QUIT_LOGIN, false);
                 Singletons<CashBackProcess>.Instance.ResestInviteeInfo();
                 "GetActivityList".VarEnd<INotice>("Notice", null, false);
                 // An empty head URL selects the default avatar binding.
@@ -1233,7 +1234,7 @@ namespace Jalnera.Game
             {
                 if (mProfile == null)
                 {
-                    mProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                    mProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
                 }
                 return mProfile;
             }

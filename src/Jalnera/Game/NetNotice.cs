@@ -23,14 +23,14 @@ namespace Jalnera.Game
             SetSubCommand(0);
             CodeType = type.ToString();
             CellPhone = phoneNumber;
-            NoticeMgr.SendCommand(101, 1025, this);
+            NoticeMgr.SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_COMMON, this);
             Pooling<NetNotice>.To(this);
         }
         public void GetChildHotNameList(string gender)
         {
             SetSubCommand(7);
             ChildInfo = new ChildDataInfo() { gender = gender };
-            NoticeMgr.SendCommand(101, 1027, this);
+            NoticeMgr.SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_CHILD, this);
             Pooling<NetNotice>.To(this);
         }
 
@@ -110,7 +110,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 1025;
+                return Consts.COMMAND_NET_COMMON;
             }
         }
 

@@ -34,7 +34,7 @@ namespace Jalnera.Game
             Items = itemsJson.ToString();
             // The channel is sent as its enum number in text form.
             Channel = ((int)channel).ToString();
-            Call(101, 1047, 0);
+            Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_PAY, NetPayCommand.SUB_CREATE_ORDER);
         }
         
         public void PayStoreOrder(string userId, PayChannel channel = PayChannel.WechatApp, string transactionid = "")
@@ -47,27 +47,27 @@ namespace Jalnera.Game
             {
                 TransactionId = transactionid;
             }
-            Call(101, 1047, 1);
+            Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_PAY, NetPayCommand.SUB_PAY_ORDER);
         }
 
         public void AttendActivity(string orderId, string activityId)
         {
             StoreOrderId = orderId;
             ActivityId = activityId;
-            Call(101, 1047, 3);
+            Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_PAY, NetPayCommand.SUB_ATTEND_ACTIVITY);
         }
 
         public void ReceiveActivity(string orderId)
         {
             StoreOrderId = orderId;
-            Call(101, 1047, 4);
+            Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_PAY, NetPayCommand.SUB_RECEIVE_GIFT);
         }
 
         public void LookupStoreOrder(string userId, PayChannel channel = PayChannel.WechatApp)
         {
             UserId = userId;
             Channel = ((int)channel).ToString();
-            Call(101, 1047, 2);
+            Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_PAY, NetPayCommand.SUB_LOOKUP_ORDER);
         }
     }
 }

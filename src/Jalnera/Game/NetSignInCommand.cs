@@ -19,9 +19,9 @@ namespace Jalnera.Game
         /// </summary>
         public const int SUB_GET_SIGN_IN_RECORD = 2;
 
-        public override int Name => 1024;
+        public override int Name => Consts.COMMAND_NET_SIGNIN;
 
-        protected override int ResultName => 2061;
+        protected override int ResultName => Consts.NOTICE_NET_SIGNIN;
 
         public override void Execute(Jalnera.Framework.Interfaces.ICommandParam param)
         {

@@ -22,7 +22,7 @@ namespace Jalnera.Game
 
         private void UpdateDisconnectPrompt(string content)
         {
-            ProxyApplicatoin proxy = ApplicationExtensions.GetDataProxy<ProxyApplicatoin>(210);
+            ProxyApplicatoin proxy = ApplicationExtensions.GetDataProxy<ProxyApplicatoin>(Consts.PROXY_APP);
             if (proxy == null)
                 return;
 

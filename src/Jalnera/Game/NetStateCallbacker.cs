@@ -59,7 +59,7 @@ namespace Jalnera.Game
 
         public virtual void TryFixNetError()
         {
-            NoticeManagerExtensions.Dispatch(-1039, false);
+            NoticeManagerExtensions.Dispatch(CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_CONTINUE, false);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Jalnera.Game
 
 		public const int SUB_UPDATE_TOKEN = SUB_ACCESS_TOKEN + 1;
 
-		public override int Name => 1026;
+		public override int Name => Consts.COMMAND_NET_TOKEN;
 
 		private NetDistributer mNetDistributer;
 

@@ -8,6 +8,7 @@ using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Tools;
 using UnityEngine;
 using UnityEngine.Networking;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -24,7 +25,7 @@ namespace Jalnera.Game
 
         public const string paramPattern = "{\"aue\":\"" + aueType + "\",\"engine_type\":\"" + engineType + "\"}";
 
-        public override int Name => 1046;
+        public override int Name => Consts.COMMAND_NET_VOICE_TRANSLATE;
 
         public override void Execute(ICommandParam param)
         {
@@ -69,7 +70,7 @@ namespace Jalnera.Game
             string param = Convert.ToBase64String(Encoding.UTF8.GetBytes(paramPattern));
             WWWForm form = new WWWForm();
             form.AddField("audio", voiceInfo ?? string.Empty);
-            GameSettingComponent setting = Jalnera.Framework.Components.Cores.ComponentSingletons.Get<GameSettingComponent>(-5003);
+            GameSettingComponent setting = Jalnera.Framework.Components.Cores.ComponentSingletons.Get<GameSettingComponent>(CoreConsts.COMP_SETTING);
             string gateway = setting != null && setting.clientConfig != null ? setting.clientConfig.voiceGateway : Services.GATE_VOICE;
             using (UnityWebRequest request = UnityWebRequest.Post(gateway, form))
             {
@@ -97,7 +98,7 @@ namespace Jalnera.Game
         {
             this.voiceInfo = translateInfo;
             this.resultCompletion = completion;
-            this.Call(101, 1046, 0);
+            this.Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_VOICE_TRANSLATE, NetVoiceTranslateCommand.SUB_VOICE_TRANSLATE);
         }
         
         

@@ -9,6 +9,7 @@ using Jalnera.Framework.UI;
 
 using UnityEngine;
 using UnityEngine.UI;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -117,8 +118,8 @@ namespace Jalnera.Game
             // Unregisters by the same ids as OnOpen so a reopened widget does not receive each
             // notice twice.
             base.OnClose();
-            Singletons<NoticeManager>.Instance.Unregister(-1027, SetTotalData);
-            Singletons<NoticeManager>.Instance.Unregister(-1022, OnPrgress);
+            Singletons<NoticeManager>.Instance.Unregister(CoreConsts.FNOTICE_SET_RES_VER_UPDATE_TOTAL, SetTotalData);
+            Singletons<NoticeManager>.Instance.Unregister(CoreConsts.FNOTICE_ASSETS_COMP_PROGRESS, OnPrgress);
         }
 
         private void OnPrgress(ref INotice param)
@@ -133,12 +134,12 @@ namespace Jalnera.Game
             base.OnOpen();
             // Reset runs after registering, so a total that arrives during open is not wiped out.
             SetLast();
-            mNoticeMgr.Register(-1027, SetTotalData);
-            mNoticeMgr.Register(-1022, OnPrgress);
+            mNoticeMgr.Register(CoreConsts.FNOTICE_SET_RES_VER_UPDATE_TOTAL, SetTotalData);
+            mNoticeMgr.Register(CoreConsts.FNOTICE_ASSETS_COMP_PROGRESS, OnPrgress);
             ResetLoading();
 
             Notice _switcher = Pooling<Notice>.From();
-            _switcher.Call(101, 1030, 5);
+            _switcher.Call(Consts.CONTROLLER_NET, Consts.COMMAND_RES_VERSION, ResVersionsCommand.SUB_IS_LOADING_NOTICE_NEED_RESEND);
         }
 
         private void SetLoadingProgress(float val)

@@ -22,7 +22,7 @@ namespace Jalnera.Game
             TimeLength = timeLength;
             MottoId = mottoId;
             Reward = reward;
-            NoticeMgr.SendCommand(101, 1024, this);
+            NoticeMgr.SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_SIGNIN, this);
         }
 
         /// <summary>
@@ -33,14 +33,14 @@ namespace Jalnera.Game
             SetSubCommand(2);
             ChildId = childId;
             UserId = userId;
-            NoticeMgr.SendCommand(101, 1024, this);
+            NoticeMgr.SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_SIGNIN, this);
         }
 
         public override int Name
         {
             get
             {
-                return 1024;
+                return Consts.COMMAND_NET_SIGNIN;
             }
         }
 

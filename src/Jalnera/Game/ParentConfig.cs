@@ -12,7 +12,7 @@ namespace Jalnera.Game
 
         public IParentConfig Init()
         {
-            mTable = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).GetTabelModel((int)ConfigTableEnum.kSetting).Source;
+            mTable = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).GetTabelModel((int)ConfigTableEnum.kSetting).Source;
             return this;
         }
 

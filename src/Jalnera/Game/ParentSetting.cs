@@ -48,7 +48,7 @@ namespace Jalnera.Game
             switch (key)
             {
                 case "child_info":
-                    ProfileProxy profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                    ProfileProxy profile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
                     ViewLoader.CheckUpdateAndOpenView(ChildPageArg.Create(profile.ChildID, profile.UserId, false), Consts.KEY_AB_CHILD_PAGE, Consts.UI_PAGE_CHILD, this);
                     break;
                 case "growth_record":
@@ -58,7 +58,7 @@ namespace Jalnera.Game
                     Open(Consts.KEY_AB_PAGE_SIGN_IN, typeof(SignInPage).Name);
                     break;
                 case "study_report": // the report of the lesson learned last
-                    LearndLessonData learned = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).LearnOverviewData;
+                    LearndLessonData learned = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).LearnOverviewData;
                     "ShowStudyReport".Var(Consts.UI_PAGE_PARENT_CENTER).Var(learned.LevelLearnd).Var(learned.LessonLearnd).VarEnd<INotice>("Notice");
                     break;
                 case "about_us":

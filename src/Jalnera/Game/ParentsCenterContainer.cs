@@ -49,7 +49,7 @@ namespace Jalnera.Game
         /// The attribute arguments are read by the IOC layer; the last string names the registered
         /// notice this sender resolves.
         /// </summary>
-        [CommandSender(101, 1002, 0, 4, "NetSendNotice", true)]
+        [CommandSender(Consts.CONTROLLER_NET, Consts.COMMAND_NET_SEND, NetSendCommand.SUB_SEND_GET, 4, "NetSendNotice", true)]
         private void GetParentsCenterNetData<I>(ref I target) {
             // Resolves a pooled notice by name; the cast yields null if the registration is not an
             // INetSendNotice.

@@ -34,7 +34,7 @@ namespace Jalnera.Game
         void ReRequest()
         {
             // Sends notice 3202 with false, then closes the prompt.
-            3202.Dispatch(false);
+            Consts.NOTICE_REQUEST_PERMISSION.Dispatch(false);
             Close();
         }
 

@@ -79,7 +79,7 @@ namespace Jalnera.Game
 
                     if (!Foundation.curClientConfig.isSimulateWord)
                     {
-                        Singletons<NoticeManager>.Instance.Register(2101, GameStart);
+                        Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
                     }
 
                     // Only the first index loads the word resources; the later indexes reuse the
@@ -157,7 +157,7 @@ namespace Jalnera.Game
         /// </summary>
         private void GameStart(ref INotice param)
         {
-            Singletons<NoticeManager>.Instance.Unregister(2101, GameStart);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             GetCardRes();
             cardPosList = GetCardPosList(cardCount);
             curRightCount = 0;
@@ -236,7 +236,7 @@ namespace Jalnera.Game
             {
                 Transform _tf = cardPosList[i];
                 CardFlip cardFlip =
-                        Singletons<GameObjectPoolManager>.Instance.FromComponentPool<CardFlip>(304,
+                        Singletons<GameObjectPoolManager>.Instance.FromComponentPool<CardFlip>(Consts.POOL_ASSET_CLICK_CARD,
                             ref card, null, true);
 
                 cardFlip.SetCardMaterial(m_CardMaterial);
@@ -419,7 +419,7 @@ namespace Jalnera.Game
         {
             if (readyGamePhase.StageNext == -1)
             {
-                Singletons<GameObjectPoolManager>.Instance.CleanPool(304);
+                Singletons<GameObjectPoolManager>.Instance.CleanPool(Consts.POOL_ASSET_CLICK_CARD);
             }
             Next(null, null);
         }
@@ -490,7 +490,7 @@ namespace Jalnera.Game
 
         public void CollectCard(CardFlip _card)
         {
-            Singletons<GameObjectPoolManager>.Instance.ToPool<CardFlip>(304, _card, null, false);
+            Singletons<GameObjectPoolManager>.Instance.ToPool<CardFlip>(Consts.POOL_ASSET_CLICK_CARD, _card, null, false);
         }
     }
 

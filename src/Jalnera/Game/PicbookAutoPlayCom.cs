@@ -110,12 +110,12 @@ namespace Jalnera.Game
         #region 消息监听
         public void RegisterItemNotice()
         {
-            Singletons<NoticeManager>.Instance.Register(3084, OnClickAutoPlay);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_PICBOOK_AUTOPLAY, OnClickAutoPlay);
         }
 
         public void UnRegisterItemNotice()
         {
-            Singletons<NoticeManager>.Instance.Unregister(3084, OnClickAutoPlay);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_PICBOOK_AUTOPLAY, OnClickAutoPlay);
         }
 
         #endregion
@@ -144,7 +144,7 @@ namespace Jalnera.Game
             base.OnDestroy();
             // Also unregisters the notice here, in case UnRegisterItemNotice was not called before
             // destruction.
-            Singletons<NoticeManager>.Instance.Unregister(3084, OnClickAutoPlay);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_PICBOOK_AUTOPLAY, OnClickAutoPlay);
 
             if (m_Effects != null)
             {
@@ -365,7 +365,7 @@ namespace Jalnera.Game
             m_Effects.StartEffect("AutoPanelExit");
             // Restores normal time in case play was paused by changing timeScale.
             Time.timeScale = 1.0f;
-            Singletons<NoticeManager>.Instance.SendNotice(2131);
+            Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_GAME_PICBOOK_EXIT);
         }
 
         //当前绘本向左离开

@@ -112,12 +112,12 @@ namespace Jalnera.Game
 
         public void RegisterItemNotice()
         {
-            Singletons<NoticeManager>.Instance.Register(3085, OnClickFollowRead);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_PICBOOK_FOLLOWREAD, OnClickFollowRead);
         }
 
         public void UnRegisterItemNotice()
         {
-            Singletons<NoticeManager>.Instance.Unregister(3085, OnClickFollowRead);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_PICBOOK_FOLLOWREAD, OnClickFollowRead);
         }
 
         protected override void Awake()
@@ -137,7 +137,7 @@ namespace Jalnera.Game
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            Singletons<NoticeManager>.Instance.Unregister(3085, OnClickFollowRead);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_PICBOOK_FOLLOWREAD, OnClickFollowRead);
             DisposeAllTimerAndToNull();
             m_Effects?.Clean();        
             m_Effects = null;
@@ -175,10 +175,10 @@ namespace Jalnera.Game
             m_contentObj.SetActive(false);
             ResetAllTimer();
             m_PicPanelCom.m_picBook.DOKill();
-            ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).tempPbFollowReadData= new VoiceRecordingOverNotice() ;
-            ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).tempPbFollowReadData.isSaveInDisk = false;
-            ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).tempPbFollowReadData.path = string.Empty;
-            ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).tempPbFollowReadData.getTAIResult = null;
+            ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).tempPbFollowReadData= new VoiceRecordingOverNotice() ;
+            ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).tempPbFollowReadData.isSaveInDisk = false;
+            ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).tempPbFollowReadData.path = string.Empty;
+            ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).tempPbFollowReadData.getTAIResult = null;
             ResetVoice();
             ToMainPanel();
             m_Panel.SetActive(false);
@@ -576,7 +576,7 @@ namespace Jalnera.Game
             notice.isSaveInDisk = false;
             notice.path = string.Empty;
             notice.getTAIResult = OnGetTAIResult;
-            ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).tempPbFollowReadData = notice;
+            ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).tempPbFollowReadData = notice;
 
              StartVoiceUI(); 
             m_process.DOFillAmount(0f, m_VoiceInputTime);
@@ -757,7 +757,7 @@ namespace Jalnera.Game
 
             SaveNewTotal(curUserKey, ref _total);
 
-            NoticeManagerExtensions.Dispatch(3211, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_UPDATE_PICBOOKE_SCORE, false);
         }
         /// <summary>
         /// Keeps the larger of the stored and new totals, and writes it back to total by ref. A
@@ -1125,7 +1125,7 @@ namespace Jalnera.Game
             m_cancelVoiceSpriteBtn.onClick.RemoveListener(OnStopVoiceBtnClick);
             // Time.timeScale is set back to 1 on leaving, in case it was changed elsewhere.
             Time.timeScale = 1f;
-            Singletons<NoticeManager>.Instance.SendNotice(2131);
+            Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_GAME_PICBOOK_EXIT);
         }
 
         private void ResetAllTimer()
@@ -1262,7 +1262,7 @@ namespace Jalnera.Game
             {
                 if (mProxyEnMissison == null)
                 {
-                    mProxyEnMissison = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                    mProxyEnMissison = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
                 }
                 return mProxyEnMissison;
             }
@@ -1275,7 +1275,7 @@ namespace Jalnera.Game
             {
                 if (mProfileProxy == null)
                 {
-                    mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                    mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
                 }
                 return mProfileProxy;
             }

@@ -27,7 +27,7 @@ namespace Jalnera.Game
             // The back button stays off until notice 2130 turns it on.
             m_btnGoBack.interactable = false;
 
-            NoticeManagerExtensions.AddNotice(2130, SetGoBackBtnEvent);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_GAME_CREATE_PICBOOK, SetGoBackBtnEvent);
 
             // The return notice is registered before InitRes so it is ready before the opening
             // timers fire.
@@ -45,7 +45,7 @@ namespace Jalnera.Game
 
             // Removes with the same id and handler used in Init so the handler is not left
             // registered.
-            NoticeManagerExtensions.RemoveNotice(2130, SetGoBackBtnEvent);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_GAME_CREATE_PICBOOK, SetGoBackBtnEvent);
 
             m_PicbookMenuCom.RemoveNotices();
 
@@ -66,7 +66,7 @@ namespace Jalnera.Game
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)
         {
             base.OnOpen(sender, arg);
-            NoticeManagerExtensions.Dispatch(2122, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_GAME_PICBOOK_CLICK_PICITEM, false);
         }
 
         protected override void OnClose(object sender = null, IUIEventArg arg = null)

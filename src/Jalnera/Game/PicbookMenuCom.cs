@@ -86,12 +86,12 @@ namespace Jalnera.Game
         {
             // Must pair with RegisterItemNotice using the same id and handler, or the handler
             // stays registered after the page is purged.
-            NoticeManagerExtensions.RemoveNotice(2131, OnReturnMenuPage);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_GAME_PICBOOK_EXIT, OnReturnMenuPage);
         }
 
         public void RegisterItemNotice()
         {
-            NoticeManagerExtensions.AddNotice(2131, OnReturnMenuPage);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_GAME_PICBOOK_EXIT, OnReturnMenuPage);
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace Jalnera.Game
             bookLevel.text = string.Empty;
             bookWordCount.text = string.Empty;
 
-            PicBookHeaderdata headerdata = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).PicbookData;
+            PicBookHeaderdata headerdata = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).PicbookData;
             m_Fengmian_Logo.sprite = headerdata.spriteFristPage;
 
             var _levelTxt = $"pb_words_level_{headerdata.bookLevel}".ToLocalsLanguage();
@@ -199,7 +199,7 @@ namespace Jalnera.Game
         {
             // Notice id 3084 selects auto play; the callbacker sends it later, after the page
             // slide delay.
-            m_ToModuleShowerCallbacker.SetShowNoticeName(3084);
+            m_ToModuleShowerCallbacker.SetShowNoticeName(Consts.NOTICE_GAME_PICBOOK_AUTOPLAY);
             ToModulePage(m_ToModuleShowerCallbacker);
             var name = $"播放绘本: 第{currentIndex}本";
             sdk.OnEvent(name, null);
@@ -211,7 +211,7 @@ namespace Jalnera.Game
         public void OnFollowReadBtnClick()
         {
             // Notice id 3085 selects follow along, otherwise the same path as auto play.
-            m_ToModuleShowerCallbacker.SetShowNoticeName(3085);
+            m_ToModuleShowerCallbacker.SetShowNoticeName(Consts.NOTICE_GAME_PICBOOK_FOLLOWREAD);
             ToModulePage(m_ToModuleShowerCallbacker);
             var name = $"跟读绘本: 第{currentIndex}本";
             sdk.OnEvent(name, null);

@@ -174,7 +174,7 @@ namespace Jalnera.Game
         private void InitBookCountProxy()
         {
             mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(ProxyNames.EN_MISSIONS);
-            mPicbookModuleMainModel = mProxyEnMissions.GetTabelModel(52);
+            mPicbookModuleMainModel = mProxyEnMissions.GetTabelModel(Consts.TABLE_PICBOOK_MODULE_MAIN_CONFIG);
             if (mPicbookModuleMainModel != null)
             {
                 // Reads row "101", column "bookPages_count"; on failure mBookCount keeps its

@@ -141,7 +141,7 @@ namespace Jalnera.Game
             {
                 CollidersEnable(tf.gameObject, false);
             }
-            NoticeManagerExtensions.Dispatch(2067, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_GUIDE_CLOSE, false);
         }
 
         protected virtual void PickMistake(Transform arg0)

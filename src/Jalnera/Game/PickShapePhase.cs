@@ -183,7 +183,7 @@ namespace Jalnera.Game
             // from GetConfig.
             if (readyParam.curCount == 1)
             {
-                Singletons<NoticeManager>.Instance.Register(2102, GameStart);
+                Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_START, GameStart);
             }
 
             string gameStageID = Foundation.GetReadyGamePhase().GameStageID;
@@ -213,7 +213,7 @@ namespace Jalnera.Game
         /// <param name="param"></param>
         private void GameStart(ref INotice param)
         {
-            Singletons<NoticeManager>.Instance.Unregister(2102, GameStart);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_START, GameStart);
             Next(null, null);
         }
 

@@ -114,7 +114,7 @@ namespace Jalnera.Game
             CommonValueNotice<int> notice = Pooling<CommonValueNotice<int>>.From();
             // Sends 2132 with -1 to start auto play. The pooled notice taken above is returned
             // unused.
-            bookid.Call(2132, -1);
+            bookid.Call(Consts.NOTICE_GAME_PICBOOK_LESSONS_VEDIO_FINISH, -1);
             Pooling<CommonValueNotice<int>>.To(notice);
         }
 
@@ -143,19 +143,19 @@ namespace Jalnera.Game
             base.Init();
             InitSpinem();
             subtitle.alpha = 0;
-            Singletons<NoticeManager>.Instance.Register(2130, CreateBookRes);
-            Singletons<NoticeManager>.Instance.Register(2132, CreatePicLessonsContain);
-            Singletons<NoticeManager>.Instance.Register(2131, RemoveContainFromQueue);
-            Singletons<NoticeManager>.Instance.Register(2145, SubtitleShow);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_CREATE_PICBOOK, CreateBookRes);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_PICBOOK_LESSONS_VEDIO_FINISH, CreatePicLessonsContain);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_PICBOOK_EXIT, RemoveContainFromQueue);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_PICBOOK_LESSON_SUBTITLE, SubtitleShow);
         }
 
         protected override void Purge()
         {
             base.Purge();
-            Singletons<NoticeManager>.Instance.Unregister(2130, CreateBookRes);
-            Singletons<NoticeManager>.Instance.Unregister(2132, CreatePicLessonsContain);
-            Singletons<NoticeManager>.Instance.Unregister(2131, RemoveContainFromQueue);
-            Singletons<NoticeManager>.Instance.Unregister(2145, SubtitleShow);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_CREATE_PICBOOK, CreateBookRes);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_PICBOOK_LESSONS_VEDIO_FINISH, CreatePicLessonsContain);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_PICBOOK_EXIT, RemoveContainFromQueue);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_PICBOOK_LESSON_SUBTITLE, SubtitleShow);
             testBtn = null;
             bottom_bg = null;
             test_Image = null;
@@ -319,14 +319,14 @@ namespace Jalnera.Game
                 CommonValueNotice<int> notice = Pooling<CommonValueNotice<int>>.From();
                 // In auto mode the reset restarts auto play with -1; after a click it continues in
                 // auto mode with -1.
-                notice.Call(2132, -1);
+                notice.Call(Consts.NOTICE_GAME_PICBOOK_LESSONS_VEDIO_FINISH, -1);
                 Pooling<CommonValueNotice<int>>.To(notice);
             }
             //2.当是点击触发 恢复默认保留上一个背景
             else
             {
                 CommonValueNotice<int> notice = Pooling<CommonValueNotice<int>>.From();
-                notice.Call(2132, -1);
+                notice.Call(Consts.NOTICE_GAME_PICBOOK_LESSONS_VEDIO_FINISH, -1);
                 Pooling<CommonValueNotice<int>>.To(notice);
             }
         }

@@ -43,13 +43,13 @@ namespace Jalnera.Game
             var notice = MethodParmsExtensions.GetVar("OnPicStartVoice", (VoiceAttributeNotice)null);
             // 2115 is the notice id listeners of the start event subscribe to; 2116 is the
             // matching stop id.
-            notice.SetNoticeName(2115);
+            notice.SetNoticeName(Consts.NOTICE_CENTER_GAME_START_VOICE);
             Singletons<NoticeManager>.Instance.SendNotice(notice);
         }
         void OnPicStopVoice<T>(ref T param)
         {
             var notice = MethodParmsExtensions.GetVar("OnPicStopVoice", (VoiceRecordingOverNotice)null);
-            notice.SetNoticeName(2116);
+            notice.SetNoticeName(Consts.NOTICE_CENTER_GAME_STOP_VOICE);
             Singletons<NoticeManager>.Instance.SendNotice(notice);
         }
         void OnPicStopVoiceAbnormal<T>(ref T param) {

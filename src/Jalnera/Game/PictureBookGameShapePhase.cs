@@ -103,7 +103,7 @@ namespace Jalnera.Game
                 case 1:
                     // Only the first stage registers this handler; GameStart unregisters it on
                     // first call, so it runs once.
-                    Singletons<NoticeManager>.Instance.Register(2102, GameStart);
+                    Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_START, GameStart);
                     GetPictureBookRes();
                     cardCount = 1;
                     m_wordIndex = 0;
@@ -195,7 +195,7 @@ namespace Jalnera.Game
 
         private void GameStart(ref INotice param)
         {
-            Singletons<NoticeManager>.Instance.Unregister(2102, GameStart);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_START, GameStart);
 
             curRightCount = 0;
             GetWordIcon();
@@ -348,7 +348,7 @@ namespace Jalnera.Game
                 {
                     framTimer.Stop();
                 }
-                Singletons<NoticeManager>.Instance.SendNotice(2118);
+                Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_CENTER_GAME_PLAY_VOICE);
             }
         }
 
@@ -535,7 +535,7 @@ namespace Jalnera.Game
         /// </summary>
         private void onStartVoice()
         {
-            Singletons<NoticeManager>.Instance.SendNotice(2115);
+            Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_CENTER_GAME_START_VOICE);
 
             last_tweener = m_lastTimeMaterial.DOFloat(0.0f, "_Angle", 4.1f);
 
@@ -567,7 +567,7 @@ namespace Jalnera.Game
             {
                 resultCompletion = onGetVoiceResult
             };
-            notice.SetNoticeName(2116);
+            notice.SetNoticeName(Consts.NOTICE_CENTER_GAME_STOP_VOICE);
             Singletons<NoticeManager>.Instance.SendNotice(notice);
         }
 
@@ -589,7 +589,7 @@ namespace Jalnera.Game
             {
                 resultCompletion = (result) => { }
             };
-            notice.SetNoticeName(2116);
+            notice.SetNoticeName(Consts.NOTICE_CENTER_GAME_STOP_VOICE);
             Singletons<NoticeManager>.Instance.SendNotice(notice);
             return;
         }
@@ -630,7 +630,7 @@ namespace Jalnera.Game
 
         public void CollectCard(CardFlip _card)
         {
-            Singletons<GameObjectPoolManager>.Instance.ToPool(304, _card);
+            Singletons<GameObjectPoolManager>.Instance.ToPool(Consts.POOL_ASSET_CLICK_CARD, _card);
         }
 
         /// <summary>

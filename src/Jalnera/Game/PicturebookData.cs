@@ -71,7 +71,7 @@ namespace Jalnera.Game
       // Both maps are recreated on every Init, so earlier lesson data is dropped, not merged.
       AllPicbookRes = new KeyValueList<int, List<PicbookData>>();
       picRes = new KeyValueList<int, List<string>>();
-      mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+      mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
       LoadConfig(_lessonId);
     }
     /// <summary>
@@ -80,9 +80,9 @@ namespace Jalnera.Game
     private void LoadConfig(int _lessonId)
     {
       //--初始化课程表格
-      mPicbookLessonModel = mProxyEnMissions.GetTabelModel(45);
+      mPicbookLessonModel = mProxyEnMissions.GetTabelModel(Consts.TABLE_PICTURE_BOOK_LESSION_CONFIG);
       //--初始化绘本配置表格
-      ModelConfigBase c_picbooks = mProxyEnMissions.GetTabelModel(46);
+      ModelConfigBase c_picbooks = mProxyEnMissions.GetTabelModel(Consts.TABLE_PICTURE_BOOK_CARD_CONFIG);
       // On a missing table the method returns before LoadABRes, so no bundle is queued and
       // curResAbName keeps its earlier value.
       if (mPicbookLessonModel == null || c_picbooks == null)
@@ -229,17 +229,17 @@ namespace Jalnera.Game
 
     private void GetModuleProxy()
     {
-      mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+      mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
       allPicbookModuleResDic = new KeyValueList<int, List<PicbookModuleData>>();
       moduleiListItemData = new List<PicbookItemRes>();
 
-      mPicbookModuleMainModel = mProxyEnMissions.GetTabelModel(52);
-      mPicbookModuleCardModel = mProxyEnMissions.GetTabelModel(53);
+      mPicbookModuleMainModel = mProxyEnMissions.GetTabelModel(Consts.TABLE_PICBOOK_MODULE_MAIN_CONFIG);
+      mPicbookModuleCardModel = mProxyEnMissions.GetTabelModel(Consts.TABLE_PICBOOK_MODULE_CARD_CONFIG);
     }
 
     private void UpdatePookUnlock()
     {
-      mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+      mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
       isVipUser = mProfileProxy.HasVipPermissions;
 
       if (isVipUser)
@@ -248,7 +248,7 @@ namespace Jalnera.Game
       }
       else
       {
-        ProxyEnMissions _proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+        ProxyEnMissions _proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
         courseProgressInfos  = _proxyEnMissions.GetChildCourseProgressData(2);
         UpdateUnlockState();
       }

@@ -11,7 +11,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 100;
+                return Consts.CONTROLLER_PLATFORM;
             }
         }
     }

@@ -44,12 +44,12 @@ namespace Jalnera.Game
 
         public bool localData_Syncing = false;
 
-        public PlayedDataProxy() : base(204)
+        public PlayedDataProxy() : base(Consts.PROXY_PLAYEDDATA)
         {
             mSaveWaiting = new Stack<PlayedData>();
             //游戏的结束后传给的数据 缓存区
             mPlayerLocalData = Singletons<PlayerLocalData>.Instance;
-            mProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            mProfile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
         }
 
         protected override void Purge()
@@ -67,7 +67,7 @@ namespace Jalnera.Game
         {
             if (mProfile == null)
             {
-                mProfile = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+                mProfile = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             }
             mCellphone = mProfile.CellPhone;
             mChildId = mProfile.ChildID;
@@ -127,7 +127,7 @@ namespace Jalnera.Game
                 // before the next record is sent.
                 if (localData_Syncing)
                 {
-                    Singletons<NoticeManager>.Instance.Register(2088, this.OnGetNextStep);
+                    Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_NET_GET_NEXT_STEP_COMPLETE, this.OnGetNextStep);
                 }
 
                 mGamePlayedDataSendFailed.Remove(mPDItem.gameID);
@@ -137,7 +137,7 @@ namespace Jalnera.Game
             else 
             {
                 // A failed upload is appended to the saved records so it can be resent later.
-                this.SendNotice(2052);
+                this.SendNotice(Consts.NOTICE_SEND_GAMEDATA_FAILED);
                 this.SavePlayedDataToLocal(this.mPDItem);
             }
         }
@@ -145,7 +145,7 @@ namespace Jalnera.Game
         private void OnGetNextStep(ref INotice param)
         {
             // Unregisters first because SetSendServer registers again for every successful upload.
-            Singletons<NoticeManager>.Instance.Unregister(2088, this.OnGetNextStep);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_NET_GET_NEXT_STEP_COMPLETE, this.OnGetNextStep);
             CheckProfileProxy();
             // The record at index 0 is the one just sent, so it is dropped before the remaining
             // count is checked.
@@ -181,7 +181,7 @@ namespace Jalnera.Game
                 {
                     this.mPlayerLocalData.UpdateLocalData(UserLocalPlayedDataKey, remaining);
                 }
-                Singletons<NoticeManager>.Instance.SendNotice(2051);
+                Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_RESYNC_RECORED_SUCCESSED);
                 if (syncDataComplete != null)
                 {
                     syncDataComplete();
@@ -196,7 +196,7 @@ namespace Jalnera.Game
         {
             this.mIsSuccess = isSuccess;
             var openLoadNotice = Pooling<OpenLoadNotice>.From();
-            openLoadNotice.Call(2060, delegate ()
+            openLoadNotice.Call(Consts.NOTICE_OPEN_LOAD, delegate ()
             {
                 return;
             });
@@ -252,7 +252,7 @@ namespace Jalnera.Game
             var savePlayedDataNotice = Pooling<PlayedDataNotice>.From();
             // Always sends the first remaining record; OnGetNextStep removes it after success.
             savePlayedDataNotice.SetData(localplayedDatas[0]);
-            savePlayedDataNotice.Call(101, 1029);
+            savePlayedDataNotice.Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAME_DATA);
             Pooling<PlayedDataNotice>.To(savePlayedDataNotice);
         }
 

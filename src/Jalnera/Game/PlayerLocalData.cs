@@ -7,6 +7,7 @@ using System;
 using Jalnera.Framework.Managers;
 using UnityEngine;
 using System.Collections.Generic;
+using Jalnera.Framework;
 
 
 
@@ -25,10 +26,10 @@ namespace Jalnera.Game
         public PlayerLocalData()
         {
             // Loading waits for ready notice 2039 and runs once, guarded by isInited.
-            SingletonReadyNoticeName = 2039;
+            SingletonReadyNoticeName = Consts.NOTICE_PLAYER_LOCAL_DATA_READY;
             NoticeManagerExtensions.AddNotice(SingletonReadyNoticeName, InitLocalData);
-            NoticeManagerExtensions.AddNotice(-1000, OnApplicationExited);
-            NoticeManagerExtensions.AddNotice(-1026, OnUpdateResInfoCache);
+            NoticeManagerExtensions.AddNotice(CoreConsts.FNOTICE_APPLICATION_EXITED, OnApplicationExited);
+            NoticeManagerExtensions.AddNotice(CoreConsts.FNOTICE_UPDATE_RES_INFO_CACHE, OnUpdateResInfoCache);
         }
 
         public PlayerLocalDataInfo PlayerInfo { get; private set; }
@@ -166,7 +167,7 @@ namespace Jalnera.Game
 
         private void InitLocalData(ref INotice notice)
         {
-            NoticeManagerExtensions.RemoveNotice(2039, InitLocalData);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_PLAYER_LOCAL_DATA_READY, InitLocalData);
             // The listener is removed before this check so the notice cannot start init twice.
             if (isInited) return;
             isInited = true;
@@ -179,7 +180,7 @@ namespace Jalnera.Game
             InitResVersionCacheInfo();
 
             // Sends 2044 only after device, player and resource data are loaded.
-            NoticeManagerExtensions.Send(notice, 2044, false);
+            NoticeManagerExtensions.Send(notice, Consts.NOTICE_SYNC_PLAYER_LOCAL_DATA_TO_CLIENT_CONF, false);
         }
 
         // 存储所有本地客户端数据
@@ -280,8 +281,8 @@ namespace Jalnera.Game
 
         private void OnApplicationExited(ref INotice param)
         {
-            NoticeManagerExtensions.RemoveNotice(-1000, OnApplicationExited);
-            NoticeManagerExtensions.RemoveNotice(-1026, OnUpdateResInfoCache);
+            NoticeManagerExtensions.RemoveNotice(CoreConsts.FNOTICE_APPLICATION_EXITED, OnApplicationExited);
+            NoticeManagerExtensions.RemoveNotice(CoreConsts.FNOTICE_UPDATE_RES_INFO_CACHE, OnUpdateResInfoCache);
         }
 
         // 任何本地资源信息存储模块的相关操作

@@ -13,7 +13,7 @@ namespace Jalnera.Game
         public PreCourseChecker(IPreCourseCheckable owner)
         {
             mOwner = owner;
-            NoticeManagerExtensions.AddNotice(2250, OnPreCourseDataReceived);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_AFTER_LOGIN_SUCCEED, OnPreCourseDataReceived);
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace Jalnera.Game
 
         public void Dispose()
         {
-            NoticeManagerExtensions.RemoveNotice(2250, OnPreCourseDataReceived);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_AFTER_LOGIN_SUCCEED, OnPreCourseDataReceived);
             mOwner = null;
             mIsDataReady = false;
         }

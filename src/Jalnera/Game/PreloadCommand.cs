@@ -33,7 +33,7 @@ namespace Jalnera.Game
         /// </summary>
         public override int Name
         {
-            get { return 1009; }
+            get { return Consts.COMMAND_PRELOAD; }
         }
 
         public const int SUB_START_PRELOAD = 0;
@@ -115,7 +115,7 @@ namespace Jalnera.Game
                         // opening.
                         ui.OnUIOpenCallback += (notice) =>
                         {
-                            NoticeManagerExtensions.Dispatch(2056);
+                            NoticeManagerExtensions.Dispatch(Consts.NOTICE_LOGO_CLOSE);
                         };
                         ui.IsOpen = true;
                         ((IVaildabel)ui).Vaild = true;
@@ -132,7 +132,7 @@ namespace Jalnera.Game
         /// <summary>
         /// 开始检查版本
         /// </summary>
-        [RegisterNotification(2041, true, 4, false)]
+        [RegisterNotification(Consts.NOTICE_GAME_START_PAGE_OPEN, true, 4, false)]
         void OnStartCheckResVersion(ref INotice param)
         {
             CheckNetwork();
@@ -152,7 +152,7 @@ namespace Jalnera.Game
             else
             {
                 //注册网络断开的事件， 弹窗提示没有网络连接，重新连接网络才能获取服务器资源 
-                var proxy = ApplicationExtensions.GetDataProxy<ProxyApplicatoin>(210);
+                var proxy = ApplicationExtensions.GetDataProxy<ProxyApplicatoin>(Consts.PROXY_APP);
                 // Registers as an observer on proxy 210; Notify unregisters once the disconnect
                 // binder is cleared while online.
                 proxy.Register(this);
@@ -185,7 +185,7 @@ namespace Jalnera.Game
             // value is empty. Any other notice is ignored and the observer stays registered.
             if (body is DataBinderNotice notice && IsNetErrorFixedInNotify(ref notice))
             {
-                ApplicationExtensions.GetDataProxy<ProxyApplicatoin>(210).UnRegister(this);
+                ApplicationExtensions.GetDataProxy<ProxyApplicatoin>(Consts.PROXY_APP).UnRegister(this);
                 CheckResVersion();
             }
         }
@@ -206,7 +206,7 @@ namespace Jalnera.Game
         /// <summary>
         /// 资源版本获取成功
         /// </summary>
-        [RegisterNotification(2036, true, 2, false)]
+        [RegisterNotification(Consts.NOTICE_RES_VERSION_GET, true, 2, false)]
         void OnResVersionGet(ref INotice param)
         {
             SimpleLoader loader = IOCExtensions.Appoints<IValueHolder<SimpleLoader>>
@@ -304,9 +304,9 @@ namespace Jalnera.Game
             // The queue has finished by this point, so it is disposed before the welcome flow
             // starts.
             mQueue.Dispose();
-            NoticeManagerExtensions.Dispatch(2139);
-            ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).InitProxy();
-            ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).InitProxy();
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_INIT_TOPICS_TRANSFER);
+            ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).InitProxy();
+            ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).InitProxy();
 
             InitVolumSettings();
             InitEntitas();
@@ -320,12 +320,12 @@ namespace Jalnera.Game
         void InitVolumSettings()
         {
             AssetBundlesManager abMgr = Singletons<AssetBundlesManager>.Instance;
-            abMgr.CreateSoundList("en_game_sounds/en_sounds_success.ab", "GameSounds", 307);
-            abMgr.CreateSoundList("en_game_sounds/game_sounds_ui.ab", "UISounds", 308);
-            abMgr.CreateSoundList("en_game_sounds/en_sounds_lockscreen.ab", "LockScreenSounds", 309);
+            abMgr.CreateSoundList("en_game_sounds/en_sounds_success.ab", "GameSounds", Consts.POOL_ASSET_SOUNDS_SUCCESS);
+            abMgr.CreateSoundList("en_game_sounds/game_sounds_ui.ab", "UISounds", Consts.POOL_ASSET_SOUNDS_UI);
+            abMgr.CreateSoundList("en_game_sounds/en_sounds_lockscreen.ab", "LockScreenSounds", Consts.POOL_ASSET_SOUNDS_LOCK_SCREEN);
 
             PlayerLocalDataInfo playerInfo = Singletons<PlayerLocalData>.Instance.PlayerInfo;
-            var settingProxy = ApplicationExtensions.GetDataProxy<ProxyGameSettings>(206);
+            var settingProxy = ApplicationExtensions.GetDataProxy<ProxyGameSettings>(Consts.PROXY_GAME_SETTINGS);
 
             var vol = playerInfo.music_vol;
             // A negative saved volume means no value was stored, so the serialized default is used
@@ -370,7 +370,7 @@ namespace Jalnera.Game
 
         void StartLoginCheckProcess(LoginCheckProcess process)
         {
-            NoticeManagerExtensions.Dispatch(2033);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_LOGIN_CHECK_PROCESS_START);
             process.ProcessActive = true;
             FinessECS.SystemChanged("GameMainProcessSystem");
         }
@@ -390,7 +390,7 @@ namespace Jalnera.Game
                                     );
 
 
-                NoticeManagerExtensions.Dispatch(3047);
+                NoticeManagerExtensions.Dispatch(Consts.NOTICE_TALKING_DATA_VOLUM_FRAMEWORK);
 
                 var theme = new UIThemeDef {themeName = "volumIsTooLow"};
                 UIUtils.OpenMessageBox(new MSGBoxParams()
@@ -400,7 +400,7 @@ namespace Jalnera.Game
                     content = string.Empty,
                     confirm = () =>
                     {
-                        NoticeManagerExtensions.Dispatch(3048);
+                        NoticeManagerExtensions.Dispatch(Consts.NOTICE_TALKING_DATA_VOLUM_CLICK);
 
                         //开始登录
                         StartLoginCheckProcess(loginCheckerProcess);
@@ -421,16 +421,16 @@ namespace Jalnera.Game
             SceneManager.LoadScene(0);
         }
 
-        [RegisterNotification(2070, false, 4, false)]
+        [RegisterNotification(Consts.NOTICE_QUIT_LOGIN, false, 4, false)]
         void OnQuitLogin(ref INotice param)
         {
             // Leaving login drops the success and enter-game handlers so a later login cannot fire
             // them a second time.
-            NoticeManagerExtensions.RemoveNotice(2012, OnLoginSuccessed);
-            NoticeManagerExtensions.RemoveNotice(2049, OnEnterGame);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_LOGIN_SUCCEED, OnLoginSuccessed);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_ENTER_GAME, OnEnterGame);
         }
 
-        [RegisterNotification(2012, true, 2, false)]
+        [RegisterNotification(Consts.NOTICE_LOGIN_SUCCEED, true, 2, false)]
         void OnLoginSuccessed(ref INotice param)
         {
             Singletons<PlayerLocalData>.Instance.IsLogined = true;
@@ -442,10 +442,10 @@ namespace Jalnera.Game
                    "ShowStartPageSuccess", "GetStringNotice", null
                     );
 
-            NoticeManagerExtensions.Dispatch(2069);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_LOGINLOGO_END);
         }
 
-        [RegisterNotification(2049, true, 2, false)]
+        [RegisterNotification(Consts.NOTICE_ENTER_GAME, true, 2, false)]
         void OnEnterGame(ref INotice param)
         {
             // mQueue may be null here, since it is only created in Preload.
@@ -453,7 +453,7 @@ namespace Jalnera.Game
             {
                 mQueue.Dispose();
             }
-            SendNotice(2105);
+            SendNotice(Consts.NOTICE_REQUEST_GAME_TIME);
 
         }
     }

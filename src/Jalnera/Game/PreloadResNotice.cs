@@ -17,7 +17,7 @@ namespace Jalnera.Game
         public void GetPreloadRes(Action<SimpleLoader> onFirstResLoadCompleted)
         {
             OnFirstResLoadCompleted = onFirstResLoadCompleted;
-            Call(101, 1030, ResVersionsCommand.SUB_GET_PRELOAD_RES_LIST);
+            Call(Consts.CONTROLLER_NET, Consts.COMMAND_RES_VERSION, ResVersionsCommand.SUB_GET_PRELOAD_RES_LIST);
             IPreloadResNotice self = this;
             IOCExtensions.Appoints<IPreloadResNotice>("GetPreloadResList", "", self);
         }

@@ -22,7 +22,7 @@ namespace Jalnera.Game {
         public static new ProfileLocalUserParam CreateFromProfile()
         {
             ProfileLocalUserParam param = new ProfileLocalUserParam();
-            ProfileProxy proxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            ProfileProxy proxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             param.Init(ref proxy);
             return param;
         }

@@ -13,7 +13,7 @@ namespace Jalnera.Game {
         public static ProfileNetParam CreateFromProfile()
         {
             ProfileNetParam param = new ProfileNetParam();
-            ProfileProxy proxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            ProfileProxy proxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             param.Init(ref proxy);
             return param;
         }

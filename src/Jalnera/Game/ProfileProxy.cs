@@ -11,6 +11,7 @@ using Jalnera.Framework.Components.Cores;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
+using Jalnera.Framework;
 
 namespace Jalnera.Game
 {
@@ -110,15 +111,15 @@ namespace Jalnera.Game
 		/// Registers for login status changes (2012, 2070), app exit and focus; Purge removes the
 		/// same four handlers, so both lists must stay in step.
 		/// </summary>
-		public ProfileProxy() : base(200)
+		public ProfileProxy() : base(Consts.PROXY_PROFILE)
         {
             mLocalData = Singletons<PlayerLocalData>.Instance;
             mNetStatuReceiversDeleted = new System.Collections.Generic.List<int>();
             mNetStatuReceivers = new System.Collections.Generic.List<INetLoginStatuReceiver>();
-            NoticeManagerExtensions.AddNotice(2012, OnLoginStatuChanged);
-            NoticeManagerExtensions.AddNotice(2070, OnLoginStatuChanged);
-            NoticeManagerExtensions.AddNotice(-1000, OnApplicationExited);
-            NoticeManagerExtensions.AddNotice(-1032, OnApplicationFocus);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_LOGIN_SUCCEED, OnLoginStatuChanged);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_QUIT_LOGIN, OnLoginStatuChanged);
+            NoticeManagerExtensions.AddNotice(CoreConsts.FNOTICE_APPLICATION_EXITED, OnApplicationExited);
+            NoticeManagerExtensions.AddNotice(CoreConsts.FNOTICE_APPLICATION_FOCUS, OnApplicationFocus);
             // Fields start from the saved local profile, so a restart keeps the last account,
             // child and tokens.
             SyncFromLocalData();
@@ -128,10 +129,10 @@ namespace Jalnera.Game
         {
             base.Purge();
             Utils.Reclaim(ref mNetStatuReceivers);
-            NoticeManagerExtensions.RemoveNotice(2012, OnLoginStatuChanged);
-            NoticeManagerExtensions.RemoveNotice(2070, OnLoginStatuChanged);
-            NoticeManagerExtensions.RemoveNotice(-1000, OnApplicationExited);
-            NoticeManagerExtensions.RemoveNotice(-1032, OnApplicationFocus);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_LOGIN_SUCCEED, OnLoginStatuChanged);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_QUIT_LOGIN, OnLoginStatuChanged);
+            NoticeManagerExtensions.RemoveNotice(CoreConsts.FNOTICE_APPLICATION_EXITED, OnApplicationExited);
+            NoticeManagerExtensions.RemoveNotice(CoreConsts.FNOTICE_APPLICATION_FOCUS, OnApplicationFocus);
         }
 
         void OnApplicationFocus(ref INotice param)
@@ -372,7 +373,7 @@ namespace Jalnera.Game
                 mResidueTime = value;
                 mResidueTime = Mathf.Max(0f, mResidueTime);
                 var notice = Pooling<Notice>.From();
-                notice.Reinit(2046, -1);
+                notice.Reinit(Consts.NOTICE_RESIDUE_TIME_CHANGED, -1);
                 Notify(notice);
                 Pooling<Notice>.To(notice);
             }
@@ -462,7 +463,7 @@ namespace Jalnera.Game
             MethodParmsExtensions.VarEnd<INotice>("GetIsVipPlayer", "Notice", null, false);
             MethodParmsExtensions.VarEnd<INotice>("GetActivityList", "Notice", null, false);
             MethodParmsExtensions.VarEnd<INetGameNotice>("IsGetPreCourse", "NetGameNotice", null, false);
-            ApplicationExtensions.Notify(this, 412);
+            ApplicationExtensions.Notify(this, Consts.PROXY_NOTICE_REFRESH_CASH_BACK_PAGE);
             SetBaseTalkingData();
         }
 

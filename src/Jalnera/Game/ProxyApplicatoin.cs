@@ -19,7 +19,7 @@ namespace Jalnera.Game
         /// </summary>
         public Purchaser Purchaser { get; } = new Purchaser();
 
-        public ProxyApplicatoin() : base(210)
+        public ProxyApplicatoin() : base(Consts.PROXY_APP)
         {
             
         }

@@ -106,7 +106,7 @@ namespace Jalnera.Game
 
     public class ProxyConfigModels : ProxyConfig<ModelConfigBase>
     {
-        public ProxyConfigModels() : base(201, string.Empty, string.Empty)
+        public ProxyConfigModels() : base(Consts.PROXY_CONFIG, string.Empty, string.Empty)
         {
         }
 

@@ -5,7 +5,7 @@ namespace Jalnera.Game
     /// </summary>
     public class ProxyEnGuides : ProxyGame
     {
-        public ProxyEnGuides() : base(209)
+        public ProxyEnGuides() : base(Consts.PROXY_GUIDE)
         {
             GameSettingComponent m = Jalnera.Framework.Components.Cores.ComponentSingletons.Get<GameSettingComponent>((int)GameSettingComponent.SettingCategory.clientConfig);
             mGuideSettingID = m.clientConfig.guideSettingID;
@@ -54,7 +54,7 @@ namespace Jalnera.Game
                     {
                         // Table 17 is the guide states table listed first in TabelSourceList; it
                         // must be loaded before this is read.
-                        var sourceModel = this.GetTabelModel(17);
+                        var sourceModel = this.GetTabelModel(Consts.TABLE_EN_GUIDE_SETTING);
                         mGuideSettingTabel = Jalnera.Framework.ObjectPool.Pooling<ModelConfigBase>.From();
                         var source = sourceModel.Source;
                         mGuideSettingTabel.SetSource(ref source);

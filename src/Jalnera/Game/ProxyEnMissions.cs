@@ -785,8 +785,8 @@ namespace Jalnera.Game
 				// are still sent.
 				MissionData = currentMissionData;
 			}
-			ApplicationExtensions.Notify(this, 402);
-			ApplicationExtensions.Notify(this, 403);
+			ApplicationExtensions.Notify(this, Consts.PROXY_NOTICE_UPDATE_MAINEST_CHECKIN);
+			ApplicationExtensions.Notify(this, Consts.PROXY_NOTICE_UPDATE_COURSE_PRGRESS);
 		}
 
 		public ProxyEnMissonsWordsOperater WordsDataOperater

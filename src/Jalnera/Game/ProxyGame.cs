@@ -61,7 +61,7 @@ namespace Jalnera.Game
             {
                 if (mConfigModels == null)
                 {
-                    mConfigModels = ApplicationExtensions.GetDataProxy<ProxyConfigModels>(201);
+                    mConfigModels = ApplicationExtensions.GetDataProxy<ProxyConfigModels>(Consts.PROXY_CONFIG);
                 }
                 return mConfigModels;
             }

@@ -18,7 +18,7 @@ namespace Jalnera.Game
         private Dictionary<string, List<string>> mNewContents = new Dictionary<string, List<string>>();
         private Dictionary<string, List<string>> mAllWordCardData = new Dictionary<string, List<string>>();
 
-        public ProxyModulesData() : base(207)
+        public ProxyModulesData() : base(Consts.PROXY_MODULES_DATA)
         {
         }
 

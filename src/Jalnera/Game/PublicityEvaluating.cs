@@ -37,7 +37,7 @@ namespace Jalnera.Game
             {
                 if (proxyEnMissions == null)
                 {
-                    proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                    proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
                 }
                 return proxyEnMissions;
             }
@@ -103,7 +103,7 @@ namespace Jalnera.Game
             // The pooled notice is borrowed, sent, and then returned to the pool at once. It must
             // not be kept after the To call.
             var notice = Framework.ObjectPool.Pooling<Framework.Cores.Notices.CommonValueNotice<string>>.From();
-            notice.Call(2059, string.Empty);
+            notice.Call(Consts.NOTICE_SET_MAINEST_EXIT_PRCESS_NAME, string.Empty);
             Framework.ObjectPool.Pooling<Framework.Cores.Notices.CommonValueNotice<string>>.To(notice);
             var missionFsmCompment = FinessECS.SearchComponent<MissionFSMComponent>("missionFSM");
             missionFsmCompment.StateName = EehMissionState.eEhEvaluating;

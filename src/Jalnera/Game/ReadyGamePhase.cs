@@ -31,7 +31,7 @@ namespace Jalnera.Game
             if (mReadyParam.curCount == 1)
             {
                 // 第一关从课程当前的关卡开始，之后由游戏按配置改为下一关卡
-                ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                ProxyEnMissions proxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
                 string[] stages = proxy != null ? proxy.StageIDs : null;
                 GameStageID = stages != null && stages.Length > 0 ? stages[0] : string.Empty;
             }

@@ -85,7 +85,7 @@ namespace Jalnera.Game
 
         /// <summary>Gets the name.</summary>
         /// <value>The name.</value>
-        public override int Name { get { return 1030; } }
+        public override int Name { get { return Consts.COMMAND_RES_VERSION; } }
 
         /// <summary>Gets the client res version.</summary>
         /// <value>The client res version.</value>
@@ -190,7 +190,7 @@ namespace Jalnera.Game
             {
                 // The notice is resent first, and only once it has been received is it handed to
                 // the container and the preload begun.
-                mVersionResLoadingNotice.Send(-1027, false);
+                mVersionResLoadingNotice.Send(CoreConsts.FNOTICE_SET_RES_VER_UPDATE_TOTAL, false);
                 if (mVersionResLoadingNotice.IsRecivedNotice)
                 {
                     int total = mVersionResLoadingNotice.ResTotalCount;
@@ -592,7 +592,7 @@ namespace Jalnera.Game
         {
             IResVersionGetNotice notice = IOCExtensions.Resolve<IResVersionGetNotice>("ResVersionGetNotice", "");
             notice.Result = mWillAutoUpdateInfos;
-            notice.Send(2036, true);
+            notice.Send(Consts.NOTICE_RES_VERSION_GET, true);
         }
 
         void ResFirstLoaded(SimpleLoader target)

@@ -18,7 +18,7 @@ namespace Jalnera.Game
             var refNotice = Pooling<RoleControllerRefNotice>.From(null);
             refNotice.controller = controller;
             refNotice.RoleID = controller.skeletonId;
-            NoticeManagerExtensions.Send(refNotice, 2007, false);
+            NoticeManagerExtensions.Send(refNotice, Consts.NOTICE_ADD_ROLE_CONTROLLER, false);
             Pooling<RoleControllerRefNotice>.To(refNotice, null);
         }
     }

@@ -148,7 +148,7 @@ namespace Jalnera.Game
         public void InitNav(string _navId, int _initIndex = 0, bool isEnterFirstStage = true)
         {
             // The nav id is always the first word of data proxy 208, not the _navId parameter.
-            proxyEnMissions = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
+            proxyEnMissions = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             curNavId = proxyEnMissions.Words[0];
 
             // Delay timer for the moves in NextNavStage; 0.2 and 1 are passed as given.

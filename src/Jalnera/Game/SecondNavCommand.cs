@@ -19,7 +19,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 1039;
+                return Consts.COMMAND_SECOND_NAVIGATION;
             }
         }
 

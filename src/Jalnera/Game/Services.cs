@@ -351,7 +351,7 @@ namespace Jalnera.Game
         {
             get
             {
-                ProfileProxy prifile = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                ProfileProxy prifile = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
                 string account = prifile.ClientAccountID;
                 string userID = prifile.UserId;
                 return string.Format("https://web-view.example/game/views/appshare/sharezero.html?account={0}&userid={1}", account, userID);

@@ -37,7 +37,7 @@ namespace Jalnera.Game
             // The default URL from config; OnOpen reads it again when no custom argument is given.
             mShareURL = Singletons<AssetBundlesManager>.Instance.GetClientConfig("LocalSystem").GetStringValue("h5_url");
             // Listens for the closing of another UI; the handler removes itself on its first call.
-            2040.AddNotice(OnUIClosed);
+            Consts.NOTICE_UI_CLOSED.AddNotice(OnUIClosed);
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Jalnera.Game
         /// </summary>
         void OnUIClosed(ref INotice param)
         {
-            2040.RemoveNotice(OnUIClosed);
+            Consts.NOTICE_UI_CLOSED.RemoveNotice(OnUIClosed);
             var panelArg = param as IValueHolder<string>;
             if (panelArg != null && panelArg.GetValue() == "MessageBox")
             {
@@ -59,7 +59,7 @@ namespace Jalnera.Game
             base.Purge();
             m_ButtonsView.Reclaim();
             // Removes the handler in case no UI closed while this widget lived.
-            2040.RemoveNotice(OnUIClosed);
+            Consts.NOTICE_UI_CLOSED.RemoveNotice(OnUIClosed);
         }
         private byte[] mThumbData;
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)

@@ -121,13 +121,13 @@ namespace Jalnera.Game
             // The sprites now live in the series data, so the serialized array is no longer needed
             // here.
             m_Headers = null;
-            mEnProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            mEnProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             mItemInfoList = new List<ShopItemInfo>();
             mListBuyItemList = new List<ShopItemBase>();
             m_BtnClassDetail.onClick.AddListener(OpenClassDetail);
             // Both notices reload the list through the same path as OnOpen.
-            Singletons<NoticeManager>.Instance.Register(3208, UpdateShopItems);
-            Singletons<NoticeManager>.Instance.Register(2012, UpdateShopItems);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_UPDATE_SHOP, UpdateShopItems);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_LOGIN_SUCCEED, UpdateShopItems);
         }
         /// <summary>
         /// Shuffles in place. Each swap partner is taken from the indices after i, so no element
@@ -274,7 +274,7 @@ namespace Jalnera.Game
             }
             if (isFromSuggestBuyPage && isLoginedButPageOpen)
             {
-                NoticeManagerExtensions.Dispatch(3110, false);
+                NoticeManagerExtensions.Dispatch(Consts.NOTICE_CLOSE_PICTURE_BOOK_UNLOCK, false);
             }
         }
         private void NotifyCloseOnLessonsPage()
@@ -291,7 +291,7 @@ namespace Jalnera.Game
             // IsLoginedButPageOpen.
             if (isFromLessonsContainer && isLoginedButPageOpen)
             {
-                NoticeManagerExtensions.Dispatch(3201, false);
+                NoticeManagerExtensions.Dispatch(Consts.NOTICE_CLOSE_LESSONS_PAGE, false);
             }
         }
         private void ShouldCheckTopic()
@@ -355,7 +355,7 @@ namespace Jalnera.Game
         {
             // Notice 3107 closes the shop. The handler unregisters itself, so each open registers
             // it once.
-            NoticeManagerExtensions.AddNotice(3107, ClosePage);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_CLOSE_PARENT_UNLOCK_PAGER, ClosePage);
             ParentUnlockArg arg = new ParentUnlockArg();
             // If the first child is inactive, the unlock page activates it once the parent check
             // finishes.
@@ -369,7 +369,7 @@ namespace Jalnera.Game
         }
         private void ClosePage(ref INotice notice)
         {
-            NoticeManagerExtensions.RemoveNotice(3107, ClosePage);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_CLOSE_PARENT_UNLOCK_PAGER, ClosePage);
             if (IsOpen)
                 BeforePageClose();
         }

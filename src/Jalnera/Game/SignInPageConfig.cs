@@ -29,10 +29,10 @@ namespace Jalnera.Game
         /// </summary>
         public void InitConfig()
         {
-            ProxyModulesData moduleProxy = Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>(207);
-            JSONObject tSetup = moduleProxy.GetTabelModel(40).Source;
-            JSONObject tConfig = moduleProxy.GetTabelModel(41).Source;
-            JSONObject tContent = moduleProxy.GetTabelModel(44).Source;
+            ProxyModulesData moduleProxy = Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA);
+            JSONObject tSetup = moduleProxy.GetTabelModel(Consts.TABLE_SIGN_IN_CONFIG).Source;
+            JSONObject tConfig = moduleProxy.GetTabelModel(Consts.TABLE_SIGN_IN_DETAILS).Source;
+            JSONObject tContent = moduleProxy.GetTabelModel(Consts.TABLE_SIGN_IN_CONTENT).Source;
 
             // Only the first row of the setup table is read, so mConfig always holds exactly one
             // element and every property below reads mConfig[0].

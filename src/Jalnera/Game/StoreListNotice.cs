@@ -15,7 +15,7 @@ namespace Jalnera.Game
     {
       StoreType = type;
       Completion = completion;
-      Call(101, 1050,
+      Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAIN_STORE_LIST_COMMAND,
         NetGainStoreListCommand.SUB_GET_STORE_LIST);
     }
 
@@ -24,7 +24,7 @@ namespace Jalnera.Game
     /// </summary>
     public void SendGetHourList()
     {
-      Call(101, 1050,
+      Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAIN_STORE_LIST_COMMAND,
         NetGainStoreListCommand.SUB_GET_HOUR_LIST);
     }
 
@@ -32,7 +32,7 @@ namespace Jalnera.Game
     {
       StoreType = type;
       Completion = completion;
-      Call(101, 1050,
+      Call(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAIN_STORE_LIST_COMMAND,
         NetGainStoreListCommand.SUB_GET_STORE_INFO);
     }
   }

@@ -100,7 +100,7 @@ namespace Jalnera.Game
             var notice = Pooling<GuideNotice>.From();
             notice.GuideType = 0;
             //发送结束引导通知
-            notice.Send(2002, false);
+            notice.Send(Consts.NOTICE_PREPARE_OPEN_GUIDE, false);
             Pooling<GuideNotice>.To(notice);
             // Topics are shown again once the evaluation page closes.
             MethodParmsExtensions.VarEnd<INotice>(MethodParmsExtensions.Var("SetTopicsVisible", true), "Notice");

@@ -704,7 +704,7 @@ namespace Jalnera.Game
 
             UIService<UIManager>.Instance.DestroyView<UIPage>(ViewName.STUDY_REPORT_PAGE, false);
             UIService<UIManager>.Instance.DestroyView<UIPage>(ViewName.LESSON_STUDY_REPORT_PAGE, false);
-            Singletons<NoticeManager>.Instance.SendNotice(2146);
+            Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_SHOW_UI_DESTROY);
             Singletons<GameInstanceManager>.Instance.ExitLesson();
 
         }

@@ -164,7 +164,7 @@ namespace Jalnera.Game
                 // The sentence table is fetched once per item and reused on later SetItem calls.
                 if (picSentenceConf == null) //为空则获取一次
                 {
-                    picSentenceConf = mProxyEnMissions.GetTabelModel(57);
+                    picSentenceConf = mProxyEnMissions.GetTabelModel(Consts.TABLE_PICBOOK_SENTENCE);
                 }
 
                 // The row key joins word id, a literal 0 and ws id, e.g. word 12 and ws 3 give

@@ -74,7 +74,7 @@ namespace Jalnera.Game
 					{
 						// Outside word simulation, round 1 waits for notice 2101 before the
 						// submarine enters.
-						Singletons<NoticeManager>.Instance.Register(2101, GameStart);
+						Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
 					}
 					readyGamePhase.StageNext = 0;
 					break;
@@ -98,7 +98,7 @@ namespace Jalnera.Game
 		void GameStart(ref INotice param)
 		{
 			// Unregistered on first call so the start runs only once.
-			Singletons<NoticeManager>.Instance.Unregister(2101, GameStart);
+			Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_RES_LOADED, GameStart);
 			SubmarineEnter();
 		}
 

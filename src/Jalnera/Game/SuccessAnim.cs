@@ -84,8 +84,8 @@ namespace Jalnera.Game
 			scoreText.GetComponent<Renderer>().sortingLayerName = "Game";
 			scoreText.text = "0";
 
-			mProxy = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
-			GameSettingComponent gsc = ComponentSingletons.Get<GameSettingComponent>(-5003);
+			mProxy = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
+			GameSettingComponent gsc = ComponentSingletons.Get<GameSettingComponent>(CoreConsts.COMP_SETTING);
 			if (gsc != null)
 			{
 				if (gsc.clientConfig != null)

@@ -19,7 +19,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 1038;
+                return Consts.COMMAND_GAME_SUCCESSANIM;
             }
         }
 

@@ -11,7 +11,7 @@ namespace Jalnera.Game
         {
             get
             {
-                return 120;
+                return Consts.CONTROLLER_SUCCESS_ANIM;
             }
         }
     }

@@ -20,7 +20,7 @@ namespace Jalnera.Game
         protected override void Init()
         {
             base.Init();
-            mEnProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            mEnProxy = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             m_BuyCourseBtn.onClick.AddListener(OpenHourStorePage);
         }
 

@@ -124,7 +124,7 @@ namespace Jalnera.Game
                 }
                 // Alpha goes to 0 so the next use starts invisible until Fade runs.
                 m_Sunflower.color = new Color(1f, 1f, 1f, 0.0f);
-                Singletons<GameObjectPoolManager>.Instance.ToPool(306, this);
+                Singletons<GameObjectPoolManager>.Instance.ToPool(Consts.POOL_ASSET_SUNFLOWER, this);
             }
         }
     }

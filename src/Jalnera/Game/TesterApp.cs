@@ -254,7 +254,7 @@ namespace Jalnera.Game
             var gStateMachine = FinessECS.SearchComponent<MissionFSMComponent>("missionFSM");
             var videoGameState = Pooling<MissionGameVideoStateParam>.From();
             // 启动一个假的任务
-            var pm = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            var pm = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             pm.Words = new string[] { currentWord };
             pm.GameType = 5;
             // Lesson 4 maps to stage 500005, not 500004; any other lesson value leaves StageIDs as

@@ -58,8 +58,8 @@ namespace Jalnera.Game
 
         private void ParseItemDataList()
         {
-            proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
-            proxyModulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207);
+            proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
+            proxyModulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA);
             var childrenList = proxyEnMissions.GetChildCourseProgressData(proxyModulesData.CurrentLevelId);
             var cnt = childrenList.Count;
             for (int i = 0; i < cnt; i++)

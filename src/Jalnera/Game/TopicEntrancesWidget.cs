@@ -127,7 +127,7 @@ namespace Jalnera.Game
         {
             CommonValueNotice<string> notice = Pooling<CommonValueNotice<string>>.From();
             notice.SetValue(string.Empty);
-            notice.Send(2059);
+            notice.Send(Consts.NOTICE_SET_MAINEST_EXIT_PRCESS_NAME);
             // The notice goes back to the pool after Send, so it is only used while being sent.
             Pooling<CommonValueNotice<string>>.To(notice);
         }
@@ -193,7 +193,7 @@ namespace Jalnera.Game
                 {
                     header.sprite = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height), Vector2.zero);
                     mProfileProxy.Header = header.sprite;
-                    2068.Dispatch();
+                    Consts.NOTICE_UPDATE_CHILD_INFO.Dispatch();
                 }
             }
         }

@@ -21,13 +21,13 @@ namespace Jalnera.Game
         /// </summary>
         public TopicsTransfer()
         {
-            2139.AddNotice(OnTransferInited);
+            Consts.NOTICE_INIT_TOPICS_TRANSFER.AddNotice(OnTransferInited);
         }
 
         private void OnTransferInited(ref INotice param)
         {
             // Unsubscribe first so a repeated 2139 notice does not read the config twice.
-            2139.RemoveNotice(OnTransferInited);
+            Consts.NOTICE_INIT_TOPICS_TRANSFER.RemoveNotice(OnTransferInited);
             Init();
         }
 

@@ -230,7 +230,7 @@ namespace Jalnera.Game
             HideAllTopicsUI();
             if (isCurrectEffectComplete)
             {
-                mNoticeMgr.SendNotice(2021);
+                mNoticeMgr.SendNotice(Consts.NOTICE_STUDY_WAY_NEXT);
                 transferBg.SetActive(true);
 
                 //等待垫片播放完成
@@ -257,10 +257,10 @@ namespace Jalnera.Game
         /// </summary>
         private void MaskShow()
         {
-            NoticeManager.Instance.Register(2022, TransferComplete);
+            NoticeManager.Instance.Register(Consts.NOTICE_MASK_TRANSFER_END, TransferComplete);
             CommonValueNotice<IView> temp = Pooling<CommonValueNotice<IView>>.From(null);
             temp.SetValue(this);
-            temp.Send(2013, true);
+            temp.Send(Consts.NOTICE_ADD_READY_SHOW_UI_FROM_MASK, true);
             Pooling<CommonValueNotice<IView>>.To(temp, null);
         }
 
@@ -269,7 +269,7 @@ namespace Jalnera.Game
         /// </summary>
         private void TransferComplete(ref INotice param)
         {
-            NoticeManager.Instance.Unregister(2022, TransferComplete);
+            NoticeManager.Instance.Unregister(Consts.NOTICE_MASK_TRANSFER_END, TransferComplete);
             Close();
         }
 

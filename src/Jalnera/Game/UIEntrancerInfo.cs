@@ -74,7 +74,7 @@ namespace Jalnera.Game
                 // must not keep it.
                 var notice = Pooling<CommonValueNotice<string, ClientDatas>>.From(null);
                 notice.SetValue(entrancerDataName);
-                notice.Send(2078, true);
+                notice.Send(Consts.NOTICE_GET_CLIENT_DATA, true);
                 entrancerCommit.Invoke(notice);
                 Pooling<CommonValueNotice<string, ClientDatas>>.To(notice, null);
                 return;

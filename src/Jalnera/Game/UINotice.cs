@@ -3,6 +3,7 @@ using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.UI;
 using UnityEngine;
 using UnityEngine.Events;
+using Jalnera.Framework;
 namespace Jalnera.Game
 {
     /// <summary>
@@ -46,7 +47,7 @@ namespace Jalnera.Game
             // still be released.
             if (!string.IsNullOrEmpty(openNameValue))
             {
-                NoticeMgr.SendCommand(102, -3001, this);
+                NoticeMgr.SendCommand(Consts.CONTROLLER_GAME_DISPLAY, CoreConsts.COMMAND_UI, this);
             }
             if (isRelease)
             {

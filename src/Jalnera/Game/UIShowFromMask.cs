@@ -54,13 +54,13 @@ namespace Jalnera.Game
         /// </summary>
         private void OnMaskShowFinish()
         {
-            Singletons<NoticeManager>.Instance.SendNotice(2022);
+            Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_MASK_TRANSFER_END);
             gameObject.SetActive(false);
             ((Component)m_UIReadyToShow).transform.SetParent(mParentTFPrev);
             SetMaskUISize(0, 0);
         }
 
-        [RegisterNotification(2014)]
+        [RegisterNotification(Consts.NOTICE_SHOW_UI_BY_MASK)]
         private void ShowUIByMask(ref INotice param)
         {
             SetMaskValue();
@@ -71,7 +71,7 @@ namespace Jalnera.Game
         /// Reparents the view under the mask so it is clipped while the mask grows; the previous
         /// parent is kept for restoring afterwards.
         /// </summary>
-        [RegisterNotification(2013)]
+        [RegisterNotification(Consts.NOTICE_ADD_READY_SHOW_UI_FROM_MASK)]
         private void AddReadyShowUI(ref INotice param)
         {
             gameObject.SetActive(true);
@@ -116,7 +116,7 @@ namespace Jalnera.Game
             m_MaskUITF.sizeDelta = temp;
         }
 
-        [RegisterNotification(2146)]
+        [RegisterNotification(Consts.NOTICE_SHOW_UI_DESTROY)]
         private void DestroyShowMask(ref INotice param)
         {
             UnityEngine.Object.Destroy(gameObject);

@@ -92,7 +92,7 @@ namespace Jalnera.Game
                 return;
             }
             // VideoGameManager acts on these only when the pause state really changes.
-            NoticeManagerExtensions.Dispatch(faceCount > 0 ? 3217 : 3216, false);
+            NoticeManagerExtensions.Dispatch(faceCount > 0 ? Consts.NOTICE_LESSON_CONTINUE : Consts.NOTICE_LESSON_PAUSE, false);
         }
 
         private void OnDestroy()

@@ -22,7 +22,7 @@ namespace Jalnera.Game
                 ProfileProxy profile = Profile;
                 if (profile != null)
                 {
-                    profile.Notify(419);
+                    profile.Notify(Consts.PROXY_NOTICE_USER_REGISTERED);
                 }
 
                 "LoginByComponentInfo".Var(LoginInfo).VarEnd<INotice>("Notice", null, false);

@@ -114,7 +114,7 @@ namespace Jalnera.Game{
             mNoticeManager = Singletons<NoticeManager>.Instance;
             // Registered on every start and removed in VideoGameEnd and OnDestroy, so a finished
             // flow does not handle the end notice again.
-            NoticeManagerExtensions.AddNotice(2136, VideoGameEnd);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_VIDEO_GAME_END, VideoGameEnd);
             
             SetRandomVideos();
             // Levels 3 and 4 skip the word and sentence lists, so wsList, wsIdList and wordStr
@@ -143,7 +143,7 @@ namespace Jalnera.Game{
                     mGameInstanceManager.SetGameSort(1);
                     // GameFinish removes itself, so the 2005 handler runs once per start of game
                     // type 1.
-                    mNoticeManager.Register(2005, GameFinish);
+                    mNoticeManager.Register(Consts.NOTICE_GAME_NORMAL_FINISH, GameFinish);
                     GoToGameState();
                     break;
                 case 7:
@@ -261,13 +261,13 @@ namespace Jalnera.Game{
         private void Transfer()
         {
             // Unregistered again in StudyWayNextStep, so each transfer advances only once.
-            Singletons<NoticeManager>.Instance.Register(2021, StudyWayNextStep);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_STUDY_WAY_NEXT, StudyWayNextStep);
             IOCExtensions.AddNotices(StartPlayFromTransferOver);
             StudyWayTransfer(0, 1, true);
         }
         private void StudyWayNextStep(ref INotice param)
         {
-            Singletons<NoticeManager>.Instance.Unregister(2021, StudyWayNextStep);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_STUDY_WAY_NEXT, StudyWayNextStep);
             StartVideoLession();
         }
 
@@ -395,7 +395,7 @@ namespace Jalnera.Game{
                 voiceAttributeNotice.m_ScoreCoeff = 1;
                 voiceAttributeNotice.m_StorageMode = 1;
                 voiceAttributeNotice.m_WordID = m_CurStudyWordId;
-                voiceAttributeNotice.SetNoticeName(2115);
+                voiceAttributeNotice.SetNoticeName(Consts.NOTICE_CENTER_GAME_START_VOICE);
                 mNoticeManager.SendNotice(voiceAttributeNotice);
             }
         }
@@ -418,7 +418,7 @@ namespace Jalnera.Game{
             voiceAttributeNotice.m_ScoreCoeff = 1;
             voiceAttributeNotice.m_StorageMode = 1;
             voiceAttributeNotice.m_WordID = m_CurStudyWordId;
-            voiceAttributeNotice.SetNoticeName(2115);
+            voiceAttributeNotice.SetNoticeName(Consts.NOTICE_CENTER_GAME_START_VOICE);
             mNoticeManager.SendNotice(voiceAttributeNotice);
         }
 
@@ -546,7 +546,7 @@ namespace Jalnera.Game{
                     voiceRecordingOverNotice.path = "Record_" + m_CurStudyWord + ".bin";
                 }
 
-                voiceRecordingOverNotice.SetNoticeName(2116);
+                voiceRecordingOverNotice.SetNoticeName(Consts.NOTICE_CENTER_GAME_STOP_VOICE);
                 mNoticeManager.SendNotice(voiceRecordingOverNotice);
             }
             else
@@ -746,7 +746,7 @@ namespace Jalnera.Game{
         /// </summary>
         protected void GameNext()
         {
-            NoticeManagerExtensions.Dispatch(2134);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_VIDEO_GAME_NEXT);
         }
         /// <summary>
         /// 答错了
@@ -988,7 +988,7 @@ namespace Jalnera.Game{
         private void VideoGameEnd(ref INotice param)
         {
             // Removes itself so the end notice finishes the video game only once.
-            mNoticeManager.Unregister(2136,VideoGameEnd);
+            mNoticeManager.Unregister(Consts.NOTICE_VIDEO_GAME_END,VideoGameEnd);
             VideoGameFinish();
         }
         
@@ -1005,7 +1005,7 @@ namespace Jalnera.Game{
         /// <param name="param"></param>
         protected virtual void GameFinish(ref INotice param)
         {
-            mNoticeManager.Unregister(2005, GameFinish);
+            mNoticeManager.Unregister(Consts.NOTICE_GAME_NORMAL_FINISH, GameFinish);
             HintExit(true,-1);
             m_VideoGameManager.SetVideoPlaneParentAndCloseBG(transform);
             SC001_Scene.gameObject.SetActive(false);
@@ -1296,8 +1296,8 @@ namespace Jalnera.Game{
             IOCExtensions.RemoveNotices(StudyWayNextStepToStudyReport);
             IOCExtensions.RemoveNotices(StudyWayNextStepToGame);
             IOCExtensions.RemoveNotices(StudyWayNextStepToChildrenSong);
-            Singletons<NoticeManager>.Instance.Unregister(2005, GameFinish);
-            NoticeManagerExtensions.RemoveNotice(2136,VideoGameEnd);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_NORMAL_FINISH, GameFinish);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_VIDEO_GAME_END,VideoGameEnd);
         }
 
         /// <summary>

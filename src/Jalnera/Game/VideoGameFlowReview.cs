@@ -55,7 +55,7 @@ namespace Jalnera.Game
             // throws if the table cell is empty or not numeric.
             var value = "";
             //初始化表值
-            reviewConfig = mProxyEnMissions.GetTabelModel(55);
+            reviewConfig = mProxyEnMissions.GetTabelModel(Consts.TABLE_VIDEO_GAME_REVIEW);
             reviewConfig.GetValue(ref value, curWordId,  "ws_five_show_time");
             wsShowTime_5 = float.Parse(value);
 
@@ -164,7 +164,7 @@ namespace Jalnera.Game
             m_VideoGameManager.FullScreenPlayerController.CloseVideo();
             CommonValueNotice<int> notice = Pooling<CommonValueNotice<int>>.From();
             // Notice 3 is sent before the mission game starts.
-            notice.Call(2134, 3);
+            notice.Call(Consts.NOTICE_VIDEO_GAME_NEXT, 3);
             Pooling<CommonValueNotice<int>>.To(notice);
 
             wordIndex = 0;
@@ -251,7 +251,7 @@ namespace Jalnera.Game
             Debug.Log("复习框消息:" + index);
             //通知展示字母框
             CommonValueNotice<int> notice = Pooling<CommonValueNotice<int>>.From();
-            notice.Call(2134, index);
+            notice.Call(Consts.NOTICE_VIDEO_GAME_NEXT, index);
             Pooling<CommonValueNotice<int>>.To(notice);
 
             backcall?.Invoke();

@@ -92,7 +92,7 @@ namespace Jalnera.Game
         /// </summary>
         private void GetPicbookConfig()
         {
-            ModelConfigBase tableModel = mProxyEnMissions.GetTabelModel(48);
+            ModelConfigBase tableModel = mProxyEnMissions.GetTabelModel(Consts.TABLE_PICTUREBOOK_QUICK_GAME);
             if (tableModel != null)
             {
                 string content = "";
@@ -218,7 +218,7 @@ namespace Jalnera.Game
             yield return new WaitForSeconds(picbookCloseTime);
             OpenSubtitle(false);
             subtitleButton.gameObject.SetActive(false);
-            mNoticeManager.SendNotice(2131);
+            mNoticeManager.SendNotice(Consts.NOTICE_GAME_PICBOOK_EXIT);
         }
 
         private void PicTurning()
@@ -227,7 +227,7 @@ namespace Jalnera.Game
             // reference to it.
             CommonValueNotice<int> notice = Pooling<CommonValueNotice<int>>.From();
             notice.Value = -1;
-            notice.Call(2132);
+            notice.Call(Consts.NOTICE_GAME_PICBOOK_LESSONS_VEDIO_FINISH);
             Pooling<CommonValueNotice<int>>.To(notice);
         }
         
@@ -235,7 +235,7 @@ namespace Jalnera.Game
         {
             CommonValueNotice<int> notice = Pooling<CommonValueNotice<int>>.From();
             notice.Value = index;
-            notice.Call(2132);
+            notice.Call(Consts.NOTICE_GAME_PICBOOK_LESSONS_VEDIO_FINISH);
             Pooling<CommonValueNotice<int>>.To(notice);
         }
         
@@ -261,7 +261,7 @@ namespace Jalnera.Game
             // key is the book id joined with "0" and the word id.
             if (picSentenceConf == null)
             {
-                picSentenceConf = mProxyEnMissions.GetTabelModel(57);
+                picSentenceConf = mProxyEnMissions.GetTabelModel(Consts.TABLE_PICBOOK_SENTENCE);
             }
             picSentenceConf.GetValue(ref curSentence,
                 GExtension.Append(m_VideoGameManager.picturebookId.ToString(),
@@ -364,7 +364,7 @@ namespace Jalnera.Game
             isStopTiming = true;
             Debug.Log("快速游戏结束,问答游戏开始");
             mGameInstanceManager.InstanceGame(50003, false, 0f, PictureBookQuestion, isExperience);
-            mNoticeManager.Register(2135, PictureBookAnswer);
+            mNoticeManager.Register(Consts.NOTICE_VIDEO_GAME_RESULT, PictureBookAnswer);
         }
 
         //绘本问答环节
@@ -421,7 +421,7 @@ namespace Jalnera.Game
             notice.AnsId = -1;
             notice.IsRight = false;
             notice.IsTimeOut = true;
-            notice.SetNoticeName(2135);
+            notice.SetNoticeName(Consts.NOTICE_VIDEO_GAME_RESULT);
             Singletons<NoticeManager>.Instance.SendNotice(notice);
             Pooling<Picbook1ResultNotice>.To(notice);
         }
@@ -497,7 +497,7 @@ namespace Jalnera.Game
             string videoName = "";
             if (answerConfig == null)
             {
-                answerConfig = mProxyEnMissions.GetTabelModel(56);
+                answerConfig = mProxyEnMissions.GetTabelModel(Consts.TABLE_PICBOOK_ANSWER);
             }
 
             string configKey = GExtension.Append(m_VideoGameManager.picturebookId.ToString(),
@@ -539,7 +539,7 @@ namespace Jalnera.Game
             //5道题都做完
             if (picturebookIndex == 5)
             {
-                mNoticeManager.Unregister(2135, PictureBookAnswer);
+                mNoticeManager.Unregister(Consts.NOTICE_VIDEO_GAME_RESULT, PictureBookAnswer);
                 //初始化下一个环节
                 picturebookIndex = 0;
                 ToGame();
@@ -572,7 +572,7 @@ namespace Jalnera.Game
             mGameInstanceManager.DestroyGamePrefab(50003, false);
 
             Debug.Log("游戏开始");
-            mNoticeManager.Register(2005, GameFinish);
+            mNoticeManager.Register(Consts.NOTICE_GAME_NORMAL_FINISH, GameFinish);
             GoToGameState();
             // Frees the resources of the current lesson step after the final game has started.
             mGameInstanceManager.UnLoadPerRes(mGameInstanceManager.CurLessonStep);
@@ -601,7 +601,7 @@ namespace Jalnera.Game
             PicbookSubtitleNotice notice = Pooling<PicbookSubtitleNotice>.From();
             notice.isShowSubtitle = isShow;
             notice.isSetContent = false;
-            notice.SetNoticeName(2145);
+            notice.SetNoticeName(Consts.NOTICE_PICBOOK_LESSON_SUBTITLE);
             mNoticeManager.SendNotice(notice);
             Pooling<PicbookSubtitleNotice>.To(notice);
         }
@@ -612,7 +612,7 @@ namespace Jalnera.Game
             PicbookSubtitleNotice notice = Pooling<PicbookSubtitleNotice>.From();
             notice.subtitleContent = content;
             notice.isSetContent = true;
-            notice.SetNoticeName(2145);
+            notice.SetNoticeName(Consts.NOTICE_PICBOOK_LESSON_SUBTITLE);
             mNoticeManager.SendNotice(notice);
             Pooling<PicbookSubtitleNotice>.To(notice);
         }
@@ -620,7 +620,7 @@ namespace Jalnera.Game
         //读取当前绘本的字幕配置
         private void SetPicbookSubtitle()
         {
-            ModelConfigBase subtitleConfig = mProxyEnMissions.GetTabelModel(54);
+            ModelConfigBase subtitleConfig = mProxyEnMissions.GetTabelModel(Consts.TABLE_PICBOOK_SUBTITLE);
             if (subtitleConfig != null)
             {
                 List<PicbookSubtitle> subtitles = new List<PicbookSubtitle>();

@@ -163,9 +163,9 @@ namespace Jalnera.Game
             
             _sdk = SDKManager.Instance.GetSDK<ITalkingDataSDK>();
 
-            NoticeManager.Instance.Register(3216, LessonPause);   //监听课程暂停
-            NoticeManager.Instance.Register(3217, LessonContinue);  //监听继续游戏
-            NoticeManager.Instance.Register(3096, LessonBack);  //监听游戏返回
+            NoticeManager.Instance.Register(Consts.NOTICE_LESSON_PAUSE, LessonPause);   //监听课程暂停
+            NoticeManager.Instance.Register(Consts.NOTICE_LESSON_CONTINUE, LessonContinue);  //监听继续游戏
+            NoticeManager.Instance.Register(Consts.NOTICE_LESSON_BACK, LessonBack);  //监听游戏返回
 
             InitView(ref arg);
             
@@ -333,7 +333,7 @@ namespace Jalnera.Game
         {
             // This handler unregisters itself before closing the game, so a second back notice
             // cannot run the exit sequence twice.
-            NoticeManager.Instance.Unregister(3096, LessonBack);
+            NoticeManager.Instance.Unregister(Consts.NOTICE_LESSON_BACK, LessonBack);
             CloseVideoGame();
         }
 
@@ -366,7 +366,7 @@ namespace Jalnera.Game
             UIService<UIManager>.Instance.DestroyView<IView>("EvaluatingPage", true);
 
 
-            mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 
             var tVideoGamePageParam = arg as VideoGamePageParam;
 
@@ -391,7 +391,7 @@ namespace Jalnera.Game
             StarNum = 0;
 
             int tempWordID = 0;
-            var tempModelConfigBase = mProxyEnMissions.GetTabelModel(39);
+            var tempModelConfigBase = mProxyEnMissions.GetTabelModel(Consts.TABLE_VIDEOGAMA_HINT);
 
             if (tempModelConfigBase != null)
             {
@@ -402,7 +402,7 @@ namespace Jalnera.Game
 
             string gameName = "";
             int wordIndex = 0;
-            var wordGameConfig = mProxyEnMissions.GetTabelModel(6);
+            var wordGameConfig = mProxyEnMissions.GetTabelModel(Consts.TABLE_EN_WORD);
             if (wordGameConfig != null)
             {
                 // The title and lesson number come from the first word in the proxy, not from
@@ -438,7 +438,7 @@ namespace Jalnera.Game
                 }
                 else if (curLevel == 3) //绘本
                 {
-                    var temptableCommon_Orm = mProxyEnMissions.GetTabelModel(48);
+                    var temptableCommon_Orm = mProxyEnMissions.GetTabelModel(Consts.TABLE_PICTUREBOOK_QUICK_GAME);
                     temptableCommon_Orm.GetValue(ref pic_common_id, picturebookId.ToString(),
                         "common_id"); //获取绘本视频的common_id
                     gameTheme = 0;
@@ -1033,7 +1033,7 @@ namespace Jalnera.Game
             isCheckFace = false;
             // Skipping is sent through the same continue notice as a detected face, so the normal
             // resume path runs. That also counts one pause.
-            NoticeManagerExtensions.Dispatch(3217, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_LESSON_CONTINUE, false);
         }
         
         
@@ -1044,12 +1044,12 @@ namespace Jalnera.Game
             isCheckFace = false;
             if (mProfileProxy == null)
             {
-                mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                mProfileProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
             }
             // The key is per child ID, so skipping all lessons applies only to the current child
             // profile.
             PlayerLocalData.Instance.UpdateLocalData(mProfileProxy.ChildID + "_IGNORE_CHECK_FACE", 1);
-            NoticeManagerExtensions.Dispatch(3217, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_LESSON_CONTINUE, false);
         }
         #endregion
 
@@ -1238,7 +1238,7 @@ namespace Jalnera.Game
   
             _sdk.OnFailed(_className,"课程中途退出");  // v1.5.0 talkingdata统计 失败
             
-            NoticeManagerExtensions.Dispatch(3215, false);  //释放无用的单例实例
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_LESSON_BACK_COMMON, false);  //释放无用的单例实例
             
             GameInstanceManager.Instance.DestroyAllPrefab(false);
             
@@ -1286,9 +1286,9 @@ namespace Jalnera.Game
         void OnDestroy()
         {
             // The back notice is also removed here, since LessonBack may never have run.
-            NoticeManagerExtensions.RemoveNotice(3216, LessonPause);
-            NoticeManagerExtensions.RemoveNotice(3217, LessonContinue);
-            NoticeManagerExtensions.RemoveNotice(3096, LessonBack);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_LESSON_PAUSE, LessonPause);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_LESSON_CONTINUE, LessonContinue);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_LESSON_BACK, LessonBack);
         }
     }
 }
@@ -1463,7 +1463,7 @@ namespace Jalnera.Game
         protected override void CommitAssets()
         {
             // The loader uses this notice id to announce that the resources have loaded.
-            ResLoadedNoticeName = 2138;
+            ResLoadedNoticeName = Consts.NOTICE_VIDEO_GAME_RES_LOADED;
             // Only the two idle clips come from the common bundle; all others are per word. The
             // list is appended on every commit and never cleared, so committing twice adds
             // duplicates.

@@ -489,7 +489,7 @@ namespace Jalnera.Game
             {
                 Tester.Instance.Log(EDebugColor.log, "log: [录音容器回调检测]： 正常流程获取回调失败 ，尝试从中间件获取");
 
-                VoiceRecordingOverNotice tempPbFollowReadData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).tempPbFollowReadData;
+                VoiceRecordingOverNotice tempPbFollowReadData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).tempPbFollowReadData;
                 if (tempPbFollowReadData != null)
                 {
                     misSaveInDisk = tempPbFollowReadData.isSaveInDisk;

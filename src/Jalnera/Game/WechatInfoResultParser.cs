@@ -37,7 +37,7 @@ namespace Jalnera.Game
                 }
             }
 
-            result.NotifyNetResultNotice(Profile, 420, isSuccess);
+            result.NotifyNetResultNotice(Profile, Consts.PROXY_NOTICE_WECHAT_INFO_GET, isSuccess);
 
             return result;
         }

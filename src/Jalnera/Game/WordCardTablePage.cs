@@ -108,7 +108,7 @@ namespace Jalnera.Game
 
             m_EnterWordCardGame.onClick.AddListener(OnEnterWordCardGame);
             // 207 is the data proxy id; OnEnterWordCardGame fetches the same id again.
-            mModulesDatam = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207);
+            mModulesDatam = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA);
         }
 
         protected override void OnOpen(object sender=null,IUIEventArg arg=null)
@@ -246,7 +246,7 @@ namespace Jalnera.Game
             if (misEntergame) {
                 return;
             }
-            ProxyModulesData proxyData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207);
+            ProxyModulesData proxyData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA);
             if (mCardData4Game.Count >= 6)
             {
                 List<string> games = new List<string>();
@@ -300,14 +300,14 @@ namespace Jalnera.Game
 
         private void GameReadyFinish() {
             NormalLoadingWidget.Loaded();
-            NoticeManagerExtensions.Dispatch(3083, false);
+            NoticeManagerExtensions.Dispatch(Consts.NOTICE_WORD_CARD_GAME_LOADING, false);
         }
 
         /// <summary>
         /// Handles notice 3083: hides the main page, flags the home and table pages for release,
         /// then enters the game.
         /// </summary>
-        [RegisterNotification(3083, true, 4, false)]
+        [RegisterNotification(Consts.NOTICE_WORD_CARD_GAME_LOADING, true, 4, false)]
         private void OnEnterGameLoading(ref INotice param) {
             IUIAgent wordCardTableAgent = FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", "UISystem");
             wordCardTableAgent.IsViewVisible =false;

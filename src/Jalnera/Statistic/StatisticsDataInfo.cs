@@ -24,7 +24,7 @@ namespace Jalnera.Statistic
             {
                 var click = m_ListStatistics[i];
                 notice.SetValue(click);
-                notice.Send(3001);
+                notice.Send(Consts.NOTICE_GET_TALKING_DATA_BUTTON);
             }
 
             Pooling<CommonValueNotice<ClickDataInfo>>.To(notice);

@@ -7,6 +7,7 @@ using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.UI;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.Interfaces;
+using Jalnera.Framework;
 
 namespace Jalnera.Statistic
 {
@@ -24,9 +25,9 @@ namespace Jalnera.Statistic
         {
             // Statistics entries are built only after config notice 2085. The button notice 3001
             // is registered inside OnDataInited.
-            NoticeManagerExtensions.AddNotice(2085, OnDataInited);//配置文件已经初始化完成;
-            NoticeManagerExtensions.AddNotice(3002, OnStatisticsUIData);
-            NoticeManagerExtensions.AddNotice(-1000, OnApplicationExit);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_INIT_DATA_STATISTICS, OnDataInited);//配置文件已经初始化完成;
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_TALKING_DATA_UIPAGE, OnStatisticsUIData);
+            NoticeManagerExtensions.AddNotice(CoreConsts.FNOTICE_APPLICATION_EXITED, OnApplicationExit);
         }
 
         private void OnDestroy()
@@ -36,10 +37,10 @@ namespace Jalnera.Statistic
 
         private void Purge()
         {
-            NoticeManagerExtensions.RemoveNotice(3002, OnStatisticsUIData);
-            NoticeManagerExtensions.RemoveNotice(3001, OnSendButtonData);
-            NoticeManagerExtensions.RemoveNotice(2085, OnDataInited);
-            NoticeManagerExtensions.RemoveNotice(-1000, OnApplicationExit);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_TALKING_DATA_UIPAGE, OnStatisticsUIData);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_GET_TALKING_DATA_BUTTON, OnSendButtonData);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_INIT_DATA_STATISTICS, OnDataInited);
+            NoticeManagerExtensions.RemoveNotice(CoreConsts.FNOTICE_APPLICATION_EXITED, OnApplicationExit);
             mStatisticsConfigRaw = null;
             Utils.Reclaim(ref mStatisticsMapper, false, false);
         }
@@ -64,7 +65,7 @@ namespace Jalnera.Statistic
             if (jsonObj == null) return;
             mStatisticsConfigRaw = jsonObj["data"];
 
-            NoticeManagerExtensions.AddNotice(3001,OnSendButtonData);//为按钮添加通知
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_GET_TALKING_DATA_BUTTON,OnSendButtonData);//为按钮添加通知
             string key = string.Empty;
             IStatistic statisticInfo = null;
             int len = mStatisticsConfigRaw.list.Count;

@@ -5,6 +5,7 @@ using Jalnera.AppointerIOC.IOC;
 using Jalnera.AppointerIOC.Attributes;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Cores.Notices;
+using Jalnera.Framework.Cores.Commands;
 using System;
 using Jalnera.Framework.ObjectPool;
 
@@ -41,13 +42,13 @@ namespace Jalnera.Applications.IOC
         }
 
 
-        [CommandSender(-2000, -3005, 6, 4, "", false)]
+        [CommandSender(CoreConsts.CONTROLLER_CORE, CoreConsts.COMMAND_SOUND, SoundCommand.SUB_STOP_CURRENT_BGM, 4, "", false)]
         private void StopCurrentBGM<I>(ref I target)
         {
             target = (I)Resolve<INotice>("SoundNotice");
         }
 
-        [CommandSender(-2000, -3005, 2, 4, "SoundNotice", true)]
+        [CommandSender(CoreConsts.CONTROLLER_CORE, CoreConsts.COMMAND_SOUND, SoundCommand.SUB_PLAY_SOUND, 4, "SoundNotice", true)]
         public void PlayAudio<I>(ref I target)
         {
             ISoundNotice sender = IOCExtensions.Resolve<ISoundNotice>("SoundNotice");
@@ -76,7 +77,7 @@ namespace Jalnera.Applications.IOC
         }
 
 
-        [CommandSender(-2000, -3005, 0, 4, "SoundNotice", true)]
+        [CommandSender(CoreConsts.CONTROLLER_CORE, CoreConsts.COMMAND_SOUND, SoundCommand.SUB_SET_SOUND_LIST, 4, "SoundNotice", true)]
         private void ActiveAudioList<I>(ref I target)
         {
             ISoundNotice sender = IOCExtensions.Resolve<ISoundNotice>("SoundNotice");
@@ -86,7 +87,7 @@ namespace Jalnera.Applications.IOC
 
         }
 
-        [CommandSender(-2000, -3005, 1, 4, "SoundNotice", true)]
+        [CommandSender(CoreConsts.CONTROLLER_CORE, CoreConsts.COMMAND_SOUND, SoundCommand.SUB_REMOVE_SOUND_LIST, 4, "SoundNotice", true)]
         private void DeactiveAudioList<I>(ref I target)
         {
             ISoundNotice sender = IOCExtensions.Resolve<ISoundNotice>("SoundNotice");
@@ -95,7 +96,7 @@ namespace Jalnera.Applications.IOC
             target = (I)sender;
         }
 
-        [CommandSender(-2000, -3005, 3, 4, "SoundNotice", true)]
+        [CommandSender(CoreConsts.CONTROLLER_CORE, CoreConsts.COMMAND_SOUND, SoundCommand.SUB_STOP_SOUND, 4, "SoundNotice", true)]
         private void StopBGM<I>(ref I target)
         {
             ISoundNotice sender = IOCExtensions.Resolve<ISoundNotice>("SoundNotice");
@@ -109,7 +110,7 @@ namespace Jalnera.Applications.IOC
         }
 
 
-        [CommandSender(-2000, -3005, 3, 4, "SoundNotice", true)]
+        [CommandSender(CoreConsts.CONTROLLER_CORE, CoreConsts.COMMAND_SOUND, SoundCommand.SUB_STOP_SOUND, 4, "SoundNotice", true)]
         private void StopAudio<I>(ref I target)
         {
             ISoundNotice sender = IOCExtensions.Resolve<ISoundNotice>("SoundNotice");

@@ -8,6 +8,7 @@ using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
 using System;
+using Jalnera.Framework;
 
 namespace Jalnera.AppointerIOC.IOC
 {
@@ -101,10 +102,10 @@ namespace Jalnera.AppointerIOC.IOC
         /// <summary>
         /// The body is empty; the attribute settings define how this notice is sent.
         /// </summary>
-        [CommandSender(-2000, (int)CommandRoute.MAIN, 3, (int)NoticeSendStyle.MANYWAY, CommandMode.Default, false, Alias = "Notice", IsCheckRevert = true)]
+        [CommandSender(CoreConsts.CONTROLLER_CORE, (int)CommandRoute.MAIN, 3, (int)NoticeSendStyle.MANYWAY, CommandMode.Default, false, Alias = "Notice", IsCheckRevert = true)]
         private void RestartApplication(ref Framework.Interfaces.INotice target) { }
         
-        [CommandSender(-2000, (int)CommandRoute.MAIN, 1, (int)NoticeSendStyle.MANYWAY, CommandMode.Default, false, Alias = "GetActionNotice", IsCheckRevert = true)]
+        [CommandSender(CoreConsts.CONTROLLER_CORE, (int)CommandRoute.MAIN, 1, (int)NoticeSendStyle.MANYWAY, CommandMode.Default, false, Alias = "GetActionNotice", IsCheckRevert = true)]
         private void AddApplicationRestart<I>(ref I target) { }
     }
 }

@@ -107,7 +107,7 @@ namespace Jalnera.Framework.Components {
 
             this.mAssetsItemCount = 0;
 
-            NoticeManagerExtensions.RemoveNotice(-1039, OnContinueLoad);
+            NoticeManagerExtensions.RemoveNotice(CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_CONTINUE, OnContinueLoad);
         }
 
         /// <summary>
@@ -143,7 +143,7 @@ namespace Jalnera.Framework.Components {
         private void WriteDownloadedData(ref string dir, ref AssetsLoader loader) {
             FileNotice notice = Pooling<FileNotice>.From();
             notice.Reinit(dir, loader.DonwloadData);
-            notice.SendCommand(-2000, -3002);
+            notice.SendCommand(CoreConsts.CONTROLLER_CORE, CoreConsts.COMMAND_FILE);
             Pooling<FileNotice>.To(notice);
         }
 
@@ -179,7 +179,7 @@ namespace Jalnera.Framework.Components {
         }
 
         private void UpdateLoadingPrgress() {
-            NoticeManagerExtensions.Dispatch(-1022, false);
+            NoticeManagerExtensions.Dispatch(CoreConsts.FNOTICE_ASSETS_COMP_PROGRESS, false);
         }
 
         /// <summary>
@@ -346,14 +346,14 @@ namespace Jalnera.Framework.Components {
             this.mWillLoadAginTarget = loader;
 
             /////////////错误弹窗
-            NoticeManagerExtensions.AddNotice(-1039, OnContinueLoad);
-            NoticeManagerExtensions.Dispatch(-1036, false);
+            NoticeManagerExtensions.AddNotice(CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_CONTINUE, OnContinueLoad);
+            NoticeManagerExtensions.Dispatch(CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_FAILED, false);
         }
 
         private void OnContinueLoad(ref INotice param) {
             // The listener is removed before the retry so that a retry which fails again registers
             // a fresh one.
-            NoticeManagerExtensions.RemoveNotice(-1039, OnContinueLoad);
+            NoticeManagerExtensions.RemoveNotice(CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_CONTINUE, OnContinueLoad);
 
             if (this.mWillLoadAginTarget != null) {
                 this.mWillLoadAginTarget.LoadAgin();
@@ -389,7 +389,7 @@ namespace Jalnera.Framework.Components {
             if (Manager.ABManifest == null) {
                 Manager.ABManifest = manifestAB.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
                 Notice notice = Pooling<Notice>.From();
-                notice.Send(-1016, false);
+                notice.Send(CoreConsts.FNOTICE_SET_AB_MANIFEST, false);
                 Pooling<Notice>.To(notice);
             } else {
                 Singletons<Tester>.Instance.Log(Singletons<TesterAssets>.Instance, 7);
@@ -511,7 +511,7 @@ namespace Jalnera.Framework.Components {
             if (!this.HasWaitingQueue) {
                 CommonValueNotice<string> notice = Pooling<CommonValueNotice<string>>.From();
                 this.mLoadIDTemp = this.LoadID;
-                notice.Call(-1018, mLoadIDTemp);
+                notice.Call(CoreConsts.FNOTICE_ASSETS_LOADED, mLoadIDTemp);
                 Pooling<CommonValueNotice<string>>.To(notice);
             }
         }
@@ -652,7 +652,7 @@ namespace Jalnera.Framework.Components {
         public void Dispose() {
             // The component goes back to the object pool before being purged. OnEnable rebuilds
             // the queue when it is reused.
-            Singletons<GameObjectPoolManager>.Instance.ToPool(-7001, this);
+            Singletons<GameObjectPoolManager>.Instance.ToPool(CoreConsts.POOL_ASSET_RES_ITEM, this);
             Singletons<Tester>.Instance.Log(Singletons<TesterAssets>.Instance, 8, this.m_LoadID);
             this.Purge();
         }

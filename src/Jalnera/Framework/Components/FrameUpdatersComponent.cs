@@ -57,7 +57,7 @@ namespace Jalnera.Framework.Components
 
             // Registered in Awake and removed only in OnDestroy, so the readiness query still
             // answers, with false, while the component is disabled.
-            Singletons<NoticeManager>.Instance.Register(-1024, OnIsFrameUpdaterCompReady);
+            Singletons<NoticeManager>.Instance.Register(CoreConsts.FNOTICE_IS_FRAME_UPDATER_COMP_READY, OnIsFrameUpdaterCompReady);
         }
 
         /// <summary>
@@ -76,9 +76,9 @@ namespace Jalnera.Framework.Components
         {
             // 置空或重置对象引用，令其回收，也防止内存泄漏。
             var dispatcher = Singletons<NoticeManager>.Instance;
-            dispatcher.Unregister(-1004, RemoveUpdate);
-            dispatcher.Unregister(-1003, AddUpdate);
-            dispatcher.Unregister(-1024, OnIsFrameUpdaterCompReady);
+            dispatcher.Unregister(CoreConsts.FNOTICE_REMOVE_UPDATE, RemoveUpdate);
+            dispatcher.Unregister(CoreConsts.FNOTICE_ADD_UPDATE, AddUpdate);
+            dispatcher.Unregister(CoreConsts.FNOTICE_IS_FRAME_UPDATER_COMP_READY, OnIsFrameUpdaterCompReady);
 
             Utils.Reclaim(ref mUpdateList);
             Utils.Reclaim(ref mUpdateDelList);
@@ -104,15 +104,15 @@ namespace Jalnera.Framework.Components
             var dispatcher = Singletons<NoticeManager>.Instance;
             // Add and remove handlers are live only while enabled; OnDisable unregisters them, so
             // notices sent while disabled are not received here.
-            dispatcher.Register(-1004, RemoveUpdate);
-            dispatcher.Register(-1003, AddUpdate);
+            dispatcher.Register(CoreConsts.FNOTICE_REMOVE_UPDATE, RemoveUpdate);
+            dispatcher.Register(CoreConsts.FNOTICE_ADD_UPDATE, AddUpdate);
 
             // Set before the ready notifications go out, so a listener reacting to them gets true
             // from the -1024 query.
             mIsReady = true;
 
             Singletons<GameUpdater>.Instance.RegisteredOnFrameUpdaterReady();
-            dispatcher.SendNotice(-1025);
+            dispatcher.SendNotice(CoreConsts.FNOTICE_FRAME_UPDATER_READY);
         }
 
         /// <summary>
@@ -122,8 +122,8 @@ namespace Jalnera.Framework.Components
         {
             // 解除消息关联并于组件甲方注销该组件准备完成
             var dispatcher = Singletons<NoticeManager>.Instance;
-            dispatcher.Unregister(-1004, RemoveUpdate);
-            dispatcher.Unregister(-1003, AddUpdate);
+            dispatcher.Unregister(CoreConsts.FNOTICE_REMOVE_UPDATE, RemoveUpdate);
+            dispatcher.Unregister(CoreConsts.FNOTICE_ADD_UPDATE, AddUpdate);
 
             mIsReady = false;
         }

@@ -37,7 +37,7 @@ namespace Jalnera.Framework.Components
                 mMemUsedInfoNotice = Pooling<CommonValueNotice<string>>.From(null);
             }
 
-            mMemUsedInfoNotice.Call(-1031, mMemContent);
+            mMemUsedInfoNotice.Call(CoreConsts.FNOTICE_MEMEORY_LOG_UPDATE, mMemContent);
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Jalnera.Framework.Components
 
         private void Start()
         {
-            var assets = ComponentSingletons.Get<AssetsComponent>(-5000);
+            var assets = ComponentSingletons.Get<AssetsComponent>(CoreConsts.COMP_ASSETS);
             if (assets != null)
             {
                 var self = this;

@@ -61,7 +61,7 @@ namespace Jalnera.Framework.Cores
         {
             NoticeManager noticeMgr = Singletons<NoticeManager>.Instance;
             mTicksUpdater.Dispose();
-            noticeMgr.SendNotice(-1000);
+            noticeMgr.SendNotice(CoreConsts.FNOTICE_APPLICATION_EXITED);
             DontDestroyComponent.KillUndeads();
             Components.Cores.ComponentSingletons.CleanSingletons();
             ClientApplication = null;

@@ -10,6 +10,6 @@ namespace Jalnera.Framework.Cores
         /// <summary>
         /// 控制器名称
         /// </summary>
-        public override int Name { get { return -2000; } }
+        public override int Name { get { return CoreConsts.CONTROLLER_CORE; } }
     }
 }

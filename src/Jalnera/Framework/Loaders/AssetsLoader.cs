@@ -375,7 +375,7 @@ namespace Jalnera.Framework.Loaders
             // Reset on every outcome so the next load starts with the full retry budget.
             RetryCount = 0;
 
-            int noticeName = success ? -1008 : -1009;
+            int noticeName = success ? CoreConsts.FNOTICE_ASSETS_LOADER_COMPLETE : CoreConsts.FNOTICE_ASSETS_LOADER_FAILED;
             SendLoaderNotice( noticeName );
 
             if ( success )

@@ -25,7 +25,7 @@ namespace Jalnera.Framework.Loaders
         {
             if (mCoroutine == null)
             {
-                mCoroutine = ComponentSingletons.Get<CoroutineComponent>(-5002);
+                mCoroutine = ComponentSingletons.Get<CoroutineComponent>(CoreConsts.COMP_COROUTINE);
             }
         }
 

@@ -121,14 +121,14 @@ namespace Jalnera.Framework.Loaders
             IsAssetsItemNoticeRecived = false;
             // Assets must be assigned before LoadID is set below, because the LoadID setter
             // ignores the value while Assets is null.
-            AssetsItemComponent prefab = ComponentSingletons.Get<AssetsComponent>(-5000).AssetsItemCompPrefab;
+            AssetsItemComponent prefab = ComponentSingletons.Get<AssetsComponent>(CoreConsts.COMP_ASSETS).AssetsItemCompPrefab;
             if (isNewAssetsItem)
             {
                 Assets = UnityEngine.Object.Instantiate<AssetsItemComponent>(prefab);
             }
             else
             {
-                Assets = Singletons<GameObjectPoolManager>.Instance.FromComponentPool<AssetsItemComponent>(-7001, ref prefab);
+                Assets = Singletons<GameObjectPoolManager>.Instance.FromComponentPool<AssetsItemComponent>(CoreConsts.POOL_ASSET_RES_ITEM, ref prefab);
             }
 
             // Set after Assets exists so that the ID is stored on both this loader and its
@@ -156,7 +156,7 @@ namespace Jalnera.Framework.Loaders
             }
             // Unsubscribe before clearing mLoadID, so a late notice cannot reach a half-cleared
             // loader.
-            NoticeManagerExtensions.RemoveNotice(-1018, OnAssetsLoaded);
+            NoticeManagerExtensions.RemoveNotice(CoreConsts.FNOTICE_ASSETS_LOADED, OnAssetsLoaded);
             RemoveLoaderCached();
             Utils.Reclaim(Assets);
             Utils.Reclaim(ref mPrefabTemplates, true);
@@ -205,12 +205,12 @@ namespace Jalnera.Framework.Loaders
             // 先把已添加、尚未开始的更新任务(AddXXXUpdate 时未 isStartLoad)加入加载
             if (mDynamicUpdateLoaderInfos != null && mDynamicUpdateLoaderInfos.Count > 0) GetUpdateAndLoadList();
             SetAssetDefs();
-            NoticeManagerExtensions.AddNotice(-1018, OnAssetsLoaded);
+            NoticeManagerExtensions.AddNotice(CoreConsts.FNOTICE_ASSETS_LOADED, OnAssetsLoaded);
             // A loader waiting in a queue only subscribes here; its commit is left to whoever runs
             // the queue.
             if (!IsWaitingQueue && Assets != null)
             {
-                NoticeManagerExtensions.Dispatch(-1033, false);
+                NoticeManagerExtensions.Dispatch(CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_BEGIN, false);
                 Assets.Commit();
             }
         }
@@ -460,7 +460,7 @@ namespace Jalnera.Framework.Loaders
         private void Finished()
         {
             Singletons<Tester>.Instance.Log(Singletons<TesterBaseApp>.Instance, -1, $"log: AssetsLoader fnished, load id is {mLoadID}");
-            NoticeManagerExtensions.RemoveNotice(-1018, OnAssetsLoaded);
+            NoticeManagerExtensions.RemoveNotice(CoreConsts.FNOTICE_ASSETS_LOADED, OnAssetsLoaded);
             InitPrefabTemplates();
             if (OnLoaded != null) OnLoaded(this);
             RemoveLoaderCached();
@@ -474,11 +474,11 @@ namespace Jalnera.Framework.Loaders
         private void OnAssetsLoaded(ref INotice param)
         {
             CommonValueNotice<string> notice = param as CommonValueNotice<string>;
-            NoticeManagerExtensions.Dispatch(-1034, false);
+            NoticeManagerExtensions.Dispatch(CoreConsts.FNOTICE_COMMON_ASSETS_LOAD_END, false);
             // An empty LoadID means Dispose already ran, so the handler just unsubscribes itself.
             if (mLoadID.IsNullOrEmpty())
             {
-                NoticeManagerExtensions.RemoveNotice(-1018, OnAssetsLoaded);
+                NoticeManagerExtensions.RemoveNotice(CoreConsts.FNOTICE_ASSETS_LOADED, OnAssetsLoaded);
                 return;
             }
             string value = notice.Value;

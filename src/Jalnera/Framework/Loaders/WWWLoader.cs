@@ -149,7 +149,7 @@ namespace Jalnera.Framework.Loaders
             set
             {
                 mIsFrameUpdate = value;
-                LoaderManagerComponent compLoader = ComponentSingletons.Get<LoaderManagerComponent>(-5001);
+                LoaderManagerComponent compLoader = ComponentSingletons.Get<LoaderManagerComponent>(CoreConsts.COMP_WWW_LOADERS);
                 if (compLoader == null) return;
                 if (value)
                     compLoader.AddUpdateLoader(this);

@@ -42,7 +42,7 @@ namespace Jalnera.Framework.Managers
         {
             if (mAssetsComp == null)
             {
-                mAssetsComp = Jalnera.Framework.Components.Cores.ComponentSingletons.Get<Jalnera.Framework.Components.AssetsComponent>(-5000);
+                mAssetsComp = Jalnera.Framework.Components.Cores.ComponentSingletons.Get<Jalnera.Framework.Components.AssetsComponent>(CoreConsts.COMP_ASSETS);
             }
         }
 

@@ -241,7 +241,7 @@ namespace Jalnera.Framework.Managers
 
         private static GameObjectPoolComponent PoolComponent
         {
-            get { return ComponentSingletons.Get<GameObjectPoolComponent>(-5004); }
+            get { return ComponentSingletons.Get<GameObjectPoolComponent>(CoreConsts.COMP_GAME_OBJECT_POOL); }
         }
     }
 }

@@ -98,7 +98,7 @@ namespace Jalnera.Framework.Tools
             }
             var notice = Pooling<CommonValueNotice<bool>>.From();
             notice.Value = false;
-            notice.Call(-1024);
+            notice.Call(CoreConsts.FNOTICE_IS_FRAME_UPDATER_COMP_READY);
             bool isReady = notice.Value;
             Pooling<CommonValueNotice<bool>>.To(notice);
             if (isReady)

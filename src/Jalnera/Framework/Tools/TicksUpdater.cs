@@ -29,8 +29,8 @@ namespace Jalnera.Framework.Tools
             mTickInterval = CoreConsts.ONE_SECOEND / (ticksPerSecond > 0 ? ticksPerSecond : 1);
             mFrameRateInterval = (int)(frameRateInterval * CoreConsts.ONE_SECOEND);
             mNoticeManager = Singletons<NoticeManager>.Instance;
-            mNoticeManager.Register(-1037, OnAddTarget);
-            mNoticeManager.Register(-1038, OnRemoveTarget);
+            mNoticeManager.Register(CoreConsts.FNOTICE_ADD_TICKS_UPDATER, OnAddTarget);
+            mNoticeManager.Register(CoreConsts.FNOTICE_REMOVE_TICKS_UPDATER, OnRemoveTarget);
             Singletons<GameUpdater>.Instance.Add(OnFrame, "TicksUpdater");
         }
 
@@ -74,7 +74,7 @@ namespace Jalnera.Framework.Tools
                 mFrames = 0;
                 mFrameRateElapsed = 0;
                 var notice = Pooling<CommonValueNotice<int>>.From();
-                notice.Call(-1005, frameRate);
+                notice.Call(CoreConsts.FNOTICE_FRAME_RATE_UPDATE, frameRate);
                 Pooling<CommonValueNotice<int>>.To(notice);
             }
 
@@ -108,8 +108,8 @@ namespace Jalnera.Framework.Tools
                 return;
             }
             mIsDisposed = true;
-            mNoticeManager.Unregister(-1037, OnAddTarget);
-            mNoticeManager.Unregister(-1038, OnRemoveTarget);
+            mNoticeManager.Unregister(CoreConsts.FNOTICE_ADD_TICKS_UPDATER, OnAddTarget);
+            mNoticeManager.Unregister(CoreConsts.FNOTICE_REMOVE_TICKS_UPDATER, OnRemoveTarget);
             mNoticeManager = null;
             Singletons<GameUpdater>.Instance.Remove(OnFrame, "TicksUpdater");
             mTargets.Clear();

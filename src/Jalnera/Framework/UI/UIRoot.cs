@@ -83,7 +83,7 @@ namespace Jalnera.Framework.UI
         {
             // Answers notice -1030 by writing this root into the notice it is passed. The scaler
             // is fetched here for CanvasResolution.
-            Singletons<NoticeManager>.Instance.Register(-1030, SendSelf);
+            Singletons<NoticeManager>.Instance.Register(CoreConsts.FNOTICE_GET_UIROOT, SendSelf);
             mScaler = GetComponent<CanvasScaler>();
         }
 

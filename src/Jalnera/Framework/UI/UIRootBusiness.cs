@@ -85,7 +85,7 @@ namespace Jalnera.Framework.UI
         }
         private void GetRoot()
         {
-            mRoot = ValueNotice.GetValueFromNotice<UIRoot>(-1030);
+            mRoot = ValueNotice.GetValueFromNotice<UIRoot>(CoreConsts.FNOTICE_GET_UIROOT);
             if (!mIsInitRoot && mRoot!=null)
             {
                 mIsInitRoot = true;

@@ -19,7 +19,7 @@ namespace Game.Components.TenonGameFacade.CatchToy
         {
             if (!Foundation.curClientConfig.isSimulateWord)
             {
-                Singletons<NoticeManager>.Instance.Register(2101, GameStart);
+                Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             }
             Debug.Log("设置游戏资源！");
             // The first key of curPlayWordTrueIdList is taken as the current letter ID.
@@ -31,7 +31,7 @@ namespace Game.Components.TenonGameFacade.CatchToy
 
         private void GameStart(ref Jalnera.Framework.Interfaces.INotice param)
         {
-            Singletons<NoticeManager>.Instance.Unregister(2101, GameStart);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_RES_LOADED, GameStart);
         }
         /// <summary>
         /// IDs are compared as strings, and the last match wins. The swap moves the target to index

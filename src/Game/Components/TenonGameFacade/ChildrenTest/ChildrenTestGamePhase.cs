@@ -98,7 +98,7 @@ namespace Game.Components.TenonGameFacade.ChildrenTest
             mouseInputer.onClickObjDown += OnClickGo;
 
             netDistributer = Jalnera.Framework.Tools.Singletons<Jalnera.Game.NetDistributer>.Instance;
-            profile = Jalnera.Framework.Tools.Singletons<Jalnera.Framework.Managers.DataManager>.Instance.GetDataProxy<Jalnera.Game.ProfileProxy>(200);
+            profile = Jalnera.Framework.Tools.Singletons<Jalnera.Framework.Managers.DataManager>.Instance.GetDataProxy<Jalnera.Game.ProfileProxy>(Consts.PROXY_PROFILE);
 
             _allGameNum = 3;
             _curreGameID++;

@@ -233,7 +233,7 @@ namespace Game.Components.TenonGameFacade.ChildrenTest_New
             int highest = (int)EvaluatingResult.EvaluateLevel.Recognize_4;
             int level = answered > 0 ? lowest + (highest - lowest) * Foundation.DataCorrect / answered : lowest;
             JSONObject json = JSONObject.Create(JSONObject.Type.OBJECT);
-            json.AddField("eval_level", Mathf.Min(level, ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).AllLevelCount));
+            json.AddField("eval_level", Mathf.Min(level, ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).AllLevelCount));
             json.AddField("true_level", level);
             string result = json.ToString();
             Singletons<Tester>.Instance.Log(-1, result);

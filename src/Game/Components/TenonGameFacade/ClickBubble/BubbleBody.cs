@@ -91,7 +91,7 @@ namespace Game.Components.TenonGameFacade.ClickBubble
             // the move finish first.
             worldSprie.transform.DOMove(finalPos, 2, false).SetEase(animationCurve).onComplete = delegate 
             {
-                Singletons<GameObjectPoolManager>.Instance.ToPool(303, this);
+                Singletons<GameObjectPoolManager>.Instance.ToPool(Consts.POOL_ASSET_CLICK_BUBBLES, this);
             };
 
             spineAni_Bubble.state.SetAnimation(0, "paopao-stand", false);

@@ -55,7 +55,7 @@ namespace Game.Components.TenonGameFacade.ClickBubble
             Debug.Log("点击泡泡游戏开始了！");
 
             // At most 10 bubbles are kept in pool 303, which matches the 10 fired in level 3.
-            Singletons<GameObjectPoolManager>.Instance.SetPoolMax(303, 10);
+            Singletons<GameObjectPoolManager>.Instance.SetPoolMax(Consts.POOL_ASSET_CLICK_BUBBLES, 10);
 
             mouseInputer = Singletons<MouseInputer>.Instance;
             mouseInputer.Init(true,5f, layerMask);
@@ -304,7 +304,7 @@ namespace Game.Components.TenonGameFacade.ClickBubble
             yield return new WaitForSeconds(0.3f);
             // The bubble is created 0.3 s after the fire animation starts, so it leaves as the
             // animation plays.
-            GameObject ob = Singletons<GameObjectPoolManager>.Instance.FromPool(303,ref bubblePrefab);
+            GameObject ob = Singletons<GameObjectPoolManager>.Instance.FromPool(Consts.POOL_ASSET_CLICK_BUBBLES,ref bubblePrefab);
             ob.gameObject.transform.parent = bubbleListParent;
             ob.gameObject.transform.position = rightStartPoint.position;
             // wordSoundName is the clip name that PlayBaozhaAni later plays; the clip is also
@@ -324,7 +324,7 @@ namespace Game.Components.TenonGameFacade.ClickBubble
         {
             PlayFasheMusic();
             yield return new WaitForSeconds(0.3f);
-            GameObject ob = Singletons<GameObjectPoolManager>.Instance.FromPool(303, ref bubblePrefab);
+            GameObject ob = Singletons<GameObjectPoolManager>.Instance.FromPool(Consts.POOL_ASSET_CLICK_BUBBLES, ref bubblePrefab);
             ob.gameObject.transform.parent = bubbleListParent;
             ob.gameObject.transform.position = leftStartPoint.position;
             ob.GetComponent<BubbleBody>().wordSoundName = resItem.wordSound.name;

@@ -16,7 +16,7 @@ namespace Game.Components.TenonGameFacade.ClickBubble
         protected override void OnPhaseStart(IGamePhaseParam param)
         {
             if (!Foundation.curClientConfig.isSimulateWord)
-                Singletons<NoticeManager>.Instance.Register(2101, GameStart);
+                Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
 
             Debug.Log("设置游戏资源！");
             int wordId = Foundation.curPlayWordTrueIdList.Keys[0];
@@ -34,7 +34,7 @@ namespace Game.Components.TenonGameFacade.ClickBubble
 
         void GameStart(ref Jalnera.Framework.Interfaces.INotice param)
         {
-            Singletons<NoticeManager>.Instance.Unregister(2101, GameStart);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             Next(null, null);
         }
     }

@@ -20,7 +20,7 @@ namespace Game.Components.TenonGameFacade.ClickStone
         protected override void OnPhaseStart(IGamePhaseParam param)
         {
             if (!Foundation.curClientConfig.isSimulateWord)
-                Singletons<NoticeManager>.Instance.Register(2101, GameStart);
+                Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
 
             Debug.Log("设置游戏资源！");
             // Only the first key of the current word list is used; an empty list throws here.
@@ -40,7 +40,7 @@ namespace Game.Components.TenonGameFacade.ClickStone
         /// </summary>
         void GameStart(ref Jalnera.Framework.Interfaces.INotice param)
         {
-            Singletons<NoticeManager>.Instance.Unregister(2101, GameStart);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             ClickStoneResList = _ResReader.wordItemList;
             Next(null, null);
         }

@@ -21,7 +21,7 @@ namespace Game.Components.TenonGameFacade.DrinkMilk
             {
                 // Outside simulation the phase waits for notice 2101 before moving on; in
                 // simulation it moves on as soon as resources are set.
-                Jalnera.Framework.Tools.Singletons<NoticeManager>.Instance.Register(2101, GameStart);
+                Jalnera.Framework.Tools.Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             }
 
             Debug.Log("设置游戏资源！");
@@ -61,7 +61,7 @@ namespace Game.Components.TenonGameFacade.DrinkMilk
         private void GameStart(ref Jalnera.Framework.Interfaces.INotice param)
         {
             // Unregisters first so a repeated 2101 notice cannot call Next a second time.
-            Jalnera.Framework.Tools.Singletons<NoticeManager>.Instance.Unregister(2101, GameStart);
+            Jalnera.Framework.Tools.Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             Next(null, null);
         }
     }

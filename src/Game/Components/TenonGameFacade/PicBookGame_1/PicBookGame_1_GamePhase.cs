@@ -68,7 +68,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_1
                 // can start while the cover is still moving.
                 mask.transform.DOMoveX(-50, 2).OnComplete(()=>
                 { 
-                    Singletons<NoticeManager>.Instance.Register(2134, NextStep);
+                    Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
                 });
             }));
         }
@@ -153,7 +153,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_1
                 }
                 Debug.Log("游戏结束！");
                 Foundation.StopBGM();
-                Singletons<NoticeManager>.Instance.Unregister(2134, NextStep);
+                Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
             }
         }
 
@@ -209,7 +209,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_1
         /// </summary>
         private void OnDestroy()
         {
-            Singletons<NoticeManager>.Instance.Unregister(2134, NextStep);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
             _mouseInputer = null;
             resPhase = null;
             page1 = null;

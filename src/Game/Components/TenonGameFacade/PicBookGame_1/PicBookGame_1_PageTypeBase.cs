@@ -26,7 +26,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_1
             notic.AnsId = index;
             notic.IsRight = isRight;
             notic.IsTimeOut = false;
-            notic.SetNoticeName(2135);
+            notic.SetNoticeName(Consts.NOTICE_VIDEO_GAME_RESULT);
             Singletons<NoticeManager>.Instance.SendNotice(notic);
             Pooling<Picbook1ResultNotice>.To(notic);
         }

@@ -30,7 +30,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_1
         
         private void GetPicBookId()
         {
-            picBookId = Foundation.GetProxy<ProxyEnMissions>(208).CurPicbookLessonID;
+            picBookId = Foundation.GetProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).CurPicbookLessonID;
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_2
             InitPointList();
             // Notice 2134 drives the flow: the first starts the countdown, each later one advances
             // to the next word.
-            Singletons<NoticeManager>.Instance.Register(2134, NextStep);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
         }
 
         private void SetPaoPaoPicScale()
@@ -225,7 +225,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_2
             }
             else
             {
-                Singletons<NoticeManager>.Instance.Unregister(2134, NextStep);
+                Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
                 _startCreat = false;
                 Debug.Log("游戏结束！");
                 Foundation.StopBGM();
@@ -305,7 +305,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_2
             // Pool and notice 2134 are shared singletons and must be released here, or a later
             // scene would receive leftover bubbles and calls.
             Singletons<GameObjectPoolManager>.Instance.CleanPool(2342);
-            Singletons<NoticeManager>.Instance.Unregister(2134, NextStep);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
             _mouseInputer = null;
             resPhase = default;
             paoPaoListParent = default;

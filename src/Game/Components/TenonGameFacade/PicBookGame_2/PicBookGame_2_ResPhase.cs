@@ -22,7 +22,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_2
 
         private void GetPicBookId()
         {
-            var missionProxy = Foundation.GetProxy<ProxyEnMissions>(208);
+            var missionProxy = Foundation.GetProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             // The lesson ID picks both the config row and the asset bundle, so it must be set
             // before the reader starts.
             picBookId = missionProxy.CurPicbookLessonID;

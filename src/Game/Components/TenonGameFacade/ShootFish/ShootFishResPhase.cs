@@ -22,7 +22,7 @@ namespace Game.Components.TenonGameFacade.ShootFish
             // after Init below.
             if(Foundation.curClientConfig.isSimulateWord==false)
             {
-                Singletons<NoticeManager>.Instance.Register(2101, GameStart);
+                Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             }
             Debug.Log("设置游戏资源！");
             wordID = Foundation.curPlayWordTrueIdList.Keys[0];
@@ -38,7 +38,7 @@ namespace Game.Components.TenonGameFacade.ShootFish
 
         private void GameStart(ref Jalnera.Framework.Interfaces.INotice param)
         {
-            Singletons<NoticeManager>.Instance.Unregister(2101, GameStart);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             SetRes();
             Next();
         }

@@ -70,7 +70,7 @@ namespace Game.Components.TenonGameFacade.VideoGame1
             mouseInputer.onClickObjDown += OnClickAns;
             // Each 2134 notice advances step by one; the flow relies on these arriving in order
             // after SpeakLetter has moved step to 1.
-            Singletons<NoticeManager>.Instance.Register(2134, NextStep);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
 
             // Only the first key of curPlayWordTrueIdList is used; the lesson covers a single
             // letter.
@@ -80,7 +80,7 @@ namespace Game.Components.TenonGameFacade.VideoGame1
         }
         private void OnDestroy()
         {
-            NoticeManagerExtensions.RemoveNotice(2134, NextStep);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
             Foundation?.StopBGM();
             mouseInputer = null;
             step = 0;
@@ -256,7 +256,7 @@ namespace Game.Components.TenonGameFacade.VideoGame1
                     canClick = false;
 
                     var rightNotice = Pooling<CommonValueNotice<bool>>.From(null);
-                    rightNotice.Call(2135, true);
+                    rightNotice.Call(Consts.NOTICE_VIDEO_GAME_RESULT, true);
                     Pooling<CommonValueNotice<bool>>.To(rightNotice, null);
                 }
             }
@@ -266,7 +266,7 @@ namespace Game.Components.TenonGameFacade.VideoGame1
                 curreScene.ShowWrong(data.target.gameObject);
                 // A wrong tap raises 2135 false every time and does not reset the correct count.
                 var wrongNotice = Pooling<CommonValueNotice<bool>>.From(null);
-                wrongNotice.Call(2135, false);
+                wrongNotice.Call(Consts.NOTICE_VIDEO_GAME_RESULT, false);
                 Pooling<CommonValueNotice<bool>>.To(wrongNotice, null);
             }
         }
@@ -450,7 +450,7 @@ namespace Game.Components.TenonGameFacade.VideoGame1
                         studentWriteOver = true;
                     }
                     var sceneNextStepNotice = Pooling<CommonValueNotice<bool>>.From(null);
-                    sceneNextStepNotice.Call(2135, true);
+                    sceneNextStepNotice.Call(Consts.NOTICE_VIDEO_GAME_RESULT, true);
                     Pooling<CommonValueNotice<bool>>.To(sceneNextStepNotice, null);
                     return;
                 }

@@ -39,7 +39,7 @@ namespace Game.Components.TenonGameFacade.VideoGame2
             mouseInputer.Init(true, 5, layerMask);
             mouseInputer.onClickObjDown += OnClickGo;
             mouseInputer.IsNullStart = false;
-            Singletons<NoticeManager>.Instance.Register(2134, NextStep);
+            Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
             wordId = Foundation.curPlayWordTrueIdList.Keys[0];
             Debug.Log("当前字母ID" + wordId);
             InitRes();
@@ -47,7 +47,7 @@ namespace Game.Components.TenonGameFacade.VideoGame2
 
         private void OnDestroy()
         {
-            NoticeManagerExtensions.RemoveNotice(2134, NextStep);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_VIDEO_GAME_NEXT, NextStep);
             Foundation.StopBGM();
             this.mouseInputer = null;
             this.step = 0;
@@ -187,7 +187,7 @@ namespace Game.Components.TenonGameFacade.VideoGame2
                 curreScene.ShowRight(temp);   
                 StartCoroutine(curreScene.AfterGame(temp));
                 var param = Pooling<CommonValueNotice<bool>>.From();
-                param.Call(2135, false);
+                param.Call(Consts.NOTICE_VIDEO_GAME_RESULT, false);
                 Pooling<CommonValueNotice<bool>>.To(param);
             }
             else
@@ -197,7 +197,7 @@ namespace Game.Components.TenonGameFacade.VideoGame2
                 curreScene.ShowRight(temp);
                 StartCoroutine(curreScene.AfterGame(temp));
                 var param = Pooling<CommonValueNotice<bool>>.From();
-                param.Call(2135, true);
+                param.Call(Consts.NOTICE_VIDEO_GAME_RESULT, true);
                 Pooling<CommonValueNotice<bool>>.To(param);
             }
         }

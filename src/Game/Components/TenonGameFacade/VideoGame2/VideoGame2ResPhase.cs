@@ -21,7 +21,7 @@ namespace Game.Components.TenonGameFacade.VideoGame2
         {
             if (!Foundation.curClientConfig.isSimulateWord)
             {
-                Singletons<NoticeManager>.Instance.Register(2101, GameStart);
+                Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             }
             Debug.Log("设置游戏资源！");
             int newCurIndex = Foundation.curPlayWordTrueIdList.Keys[0];
@@ -37,7 +37,7 @@ namespace Game.Components.TenonGameFacade.VideoGame2
 
         private void GameStart(ref INotice param)
         {
-            Singletons<NoticeManager>.Instance.Unregister(2101, GameStart);
+            Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_GAME_RES_LOADED, GameStart);
             resItem = resReader.wordItemList;
             Next();
         }

@@ -53,7 +53,7 @@ namespace Game.Components.TenonGameFacade.VideoGame3
         /// </summary>
         private void InitWordData()
         {
-            var phase = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+            var phase = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
             KeyValueList<int,List<int>> tempsList = Singletons<AllLettersData>.Instance.GetReviewList(3, phase.ReviewGroupId, 2);
             for (int i = 0; i < tempsList.Size; i++)
             {
@@ -79,7 +79,7 @@ namespace Game.Components.TenonGameFacade.VideoGame3
             if (letterList.Count == 1)
             {
                 isOneLetter = true;
-                List<string> allList = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208).MissionDataOperater.GetCurGroupWordsStr();
+                List<string> allList = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).MissionDataOperater.GetCurGroupWordsStr();
                 int randomIndex = UnityEngine.Random.Range(0,allList.Count);
                 int forAdd = int.Parse(allList[randomIndex]);
                 // Draws again until the pick differs from the single letter. If the group holds

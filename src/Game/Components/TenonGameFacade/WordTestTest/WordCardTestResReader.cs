@@ -103,7 +103,7 @@ namespace Game.Components.TenonGameFacade.WordTestTest
 
         string GetWordName(int id)
         {
-            var model = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(ProxyNames.EN_MISSIONS).GetTabelModel(23);
+            var model = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(ProxyNames.EN_MISSIONS).GetTabelModel(Consts.TABLE_EN_WS_RELATE);
             var str = "";
             model.GetValue(ref str, id.ToString(), "en_name");
             return str;

@@ -120,7 +120,7 @@ namespace Jalnera.Framework.Components.Cores
                 // The pooled notice goes back to the pool right after Call, so handlers must not
                 // keep a reference to it.
                 var param = Pooling<Notice>.From();
-                param.Call(-1001);
+                param.Call(CoreConsts.FNOTICE_APPLICATIOIN_READY);
                 Pooling<Notice>.To(param);
             }
         }

@@ -159,7 +159,7 @@ namespace Jalnera.Framework.Components.Cores{
         private void OnDisable(){
             // The notice is borrowed from its pool and handed back right after the call.
             CommonValueNotice<int> notice = Pooling<CommonValueNotice<int>>.From(null);
-            notice.Call(2055, this.ID);
+            notice.Call(Consts.NOTICE_REMOVE_SOUND, this.ID);
             Pooling<CommonValueNotice<int>>.To(notice, null);
             this.mPlayTime = 0f;
             this.mCurrentClipLength = 0f;

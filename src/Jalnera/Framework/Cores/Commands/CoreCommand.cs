@@ -17,7 +17,7 @@ namespace Jalnera.Framework.Cores.Commands
         public const int SUB_REMOVE_APPLICATION_RESTART = 2;
         public const int SUB_RESTART_APPLICATION        = 3;
 
-        public override int Name { get { return -3000; } }
+        public override int Name { get { return CoreConsts.COMMAND_CORE; } }
 
         /// <summary>
         /// Multicast delegate holding every registered restart callback. It is emptied after each

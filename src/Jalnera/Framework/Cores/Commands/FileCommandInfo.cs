@@ -44,7 +44,7 @@ namespace Jalnera.Framework.Cores.Commands
     {
         public const int SUB_WRITE_FILE = 0;
         public const int SUB_READ_FILE = 1;
-        public override int Name { get { return -3002; } }
+        public override int Name { get { return CoreConsts.COMMAND_FILE; } }
 
         private FileOperater mFileOperater;
 

@@ -11,7 +11,7 @@ namespace Jalnera.Framework.Cores.Commands
     {
         public const int SUB_SEND_HTTP_REQUEST = 0;
 
-        public override int Name { get { return -3011; } }
+        public override int Name { get { return CoreConsts.COMMAND_HTTP; } }
 
         public override void Execute(Interfaces.ICommandParam param)
         {

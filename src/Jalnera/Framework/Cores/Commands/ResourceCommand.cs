@@ -21,7 +21,7 @@ namespace Jalnera.Framework.Cores.Commands
         public const int SUB_LOAD_RES                   = 1;
         public const int SUB_COMMIT_LOAD                = 2;
 
-        public override int Name { get { return -3013; } }
+        public override int Name { get { return CoreConsts.COMMAND_RESOURCE; } }
 
         public override void InitCommand(IController controller)
         {

@@ -106,7 +106,7 @@ namespace Jalnera.Framework.Cores.Commands
         public const int SUB_ASYNC_LOAD_SCENE = 1;
         public const int SUB_RERTURN_SCENE = 2;
 
-        public override int Name { get { return -3003; } }
+        public override int Name { get { return CoreConsts.COMMAND_SCENE; } }
 
         /// <summary>
         /// Async loads that are still being polled.
@@ -361,7 +361,7 @@ namespace Jalnera.Framework.Cores.Commands
                     if (async.isDone)
                     {
                         CommonValueNotice<string> titleNotice = Pooling<CommonValueNotice<string>>.From();
-                        titleNotice.SetNoticeName(-1007);
+                        titleNotice.SetNoticeName(CoreConsts.FNOTICE_ASYNC_SCENE_COMPLETE);
                         // The title comes from the build index when one is known, otherwise from
                         // the name. An empty title is not sent.
                         if (loadInfo.LoadIndex != -1)

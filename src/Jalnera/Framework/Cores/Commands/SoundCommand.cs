@@ -68,7 +68,7 @@ namespace Jalnera.Framework.Cores.Commands
         /// </summary>
         SoundPlayerComponent GetSoundPlayerInstance()
         {
-            var obj = mAudioPool.FromComponentPool(-7000,
+            var obj = mAudioPool.FromComponentPool(CoreConsts.POOL_ASSET_SOUND,
                 ref m_SoundPrefab, null, true);
             obj.gameObject.SetActive(true);
             return obj;
@@ -79,7 +79,7 @@ namespace Jalnera.Framework.Cores.Commands
         #region Command Conmmand/浅析声音管理代码
         public override int Name
         {
-            get { return -3005; }
+            get { return CoreConsts.COMMAND_SOUND; }
 
         }
 
@@ -91,8 +91,8 @@ namespace Jalnera.Framework.Cores.Commands
         {
             base.InitCommand(controller);
             mAudioPool = Singletons<GameObjectPoolManager>.Instance;
-            NoticeManagerExtensions.AddNotice(-1019, OnPlaySound);
-            NoticeManagerExtensions.AddNotice(2055, OnSoundPlayOver);
+            NoticeManagerExtensions.AddNotice(CoreConsts.FNOTICE_PLAY_SOUND, OnPlaySound);
+            NoticeManagerExtensions.AddNotice(Consts.NOTICE_REMOVE_SOUND, OnSoundPlayOver);
         }
 
         /// <summary>
@@ -115,8 +115,8 @@ namespace Jalnera.Framework.Cores.Commands
         protected override void Purge()
         {
             base.Purge();
-            NoticeManagerExtensions.RemoveNotice(-1019, OnPlaySound);
-            NoticeManagerExtensions.RemoveNotice(2055, OnSoundPlayOver);
+            NoticeManagerExtensions.RemoveNotice(CoreConsts.FNOTICE_PLAY_SOUND, OnPlaySound);
+            NoticeManagerExtensions.RemoveNotice(Consts.NOTICE_REMOVE_SOUND, OnSoundPlayOver);
             mAudioPool = null;
 
             Utils.Reclaim<string, AudioClip>(ref mSoundsMap, true, false);
@@ -294,7 +294,7 @@ namespace Jalnera.Framework.Cores.Commands
                     if (mBGMSoundPlayers[notice.SoundName] == mSoundPlayerTemp)
                         mBGMSoundPlayers.Remove(notice.SoundName);
                 }
-                mAudioPool.ToPool(-7000, mSoundPlayerTemp, null, false);
+                mAudioPool.ToPool(CoreConsts.POOL_ASSET_SOUND, mSoundPlayerTemp, null, false);
             }
         }
         #endregion

@@ -22,7 +22,7 @@ namespace Jalnera.Framework.Cores.Commands
         /// </summary>
         public override int Name
         {
-            get { return -3001; }
+            get { return CoreConsts.COMMAND_UI; }
         }
 
         public override void InitCommand(IController controller)

@@ -175,7 +175,7 @@ namespace Jalnera.Framework.Cores.Controllers
             // sender. The notice then goes back to the pool.
             CommonValueNotice<int> notice = Pooling<CommonValueNotice<int>>.From();
             notice.NoticeSender = this;
-            notice.Call(-1002, Name);
+            notice.Call(CoreConsts.FNOTICE_COTROLLER_INITED, Name);
             Pooling<CommonValueNotice<int>>.To(notice);
         }
 

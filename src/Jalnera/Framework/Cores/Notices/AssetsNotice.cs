@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using Jalnera.Framework.Tools;
+using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 
@@ -46,7 +47,7 @@ namespace Jalnera.Framework.Cores.Notices
         public void LoadAB(ref string assetPath, bool isCommit, bool isReleaseNotice = true)
         {
             Reinit(ref assetPath, isCommit);
-            Call(103, -3013, 1);
+            Call(Consts.CONTROLLER_RESOURCE, CoreConsts.COMMAND_RESOURCE, ResourceCommand.SUB_LOAD_RES);
             if (isReleaseNotice)
                 Pooling<AssetsNotice>.To(this);
         }
@@ -54,7 +55,7 @@ namespace Jalnera.Framework.Cores.Notices
         public void LoadABConfig(ref string assetPath, bool isCommit, bool isReleaseNotice = true)
         {
             Reinit(ref assetPath, isCommit);
-            Call(103, -3013, 0);
+            Call(Consts.CONTROLLER_RESOURCE, CoreConsts.COMMAND_RESOURCE, ResourceCommand.SUB_LOAD_CONFIG);
             if (isReleaseNotice)
                 Pooling<AssetsNotice>.To(this);
         }
@@ -65,7 +66,7 @@ namespace Jalnera.Framework.Cores.Notices
         public void StartLoad(string loadID, bool isReleaseNotice = true)
         {
             Value = loadID;
-            Call(103, -3013, 2);
+            Call(Consts.CONTROLLER_RESOURCE, CoreConsts.COMMAND_RESOURCE, ResourceCommand.SUB_COMMIT_LOAD);
             if (isReleaseNotice)
                 Pooling<AssetsNotice>.To(this);
         }

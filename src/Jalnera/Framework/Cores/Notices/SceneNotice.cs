@@ -45,7 +45,7 @@ namespace Jalnera.Framework.Cores.Notices
             sceneIndex = sceneIndexValue;
             onLoaded = sceneLoaded;
             this.activeControllerNames = controllers;
-            Singletons<NoticeManager>.Instance.SendCommand(-2001, -3003, this);
+            Singletons<NoticeManager>.Instance.SendCommand(CoreConsts.CONTROLLER_SCENE, CoreConsts.COMMAND_SCENE, this);
             if (isRelease)
                 Pooling<SceneNotice>.To(this);
         }
@@ -123,8 +123,8 @@ namespace Jalnera.Framework.Cores.Notices
         public void ExitGame()
         {
             syncType = SceneSyncType.Back;
-            Singletons<NoticeManager>.Instance.SendCommand(-2001, -3003, this);
-            Call(-2001, -3003, 2);
+            Singletons<NoticeManager>.Instance.SendCommand(CoreConsts.CONTROLLER_SCENE, CoreConsts.COMMAND_SCENE, this);
+            Call(CoreConsts.CONTROLLER_SCENE, CoreConsts.COMMAND_SCENE, SceneCommand.SUB_RERTURN_SCENE);
         }
     }
 

@@ -94,7 +94,7 @@ namespace Jalnera.Framework.Cores.Notices
             // All fields are filled before sending because the handler reads them from this same
             // object.
             SetSubCommand(2);
-            NoticeMgr.SendCommand(-2000, -3005, this);
+            NoticeMgr.SendCommand(CoreConsts.CONTROLLER_CORE, CoreConsts.COMMAND_SOUND, this);
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Jalnera.Framework.Cores.Notices
             if (target == null)
                 return;
             var notice = Pooling<TickUpdaterNotice>.From();
-            notice.SetValueAndSend(-1037,target,true);
+            notice.SetValueAndSend(CoreConsts.FNOTICE_ADD_TICKS_UPDATER,target,true);
             Pooling<TickUpdaterNotice>.To(notice);
         }
 
@@ -26,7 +26,7 @@ namespace Jalnera.Framework.Cores.Notices
             if (target == null)
                 return;
             var notice = Pooling<TickUpdaterNotice>.From();
-            notice.SetValueAndSend(-1038, target, true);
+            notice.SetValueAndSend(CoreConsts.FNOTICE_REMOVE_TICKS_UPDATER, target, true);
             Pooling<TickUpdaterNotice>.To(notice);
         }
     }
