@@ -64,10 +64,9 @@ namespace Jalnera.Game
             IWord wordData = null;
             IWord[] words = this.NeedParseVoice.Words;
             int num = (words != null) ? words.Length : 0;
-            bool flag2 = num == 0;
             // An empty or missing word list falls back to marking every word of the expected
             // sentence wrong.
-            if (flag2)
+            if (num == 0)
             {
                 Tester.Instance.Log(-1, new string[]
                 {
@@ -81,12 +80,10 @@ namespace Jalnera.Game
                 for (int i = 0; i < num; i++)
                 {
                     wordData = words[i];
-                    bool flag3 = wordData != null;
-                    if (flag3)
+                    if (wordData != null)
                     {
                         // Words whose content is "*" are skipped and never added to the report.
-                        bool flag4 = wordData.Content.Equals("*");
-                        if (flag4)
+                        if (wordData.Content.Equals("*"))
                         {
                             Tester.Instance.Log(-1, new string[]
                             {
@@ -250,8 +247,7 @@ namespace Jalnera.Game
                     // Abs makes reversed timestamps count as a positive duration. A zero duration
                     // is replaced by 800 ms so that untimed words still add to the total.
                     int dec = Mathf.Abs(word[i].EndTime - word[i].BeginTime);
-                    bool flag2 = dec == 0;
-                    if (flag2)
+                    if (dec == 0)
                     {
                         dec = 800;
                     }
@@ -263,8 +259,7 @@ namespace Jalnera.Game
                         })
                     });
                     sumWordTime += (float)dec;
-                    bool flag3 = i + 1 >= word.Length;
-                    if (flag3)
+                    if (i + 1 >= word.Length)
                     {
                         // Average seconds per word, counting word durations plus the gaps between
                         // neighbours. Example: two words of 400 ms and 600 ms with a 200 ms gap
@@ -284,8 +279,7 @@ namespace Jalnera.Game
                         // zero gap also becomes 800 ms, so back-to-back words raise the rate value
                         // just as a real pause would.
                         int wordSpace = Mathf.Abs(word[i].EndTime - word[i + 1].BeginTime);
-                        bool flag4 = wordSpace == 0;
-                        if (flag4)
+                        if (wordSpace == 0)
                         {
                             wordSpace = 800;
                         }
@@ -323,8 +317,7 @@ namespace Jalnera.Game
                 // word or none always yields zero pauses.
                 for (int i = 0; i < word.Length; i++)
                 {
-                    bool flag2 = i + 1 >= word.Length;
-                    if (flag2)
+                    if (i + 1 >= word.Length)
                     {
                         Tester.Instance.Log(-1, new string[]
                         {
@@ -340,8 +333,7 @@ namespace Jalnera.Game
                         // A gap counts as a pause only when it is non-zero and at least the
                         // threshold. With a threshold of 2500, a 2500 ms gap counts and a 2499 ms
                         // gap does not.
-                        bool flag3 = wordSpace != 0 && wordSpace >= pauseCountRate;
-                        if (flag3)
+                        if (wordSpace != 0 && wordSpace >= pauseCountRate)
                         {
                             pauseCount++;
                         }

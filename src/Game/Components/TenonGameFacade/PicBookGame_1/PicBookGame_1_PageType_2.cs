@@ -71,8 +71,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_1
                 PlaySound("ts1right");
                 ShowRihgt();
                 SendResult(true, index);
-                int num = ++gamePhase.score;
-                gamePhase.perfectEffect.ShowPerfectEffect(num);
+                gamePhase.perfectEffect.ShowPerfectEffect(++gamePhase.score);
             }
             else
             {
