@@ -59,12 +59,12 @@ public class LittleOHomePage : UIPage
         base.OnOpen(sender, arg);
     }
     /// <summary>
-    /// Closes the popup first, then moves the app state machine to state 1.
+    /// Closes the popup first, then moves the app state machine to the main page state.
     /// </summary>
     protected override void OnClose(object sender = null, IUIEventArg arg = null)
     {
         base.OnClose(sender, arg);
-        FinessECS.SearchComponent<AppFSMComponent>("appFSM").StateName = 1;
+        FinessECS.SearchComponent<AppFSMComponent>("appFSM").StateName = ApplicationStateNames.MAINEST;
     }
     /// <summary>
     /// Shown as a popup over the current page rather than replacing it.

@@ -17,7 +17,7 @@ namespace Jalnera.Game
         /// <summary>
         /// 加快动画速度
         /// </summary>
-        public float timeScale = 0.7f;
+        public float timeScale = TIME_SCALE_FAST;
         /// <summary>
         /// A multi-step swipe moves each step at 0.2 seconds. A single step takes 0.7 seconds.
         /// </summary>

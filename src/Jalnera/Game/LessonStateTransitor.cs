@@ -80,7 +80,7 @@ namespace Jalnera.Game
             var param = Pooling<MissionGameVideoStateParam>.From();
             param.level = lessonData.level;
             param.currentWord = lessonData.lessonID.ToString();
-			fsmComp.StateName = 14;
+			fsmComp.StateName = MissionStateNames.GAME_VIDEO_LESSON;
 			fsmComp.StateParam = param;
 			// Cleared so a later commit must assign lessonData again.
 			lessonData = null;

@@ -145,7 +145,7 @@ namespace Jalnera.Game
             {
                 // Id 99 marks a whole picture-book entry: the name comes from the picture book
                 // table instead of the symbol config.
-                if (curWsId != 99) //为字母的时候
+                if (curWsId != PIC_NAME) //为字母的时候
                 {
                     wsName = mWsSymbolConfig[curWsId.ToString()]["en_name"].str;
                 }

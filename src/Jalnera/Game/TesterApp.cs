@@ -278,7 +278,7 @@ namespace Jalnera.Game
             videoGameState.currentWord = currentWord;
             // StateName is set before StateParam, the same order the caller's state switch is
             // given here.
-            gStateMachine.StateName = 14;
+            gStateMachine.StateName = MissionStateNames.GAME_VIDEO_LESSON;
             gStateMachine.StateParam = videoGameState;
         }
 

@@ -262,7 +262,7 @@ namespace Jalnera.Framework.Loaders
             // Only status 200 counts as success. Any other status is retried until RetryCount
             // reaches retryMax; with retryMax 5, the first four such responses restart the load
             // and the fifth goes to LoadFailed.
-            if ( null != mRequester.downloadHandler && mRequester.responseCode == 200 )
+            if ( null != mRequester.downloadHandler && mRequester.responseCode == HTTP_REQUEST_STATU_200 )
             {
                 Loaded();
 
