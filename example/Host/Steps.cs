@@ -49,8 +49,8 @@ namespace Host
 		/// <summary>Prints each page that the game opens or closes (its notices 3094 and 2040).</summary>
 		public static void Watch()
 		{
-			Singletons<NoticeManager>.Instance.Register(3094, (ref INotice n) => Console.WriteLine("host: opened " + (n as IValueHolder<string>)?.GetValue()));
-			Singletons<NoticeManager>.Instance.Register(2040, (ref INotice n) => Console.WriteLine("host: closed " + (n as IValueHolder<string>)?.GetValue()));
+			Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_UI_OPENING, (ref INotice n) => Console.WriteLine("host: opened " + (n as IValueHolder<string>)?.GetValue()));
+			Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_UI_CLOSED, (ref INotice n) => Console.WriteLine("host: closed " + (n as IValueHolder<string>)?.GetValue()));
 		}
 
 		public static bool Run(string step, float seconds)
@@ -96,7 +96,7 @@ namespace Host
 						"m_btnGoBack", () => View<PicbookMainPage>("PicbookMainPage") == null && ((Button)Field(View<PicbookSelectPage>("PicbookSelectPage"), "m_btnGoBack"))?.interactable == true, seconds)
 						&& TapThen(() => { var page = View<PicbookSelectPage>("PicbookSelectPage"); return page == null ? null : ((ISlideUnit[])Field(page, "m_Items"))
 							.Cast<PicbookViewUnit>().OrderBy(u => u.Position2D.x).ElementAt(1).childItem; }, "m_selfBtn", () => View<PicbookMainPage>("PicbookMainPage") != null
-							&& Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>(207).PicbookData.bookType != 1, seconds);
+							&& Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).PicbookData.bookType != 1, seconds);
 				case "parents":
 					return Entrance(2, ApplicationStateNames.PARENTS_CENTER, () => View<IView>("ParentCenterPage") != null, seconds);
 				case "store": // the user overview's entrances -> their pages
@@ -117,19 +117,19 @@ namespace Host
 				case "result": // the evaluation result's start button -> the result closed, the trial course received (an hour on the account)
 					// and the course status that follows it in (the main page's card: the evaluated level's lesson)
 					return TapThenAnswer(() => Part<EvaluatingResult>(View<EvaluatingPage>("EvaluatingPage")), "m_StartGame", NetCommonCommand.SUB_GET_COURSE_STATUS,
-						() => View<EvaluatingPage>("EvaluatingPage") == null && ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview?.course_total > 0, seconds);
+						() => View<EvaluatingPage>("EvaluatingPage") == null && ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).UserOverview?.course_total > 0, seconds);
 				case "lessons": // the user overview's lessons entrance, once the main page's course status is in (its card's lesson)
 					// -> the lesson page, its levels and the shown level's lessons
-					return TapThen(() => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).MainItemData == null ? null : Entrance("LessonsEntrance"), "m_Button",
+					return TapThen(() => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).MainItemData == null ? null : Entrance("LessonsEntrance"), "m_Button",
 						() => View<LessonsPage>("LessonsPage")?.ShownLevel > 0, seconds);
 				case "item": // the lesson page's item of the server's current lesson -> the lesson's mission state (or the window that stops it)
 					return TapThen(() => Array.Find(View<LessonsPage>("LessonsPage")?.GetComponentsInChildren<LessonsItemRender>() ?? new LessonsItemRender[0], item =>
 						((LessonViewItemData)Field(item, "mData"))?.lessonID.ToString()
-						== ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).Words[0]), "lessonBtn", LessonTaken, seconds);
+						== ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).Words[0]), "lessonBtn", LessonTaken, seconds);
 				case "lesson": // the main page's recommended lesson card, once its lesson is in and the entrances that its tap hides are open
 					// -> the lesson's mission state (or the window that stops it)
 					return TapThen(() => { var card = Part<MainestLessonCardComponent>(View<MainestPage>("MainestPage")); return card == null
-						|| ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).MainItemData == null || View<IView>("TopicEntrancesWidget") == null ? null
+						|| ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).MainItemData == null || View<IView>("TopicEntrancesWidget") == null ? null
 						: Shown((Button)Field(card, "m_StartLessonBtn")); },
 						null, LessonTaken, seconds);
 				case "play": // the lesson taken, answered through to its study report (LessonSteps)
@@ -354,9 +354,9 @@ namespace Host
 		{
 			bool answered = false;
 			NoticeDelegate onAnswer = (ref INotice n) => answered |= (n as INetResultNotice)?.NetTaskID == netTask;
-			Singletons<NoticeManager>.Instance.Register(2023, onAnswer);
+			Singletons<NoticeManager>.Instance.Register(Consts.NOTICE_NET_COMMON, onAnswer);
 			bool done = TapThen(holder, field, () => answered && reached(), seconds);
-			Singletons<NoticeManager>.Instance.Unregister(2023, onAnswer);
+			Singletons<NoticeManager>.Instance.Unregister(Consts.NOTICE_NET_COMMON, onAnswer);
 			return done;
 		}
 	}

@@ -10,6 +10,7 @@ using Jalnera.Framework.Tools;
 using Jalnera.Game;
 using UnityEngine;
 using Xunit;
+using Jalnera.Framework;
 
 namespace Game.Tests
 {
@@ -53,7 +54,7 @@ namespace Game.Tests
             StandInHost.RunSeconds(1f);
 
             var used = Pooling<CommonValueNotice<float>>.From();
-            used.Call(116, 1032, GameTimeToolCommand.SUB_GET_USE_TIME_IN_PURSE, 0f, false);
+            used.Call(Consts.CONTROLLER_GAMETIMER, Consts.COMMAND_GAME_TIME, GameTimeToolCommand.SUB_GET_USE_TIME_IN_PURSE, 0f, false);
             Assert.InRange(used.Value, 0.9f, 1.05f);
 
             // started again while it counts: the time is still added once a frame
@@ -61,7 +62,7 @@ namespace Game.Tests
             start.StartTimer(true);
             Pooling<GameTimeNotice>.To(start);
             StandInHost.RunSeconds(1f);
-            used.Call(116, 1032, GameTimeToolCommand.SUB_GET_USE_TIME_IN_PURSE, 0f, false);
+            used.Call(Consts.CONTROLLER_GAMETIMER, Consts.COMMAND_GAME_TIME, GameTimeToolCommand.SUB_GET_USE_TIME_IN_PURSE, 0f, false);
             Assert.InRange(used.Value, 0.9f, 1.05f);
         }
 
@@ -72,7 +73,7 @@ namespace Game.Tests
             NoticeDelegate handler = (ref INotice n) => seen = (n as CommonValueNotice<int>).Value;
             (-1002).AddNotice(handler);
             var notice = Pooling<CommonValueNotice<int>>.From();
-            notice.Call(-1002, 42);
+            notice.Call(CoreConsts.FNOTICE_COTROLLER_INITED, 42);
             Pooling<CommonValueNotice<int>>.To(notice);
             Pooling<CommonValueNotice<int>>.To(notice);
 
@@ -166,12 +167,12 @@ namespace Game.Tests
             Singletons<ControllerManager>.Instance.DeactiveController(116);
             var start = Pooling<GameTimeNotice>.From();
             start.StartTimer(true);
-            Singletons<NoticeManager>.Instance.SendCommand(999, 1032, start);
+            Singletons<NoticeManager>.Instance.SendCommand(999, Consts.COMMAND_GAME_TIME, start);
             StandInHost.RunSeconds(0.5f);
 
             Singletons<ControllerManager>.Instance.ActiveController(116);
             var used = Pooling<CommonValueNotice<float>>.From();
-            used.Call(116, 1032, GameTimeToolCommand.SUB_GET_USE_TIME_IN_PURSE, -1f, false);
+            used.Call(Consts.CONTROLLER_GAMETIMER, Consts.COMMAND_GAME_TIME, GameTimeToolCommand.SUB_GET_USE_TIME_IN_PURSE, -1f, false);
             Assert.Equal(0f, used.Value);
         }
 

@@ -20,9 +20,9 @@ namespace Game.Tests
 	/// flows count them.</summary>
 	public class LessonTests : HostTests
 	{
-		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
 
-		static ProxyEnMissions Missions => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+		static ProxyEnMissions Missions => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 
 		/// <summary>The account's overview, as the server tells it (asked with the game's token).</summary>
 		JToken ServerUser() => ServerResult($"v1/common/getUserInfo?user_id={Profile.UserId}&child_id={Profile.ChildID}");

@@ -48,7 +48,7 @@ namespace Game.Tests
 
 		protected override string Player => m_Player;
 
-		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
 
 		/// <summary>What the missions proxy tells: 409, the main page's course status (v1/Engame/getCourseStatus, asked from
 		/// within the answer of v1/common/getUserInfo).</summary>
@@ -61,7 +61,7 @@ namespace Game.Tests
 		public void PhoneLoginWithWrongThenRightCode()
 		{
 			Start();
-			ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).Register(this);
+			ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).Register(this);
 			Assert.True(Steps.Run("start", 30));
 			Assert.True(StandInHost.RunUntil(() => m_CourseStatus > 0, 10));
 			Assert.True(Steps.Run("account", 30));

@@ -105,12 +105,12 @@ namespace Game.Tests
 			AssetBundlesManager.SetClientConfigsABName("main_confs/main_confs.ab");
 			foreach (string bundle in new[] { "main_confs/main_confs.ab", Consts.AB_VIDEOGAME_CONIG })
 				Singletons<AssetBundlesManager>.Instance.AddABConfig(bundle, AssetBundle.LoadFromFile(Path.Combine(server.Folder, "files", bundle)));
-			ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208).InitProxy();
+			ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).InitProxy();
 			FinessECS.UpdateEntitas("NetEntitas", null, new NetLoginInfoComponent());
 			Singletons<NetDistributer>.Instance.SetServer("http://127.0.0.1", server.Port.ToString());
-			2023.AddNotice(OnResult);
-			2035.AddNotice(OnResult);
-			ApplicationExtensions.GetDataProxy<ProfileProxy>(200).Register(this);
+			Consts.NOTICE_NET_COMMON.AddNotice(OnResult);
+			Consts.NOTICE_NET_CHILD.AddNotice(OnResult);
+			ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).Register(this);
 		}
 
 		public void Dispose() => TestWorld.Restore();
@@ -149,7 +149,7 @@ namespace Game.Tests
 		{
 			INetGameNotice notice = IOCExtensions.Resolve<INetGameNotice>("NetGameNotice");
 			((ILevelValue)notice).Level = level;
-			((ICommandParam)notice).SendCommand(101, 1029, NetGameCommand.SUB_GET_CHILD_COURSE_PROGRESS);
+			((ICommandParam)notice).SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_GAME_DATA, NetGameCommand.SUB_GET_CHILD_COURSE_PROGRESS);
 		}
 
 		/// <summary>The login page's way: the code sent to the phone, a login with phone and code, and for a new phone
@@ -166,7 +166,7 @@ namespace Game.Tests
 				var register = Pooling<NetNotice>.From();
 				register.CellPhone = phone;
 				register.MessageCode = code;
-				login = Answer(2023, NetCommonCommand.SUB_LOGIN, () => register.SendCommand(101, 1025, NetCommonCommand.SUB_REGISTER));
+				login = Answer(2023, NetCommonCommand.SUB_LOGIN, () => register.SendCommand(Consts.CONTROLLER_NET, Consts.COMMAND_NET_COMMON, NetCommonCommand.SUB_REGISTER));
 			}
 			Assert.True(login.ok);
 			return (UserDataInfo)login.result;
@@ -177,7 +177,7 @@ namespace Game.Tests
 		{
 			UserDataInfo user = LogIn("13800000003");
 			Answer(2035, NetChildCommand.SUB_GET_CHILD_INFORMATION, () => "GetChildInformationFromServer".Var(user.client_user_id).VarEnd<IProfileNetNotice>("NetNotice"));
-			var missions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+			var missions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 			Await(2088, () => "GetNetNextGame".Var(1).Var(true).VarEnd<INetGameNotice>("NetGameNotice"));
 			Await(3209, () => GetCourseProgress(1));
 			Assert.False(missions.GetCourseProgressDataByID(1, 101).IsCompleted);

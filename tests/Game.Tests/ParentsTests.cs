@@ -61,7 +61,7 @@ namespace Game.Tests
 			Start("start", "account", "login", "store", "gate", "buy", "pay");
 			string order = ApplicationExtensions.GetDataProxy<ProxyApplicatoin>(ApplicationProxys.ApplicatoinData).Purchaser.OrderId;
 			Assert.Equal("NOTPAY", (string)ServerResult($"v1/Subscribe/getOrderQuery?serial_no={order}")["trade_state"]);
-			Assert.Equal(0, ApplicationExtensions.GetDataProxy<ProfileProxy>(200).UserOverview.course_total);
+			Assert.Equal(0, ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).UserOverview.course_total);
 			Assert.Equal(0, (int)ServerResult("v1/common/getUserInfo?")["course_total"]);
 		}
 
@@ -176,7 +176,7 @@ namespace Game.Tests
 			Assert.True(StandInHost.RunUntil(() => LockPage() != null, 10));
 			StandInHost.RealTime = true;
 			Assert.True(StandInHost.RunUntil(() => lockGame.time == 0, 10)); // the server's time left, after the lock sent it
-			Assert.Equal(6 * 3600, ApplicationExtensions.GetDataProxy<ProfileProxy>(200).LockResidueTime);
+			Assert.Equal(6 * 3600, ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).LockResidueTime);
 		}
 	}
 }

@@ -263,7 +263,7 @@ namespace Game.Tests
 				return bubble;
 			}
 
-			NoticeManagerExtensions.Dispatch(2134);
+			NoticeManagerExtensions.Dispatch(Consts.NOTICE_VIDEO_GAME_NEXT);
 			Tap(Bubble(w => w == 0));
 			PicBookGame_2_ClickInfo other = Bubble(w => w != 0);
 			Tap(other);
@@ -271,10 +271,10 @@ namespace Game.Tests
 			Assert.Equal("1", phase.scoreText.text);
 			for (int word = 1; word < 3; word++)
 			{
-				NoticeManagerExtensions.Dispatch(2134);
+				NoticeManagerExtensions.Dispatch(Consts.NOTICE_VIDEO_GAME_NEXT);
 				Tap(Bubble(w => w == word));
 			}
-			NoticeManagerExtensions.Dispatch(2134);
+			NoticeManagerExtensions.Dispatch(Consts.NOTICE_VIDEO_GAME_NEXT);
 			Assert.Equal("3", phase.scoreText.text);
 			StandInHost.RunSeconds(2.5f);
 			Assert.Equal("jiesuan", phase.resultAni.state.GetCurrent(0).ToString());
@@ -295,7 +295,7 @@ namespace Game.Tests
 			games.DestroyGamePrefab(quick.ReadyNoticeName);
 			StandInHost.Frame();
 			var answers = new List<(bool right, int index)>(); // what the lesson hears of each answer (notice 2135)
-			2135.AddNotice((ref INotice n) => answers.Add((((Picbook1ResultNotice)n).IsRight, ((Picbook1ResultNotice)n).AnsId)));
+			Consts.NOTICE_VIDEO_GAME_RESULT.AddNotice((ref INotice n) => answers.Add((((Picbook1ResultNotice)n).IsRight, ((Picbook1ResultNotice)n).AnsId)));
 			GameFoundation game = Play(QuestionGame());
 			var phase = game.GetPhase<PicBookGame_1_GamePhase>();
 			PicBookGame_1_PageType_1 Page() => game.GetComponentsInChildren<PicBookGame_1_PageType_1>().Single(p => p._canClick);
@@ -306,11 +306,11 @@ namespace Game.Tests
 			Tap(Page().quePicList[1]);
 			Assert.Equal(1, phase.score);
 			// question 2 on the other page: a wrong answer
-			NoticeManagerExtensions.Dispatch(2134);
+			NoticeManagerExtensions.Dispatch(Consts.NOTICE_VIDEO_GAME_NEXT);
 			StandInHost.RunSeconds(2.5f);
 			Singletons<MouseInputer>.Instance.OpenInput();
 			Tap(Page().quePicList[0]);
-			NoticeManagerExtensions.Dispatch(2134);
+			NoticeManagerExtensions.Dispatch(Consts.NOTICE_VIDEO_GAME_NEXT);
 			Assert.Equal(new[] { (true, 1), (false, 0) }, answers);
 			Assert.Equal(0, phase.score);
 			games.PassGame(game.ReadyNoticeName);
@@ -440,7 +440,7 @@ namespace Game.Tests
 		sealed class SavedEvaluations : Command
 		{
 			public readonly List<string> Results = new List<string>();
-			public override int Name => 1045;
+			public override int Name => Consts.COMMAND_NET_EVALUATING;
 			public override void Execute(ICommandParam param) => Results.Add(((ITextValue)param).TextResult);
 		}
 

@@ -75,9 +75,9 @@ namespace Game.Tests
 			Assert.Equal(("3/3", "The ball goes up"), (autoPanel.m_CardIndex.text, autoPanel.m_CardContent.text));
 
 			Assert.True(Steps.Run("followread", 60));
-			var missions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+			var missions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 			Assert.Equal(7, missions.TotalOnePicbookReadingScore[1]); // 1 + 3 + 3
-			Assert.Equal(7, PlayerPrefs.GetInt(ApplicationExtensions.GetDataProxy<ProfileProxy>(200).ChildID + "1"));
+			Assert.Equal(7, PlayerPrefs.GetInt(ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE).ChildID + "1"));
 
 			StandInHost.RealTime = true; // the select page asks the server again
 			Assert.True(Steps.Run("book2", 40));

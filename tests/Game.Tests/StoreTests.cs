@@ -17,7 +17,7 @@ namespace Game.Tests
 	{
 		readonly List<int> m_Notices = new List<int>();
 
-		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+		static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(Consts.PROXY_PROFILE);
 
 		/// <summary>What the modules' data tells its observers (the activity buttons' open and close notices among them).</summary>
 		public void Notify(INotice body) => m_Notices.Add(body?.Name ?? 0);
@@ -38,7 +38,7 @@ namespace Game.Tests
 			Assert.Equal(("购买30课时", "¥399"), (((Text)Get(pay, "m_Title")).text, ((Text)Get(pay, "m_NowPrice")).text));
 
 			Assert.True(Steps.Run("pay", 30));
-			Purchaser order = ApplicationExtensions.GetDataProxy<ProxyApplicatoin>(210).Purchaser;
+			Purchaser order = ApplicationExtensions.GetDataProxy<ProxyApplicatoin>(Consts.PROXY_APP).Purchaser;
 			Assert.Equal(7, order.ActivityID);
 			Assert.NotEqual("", order.OrderId);
 			Assert.False((bool)Server("v1/UserOrder/getIsPayer"));
