@@ -33,13 +33,13 @@ namespace Jalnera.Framework
             // reference to it should be kept beyond this call.
             CommonValueNotice<bool> notice = Pooling<CommonValueNotice<bool>>.From(null);
             ((IValueHolder<bool>)notice).SetValueAndSend(CoreConsts.FNOTICE_APPLICATION_PAUSE, pause, false);
-            Pooling<CommonValueNotice<bool>>.To(notice as CommonValueNotice<bool>, null);
+            Pooling<CommonValueNotice<bool>>.To(notice, null);
         }
         protected virtual void OnApplicationFocus(bool focus)
         {
             CommonValueNotice<bool> notice = Pooling<CommonValueNotice<bool>>.From(null);
             ((IValueHolder<bool>)notice).SetValueAndSend(CoreConsts.FNOTICE_APPLICATION_FOCUS, focus, false);
-            Pooling<CommonValueNotice<bool>>.To(notice as CommonValueNotice<bool>, null);
+            Pooling<CommonValueNotice<bool>>.To(notice, null);
         }
 
  

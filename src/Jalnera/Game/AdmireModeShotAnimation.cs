@@ -110,7 +110,7 @@ namespace Jalnera.Game
 
             mCustomShotData = CustomShotData.Instance;
             // The current value is passed as the default, so it is kept if no handler answers.
-            mCustomShotData.isShowRole = (bool)IOCManager.Emit(ICommand.GET_IS_SHOW_SHOT_ANIMATION, mCustomShotData.isShowRole, "GetBoolNotice", "");
+            mCustomShotData.isShowRole = IOCManager.Emit(ICommand.GET_IS_SHOW_SHOT_ANIMATION, mCustomShotData.isShowRole, "GetBoolNotice", "");
             // A zero scale hides the whole panel without deactivating it, so notices are still
             // received.
             transform.localScale = mCustomShotData.isShowRole ? Vector3.one : Vector3.zero;
@@ -120,12 +120,12 @@ namespace Jalnera.Game
             mStateList = new List<int>();
             mShots = new List<SkeletonGraphicPlay>();
 
-            IsFromLesson = (bool)IOCManager.Emit(ICommand.GET_IS_FROM_LESSON, IsFromLesson, "GetBoolNotice", "");
-            IsExperience = (bool)IOCManager.Emit(ICommand.GET_IS_EXPERIENCE, IsExperience, "GetBoolNotice", "");
-            IsFromNavigation = (bool)IOCManager.Emit(ICommand.GET_IS_FROM_NAVIGATION, IsExperience, "GetBoolNotice", "");
+            IsFromLesson = IOCManager.Emit(ICommand.GET_IS_FROM_LESSON, IsFromLesson, "GetBoolNotice", "");
+            IsExperience = IOCManager.Emit(ICommand.GET_IS_EXPERIENCE, IsExperience, "GetBoolNotice", "");
+            IsFromNavigation = IOCManager.Emit(ICommand.GET_IS_FROM_NAVIGATION, IsExperience, "GetBoolNotice", "");
 
             var settingName = "";
-            settingName = (string)IOCManager.Emit(ICommand.GET_SHOT_CONFIG_NAME, settingName, "GetStringNotice", "");
+            settingName = IOCManager.Emit(ICommand.GET_SHOT_CONFIG_NAME, settingName, "GetStringNotice", "");
             InitShotAnimationConfig(settingName);
             //解析肖像动画并初始化
             InitShotAnimation();
@@ -277,7 +277,7 @@ namespace Jalnera.Game
             mCustomShotData.Skeletons.Clear();
             // The list passed in is only the default answer, so clearing it first discards any
             // stale entries.
-            mCustomShotData.Skeletons = (List<RoleInstrumentController>)IOCManager.Emit("GetSkeletons", mCustomShotData.Skeletons, "GetRoleInstrumentControllerNotice", "");
+            mCustomShotData.Skeletons = IOCManager.Emit("GetSkeletons", mCustomShotData.Skeletons, "GetRoleInstrumentControllerNotice", "");
         }
 
         #region 播放人物肖像动画

@@ -184,7 +184,7 @@ namespace Jalnera.Game
                     var uiArg = UIArg.CreateArg(mPartsUIAgent.UIName, mPartsUIAgent.ABName,
                                   mPartsUIAgent.OnUIOpenCallback
                                   );
-                    var sender = mPartsUIAgent.UISender == null ? this : (object)mPartsUIAgent.UISender;
+                    var sender = mPartsUIAgent.UISender == null ? this : mPartsUIAgent.UISender;
                     UIService<UIManager>.Instance.OpenUI(sender,
                                   uiArg);
                 }

@@ -397,7 +397,7 @@ namespace Jalnera.Game
 
             ClientLockDownTimeNotice clientLockDownTimeNotice = Pooling<ClientLockDownTimeNotice>.From();
             // Passes setTime, 1200 by default, as the next allowed play time after the rest.
-            clientLockDownTimeNotice.SetTimeForClientLock((float)setTime);
+            clientLockDownTimeNotice.SetTimeForClientLock(setTime);
             Pooling<ClientLockDownTimeNotice>.To(clientLockDownTimeNotice);
 
             Singletons<NoticeManager>.Instance.SendNotice((int)NoticeID.LockGameScreenClose);

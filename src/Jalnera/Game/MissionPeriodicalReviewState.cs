@@ -73,7 +73,7 @@ namespace Jalnera.Game
                 // state.
                 UIService<UIManager>.Instance.GetView<TransferPage>("TransferPage", false).IsShowWater = false;
 
-                notice.ChangeFSMState((int)MissionStateNames.TRANSITION, pp, true);
+                notice.ChangeFSMState(MissionStateNames.TRANSITION, pp, true);
 
 
 

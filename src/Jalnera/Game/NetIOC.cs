@@ -650,7 +650,7 @@ namespace Jalnera.Game
             string cellPhone = "SendMessageCodeForLogin".GetVar(default(string));
             MSGType msgType = "SendMessageCodeForLogin".GetVar(MSGType.LOGIN_REGISTER);
             "SendMessageCodeForLogin".ReleaseVars();
-            (notice as ICellphoneInfoValue).CellPhone = cellPhone;
+            notice.CellPhone = cellPhone;
             notice.ViewMSGType = msgType;
             target = (I)notice;
         }
@@ -1093,7 +1093,7 @@ namespace Jalnera.Game
 
             IProfileNetNotice notice = this.Resolve<IProfileNetNotice>("NetNotice", "");
             notice.ResetChildDataInfo();
-            (notice as IChildDataNotice).ChildInfo.client_user_id = userId.IsNullOrEmpty() ? mNetLoginComponent.accountID : userId;
+            notice.ChildInfo.client_user_id = userId.IsNullOrEmpty() ? mNetLoginComponent.accountID : userId;
             target = (I)notice;
         }
 
@@ -1118,8 +1118,8 @@ namespace Jalnera.Game
         private void LoginNormal<I>(ref I target)
         {
             IProfileNetNotice notice = this.Resolve<IProfileNetNotice>("NetNotice", "");
-            (notice as ICellphoneInfoValue).MessageCode = mNetLoginComponent.msgCode;
-            (notice as ICellphoneInfoValue).CellPhone = mNetLoginComponent.cellPhone;
+            notice.MessageCode = mNetLoginComponent.msgCode;
+            notice.CellPhone = mNetLoginComponent.cellPhone;
             notice.WeChatCode = mNetLoginComponent.wechatCode;
             target = (I)notice;
         }
@@ -1130,7 +1130,7 @@ namespace Jalnera.Game
         private void LoginByAccessToken<I>(ref I target)
         {
             IProfileNetNotice notice = this.Resolve<IProfileNetNotice>("NetNotice", "");
-            (notice as ICellphoneInfoValue).CellPhone = mNetLoginComponent.cellPhone;
+            notice.CellPhone = mNetLoginComponent.cellPhone;
             notice.Cert = mNetLoginComponent.accessToken;
             target = (I)notice;
         }

@@ -14,7 +14,7 @@ namespace Jalnera.Game
             }else {
                 result.result = string.Empty;
             }
-            var payDataInfo = result as PayDataInfo;
+            var payDataInfo = result;
             CheckReceivedGift(ref payDataInfo);
             return payDataInfo;
         }

@@ -56,7 +56,7 @@ namespace Jalnera.Game
         {
             Singletons<NoticeManager>.Instance.SendNotice(Consts.NOTICE_MASK_TRANSFER_END);
             gameObject.SetActive(false);
-            ((Component)m_UIReadyToShow).transform.SetParent(mParentTFPrev);
+            m_UIReadyToShow.transform.SetParent(mParentTFPrev);
             SetMaskUISize(0, 0);
         }
 
@@ -77,11 +77,11 @@ namespace Jalnera.Game
             gameObject.SetActive(true);
             SetMaskUISize(0, 0);
             m_UIReadyToShow = (param as IValueHolder<IView>).GetValue();
-            mParentTFPrev = ((Component)m_UIReadyToShow).transform.parent;
-            ((Component)m_UIReadyToShow).transform.SetParent(transform);
-            if (!((Component)m_UIReadyToShow).gameObject.activeSelf)
+            mParentTFPrev = m_UIReadyToShow.transform.parent;
+            m_UIReadyToShow.transform.SetParent(transform);
+            if (!m_UIReadyToShow.gameObject.activeSelf)
             {
-                ((Component)m_UIReadyToShow).gameObject.SetActive(true);
+                m_UIReadyToShow.gameObject.SetActive(true);
             }
             SetMaskValue();
             m_ShowEffect.StartEffect();

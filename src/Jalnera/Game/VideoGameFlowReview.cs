@@ -104,7 +104,7 @@ namespace Jalnera.Game
 
             // Game sort decides the entry point: 1 plays the intro, 2 skips straight to the
             // mission games, 3 means they are done and jumps to the review rounds.
-            curIndex = (int)mProxyEnMissions.GetCurGameSort();
+            curIndex = mProxyEnMissions.GetCurGameSort();
             if (curIndex == 1)
             {
                 m_VideoGameManager.FullScreenPlayerController.IsCanPlay = false;
@@ -189,7 +189,7 @@ namespace Jalnera.Game
             {
                 // Outside experience mode the saved game sort drives the round count, so sort 3
                 // gives wordIndex 2 and ends the game rounds.
-                wordIndex = (int)mProxyEnMissions.GetCurGameSort() - 1;
+                wordIndex = mProxyEnMissions.GetCurGameSort() - 1;
             }
 
             m_VideoGameManager.IsVisable = true;
@@ -458,7 +458,7 @@ namespace Jalnera.Game
                 {
                     //通知增加星星
                     CommonValueNotice<int> noticeParam = Pooling<CommonValueNotice<int>>.From();
-                    noticeParam.Value = (int)mProxyEnMissions.CurStudyGroupId;
+                    noticeParam.Value = mProxyEnMissions.CurStudyGroupId;
                     noticeParam.SetSubCommand((int)ProxyEnMissions.ProxyTypeEum.StarControl);
                     mNoticeManager.SendCommand(NoticeEnum.BigModulStarControl, NoticeEnum.AddStar, noticeParam);
                     Pooling<CommonValueNotice<int>>.To(noticeParam);

@@ -406,7 +406,7 @@ namespace Jalnera.Game
             isTAIParse = true;
             isStartVoice = false;
             IAssessmentReport assessmentReport = new AssessmentReport();
-            assessmentReport.EvalType = (int)mEvalType;
+            assessmentReport.EvalType = mEvalType;
             Tester.Instance.Log(EDebugColor.log, "log: [录音容器]：开始解析数据");
             // With no SDK result, a zero-score report is set one update later; Init is not run on
             // this path.

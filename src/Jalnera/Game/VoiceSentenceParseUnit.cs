@@ -258,13 +258,13 @@ namespace Jalnera.Game
                             dec.ToString()
                         })
                     });
-                    sumWordTime += (float)dec;
+                    sumWordTime += dec;
                     if (i + 1 >= word.Length)
                     {
                         // Average seconds per word, counting word durations plus the gaps between
                         // neighbours. Example: two words of 400 ms and 600 ms with a 200 ms gap
                         // give (1000 + 200) / 1000 / 2 = 0.6.
-                        speechRate = (sumWordTime + sumWordSpaceTime) / 1000f / (float)word.Length;
+                        speechRate = (sumWordTime + sumWordSpaceTime) / 1000f / word.Length;
                         Tester.Instance.Log(-1, new string[]
                         {
                             "log:  [ i + 1 ]语速：".Append(new string[]
@@ -290,7 +290,7 @@ namespace Jalnera.Game
                                 wordSpace.ToString()
                             })
                         });
-                        sumWordSpaceTime += (float)wordSpace;
+                        sumWordSpaceTime += wordSpace;
                     }
                 }
                 result = speechRate;

@@ -1028,7 +1028,7 @@ namespace Jalnera.Applications.UI
 
             Vector3 final;
 
-            switch ((int)mEffectFields.updateType)
+            switch (mEffectFields.updateType)
             {
                 case (int)EffectUpdateType.Lerp:
                     final = Vector3.Lerp(StartAnchoredPosition, TargetAnchoredPosition, mVal);
@@ -1158,7 +1158,7 @@ namespace Jalnera.Applications.UI
 
             Vector2 final;
 
-            switch ((int)mEffectFields.updateType)
+            switch (mEffectFields.updateType)
             {
                 case (int)EffectUpdateType.Lerp:
                     // Size is kept as Vector3 and the result stored as Vector2, so the z part is

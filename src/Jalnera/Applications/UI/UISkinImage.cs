@@ -46,7 +46,7 @@ namespace Jalnera.Applications.UI
         public void ResetSkin()
         {
             Image target = mUITheme.GetUI();
-            RectTransform rectTf = (target as Graphic).rectTransform;
+            RectTransform rectTf = target.rectTransform;
             // Restores the layout captured in CheckRectTransform and allows it to be captured
             // again on the next update.
             m_RectOffset.ResetTFFromRaw(ref rectTf);
@@ -75,7 +75,7 @@ namespace Jalnera.Applications.UI
             if (!IsSkinTFChanged) {
                 if (target != null) {
                     IsSkinTFChanged = true;
-                    RectTransform rectTf = (target as Graphic).rectTransform;
+                    RectTransform rectTf = target.rectTransform;
                     m_RectOffset.InitRaw(ref rectTf);
                     m_RectOffset.CheckRectOffset(ref rectTf);
                     m_RectOffset.CheckRectScale(ref rectTf);

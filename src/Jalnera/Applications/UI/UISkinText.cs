@@ -47,7 +47,7 @@ namespace Jalnera.Applications.UI
                     m_Text.text = string.Empty;
                 }
                 GExtension.Visible(target, true);
-                RectTransform rectTf = (target as Graphic).rectTransform;
+                RectTransform rectTf = target.rectTransform;
                 m_RectOffset.ResetTFFromRaw(ref rectTf);
             }
             IsSkinTFChanged = false;
@@ -75,7 +75,7 @@ namespace Jalnera.Applications.UI
             if (!IsSkinTFChanged) {
                 if (target != null) {
                     IsSkinTFChanged = true;
-                    RectTransform rectTf = (target as Graphic).rectTransform;
+                    RectTransform rectTf = target.rectTransform;
                     m_RectOffset.InitRaw(ref rectTf);
                     m_RectOffset.CheckRectOffset(ref rectTf);
                     m_RectOffset.CheckRectScale(ref rectTf);

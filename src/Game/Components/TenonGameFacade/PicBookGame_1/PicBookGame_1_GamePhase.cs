@@ -102,7 +102,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_1
         /// </summary>
         private void OnClicked(InputData arg0)
         {
-            _pageList[0].ClickGameGo(((Component)arg0.target).gameObject);
+            _pageList[0].ClickGameGo(arg0.target.gameObject);
             _isClicked = true;
         }
 

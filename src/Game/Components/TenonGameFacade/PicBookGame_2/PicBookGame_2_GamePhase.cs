@@ -93,7 +93,7 @@ namespace Game.Components.TenonGameFacade.PicBookGame_2
         private void OnClicked(InputData arg0)
         {
             if (!_canClick) return;
-            GameObject go = arg0.target.gameObject as GameObject;
+            GameObject go = arg0.target.gameObject;
             PicBookGame_2_ClickInfo info = go.GetComponent<PicBookGame_2_ClickInfo>();
             if (info.bubbleIndex == _picIndex)
             {

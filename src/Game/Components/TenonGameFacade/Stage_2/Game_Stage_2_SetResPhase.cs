@@ -32,7 +32,7 @@ namespace Game.Components.TenonGameFacade.Stage_2
         void InitWordData()
         {
             var proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(ProxyNames.EnMissions);
-            var tempList = Singletons<AllLettersData>.Instance.GetReviewList(5, (int)proxyEnMissions.ReviewGroupId, 2);
+            var tempList = Singletons<AllLettersData>.Instance.GetReviewList(5, proxyEnMissions.ReviewGroupId, 2);
             for (int i = 0; i < tempList.Size; i++)
             {
                 var key = tempList.Keys[i];

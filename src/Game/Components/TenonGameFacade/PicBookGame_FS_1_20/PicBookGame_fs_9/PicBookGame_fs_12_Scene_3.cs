@@ -51,10 +51,10 @@ namespace Game.Components.TenonGameFacade.PicBookGame_FS_1_20.PicBookGame_fs_9
             for (int i = 0; i < paiziList.Count; i++)
             {
                 var z = UnityEngine.Random.Range(0, _tempPosList.Count);
-                paiziList[i].transform.position = _tempPosList[(int)z];
+                paiziList[i].transform.position = _tempPosList[z];
                 // _landPosList[i] is plate i's shuffled spot, where a missed drop returns it.
-                _landPosList.Add(_tempPosList[(int)z]);
-                _tempPosList.RemoveAt((int)z);
+                _landPosList.Add(_tempPosList[z]);
+                _tempPosList.RemoveAt(z);
             }
 
             _canDrag = true;
