@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The Unity stand-in running the project's MonoBehaviours: the video-game loading page.</summary>
+    /// <summary>The Unity stand-in running the project's MonoBehaviours: the video-game loading page, the date picker's cells.</summary>
     public class UnityStandInTests
     {
         const string PagePath = "UI/ui_video_game_loading_page/VideogGameLoadingPage";
@@ -49,6 +49,14 @@ namespace Game.Tests
             Assert.True(done);
             Assert.Equal(1, ended);
             Assert.True(page == null);
+        }
+
+        [Fact]
+        public void DateCellClonedWithADateShowsIt()
+        {
+            DateUnit template = TestWorld.Prefab<DateUnit>();
+            TestWorld.Set(template, "m_ShowText", SceneSetup.Child(template.gameObject, "Text").AddComponent<Text>());
+            Assert.Equal("15日 周三", DateUnit.Clone(template, 2, 152).GetComponentInChildren<Text>(true).text);
         }
 
         /// <summary>What MissionGameVideoState.InitLoading does once the scene's LoadingComponent has started.</summary>

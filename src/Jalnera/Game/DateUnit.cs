@@ -87,9 +87,6 @@ namespace Jalnera.Game
         {
             var unit = Instantiate(template);
             unit.Init();
-            // Date is set before mSuffix below; the default -1 only clears the text and never
-            // reads mSuffix.
-            unit.Date = date;
             // cellType 0, 1 and 2 are year, month and day; any other value leaves mSuffix unset.
             switch (cellType)
             {
@@ -106,6 +103,8 @@ namespace Jalnera.Game
                     unit.name = "day";
                     break;
             }
+            // Set once mSuffix is known, because a non-negative date is shown with it.
+            unit.Date = date;
             return unit;
         }
         /// <summary>
