@@ -1,3 +1,5 @@
+using System.Reflection;
+using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
@@ -37,6 +39,28 @@ namespace Game.Tests
 			Singletons<NoticeManager>.Instance.SendNotice(MissionFSMNoticeIDs.TRANSTION_TONEXT);
 			StandInHost.Frame();
 			Assert.Equal(MissionStateNames.MISSION_NAV_2, mission.FSM.Current.StateName);
+		}
+
+		/// <summary>The total review's transfer asks for the next content once, with its game initialised or after the game
+		/// reports it is.</summary>
+		[Fact]
+		public void TotalReviewTransferAsksForTheNextContentOnce()
+		{
+			var notices = Singletons<NoticeManager>.Instance;
+			int asked = 0;
+			NoticeDelegate count = (ref INotice n) => asked++;
+			notices.Register(MissionFSMNoticeIDs.TO_NEXT_CONTENT, count);
+			var review = new MissionTotalReviewState();
+			var param = new GameNormalStateParam { isInit = true };
+			TestWorld.Set(review, "gameStateParam", param);
+			MethodInfo transfer = typeof(MissionTotalReviewState).GetMethod("MissionTransferOntop", BindingFlags.Instance | BindingFlags.NonPublic);
+			transfer.Invoke(review, null);
+			Assert.Equal(1, asked);
+			param.isInit = false;
+			transfer.Invoke(review, null);
+			notices.SendNotice(NoticeIDs.GameInited);
+			notices.SendNotice(NoticeIDs.GameInited);
+			Assert.Equal(2, asked);
 		}
 	}
 }

@@ -77,10 +77,6 @@ namespace Jalnera.Game
 
             SendNotice((int)MissionFSMNoticeIDs.TO_NEXT_CONTENT);
 
-            if (gameStateParam.isInit)
-
-                base.MissionTransferOntop();
-
         }
 
 
@@ -100,15 +96,14 @@ namespace Jalnera.Game
 
 
         /// <summary>
-        /// Continues the transfer only after the new game reports it is initialised.
+        /// Unhooks itself once the new game reports it is initialised; the content was already
+        /// requested by the transfer, and the periodic transfer is not run again.
         /// </summary>
         void OnNextRandomGame(ref INotice param)
 
         {
 
             RemoveNotice((int)NoticeIDs.GameInited, OnNextRandomGame);
-
-            base.MissionTransferOntop();
 
         }
 
