@@ -86,6 +86,7 @@ namespace Game.Tests
 	{
 		readonly List<(int name, int task, bool ok, GameServerResult result)> m_Results = new List<(int, int, bool, GameServerResult)>();
 		readonly List<(int name, GameServerResult result)> m_ProfileNotices = new List<(int, GameServerResult)>();
+		readonly GameServerProcess m_Server;
 
 		/// <summary>A fresh player (no saved account or token) in a world with the net parts that the start scene and the
 		/// application bring up: the frame updater, coroutines, the entity prefab, the root and net containers, the net
@@ -93,13 +94,14 @@ namespace Game.Tests
 		public NetTests(GameServerProcess server)
 		{
 			TestWorld.Restart(new NetIOC());
+			m_Server = server;
 			StandInHost.RealTime = true;
 			new GameObject("Coroutine").AddComponent<CoroutineComponent>();
 			var net = new GameObject("NetController");
 			net.SetActive(false);
 			var controller = net.AddComponent<NetController>();
 			controller.m_IsInitInRun = controller.m_IsActiveInRun = true;
-			TestWorld.Set(controller, "m_Commands", new List<Command> { net.AddComponent<NetTokenCommand>(), net.AddComponent<NetCommonCommand>(), net.AddComponent<NetChildCommand>(), net.AddComponent<NetGameCommand>() });
+			TestWorld.Set(controller, "m_Commands", new List<Command> { net.AddComponent<NetTokenCommand>(), net.AddComponent<NetCommonCommand>(), net.AddComponent<NetChildCommand>(), net.AddComponent<NetGameCommand>(), net.AddComponent<NetShareVoiceCommand>() });
 			net.SetActive(true);
 			// the preload's end: the config bundles in, the mission data read from them, the login entity
 			AssetBundlesManager.SetClientConfigsABName("main_confs/main_confs.ab");
@@ -190,6 +192,18 @@ namespace Game.Tests
 			});
 			Await(3209, () => GetCourseProgress(1));
 			Assert.True(missions.GetCourseProgressDataByID(1, 101).IsCompleted);
+		}
+
+		/// <summary>A picture book's recordings, uploaded as NetShareVoiceNotice sends them, are posted to the upload action.</summary>
+		[Fact]
+		public void VoiceUploadGoesToTheUploadAction()
+		{
+			LogIn("13800000005");
+			bool done = false;
+			var audio = new KeyValueList<string, byte[]>();
+			audio.Put("1", new byte[] { 1, 2, 3 });
+			Pooling<NetShareVoiceNotice>.From().UploadVoice("3", string.Empty, audio, () => done = true);
+			Assert.True(StandInHost.RunUntil(() => done && File.ReadAllText(m_Server.Log).Contains("POST /v1/Resource/saveReport"), 10)); // as the server logged it
 		}
 
 		[Fact]

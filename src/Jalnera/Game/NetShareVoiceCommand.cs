@@ -31,12 +31,11 @@ namespace Jalnera.Game
             // empty form.
             var notice = param as NetShareVoiceNotice;
             var form = new UnityEngine.WWWForm();
-            // The action stays empty in every path, so the POST goes to whatever path the
-            // distributer builds from an empty action.
             string action = string.Empty;
             switch (param.SubCommand)
             {
                 case SUB_SAVE_UPLOAD_VOICE:
+                    action = Services.ACTION_UPLOAD_VOICE;
                     Completion = notice.Completion;
                     form.AddField("draw_id", notice.PicturebookID);
                     form.AddField("child_id", notice.ChildID);
