@@ -94,5 +94,26 @@ namespace Game.Tests
 			var first = ((List<PicbookItem>)Get(UnityEngine.Object.FindObjectsOfType<PicbookSelectPage>()[0], "bookItems")).Find(i => i.bookIndex == 1);
 			Assert.Equal(2, ((Image[])Get(first, "m_HightStar")).Count(s => s.gameObject.activeSelf));
 		}
+
+		/// <summary>Book 1 followed: its first page read and scored (three stars), then on the second page the child swipes
+		/// back to the first and, from it, out of the book; the first page's score is the book's total.</summary>
+		[Fact]
+		public void SwipingAwayFromAReadPageKeepsItsScore()
+		{
+			Start("start", "skip", "picbook");
+			GameTimeAfterAnswers();
+			Assert.True(Steps.Run("book", 40));
+			var page = UnityEngine.Object.FindObjectsOfType<PicbookMainPage>()[0];
+			var read = page.GetComponentInChildren<PicbookFollowReadCom>(true);
+			Assert.True(StandInHost.RunUntil(() => Get(Get(page.GetComponentInChildren<PicbookMenuCom>(true), "m_ToModuleShowerCallbacker"), "mModuleDataList") != null, 40));
+			StandInHost.Tap(Array.Find(page.GetComponentsInChildren<Button>(), b => b.name == "FollowReadButton").gameObject);
+			foreach (int index in new[] { 3, 2 }) // on the second page once it is in, then on the first: a swipe to the right
+			{
+				Assert.True(StandInHost.RunUntil(() => (int)Get(read, "indexInList") == index && (bool)Get(read, "canSlider"), 60));
+				StandInHost.Drag(read.gameObject, new Vector2(300, 0), 1);
+			}
+			Assert.True(StandInHost.RunUntil(() => !read.misFollowRead, 20));
+			Assert.Equal(3, ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).TotalOnePicbookReadingScore[1]);
+		}
 	}
 }

@@ -1072,10 +1072,6 @@ namespace Jalnera.Game
             {
                 "OnStopAbnormal".Var(0).VarEnd<INotice>("Notice", null, false);
             }
-            // Every reset stores 0 for the current page, so a swipe or stop after scoring
-            // overwrites that page's result. ResetVoiceNormal skips this step, so a manual stop
-            // keeps the score.
-            SetOnePictureScore(0);
             isInRecording = false;
             ResetVoiceUI();
             ResetVoiceButton();
@@ -1087,8 +1083,8 @@ namespace Jalnera.Game
             m_cancelVoiceSpriteBtn.interactable = false;
         }
         /// <summary>
-        /// Same as ResetVoice but sends no OnStopAbnormal and writes no zero score. Used when the
-        /// child stops recording by hand, which is followed by a normal OnStopVoice.
+        /// Same as ResetVoice but sends no OnStopAbnormal. Used when the child stops recording by
+        /// hand, which is followed by a normal OnStopVoice.
         /// </summary>
         private void ResetVoiceNormal()
         {
