@@ -14,11 +14,12 @@ namespace Game.Tests
 	{
 		/// <summary>From JalneraStartUp.Awake: the containers come up, the server address comes from the settings file, the
 		/// main process runs (resource versions, start page, preloading, the login check) and a fresh install, a guest,
-		/// gets the start page switched to the main page.</summary>
+		/// gets the start page switched to the main page; the start page's version widget shows the app's version.</summary>
 		[Fact]
 		public void StartReachesFirstPage()
 		{
 			Start();
+			Assert.Equal(Application.version, ((UnityEngine.UI.Text)Get(UnityEngine.Object.FindObjectsOfType<VersionWidget>(true)[0], "m_VersionText")).text);
 			Assert.Equal(GameStartPage.SHOW_MAINEST, StartScene.FirstPage);
 			Assert.True(Singletons<IOCManager>.Instance.IsContainersFinished);
 			Assert.Equal("http://127.0.0.1:" + m_Server.Port + "/", Singletons<NetDistributer>.Instance.Host);

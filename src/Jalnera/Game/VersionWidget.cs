@@ -16,9 +16,6 @@ namespace Jalnera.Game
             {
                 m_VersionText.color = Color.black;
                 m_VersionText.text = Application.version;
-                // The version string is written and then cleared, so the label always ends up
-                // empty.
-                m_VersionText.text = string.Empty;
             }
         }
 
