@@ -818,8 +818,8 @@ namespace GameServer
 
 		// ---------------- the bare gateway ----------------
 
-		/// <summary>GET: ParentsCenterContainer asks it with no field (nothing to answer); POST: NetShareVoiceCommand's upload.</summary>
-		public JToken Root(Req r) => r.Method == "POST" ? UploadVoice(r) : new JObject();
+		/// <summary>ParentsCenterContainer asks it with no field: nothing to answer.</summary>
+		public JToken Root(Req r) => new JObject();
 
 		/// <summary>A picture book reading: draw_id, child_id and audioinfos[n] files; kept, and counted back.</summary>
 		public JToken UploadVoice(Req r)

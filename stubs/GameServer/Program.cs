@@ -166,8 +166,7 @@ namespace GameServer
 			r["v1/Plan/getPlanList"] = s.Plan;
 			r["v1/Useractivity/getList"] = s.Activities;
 			r["v1/Useractivity/create"] = s.AddActivity;
-			// NetShareVoiceCommand posts to the bare gateway (empty action), ParentsCenterContainer gets it; Services
-			// names v1/Resource/saveReport for the same upload.
+			// ParentsCenterContainer gets the bare gateway; NetShareVoiceCommand posts to Services' upload action.
 			r[""] = s.Root;
 			r["v1/Resource/saveReport"] = s.UploadVoice;
 		}
