@@ -16,6 +16,7 @@ using Jalnera.Framework.Cores;
 using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Loaders;
+using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
 using Spine.Unity;
@@ -293,6 +294,26 @@ namespace Game.Tests
 			}
 			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 3, 10));
 			Assert.Equal((3, 1, 2), Committed(game));
+		}
+
+		[Fact]
+		public void VideoReaderTakesTheCommonListsClipsFromTheCommonBundle()
+		{
+			// the common bundle holds the word lesson's common clips; the word's bundle every other clip, named with the word's id
+			var common = VideoNameConsts.GetCommonVideoNameList(2);
+			var others = typeof(VideoNameConsts).GetFields().Where(f => f.IsLiteral).Select(f => (string)f.GetValue(null)).Except(common);
+			string res = Path.Combine(Application.streamingAssetsPath, "AB_Res", "res");
+			foreach (var (ab, clips) in new[] { ("word_video_game_common", common.Select(n => n + ".mp4")), ("word_video_game_1", others.Select(n => n + "_1.mp4")) })
+			{
+				string path = Path.Combine(res, ab, ab + ".ab");
+				Bundle(path, clips.Select(n => (n, "")).ToArray());
+				Singletons<AssetBundlesManager>.Instance.AddAB(ab + "/" + ab + ".ab", AssetBundle.LoadFromFile(path));
+			}
+			var reader = new GameObject("Reader").AddComponent<VideoGameSourceReader>();
+			reader.WordID = "1";
+			reader.Init();
+			Assert.True(StandInHost.RunUntil(() => reader.VideoManagerLists.Count > 0, 2));
+			Assert.Empty(reader.VideoManagerLists.Where(v => v.video == null).Select(v => v.videoId));
 		}
 
 		/// <summary>Drags the piece onto the target (its place on screen) and lets the game run a while.</summary>

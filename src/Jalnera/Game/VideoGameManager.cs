@@ -1464,15 +1464,15 @@ namespace Jalnera.Game
         {
             // The loader uses this notice id to announce that the resources have loaded.
             ResLoadedNoticeName = Consts.NOTICE_VIDEO_GAME_RES_LOADED;
-            // Only the two idle clips come from the common bundle; all others are per word. The
-            // list is appended on every commit and never cleared, so committing twice adds
-            // duplicates.
+            // The idle clips and the clips of the word lesson's common list come from the common
+            // bundle; all others are per word. The list is appended on every commit and never
+            // cleared, so committing twice adds duplicates.
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC001_Idle_1, true));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC001_Idle_wave, true));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC002_introduction, false));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC003_phonetic_transcription, false));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC005_pronunciation_error, false));
-            m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC006_pronunciation_correct_1, false));
+            m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC006_pronunciation_correct_1, true));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC007_learn_words_1, false));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC008_word_record_error_1_a, false));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC008_word_record_error_1_b, false));
@@ -1485,14 +1485,14 @@ namespace Jalnera.Game
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC012_word_record_error_3_a, false));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC012_word_record_error_3_b, false));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC012_word_record_error_3_c, false));
-            m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC013_word_game_introduction, false));
+            m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC013_word_game_introduction, true));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC014_game_level_1, false));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC015_game_level_2, false));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC016_game_level_3, false));
-            m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC017_error_judge, false));
-            m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC018_correct_judge_1, false));
-            m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC019_correct_judge_2, false));
-            m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC020_game_enter, false));
+            m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC017_error_judge, true));
+            m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC018_correct_judge_1, true));
+            m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC019_correct_judge_2, true));
+            m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC020_game_enter, true));
             m_VideoManagerLists.Add(GetVideo(VideoNameConsts.SC022_children_song_enter, false));
 
         }
