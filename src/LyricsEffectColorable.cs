@@ -30,9 +30,9 @@ public class LyricsEffectColorable : ILyricsEffect
 
     public void StartRunning(float delay, float duration ,TweenCallback completion = null)
     {
-        // The mask grows to the word's width plus 20 units, linearly over duration, after delay;
-        // completion fires when the growth ends.
-        mMaskTranform.DOSizeDelta(new Vector2(mCurWord.sizeDelta.x + 20f, mMaskTranform.sizeDelta.y), duration).SetEase(Ease.Linear).OnComplete(completion).SetDelay(delay);
+        // The mask grows to the word's scaled width plus 20 units, linearly over duration, after
+        // delay; completion fires when the growth ends.
+        mMaskTranform.DOSizeDelta(new Vector2(mCurWord.sizeDelta.x * mCurWord.localScale.x + 20f, mMaskTranform.sizeDelta.y), duration).SetEase(Ease.Linear).OnComplete(completion).SetDelay(delay);
         // The wait animation runs only when the delay can hold its whole length, so it finishes as
         // highlighting begins. Example: delay 3, animation 1.2 starts it after 1.8.
         if(delay >= mWaitAniDuration)

@@ -55,6 +55,22 @@ namespace Game.Tests
 			Assert.Equal((6, "Row Your Boat"), (scene.SongStartID, scene.SongTitleInfo.song_title));
 		}
 
+		/// <summary>A lyric's highlight on a screen wider than the lyrics' basis (the text scaled up) grows over the whole scaled word.</summary>
+		[Fact]
+		public void LyricHighlightCoversTheScaledWord()
+		{
+			var mask = new GameObject("Mask").AddComponent<RectTransform>();
+			var word = new GameObject("Word").AddComponent<RectTransform>();
+			word.sizeDelta = new Vector2(100, 40);
+			word.localScale = Vector3.one * 2;
+			var effect = new LyricsEffectColorable();
+			effect.SetRectTF(ref mask, ref word);
+			TestWorld.Set(effect, "mWaitAniDuration", 1f); // longer than the delay: no wait character
+			effect.StartRunning(0, 0.5f);
+			StandInHost.RunSeconds(1);
+			Assert.Equal(220f, mask.sizeDelta.x);
+		}
+
 		/// <summary>The book menu shows the books' covers; book 1 is auto-played through its pages, then followed: each page's
 		/// narration, then the child's recording scored (the first one stopped at once, its words red, one star; the others
 		/// three), the book's total saved for its stars; back to the menu, the book left of it opens with its own cover and
