@@ -561,8 +561,8 @@ public class BoardManager : MonoBehaviour
                 itemB.transform.DOMove(tileItems[(int)itemB.shapePos.x, (int)itemB.shapePos.y].transform.position, 0.5f);
             }
         }
-        // The new layout is checked again; if still stuck, it is shuffled once more.
+        // The new layout is checked again with input closed; the check opens input once a chain is
+        // found, and shuffles once more if still stuck.
         CheckCanRemoveShapeMethod();
-        mMouseInputer.OpenInput();
     }
 }
