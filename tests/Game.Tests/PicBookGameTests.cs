@@ -500,10 +500,11 @@ namespace Game.Tests
 
 		/// <summary>The older evaluation's three games (letters, pictures, words), each level a word heard and its answer
 		/// tapped (the first a wrong one): two right levels in a row skip a level, and at level 8 the game; the result is
-		/// saved (the first commit's fixed level) after the last game.</summary>
+		/// saved after the last game: the three games passed, level 4, the course at the last level that holds lessons.</summary>
 		[Fact]
 		public void ChildrenTestPlaysItsThreeGamesAndSavesTheResult()
 		{
+			TestWorld.Set(ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS), "mAllLevelCount", 2); // the lesson setting's levels
 			SavedEvaluations saves = Saves();
 			GameFoundation game = Play(ChildrenTestGame());
 			var phase = game.GetPhase<ChildrenTestGamePhase>();
@@ -515,7 +516,7 @@ namespace Game.Tests
 			}
 			Assert.True(StandInHost.RunUntil(() => saves.Results.Count > 0, 5));
 			Assert.Equal((18, 1, 2), (game.DataCorrect, game.DataMistake, game.StarNum));
-			Assert.Equal("{\"eval_level\":1,\"true_level\":6}", saves.Results.Single());
+			Assert.Equal("{\"eval_level\":2,\"true_level\":4}", saves.Results.Single());
 		}
 	}
 }

@@ -691,11 +691,14 @@ namespace Game.Components.TenonGameFacade.ChildrenTest
             level1Res = level1Res > 2 ? -1 : 1;
             level2Res = level2Res > 2 ? -1 : 1;
             level3Res = level3Res > 2 ? -1 : 1;
+            // The measured level is one above the number of games passed; the course starts at it,
+            // no higher than the levels that hold lessons.
+            int level = 1 + (level1Res + level2Res + level3Res + 3) / 2;
 
             JSONObject json;
             json = JSONObject.Create(JSONObject.Type.OBJECT);
-            json.AddField("eval_level", 1);
-            json.AddField("true_level", 6);
+            json.AddField("eval_level", Mathf.Min(level, Jalnera.Framework.Tools.Singletons<Jalnera.Framework.Managers.DataManager>.Instance.GetDataProxy<Jalnera.Game.ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).AllLevelCount));
+            json.AddField("true_level", level);
             string result = json.ToString();
             Jalnera.Framework.Tools.Singletons<Jalnera.Framework.Tools.Tester>.Instance.Log(-1, result);
 
