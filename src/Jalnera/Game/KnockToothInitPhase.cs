@@ -140,19 +140,20 @@ namespace Jalnera.Game
             }
             else
             {
-                if (mCurPlayIndex == 1)
-                {
-                    if (!Foundation.curClientConfig.isSimulateWord)
-                    {//不是模拟单词，把获取资源，初始化资源的notice注册
-                        // In live play the game starts from notice 2101 once resources are loaded,
-                        // not here.
-                        NoticeManager.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
-                    }
-                    gameSourceReader_Review_Crab.WordID = curCorrectWord;
-                    gameSourceReader_Review_Crab.Init();
-                }
-
                 readyGamePhase.StageNext = 0;
+            }
+
+            // The first stage loads the resources, also when it is the only stage.
+            if (mCurPlayIndex == 1)
+            {
+                if (!Foundation.curClientConfig.isSimulateWord)
+                {//不是模拟单词，把获取资源，初始化资源的notice注册
+                    // In live play the game starts from notice 2101 once resources are loaded,
+                    // not here.
+                    NoticeManager.Instance.Register(Consts.NOTICE_GAME_RES_LOADED, GameStart);
+                }
+                gameSourceReader_Review_Crab.WordID = curCorrectWord;
+                gameSourceReader_Review_Crab.Init();
             }
 
             if (readyGamePhase.CurPlayIndex != 1 || Foundation.curClientConfig.isSimulateWord)
