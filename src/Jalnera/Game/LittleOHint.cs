@@ -181,7 +181,8 @@ namespace Jalnera.Game
                 }
                 else
                 {
-                    LetterHint();
+                    // step has already advanced for this notice, so the picture is set directly.
+                    StartCoroutine(SetSpr());
                 }
             }
         }
@@ -333,8 +334,8 @@ namespace Jalnera.Game
         //第2阶段夸张提示时的方法
         private void LetterHint()
         {
-            // LetterHint advances step itself, so timer callbacks and NEXT notices both move the
-            // picture sequence forward.
+            // LetterHint advances step itself, as the timer callbacks do not pass through
+            // NextHintStep.
             step++;
             StartCoroutine(SetSpr());
         }
