@@ -88,13 +88,9 @@ namespace Jalnera.Game
             }
             else
             {
-                // Outside test mode the passing event is both handed as the callback and invoked
-                // directly, so it can fire twice.
+                // Outside test mode the passing event fires once, when the timeline hands the game
+                // back.
                 Foundation.BreakGameAndBackToTL(InvokePassingEvent, mReadyGamePhase.IsTest);
-                if (!mReadyGamePhase.IsTest)
-                {
-                    InvokePassingEvent();
-                }
             }
         }
 
