@@ -70,6 +70,8 @@ namespace Game.Tests
 				["en_word_group.json"] = "{\"1\":{\"id\":1,\"level_count\":1,\"lis\":[1,2,3]},\"5\":{\"id\":5,\"level_count\":2,\"lis\":[101,102,0]}}",
 				["en_word.json"] = "{\"101\":{\"id\":101,\"point_id\":1},\"102\":{\"id\":102,\"point_id\":2}}",
 				["en_c_stage_res.json"] = "{\"301\":{\"id\":301,\"prefab_id\":" + ReadyId + ",\"ab_name\":\"games/game_3.ab\",\"stage_res_name\":\"game_3\"}}",
+				// the lesson video's hint times of letter 1's step (long: a test's notices come first)
+				["en_videogame_hint_conf.json"] = "{\"1\":{\"id\":1,\"step_sc003\":\"60;90\"}}",
 			};
 			mMission = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS);
 			var sources = (TabelSource[])typeof(ProxyGame).GetProperty("TabelSourceList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mMission);
@@ -109,13 +111,14 @@ namespace Game.Tests
 				using (var w = new StreamWriter(zip.CreateEntry(f.name).Open())) w.Write(f.text);
 		}
 
-		/// <summary>Instances the game as the lesson does: the words' bundles, the game's bundle by stage, then the prefab, started at once.</summary>
-		internal static GameFoundation Play(GameObject prefab)
+		/// <summary>Instances the game as the lesson does: the words' bundles, the game's bundle by stage, then the prefab, started at once
+		/// (standalone), or else left for the lesson's timeline to start.</summary>
+		internal static GameFoundation Play(GameObject prefab, bool standalone = true)
 		{
 			StandInHost.AssetProvider = (name, type) => name == prefab.name && type == typeof(GameObject) ? prefab : null;
 			var games = Singletons<GameInstanceManager>.Instance;
 			games.LoadGameRes(false, () => games.InstanceGamePrefab(new KeyValueList<int, bool> { [301] = true }, Vector3.zero,
-				() => games.InstanceGame(ReadyId, true, 0, null, false), false), false);
+				() => games.InstanceGame(ReadyId, standalone, 0, null, false), false), false);
 			Assert.True(StandInHost.RunUntil(() => games.GetGameFoundation(ReadyId) != null, 2));
 			return games.GetGameFoundation(ReadyId);
 		}
@@ -221,6 +224,83 @@ namespace Game.Tests
 			Tap(game, "W2");
 			Tap(game, "R3", 2);
 			Assert.Equal((3, 2, 2), Committed(game));
+		}
+
+		[Fact]
+		public void PickShapeInALessonPassesOnceTheTimelineGoesOn()
+		{
+			// the pick game's prefab with one level, played in a lesson: the timeline starts it, and stops at its pass
+			mMission.WordIDs = new[] { "1" };
+			var root = GameRoot();
+			var ready = Child<ReadyGamePhase>(root, "Ready");
+			Child<PickBubbleConfigPhase>(root, "Config").gameObject.AddComponent<GameSourceReader_1>();
+			Child<PickShapeClickPhase>(root, "Pick").layerMask = 1 << 8;
+			PassPhase(root);
+			TestWorld.Set(root.GetComponentInChildren<PickBubbleConfigPhase>(true), "m_Game1Res", root.GetComponentInChildren<GameSourceReader_1>(true));
+			TestWorld.Set(ready, "m_Levels", new List<LevelComponent> { PickLevel(root, 0, "R1", "W1") });
+			StandInHost.AsPrefab(root);
+
+			GameFoundation game = Play(root, false);
+			int passed = 0;
+			game.GetPhase<PickShapePassPhase>().passingEvent.AddListener(() => passed++);
+			Singletons<GameInstanceManager>.Instance.StartGame(ReadyId, false);
+			var pick = game.GetPhase<PickShapeClickPhase>();
+			Assert.True(StandInHost.RunUntil(() => pick.IsRunning, 2));
+			Tap(game, "R1", 2);
+			// the pass waits for the timeline; the passing event fires once it goes on
+			Assert.Equal(0, passed);
+			Singletons<GameInstanceManager>.Instance.StartGame(ReadyId, false);
+			StandInHost.RunSeconds(1);
+			Assert.Equal(1, passed);
+		}
+
+		[Fact]
+		public void BoardKeepsInputClosedWhileItsShuffleIsStillStuck()
+		{
+			// a board of two cells, never a chain of three: it is shuffled again and again, and the player never gets input
+			var shape = new GameObject("Shape");
+			shape.SetActive(false);
+			var item = shape.AddComponent<ShapeItem>();
+			item.shapeSprite = Child<SpriteRenderer>(shape, "Sprite");
+			item.shapeBg = Child<SpriteRenderer>(shape, "Bg");
+			item.shapeCollider = shape.AddComponent<BoxCollider>();
+			StandInHost.AsPrefab(shape);
+			var board = new GameObject("Board");
+			board.SetActive(false);
+			var manager = board.AddComponent<BoardManager>();
+			manager.tile = StandInHost.AsPrefab(new GameObject("Tile"));
+			manager.shapeItemPool.Add(new ShapePool { shapeItem = item });
+			(manager.xSize, manager.ySize, manager.boardSize, manager.fallCurve) = (2, 1, Vector2.one, new AnimationCurve());
+			board.SetActive(true);
+			var input = Singletons<MouseInputer>.Instance;
+			Assert.True(StandInHost.RunUntil(() => !input.IsOpenInput, 1)); // the board closes the input as it is built
+			Assert.False(StandInHost.RunUntil(() => input.IsOpenInput, 6));
+		}
+
+		[Fact]
+		public void LittleOHintShowsTheNextPictureForEachNextNotice()
+		{
+			// the helper's letter hint in a letter lesson of letter 1: its bundle (loaded) with the letter's pictures, the blackboard
+			// and the picture; the step started, then the next hint asked for: the blackboard shows the first picture
+			mMission.WordIDs = new[] { "1" };
+			mMission.CurLessonType = 1;
+			Bundle(Path.Combine(Application.streamingAssetsPath, "AB_Res", "res", "word_1/word_1.ab"), ("videogame_up_1.png", ""), ("videogame_down_1.png", ""));
+			bool loaded = false;
+			Singletons<GameInstanceManager>.Instance.LoadGameRes("1", () => loaded = true);
+			Assert.True(StandInHost.RunUntil(() => loaded, 2));
+			var root = new GameObject("Hint");
+			root.SetActive(false);
+			var hint = root.AddComponent<LittleOHint>();
+			hint.hintChild = Child<SkeletonGraphic>(root, "Child");
+			hint.magic_blackboard = hint.farm_blackboard = hint.zoo_blackboard = hint.sea_blackboard = Child<SkeletonGraphic>(root, "Board");
+			hint.curElementImg = Child<UnityEngine.UI.Image>(root, "Picture");
+			hint.elementImgGroup = Child<CanvasGroup>(root, "Group");
+			root.SetActive(true);
+			StandInHost.Frame();
+			new LittleOHintNotice().StartHint("step_sc003", false);
+			Consts.NOTICE_VIDEO_GAME_LITTLE_O_HINT.Dispatch(); // the next hint
+			StandInHost.RunSeconds(1);
+			Assert.Equal("videogame_up_1", hint.curElementImg.sprite.texture.name);
 		}
 
 		[Fact]
@@ -407,10 +487,16 @@ namespace Game.Tests
 			Assert.Equal((3, 1, 2), Committed(game));
 		}
 
-		[Fact]
-		public void KnockToothPlaysBothStagesOfItsConfig()
+		[Theory]
+		[InlineData(1)]
+		[InlineData(2)]
+		public void KnockToothPlaysEachStageOfItsConfig(int stages)
 		{
-			// the crab game's prefab (a word stage): its stages config, two levels over one pick list, one group of four cards
+			// the crab game's prefab (a word stage): its stages config (both word stages, or the first alone), a level for each
+			// stage over one pick list, one group of four cards
+			if (stages == 1)
+				Bundle(Path.Combine(Application.streamingAssetsPath, "AB_Res", "datas", "en_game_conf/en_game_conf.ab"), ("en_game_7_config.json",
+					"{\"1\":{\"id\":1,\"game_type\":0,\"word_count\":1,\"cur_correct_count\":2,\"cur_word_index\":1,\"is_case_sensitive\":false}}"));
 			mMission.WordIDs = new[] { "1" };
 			mMission.GroupID = "1";
 			var root = GameRoot();
@@ -432,7 +518,7 @@ namespace Game.Tests
 			Wire(init);
 			Child<CrabGamePhase>(root, "Pick").layerMask = 1 << 8;
 			PassPhase(root);
-			Levels(ready, 2, answers);
+			Levels(ready, stages, answers);
 			StandInHost.AsPrefab(root);
 
 			GameFoundation game = Play(root);
@@ -440,7 +526,7 @@ namespace Game.Tests
 			var cards = game.GetPhase<KnockToothInitPhase>().crabPuzzleGroups[0].crabCards;
 			// stage 1: a card of another letter, then the letter's two cards; stage 2 (the cards dealt again): its two. Each
 			// stage's taps begin after the letter's hint.
-			for (int stage = 1; stage <= 2; stage++)
+			for (int stage = 1; stage <= stages; stage++)
 			{
 				Assert.True(StandInHost.RunUntil(() => game.GetReadyGamePhase().CurPlayIndex == stage && pick.IsRunning, 10));
 				StandInHost.RunSeconds(1.5f);
@@ -449,8 +535,8 @@ namespace Game.Tests
 				foreach (CrabCard card in cards.Where(c => c.wordName == "1").ToList())
 					Tap(game, "Group/" + card.name);
 			}
-			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 4, 10));
-			Assert.Equal((4, 1, 2), Committed(game));
+			Assert.True(StandInHost.RunUntil(() => Committed(game).right == 2 * stages, 10));
+			Assert.Equal((2 * stages, 1, 2), Committed(game));
 		}
 
 		[Fact]
