@@ -53,6 +53,23 @@ public class ApplicationsTests
     }
 
     [Fact]
+    public void ScaleEffect_SetToAutoRelease_ScalesToItsTargetAndLeavesTheEntitySystems()
+    {
+        new JalneraIOC().Registered();
+        TestWorld.RunUntilContainersFinished();
+        var star = new GameObject("Star").transform;
+        var scale = new UIEffectScale(star);
+        scale.SetInfo(new VectorEffectInfo { start = Vector3.one, end = 2 * Vector3.one, totalTime = 0.1f, effectCurve = AnimationCurve.Linear(0, 0, 1, 1) });
+        scale.SetAutoRelease(true);
+        scale.Vaild = true;
+
+        scale.Apply(100);
+        Assert.Equal(2 * Vector3.one, star.localScale);
+        Assert.True(scale.IsReleased);
+        Assert.Null(FinessECS.GetComponents("UIEffects"));
+    }
+
+    [Fact]
     public void LanguageSource_IsFilledFromTheLanguageTable_OnceLocalsManagerIsInitialised()
     {
         // The locals bundle PreloadCommand names (a zip in the stand-in), holding the language table.

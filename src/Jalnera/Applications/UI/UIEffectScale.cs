@@ -71,12 +71,13 @@ namespace Jalnera.Applications.UI
 
         public void ResetEffect()
         {
+            if (Target != null)
+                Target.localScale = StartScale;
         }
 
         public void SetAutoRelease(bool value)
         {
-            if (Target != null)
-                Target.localScale = StartScale;
+            mEffectFields.isAutoRelease = value;
         }
 
         public void EffectUpdater(int time)
