@@ -140,6 +140,15 @@ namespace Game.Tests
             Assert.Equal(1, later);
         }
 
+        [Fact]
+        public void CloseUpResetsTheRunningApplication()
+        {
+            var app = new GameObject("Main").AddComponent<Jalnera.Framework.Components.Cores.BaseApplication>();
+            Singletons<Jalnera.Framework.Cores.Core>.Instance.CloseUp();
+            StandInHost.Frame();
+            Assert.True(app == null);
+        }
+
         // ---- rules and error paths the jobs rest on ----
 
         [Fact]

@@ -64,7 +64,6 @@ namespace Jalnera.Framework.Cores
             noticeMgr.SendNotice(CoreConsts.FNOTICE_APPLICATION_EXITED);
             DontDestroyComponent.KillUndeads();
             Components.Cores.ComponentSingletons.CleanSingletons();
-            ClientApplication = null;
             if (OnFinish != null)
                 OnFinish();
 
@@ -82,6 +81,7 @@ namespace Jalnera.Framework.Cores
             {
                 ClientApplication.ResetApplication();
             }
+            ClientApplication = null;
             // Pools are reset only after every manager has been disposed, and then a full
             // collection is forced.
             AllPools.ResetAllPooling();
