@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Jalnera.Framework.Components;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
@@ -147,6 +148,23 @@ namespace Game.Tests
             Singletons<Jalnera.Framework.Cores.Core>.Instance.CloseUp();
             StandInHost.Frame();
             Assert.True(app == null);
+        }
+
+        [Fact]
+        public void WWWLoaderLoadsTheUrlItHoldsOrIsGiven()
+        {
+            string url = "file://" + System.IO.Path.Combine(Application.persistentDataPath, "www.txt");
+            System.IO.File.WriteAllText(url.Substring(7), "data");
+            new GameObject("Loaders").AddComponent<LoaderManagerComponent>();
+            var done = new List<string>();
+            var queued = new Jalnera.Framework.Loaders.WWWLoader(url, l => done.Add("held"));
+            queued.OnNextUnit = u => done.Add("next");
+            queued.Commit();
+            Assert.False(queued.IsError);
+            new Jalnera.Framework.Loaders.WWWLoader(null, l => done.Add("given")).Load(url);
+
+            Assert.True(StandInHost.RunUntil(() => done.Count == 3, 1));
+            Assert.Equal(new[] { "given", "held", "next" }, done.OrderBy(d => d));
         }
 
         // ---- rules and error paths the jobs rest on ----

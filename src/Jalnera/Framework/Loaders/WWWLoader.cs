@@ -86,11 +86,12 @@ namespace Jalnera.Framework.Loaders
         }
 
         /// <summary>
-        /// Only joins the frame update list; the WWW is created elsewhere (ResetLoader), and the
-        /// url argument is ignored.
+        /// Creates the WWW for the given url, or the current one when none is given, and joins the
+        /// frame update list.
         /// </summary>
         public void Load(string url = null)
         {
+            InitWWWLoader(ref url);
             IsFrameUpdate = true;
         }
         public void Stop()
