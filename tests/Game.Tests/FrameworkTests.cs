@@ -167,6 +167,18 @@ namespace Game.Tests
             Assert.Equal(new[] { "given", "held", "next" }, done.OrderBy(d => d));
         }
 
+        [Fact]
+        public void LookAtToTurnsFromTheStartToTheTargetDirection()
+        {
+            new GameObject("Core").AddComponent<FrameUpdatersComponent>();
+            var eye = new GameObject("Eye").transform;
+            eye.LookAtTo(Vector3.forward, Vector3.right, Vector3.up, 1f);
+            StandInHost.Frame();
+            Assert.True(Vector3.Angle(eye.forward, Vector3.right) < 10f);
+            StandInHost.RunSeconds(1.1f);
+            Assert.True(Vector3.Angle(eye.forward, Vector3.forward) < 1f);
+        }
+
         // ---- rules and error paths the jobs rest on ----
 
         [Fact]

@@ -548,9 +548,8 @@ namespace Jalnera.Framework.Tools
             var tween = Tween.Create(source);
             Action<float> action = t =>
             {
-                // At t = 0 the transform looks at direction and ends looking at startdir, so the
-                // parameter roles are reversed from their names.
-                source.LookAt(Vector3.Lerp(direction, startdir, t), axis);
+                // At t = 0 the transform looks at startdir and ends looking at direction.
+                source.LookAt(Vector3.Lerp(startdir, direction, t), axis);
             };
             tween.StartTween(action, time).SetEase(type);
             return tween.Info;
