@@ -179,6 +179,21 @@ namespace Game.Tests
             Assert.True(Vector3.Angle(eye.forward, Vector3.forward) < 1f);
         }
 
+        [Fact]
+        public void HTTPCommandSendsTheNoticeToItsURL()
+        {
+            new GameObject("Coroutine").AddComponent<Jalnera.Framework.Components.Cores.CoroutineComponent>();
+            string path = System.IO.Path.Combine(Application.persistentDataPath, "answer.json");
+            System.IO.File.WriteAllText(path, "{}");
+            string got = null;
+            var notice = new HTTPNotice { URL = "file://" + path };
+            notice.Reinit(HTTPRequest.HTTP_REQUEST_GET, (id, data) => got = System.Text.Encoding.UTF8.GetString(data), (r, e) => got = e.errorDecs);
+
+            new Jalnera.Framework.Cores.Commands.HTTPCommand().Execute(notice);
+            Assert.True(StandInHost.RunUntil(() => got != null, 1));
+            Assert.Equal("{}", got);
+        }
+
         // ---- rules and error paths the jobs rest on ----
 
         [Fact]

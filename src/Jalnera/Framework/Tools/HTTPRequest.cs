@@ -125,7 +125,7 @@ namespace Jalnera.Framework.Tools{
                 return;
             }
             this.mHTTPNotice = notice;
-            this.SetURLAndCreateParams(notice.RequestMethod);
+            this.SetURLAndCreateParams(notice.URL);
             this.SetResponser(new HTTPRequestSuccess(notice.HTTPSuccessed), new Action<HTTPRequest, RequesetErrorInfo>(notice.HTTPError));
             
             this.CheckDebugDataAndSend();

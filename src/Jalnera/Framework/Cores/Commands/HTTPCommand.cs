@@ -30,7 +30,7 @@ namespace Jalnera.Framework.Cores.Commands
         {
             // Each send takes a fresh request from the pool and hands it the notice.
             HTTPRequest httpRequest                         = Pooling<HTTPRequest>.From();
-            httpRequest.Reinit(param.RequestMethod, param.RequestMethod);
+            httpRequest.Reinit(param.URL, param.RequestMethod);
             httpRequest.FormData                            = param.FormData;
             httpRequest.Send(param);
         }

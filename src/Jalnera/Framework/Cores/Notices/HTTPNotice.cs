@@ -14,6 +14,8 @@ namespace Jalnera.Framework.Cores.Notices
 
         public bool IsDisposeAfterSend;
 
+        public string URL;
+
         public WWWForm FormData;
         Action<HTTPRequest, RequesetErrorInfo> mNetError;
         HTTPRequestSuccess mSuccessed;
@@ -48,6 +50,7 @@ namespace Jalnera.Framework.Cores.Notices
             // After Revert the method is empty, not GET, so Reinit must set it again before the
             // notice is reused.
             RequestMethod = string.Empty;
+            URL = null;
             FormData = null;
             mSuccessed = null;
             mNetError = null;
