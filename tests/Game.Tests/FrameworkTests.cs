@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Jalnera.Framework.Components;
 using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
@@ -138,6 +139,59 @@ namespace Game.Tests
 
             Assert.Equal(new[] { 33, 33 }, frames);
             Assert.Equal(1, later);
+        }
+
+        [Fact]
+        public void CloseUpResetsTheRunningApplication()
+        {
+            var app = new GameObject("Main").AddComponent<Jalnera.Framework.Components.Cores.BaseApplication>();
+            Singletons<Jalnera.Framework.Cores.Core>.Instance.CloseUp();
+            StandInHost.Frame();
+            Assert.True(app == null);
+        }
+
+        [Fact]
+        public void WWWLoaderLoadsTheUrlItHoldsOrIsGiven()
+        {
+            string url = "file://" + System.IO.Path.Combine(Application.persistentDataPath, "www.txt");
+            System.IO.File.WriteAllText(url.Substring(7), "data");
+            new GameObject("Loaders").AddComponent<LoaderManagerComponent>();
+            var done = new List<string>();
+            var queued = new Jalnera.Framework.Loaders.WWWLoader(url, l => done.Add("held"));
+            queued.OnNextUnit = u => done.Add("next");
+            queued.Commit();
+            Assert.False(queued.IsError);
+            new Jalnera.Framework.Loaders.WWWLoader(null, l => done.Add("given")).Load(url);
+
+            Assert.True(StandInHost.RunUntil(() => done.Count == 3, 1));
+            Assert.Equal(new[] { "given", "held", "next" }, done.OrderBy(d => d));
+        }
+
+        [Fact]
+        public void LookAtToTurnsFromTheStartToTheTargetDirection()
+        {
+            new GameObject("Core").AddComponent<FrameUpdatersComponent>();
+            var eye = new GameObject("Eye").transform;
+            eye.LookAtTo(Vector3.forward, Vector3.right, Vector3.up, 1f);
+            StandInHost.Frame();
+            Assert.True(Vector3.Angle(eye.forward, Vector3.right) < 10f);
+            StandInHost.RunSeconds(1.1f);
+            Assert.True(Vector3.Angle(eye.forward, Vector3.forward) < 1f);
+        }
+
+        [Fact]
+        public void HTTPCommandSendsTheNoticeToItsURL()
+        {
+            new GameObject("Coroutine").AddComponent<Jalnera.Framework.Components.Cores.CoroutineComponent>();
+            string path = System.IO.Path.Combine(Application.persistentDataPath, "answer.json");
+            System.IO.File.WriteAllText(path, "{}");
+            string got = null;
+            var notice = new HTTPNotice { URL = "file://" + path };
+            notice.Reinit(HTTPRequest.HTTP_REQUEST_GET, (id, data) => got = System.Text.Encoding.UTF8.GetString(data), (r, e) => got = e.errorDecs);
+
+            new Jalnera.Framework.Cores.Commands.HTTPCommand().Execute(notice);
+            Assert.True(StandInHost.RunUntil(() => got != null, 1));
+            Assert.Equal("{}", got);
         }
 
         // ---- rules and error paths the jobs rest on ----
