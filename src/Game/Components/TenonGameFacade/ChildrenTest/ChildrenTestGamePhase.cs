@@ -697,7 +697,7 @@ namespace Game.Components.TenonGameFacade.ChildrenTest
 
             JSONObject json;
             json = JSONObject.Create(JSONObject.Type.OBJECT);
-            json.AddField("eval_level", Mathf.Min(level, Jalnera.Framework.Tools.Singletons<Jalnera.Framework.Managers.DataManager>.Instance.GetDataProxy<Jalnera.Game.ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).AllLevelCount));
+            json.AddField("eval_level", Mathf.Min(level, ApplicationExtensions.GetDataProxy<Jalnera.Game.ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).AllLevelCount));
             json.AddField("true_level", level);
             string result = json.ToString();
             Jalnera.Framework.Tools.Singletons<Jalnera.Framework.Tools.Tester>.Instance.Log(-1, result);
