@@ -199,10 +199,9 @@ namespace Game.Tests
 			return (data.dataCorrect, data.dataMistake, data.star);
 		}
 
-		[Fact]
-		public void PickShapePlaysItsLevelsAndCommitsItsCounts()
+		/// <summary>The pick game's prefab: the ready phase with the given levels, the letter's config, the pick and the pass phases.</summary>
+		GameObject PickShapeGame(System.Func<GameObject, List<LevelComponent>> levels)
 		{
-			// the pick game's prefab: the ready phase with two levels, the letter's config, the pick and the pass phases
 			mMission.WordIDs = new[] { "1" };
 			var root = GameRoot();
 			var ready = Child<ReadyGamePhase>(root, "Ready");
@@ -210,10 +209,16 @@ namespace Game.Tests
 			Child<PickShapeClickPhase>(root, "Pick").layerMask = 1 << 8;
 			PassPhase(root);
 			TestWorld.Set(root.GetComponentInChildren<PickBubbleConfigPhase>(true), "m_Game1Res", root.GetComponentInChildren<GameSourceReader_1>(true));
-			TestWorld.Set(ready, "m_Levels", new List<LevelComponent> { PickLevel(root, 0, "R1", "W1", "R2"), PickLevel(root, 3, "R3", "W2") });
+			TestWorld.Set(ready, "m_Levels", levels(root));
 			StandInHost.AsPrefab(root);
+			return root;
+		}
 
-			GameFoundation game = Play(root);
+		[Fact]
+		public void PickShapePlaysItsLevelsAndCommitsItsCounts()
+		{
+			// two levels
+			GameFoundation game = Play(PickShapeGame(root => new List<LevelComponent> { PickLevel(root, 0, "R1", "W1", "R2"), PickLevel(root, 3, "R3", "W2") }));
 			var pick = game.GetPhase<PickShapeClickPhase>();
 			Assert.True(StandInHost.RunUntil(() => pick.IsRunning, 2));
 			// level 1: a wrong shape (one mistake for its press and its release), two right ones; level 2 starts
@@ -230,18 +235,8 @@ namespace Game.Tests
 		[Fact]
 		public void PickShapeInALessonPassesOnceTheTimelineGoesOn()
 		{
-			// the pick game's prefab with one level, played in a lesson: the timeline starts it, and stops at its pass
-			mMission.WordIDs = new[] { "1" };
-			var root = GameRoot();
-			var ready = Child<ReadyGamePhase>(root, "Ready");
-			Child<PickBubbleConfigPhase>(root, "Config").gameObject.AddComponent<GameSourceReader_1>();
-			Child<PickShapeClickPhase>(root, "Pick").layerMask = 1 << 8;
-			PassPhase(root);
-			TestWorld.Set(root.GetComponentInChildren<PickBubbleConfigPhase>(true), "m_Game1Res", root.GetComponentInChildren<GameSourceReader_1>(true));
-			TestWorld.Set(ready, "m_Levels", new List<LevelComponent> { PickLevel(root, 0, "R1", "W1") });
-			StandInHost.AsPrefab(root);
-
-			GameFoundation game = Play(root, false);
+			// one level, played in a lesson: the timeline starts it, and stops at its pass
+			GameFoundation game = Play(PickShapeGame(root => new List<LevelComponent> { PickLevel(root, 0, "R1", "W1") }), false);
 			int passed = 0;
 			game.GetPhase<PickShapePassPhase>().passingEvent.AddListener(() => passed++);
 			Singletons<GameInstanceManager>.Instance.StartGame(ReadyId, false);
