@@ -112,7 +112,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>Book 1 followed: its first page read and scored (three stars), then on the second page the child swipes
-		/// back to the first and, from it, out of the book; the first page's score is the book's total.</summary>
+		/// back to the first and, from it, out of the book; the first page's score is the book's total. The books' data is then
+		/// let go.</summary>
 		[Fact]
 		public void SwipingAwayFromAReadPageKeepsItsScore()
 		{
@@ -130,6 +131,7 @@ namespace Game.Tests
 			}
 			Assert.True(StandInHost.RunUntil(() => !read.misFollowRead, 20));
 			Assert.Equal(3, ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.PROXY_EN_MISSIONS).TotalOnePicbookReadingScore[1]);
+			Singletons<PicturebookData>.Instance.Dispose(); // the books' data let go, with no lesson's books loaded
 		}
 	}
 }

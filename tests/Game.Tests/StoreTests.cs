@@ -46,10 +46,29 @@ namespace Game.Tests
 			Assert.Equal(0, Profile.UserOverview.course_total);
 		}
 
+		/// <summary>A guest's swipe to the left across the store's banner, at an ordinary speed (150 units over ten frames),
+		/// moves it on to the next banner.</summary>
+		[Fact]
+		public void BannerSwipedToTheLeftMovesOnToTheNextBanner()
+		{
+			Start("start", "skip", "store");
+			var banners = (CarouselComponent)Get(UIService<UIManager>.Instance.GetView<ShopPage>("ShopPage", false), "m_AdvertisePlay");
+			Assert.True(StandInHost.RunUntil(() => (Get(banners, "m_CarouselItemCollections") as List<CarouselItem>)?.Count > 1, 10));
+			var area = (RectTransform)Get(banners, "mTouchArea");
+			area.sizeDelta = new Vector2(400, 100); // as wide as the prefab's banner
+			banners.m_TweenCurve = new AnimationCurve(new Keyframe(0, 1, 0, 0)); // the prefab's snap curve
+			var shown = new List<int>();
+			banners.OnIndexChange += shown.Add;
+			StandInHost.Drag(area.gameObject, new Vector2(-150, 0), 10);
+			Assert.True(StandInHost.RunUntil(() => shown.Count > 0, 10));
+			Assert.Equal(1, shown[0]);
+		}
+
 		/// <summary>The activities of the data's ActivityList reach the game at the login: it takes part in the one it creates (7),
 		/// as the server then tells, and the activity buttons are told of them (70's, not taken part in: closed). Once a lesson
 		/// is learnt, the guide that follows its report ends in the new-user offer, whose count-down (7's button) opens with the
-		/// days left of the activity as the server gave them; the offer leads to the store.</summary>
+		/// days left of the activity as the server gave them; the offer leads to the store. Destroyed, the count-down leaves the
+		/// modules' data.</summary>
 		[Fact]
 		public void ActivityIsTakenPartInAndReachesItsButtonOnTheNewUserOffer()
 		{
@@ -72,6 +91,11 @@ namespace Game.Tests
 			Assert.True(StandInHost.RunUntil(() => countDown.gameObject.activeInHierarchy && ((Text)Get(countDown, "m_SurplusTimeText")).text == "剩余6天", 10));
 			Assert.Contains(Consts.PROXY_NOTICE_OPEN_ACTIVITY_BTNS * 10000 + 7, m_Notices);
 			Assert.True(Steps.Run("offer", StepSeconds));
+
+			// the offer page destroyed: its count-down is no longer told of the activities
+			UIService<UIManager>.Instance.DestroyView<IView>("NewUserDiscountsPage", true);
+			IObserver gone = countDown;
+			Assert.False(ApplicationExtensions.GetDataProxy<ProxyModulesData>(Consts.PROXY_MODULES_DATA).HasObserver(ref gone));
 		}
 	}
 }

@@ -1132,8 +1132,7 @@ namespace Jalnera.Game
                     
                     mTimer += Time.deltaTime;
                     // Direction and distance are sampled only after offsetTime has passed since
-                    // the last sample, and the last touch position advances only then, so the
-                    // 50-unit threshold applies per sample, not per frame.
+                    // the last sample; both are measured from where the touch began.
                     if (mTimer > offsetTime)
                     {
                         Singletons<Tester>.Instance.Log(-1, $"Touch !!!!");
@@ -1170,9 +1169,9 @@ namespace Jalnera.Game
 
         private void CheckTouchDirection()
         {
-            // A move counts as a swipe only beyond 50 screen units along x since the last sample;
+            // A move counts as a swipe only beyond 50 screen units along x since the touch began;
             // anything smaller resets the direction to NONE.
-            if (mCurrentTouchPos.x - mLastTouchPos.x < - 50)
+            if (mCurrentTouchPos.x - mPrePos.x < - 50)
             {
                 if (mTouchDir == TouchDir.LEFT)
                 {
@@ -1181,7 +1180,7 @@ namespace Jalnera.Game
 
                 mTouchDir = TouchDir.LEFT;
             }else
-            if (mCurrentTouchPos.x - mLastTouchPos.x > 50)
+            if (mCurrentTouchPos.x - mPrePos.x > 50)
             {
                 if (mTouchDir == TouchDir.RIGHT)
                 {
@@ -1212,16 +1211,16 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// Converts a screen point into the view's local space using the UI event camera; the
-        /// result is compared against borders that are built from world positions.
+        /// Converts a screen point into world space on the view's plane using the UI event camera,
+        /// as the borders it is compared against are built from world positions.
         /// </summary>
         private Vector3 UIPosGeter(Vector3 pos, ref RectTransform rect)
         {
-            Vector2 localPos;
+            Vector3 worldPos;
             var uiCamera = Singletons<UIRootBusiness>.Instance.UIEventCamera;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle (rect ,pos ,uiCamera , out localPos);
+            RectTransformUtility.ScreenPointToWorldPointInRectangle (rect ,pos ,uiCamera , out worldPos);
 
-            return new Vector3(localPos.x, localPos.y, 0);
+            return new Vector3(worldPos.x, worldPos.y, 0);
         }
 
         /// <summary>

@@ -41,6 +41,11 @@ namespace Jalnera.Game
             mProxyModulesData.Notify(OpenMessage);
         }
 
+        void OnDestroy()
+        {
+            mProxyModulesData?.UnRegister(this);
+        }
+
         /// <summary>
         /// 根据活动类型时间动态显示不同的倒计时格式
         /// </summary>

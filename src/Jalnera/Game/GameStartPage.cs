@@ -96,6 +96,7 @@ namespace Jalnera.Game
             m_StartButton.gameObject.RemoveAllUI();
             m_StartButton.gameObject.RemoveAllUI();
             IOCManager.RemoveNotices(NoticeName.QuitLogin, QuitLogin);
+            IOCManager.RemoveNotices(NoticeName.ChangeGameStartPage, OnChangeGameStartPage);
         }
 
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)

@@ -10,8 +10,7 @@ namespace Jalnera.Game
 {
   /// <summary>
   /// Holds both the lesson picture-book tables (Init/LoadOneBook) and the integrated module books
-  /// (LoadPicbookModuleConfigAndLoadAB onward); Dispose walks both, so both must have been built
-  /// before it runs.
+  /// (LoadPicbookModuleConfigAndLoadAB onward); Dispose walks those that have been built.
   /// </summary>
   public class PicturebookData : Singletons<PicturebookData>
   {
@@ -202,7 +201,7 @@ namespace Jalnera.Game
       Utils.Reclaim(ref moduleiListItemData, true, true);
       // This loop reads keys 0..Count-1 by index, while the module map is filled with keys from
       // cardCount.
-      for (int i = 0; i < allPicbookModuleResDic.Keys.Count; i++)
+      for (int i = 0; i < allPicbookModuleResDic?.Keys.Count; i++)
       {
         List<PicbookModuleData> _listData = allPicbookModuleResDic[i];
         Utils.Reclaim(ref _listData, true, true);
@@ -669,19 +668,19 @@ namespace Jalnera.Game
       isNotFirstLoad = false;
 
       // Walks keys by index 0..Count-1, which only lines up with maps keyed from 0.
-      for (int i = 0; i < allPicbookModuleResDic.Keys.Count; i++)
+      for (int i = 0; i < allPicbookModuleResDic?.Keys.Count; i++)
       {
         List<PicbookModuleData> _listData = allPicbookModuleResDic[i];
         Utils.Reclaim(ref _listData, true, true);
       }
 
-      for (int i = 0; i < AllPicbookRes.Keys.Count;i++)
+      for (int i = 0; i < AllPicbookRes?.Keys.Count;i++)
       {
         List<PicbookData> _listData = AllPicbookRes[i];
         Utils.Reclaim(ref _listData, true, true);
       }
 
-      for (int i = 0; i < picRes.Keys.Count;i++)
+      for (int i = 0; i < picRes?.Keys.Count;i++)
       {
         List<string> _listData = picRes[i];
         Utils.Reclaim(ref _listData, true, true);

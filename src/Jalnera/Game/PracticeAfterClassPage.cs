@@ -216,15 +216,22 @@ namespace Jalnera.Game
         }
         public void DownloadCurPageToLocal(bool isPopHint, Action toLocal = null)
         {
-            // Storage permission is only requested, not awaited; saving begins at once whether it
-            // is granted or not.
+            // Without storage permission it is requested first, and saving begins only once the
+            // answer has granted it; a denial saves nothing.
             INativeSDK nativeSDK = Singletons<SDKManager>.Instance.GetSDK<INativeSDK>();
 
             if (nativeSDK != null)
             {
                 if (!nativeSDK.HasPermisison(PermissionRequestCode.READ_EXTERNAL_STORAGE))
                 {
-                    nativeSDK.RequestPermission(null, PermissionRequestCode.READ_EXTERNAL_STORAGE);
+                    nativeSDK.RequestPermission(result =>
+                    {
+                        if (nativeSDK.HasPermisison(PermissionRequestCode.READ_EXTERNAL_STORAGE))
+                        {
+                            DownloadCurPageToLocal(isPopHint, toLocal);
+                        }
+                    }, PermissionRequestCode.READ_EXTERNAL_STORAGE);
+                    return;
                 }
             }
 
