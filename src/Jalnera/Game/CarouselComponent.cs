@@ -1138,7 +1138,6 @@ namespace Jalnera.Game
                         Singletons<Tester>.Instance.Log(-1, $"Touch !!!!");
                         CheckTouchDirection();
                         OnTouch();
-                        mLastTouchPos = mCurrentTouchPos;
                         mTimer = 0;
                     }
                 }
